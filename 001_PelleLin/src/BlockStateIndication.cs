@@ -594,7 +594,7 @@ namespace PelleLin
                 if (spec_unit.dev_add == this.addr)
                 {
                     // A set NO_CTR_NET bit means no link to the unit.
-                    if ((spec_unit.status & (uint)t_cbnt_ntwrk_unit_status_bit.NO_CTR_NET) > 0)
+                    if ((spec_unit.status & (uint)Device_t.t_cbnt_ntwrk_dev_status_mask.LOST) > 0)
                     {
                         lb_PwrStat.Text = "Нет связи!";
                         lb_PwrStat.BackColor = Color.Pink;

@@ -211,9 +211,9 @@ namespace PelleLin
                 case CtlTestMods.SendCmd:
                     {
                         List<byte> addrs = new List<byte>();
-                        List<byte> ermAddrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM);
-                        List<byte> outAddrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.CBNT_DEV_T_PN,
-                            t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_OUT);
+                        List<byte> ermAddrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
+                        List<byte> outAddrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.COMMON,
+                            t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT);
                         addrs.AddRange(ermAddrs);
                         addrs.AddRange(outAddrs);
                         // Address 81 is always offered as a single module, whether or not the
@@ -250,11 +250,11 @@ namespace PelleLin
                             byte ntwrk_dec_type = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
                             t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-                            if (ntwrk_dec_type == (byte)t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ZONE)
+                            if (ntwrk_dec_type == (byte)t_cbnt_ntwrk_dev_type.RXTX)
                             {
                                 string name = GetModuleName(addr);
                                 int name_n = 1;
-                                if (subtype == t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_ZONE_RXTX_DGTL)
+                                if (subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                                 {
                                     name_n = 2;
                                 }
@@ -275,7 +275,7 @@ namespace PelleLin
                     {
                         foreach (var addr in RequestManager.GetAddrListFromNwrkSpec())
                         {
-                            if (Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr) == (int)t_cbnt_ntwrk_dev_type.CBNT_DEV_T_LPA)
+                            if (Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr) == (int)t_cbnt_ntwrk_dev_type.CCM)
                             {
                                 string name = GetModuleName(addr);
                                 TestItem item = new TestItem(name, new byte[] { addr }, new uint[] { 0 });
@@ -302,7 +302,7 @@ namespace PelleLin
         }
         private void cbModule_Items_Refill(object sender, System.EventArgs e)
         {
-            cbModule_Items_Refill(t_view_man_refresh_view_type.VIEWMAN_PRIORITY_REFRESH);
+            cbModule_Items_Refill(t_view_man_refresh_view_type.view_man_refresh_view_types_all);
         }
         /// <summary>
         /// Called after Items_Refill on the same events. Handler order matters: Items must be
@@ -454,8 +454,8 @@ namespace PelleLin
                 if (Device.StatesDict.ContainsKey(addr))
                 {
                     Device_t.CommonDevStates state = Device.StatesDict[addr];
-                    if (((ntwrk_dec_type == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_PN) && (subtype == t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_OUT)) ||
-                        (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM))
+                    if (((ntwrk_dec_type == t_cbnt_ntwrk_dev_type.COMMON) && (subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT)) ||
+                        (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.ERM))
                     {
                         Device_t.RelayDriverStates_t rds =
                             (Device_t.RelayDriverStates_t)(state.BlockUtilityStatesLst.Find(x => x is Device_t.RelayDriverStates_t));
@@ -480,10 +480,10 @@ namespace PelleLin
 
                         Device_t.t_erm_type_enum erm_type = 0;
                         object setin;
-                        if (bs != null && ntwrk_dec_type == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM)
+                        if (bs != null && ntwrk_dec_type == t_cbnt_ntwrk_dev_type.ERM)
                         {
                             if (bs.GetSettingsField(
-                            new IdentityStruct(Device_t.enum_erm_settings_identity.CBNT_ERM_SETTING_DEVICE_TYPE, -1, -1),
+                            new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1),
                             out setin))
                             {
                                 erm_type = (Device_t.t_erm_type_enum)setin;
@@ -511,7 +511,7 @@ namespace PelleLin
                         else
                             bRelay_state = rds.Relay_driver_state.bRelay_state;
 
-                        if (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_EXT_SP)
+                        if (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_RIGHT)
                         {
                             for (int n = drvcnt - 1; n >= 0; n--)
                             {
@@ -534,7 +534,7 @@ namespace PelleLin
                                     selection[1] = _string.Length;
 
                                     var block_num_b = Device_t.GetBlockNum_b(addr);
-                                    if (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM &&
+                                    if (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.ERM &&
                                         Device.cbnt_key_state.bKey.Length > 0)
                                     {
                                         // The expected-state table is indexed by 24 - rele_number,
@@ -575,7 +575,7 @@ namespace PelleLin
                                     selection[1] = _string.Length;
 
                                     var block_num_b = Device_t.GetBlockNum_b(addr);
-                                    if (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM &&
+                                    if (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.ERM &&
                                         Device.cbnt_key_state.bKey.Length > 0)
                                     {
                                         if (_executing[block_num_b][24 - rele_number] != _write)
@@ -634,7 +634,7 @@ namespace PelleLin
                 {
                     continue;
                 }
-                if ((Mod == CtlTestMods.SendCmd) && (state.DevType == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_LPA))
+                if ((Mod == CtlTestMods.SendCmd) && (state.DevType == t_cbnt_ntwrk_dev_type.CCM))
                 {
                     t_ccm_ext_info ccm = (t_ccm_ext_info)state.Structure;
                     // log is reassigned, not appended, so with several addresses only the last
@@ -654,9 +654,9 @@ namespace PelleLin
                     }
 
                 }
-                else if ((Mod == CtlTestMods.StartCmd) && (state.DevType == t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ZONE))
+                else if ((Mod == CtlTestMods.StartCmd) && (state.DevType == t_cbnt_ntwrk_dev_type.RXTX))
                 {
-                    if (state.DevSubtype == t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_ZONE_RXTX_DGTL)
+                    if (state.DevSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                     {
                         t_rxtx_dgtl_ext_info status = (t_rxtx_dgtl_ext_info)state.Structure;
                         uint channel = ((uint[])TestScript.Arguments[1])[0];
@@ -690,7 +690,7 @@ namespace PelleLin
                             log += "Команда №" + (i + 33) + "=" + st + "; ";
                         }
                     }
-                    else if (state.DevSubtype == t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_ZONE_RXTX_HF)
+                    else if (state.DevSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                     {
                         t_rxtx_hf_ext_info status = (t_rxtx_hf_ext_info)state.Structure;
                         uint channel = ((uint[])TestScript.Arguments[1])[0];
@@ -737,7 +737,7 @@ namespace PelleLin
 
                 _executing = new bool[12][];
 
-                var addrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.CBNT_DEV_T_ERM);
+                var addrs = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
 
                 for (int i = 0; i < addrs.Count; i++)
                 {
@@ -747,7 +747,7 @@ namespace PelleLin
                     var ntwr_pa = Device.devices_comm_mx[blocknum_b][cmd];
 
                     var bs = Device.BlockSettingsDict[addrs[i]];
-                    IdentityStruct id = new IdentityStruct(Device_t.enum_erm_settings_identity.CBNT_ERM_SETTING_DEVICE_TYPE, -1, -1);
+                    IdentityStruct id = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
                     object setin;
                     bs.GetSettingsField(id, out setin);
 
@@ -810,40 +810,40 @@ namespace PelleLin
 
             switch (_key)
             {
-                case (byte)t_key_group_logic_type.CBNT_KEY_LOGIC_OR:
+                case (byte)t_key_group_logic_type.L_TYPE_OR:
                     if ((_count > 0) || (_count == keys_amnt))
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_ON;
+                        key_check = (byte)t_key_group_state.KEY_PERM_PA;
                     }
                     else
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_OFF;
+                        key_check = (byte)t_key_group_state.KEY_PROH_PA;
                     }
                     break;
-                case (byte)t_key_group_logic_type.CBNT_KEY_LOGIC_AND:
+                case (byte)t_key_group_logic_type.L_TYPE_AND:
                     if (_count == keys_amnt)
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_ON;
+                        key_check = (byte)t_key_group_state.KEY_PERM_PA;
                     }
                     else
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_OFF;
+                        key_check = (byte)t_key_group_state.KEY_PROH_PA;
                     }
                     break;
                 default:
                     // For any other logic type, the gate is on only when the group lists no keys.
                     if ((_count == keys_amnt) && (_count == 0))
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_ON;
+                        key_check = (byte)t_key_group_state.KEY_PERM_PA;
                     }
                     else
                     {
-                        key_check = (byte)t_key_group_state.CBNT_KEY_STATE_OFF;
+                        key_check = (byte)t_key_group_state.KEY_PROH_PA;
                     }
                     break;
             }
 
-            if (key_check == (byte)t_key_group_state.CBNT_KEY_STATE_ON)
+            if (key_check == (byte)t_key_group_state.KEY_PERM_PA)
             {
                 for (i = 0; i < 24; i++)
                 {
@@ -873,44 +873,44 @@ namespace PelleLin
 
                     switch (_key)
                     {
-                        case (byte)t_key_group_logic_type.CBNT_KEY_LOGIC_OR:
+                        case (byte)t_key_group_logic_type.L_TYPE_OR:
                             if ((_count == 0) && (_count != keys_amnt))
                             {
                                 // continue skips the slot assignment but still advances i, so a
                                 // failed group leaves its relay slot false.
                                 continue;
                             }
-                            else if ((erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_M) || (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM))
+                            else if ((erm_type == Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK) || (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_LEFT))
                             {
                                 executing[i] = true;
                             }
-                            else if (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_EXT_SP)
+                            else if (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_RIGHT)
                             {
                                 // EXT_SP blocks number relays in reverse, so group i sets slot
                                 // 23-i, matching the reversed numbering in tbLog_State.
                                 executing[24 - i - 1] = true;
                             }
                             break;
-                        case (byte)t_key_group_logic_type.CBNT_KEY_LOGIC_AND:
+                        case (byte)t_key_group_logic_type.L_TYPE_AND:
                             if (_count != keys_amnt)
                             {
                                 continue;
                             }
-                            else if ((erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_M) || (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM))
+                            else if ((erm_type == Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK) || (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_LEFT))
                             {
                                 executing[i] = true;
                             }
-                            else if (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_EXT_SP)
+                            else if (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_RIGHT)
                             {
                                 executing[24 - i - 1] = true;
                             }
                             break;
                         default:
-                            if ((erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_M) || (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM))
+                            if ((erm_type == Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK) || (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_LEFT))
                             {
                                 executing[i] = false;
                             }
-                            else if (erm_type == Device_t.t_erm_type_enum.CBNT_ERM_T_KSU_ERM_EXT_SP)
+                            else if (erm_type == Device_t.t_erm_type_enum.ERM_TYPE_RIGHT)
                             {
                                 executing[24 - i - 1] = false;
                             }
@@ -935,15 +935,15 @@ namespace PelleLin
                 switch (Signature)
                 {
 
-                    case CommSignature.TestStart:
+                    case CommSignature.DEV_TESTS_START:
                         this.tbLog_Started(sender, e);
                         break;
-                    case CommSignature.TestStop:
+                    case CommSignature.DEV_TESTS_STOP:
                         this.tbLog_Stopped(sender, e);
                         // The amplifier polling stops together with the test.
                         Source_Timer.Stop();
                         break;
-                    case CommSignature.SendRelayOn:
+                    case CommSignature.DEV_TEST_WRITE:
                         this.tbLog_State(sender, e);
                         break;
                     default:
@@ -1133,7 +1133,7 @@ namespace PelleLin
 
         private static string GetModuleName(byte addr, uint ctl = 0)
         {
-            string name = Addr2String(addr);
+            string name = DevUtils.Addr2String(addr);
             if (ctl > 0)
             {
                 name += " Канал №" + ctl;
@@ -1174,10 +1174,10 @@ namespace PelleLin
         {
             if (TextBoxRUI.Visible)
             {
-                RequestManager.GetAllDevStateAdvanced(t_request_manager_req_holder_type.REQMAN_REQ_SENT_WO_LIST_CHANGES);
+                RequestManager.GetAllDevStateAdvanced(t_request_manager_req_holder_type.NONE);
                 var states = Device_t.Instance.StatesDict.Values.ToArray();
                 List<Device_t.CommonDevStates> list = new List<Device_t.CommonDevStates>(states);
-                List<Device_t.CommonDevStates> lpa = list.FindAll(x => (x.block_subtype == t_cbnt_ntwrk_dev_subtype.CBNT_DEV_ST_LPA));
+                List<Device_t.CommonDevStates> lpa = list.FindAll(x => (x.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA));
                 if (lpa.Count > 0)
                 {
                     string Rolpa = "0", Ilpa = Rolpa, Ulpa = Rolpa;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
 using CommClassLib.Scripts;
-using CommClassLib.Modbus_RTU;
 using CommClassLib.RequestManager;
 using CommClassLib.Device;
 using CommClassLib.Containers;
@@ -55,7 +54,7 @@ namespace PelleLin
         {
             // A new read is started only while the connection reports Connected. Otherwise the
             // pages already held by Device are shown again, so the label never goes blank.
-            if (RequestManager.Connection == t_ConnectionStat.Connected)//запрещается выполнение скрипта если линия занята другим скриптом
+            if (RequestManager.Connection == t_ConnectionStat.Good)//запрещается выполнение скрипта если линия занята другим скриптом
             {
                 ScriptMachine.Execute(CommScripts.ReadFPAScreen());
                 // The handler is attached to Stack[0] right after Execute, so it assumes the

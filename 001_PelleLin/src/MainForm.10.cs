@@ -11,13 +11,10 @@ using CommClassLib.RequestManager;
 using CommClassLib.Device;
 using CommClassLib.Scripts;
 using CommClassLib.Reflection;
-using CommClassLib.Transport;
 using CommClassLib.UserControls;
 using CommClassLib.ViewManager;
 using CommClassLib.Utils;
 
-using PelleLin.TestLib;
-using PelleLin.Configuration;
 
 namespace PelleLin
 {
@@ -34,7 +31,7 @@ namespace PelleLin
         var subDevType = Device_t.GetDeviceSubTypeFromDevAdd(addr);
         switch (Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr))
         {
-          case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_BASE_UNIT: //МИР
+          case (byte)t_cbnt_ntwrk_dev_type.ERM: //МИР
             {
               if (!retValues.Contains(TestTypesEnum.OUTPUT_RELAY_PA_CHECK))
                 retValues.Add(TestTypesEnum.OUTPUT_RELAY_PA_CHECK);
@@ -42,17 +39,17 @@ namespace PelleLin
                 retValues.Add(TestTypesEnum.SCH_CHECK);
               break;
             }
-          case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_MAIN_UNIT:
+          case (byte)t_cbnt_ntwrk_dev_type.MM:
             {
               if (!retValues.Contains(TestTypesEnum.SCH_CHECK))
                 retValues.Add(TestTypesEnum.SCH_CHECK);
               break;
             }
-          case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CF_PA:
+          case (byte)t_cbnt_ntwrk_dev_type.RXTX:
             {
               switch (subDevType)
               {
-                case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_HF: //СФС
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL: //СФС
                   {
                     var blocksOverridenSettings = Device_t.Instance.GetActualSettings();
                     // A HF block without actual settings, or whose field cannot be read, adds no
@@ -60,7 +57,7 @@ namespace PelleLin
                     if (blocksOverridenSettings.ContainsKey(addr))
                     {
                       var blockSettings = blocksOverridenSettings[addr];
-                      var prm = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RxTx_HF_Settings_Identity_RxTxSelect, -1, -1);
+                      var prm = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1);
 
                       var res = blockSettings.GetSettingsField(prm, out object fieldvalue);
                       string fieldStrVal = blockSettings.GetStringForEnum(prm);
@@ -82,7 +79,7 @@ namespace PelleLin
                     }
                     break;
                   }
-                case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_DGLT://ЦКС/ЦКУ
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL://ЦКС/ЦКУ
                   {
                     if (!retValues.Contains(TestTypesEnum.RECEIVE_CF_PA_RXTXDGTL))
                       retValues.Add(TestTypesEnum.RECEIVE_CF_PA_RXTXDGTL);
@@ -94,17 +91,17 @@ namespace PelleLin
                 retValues.Add(TestTypesEnum.CMD_START);
               break;
             }
-          case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_AVT_S_DK://Телемеханика
+          case (byte)t_cbnt_ntwrk_dev_type.COMMON://Телемеханика
             {
               switch (subDevType)
               {
-                case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DI://ВХ
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT://ВХ
                   {
                     if (!retValues.Contains(TestTypesEnum.DISCREET_INPUTS_CHECK))
                       retValues.Add(TestTypesEnum.DISCREET_INPUTS_CHECK);
                     break;
                   }
-                case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DO://ВЫХ
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT://ВЫХ
                   {
                     if (!retValues.Contains(TestTypesEnum.OUTPUT_RELAY_PA_CHECK))
                       retValues.Add(TestTypesEnum.OUTPUT_RELAY_PA_CHECK);
@@ -115,7 +112,7 @@ namespace PelleLin
               }
               break;
             }
-          case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_LMKP_K://ЦКК
+          case (byte)t_cbnt_ntwrk_dev_type.CCM://ЦКК
             {
               if (!retValues.Contains(TestTypesEnum.DISCREET_INPUTS_CHECK))
                 retValues.Add(TestTypesEnum.DISCREET_INPUTS_CHECK);
@@ -181,21 +178,21 @@ namespace PelleLin
         var _subtype = Device_t.GetDeviceSubTypeFromDevAdd(_addr);
         switch (_type)
         {
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_BASE_UNIT: //МИР
+          case t_cbnt_ntwrk_dev_type.ERM: //МИР
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CF_PA:
+          case t_cbnt_ntwrk_dev_type.RXTX:
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_LMKP_K:
+          case t_cbnt_ntwrk_dev_type.CCM:
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_AVT_S_DK: //Телемеханика
+          case t_cbnt_ntwrk_dev_type.COMMON: //Телемеханика
             {
-              if (_subtype == t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DO)//ВЫХ
+              if (_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT)//ВЫХ
               {
                 continue;
               }
@@ -211,7 +208,7 @@ namespace PelleLin
       bool res = false;
       foreach (var _addr in addrs)
       {
-        res = (Device.GetDevState(_addr) & ((ushort)t_cbnt_dev_type_spec_struc_devState_bit.CBNT_DEV_TYPE_SPEC_STRUC_DEVSTATE_TESTMODE)) != 0;
+        res = (Device.GetDevState(_addr) & ((ushort)(1 << (int)t_DevStateBits.DEV_ON_TEST_BIT))) != 0;
         if (res)
           break;
       }
@@ -258,21 +255,21 @@ namespace PelleLin
         var _subtype = Device_t.GetDeviceSubTypeFromDevAdd(_addr);
         switch (_type)
         {
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_BASE_UNIT: //МИР
+          case t_cbnt_ntwrk_dev_type.ERM: //МИР
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CF_PA:
+          case t_cbnt_ntwrk_dev_type.RXTX:
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_LMKP_K:
+          case t_cbnt_ntwrk_dev_type.CCM:
             {
               continue;
             }
-          case t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_AVT_S_DK: //Телемеханика
+          case t_cbnt_ntwrk_dev_type.COMMON: //Телемеханика
             {
-              if (_subtype == t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DO)//ВЫХ
+              if (_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT)//ВЫХ
               {
                 continue;
               }
@@ -479,8 +476,8 @@ namespace PelleLin
           // while no request is running.
           RequestManager.Launcher.Stop();
           RequestManager.Launcher.AddAction(RequestManager,
-              t_req_worker_handler_type.t_req_worker_handler_type_setRequestManager_STL,
-              new object[] { t_request_manager_req_holder_type.RM_REQ_HOLDER_HMI_ADVANCED_STATE },
+              t_req_worker_handler_type.DEV_ALL_STATE_ADVANCED_READ,
+              new object[] { t_request_manager_req_holder_type.MAIN_FORM },
               null, null);
           RequestManager.Launcher.Start();
 
@@ -678,51 +675,51 @@ namespace PelleLin
       string addrName = string.Empty;
       switch (_dev_type)
       {
-        case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_LMKP_K:
+        case (byte)t_cbnt_ntwrk_dev_type.CCM:
           addrName = "ЦKK";
           break;
-        case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_BASE_UNIT:
+        case (byte)t_cbnt_ntwrk_dev_type.ERM:
           addrName = "МИР";
           break;
-        case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_MAIN_UNIT:
+        case (byte)t_cbnt_ntwrk_dev_type.MM:
           addrName = "МУ";
           break;
-        case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CF_PA:
+        case (byte)t_cbnt_ntwrk_dev_type.RXTX:
           switch (Device_t.GetDeviceSubTypeFromDevAdd(addr))
           {
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_HF:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
               addrName = "СФС";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_DGLT:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
               addrName = "ЦКС/ЦКУ";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_LF:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
               addrName = "ПРМ/ПРД";
               break;
           }
           break;
-        case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_AVT_S_DK:
+        case (byte)t_cbnt_ntwrk_dev_type.COMMON:
           switch (Device_t.GetDeviceSubTypeFromDevAdd(addr))
           {
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_RXTX_LF:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
               addrName = "";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DI:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
               addrName = "ВХ";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_DO:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
               addrName = "ВЫХ";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_UHF:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
               addrName = "ЛУМ";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_VHF:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
               addrName = "ФПА";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_PWR_ADAPTER:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
               addrName = "БП";
               break;
-            case t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUB_TYPE_AVT_S_DK_OTHER:
+            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OTHER:
               addrName = "ИНОГО ТИПА";
               break;
           }
@@ -765,7 +762,7 @@ namespace PelleLin
       // Scripts are queued only on an open connection, and only if the operator agrees to
       // interrupt the current script. Firmware versions are read first, before contexts and
       // states.
-      if (RequestManager.Connection == t_ConnectionStat.REQ_TRANSPORT_CONNECTION_OPENED)
+      if (RequestManager.Connection == t_ConnectionStat.Good)
       {
         if (ScriptMachine.ShowBreakDialog())
         {
@@ -810,14 +807,14 @@ namespace PelleLin
       // thread waits for the script machine.
       Invoke(new MethodInvoker(() =>
       {
-        if (sign == CommSignature.LoopTestOn || sign == CommSignature.LoopTestOff)
+        if (sign == CommSignature.LOOPTEST_RUN || sign == CommSignature.LOOPTEST_RUN)
           cbLoopTest_Refill();
       }));
     }
 
     void loopContainer_dispatchAddrVal()
     {
-      RM_SpecStatusRead_RequestTab(t_request_manager_req_holder_type.RM_REQ_HOLDER_HMI_ADVANCED_STATE);
+      RM_SpecStatusRead_RequestTab(t_request_manager_req_holder_type.MAIN_FORM);
     }
 
 

@@ -1,8 +1,5 @@
 using CommClassLib;
-using CommClassLib.Action;
-using CommClassLib.Link;
 using CommClassLib.RequestManager;
-using CommClassLib.Sch;
 using CommClassLib.Utils;
 using System.IO.Ports;
 using System.Windows.Forms;
@@ -14,6 +11,9 @@ namespace PelleLin
     {
         private sealed partial class m
         {
+            public t_cbnt_ntwrk_dev_type _type;
+            public t_cbnt_ntwrk_dev_subtype _subtype;
+
             /// <summary>
             /// Matches only when both the block type and the subtype are equal; a block with the
             /// right type but another subtype is skipped.
@@ -72,7 +72,7 @@ namespace PelleLin
 
             internal void Run()
             {
-                if (sign == CommSignature.LoopTestWrite || sign == CommSignature.LoopTestRead)
+                if (sign == CommSignature.LOOPTEST_RUN || sign == CommSignature.LOOPTEST_RUN)
                 {
                     form.cbLoopTest_Refill();
                 }

@@ -127,20 +127,20 @@ namespace PelleLin
             {
                 RequestManager.Launcher.AddAction(
                     this.RequestManager,
-                    t_req_worker_handler_type.dev_info_read,
-                    new object[] { addr },
+                    t_req_worker_handler_type.DEV_INFO_READ,
+                    new object[] { addr, t_request_manager_req_holder_type.MAIN_FORM },
                     null, null);
                 RequestManager.Launcher.AddAction(
                     this.RequestManager,
-                    t_req_worker_handler_type.cbnt_info_read,
-                    new object[] { addr },
+                    t_req_worker_handler_type.CBNT_NTWRK_SPEC_GET,
+                    new object[] { addr, t_request_manager_req_holder_type.MAIN_FORM },
                     null, null);
             }
             // A final test action on address 0 closes the sequence after all reads.
             RequestManager.Launcher.AddAction(
                 this.RequestManager,
-                t_req_worker_handler_type.test,
-                new object[] { (byte)0, t_request_manager_req_holder_type.ONLINE },
+                t_req_worker_handler_type.DEV_STATE_READ,
+                new object[] { t_request_manager_req_holder_type.MAIN_FORM },
                 null, null
                 );
             RequestManager.Launcher.Start();
@@ -171,7 +171,7 @@ namespace PelleLin
                     if (System.IO.Path.GetExtension(SaveFileDialog1.FileName).ToLower() == ".pdf")
                     {
                         List<string> lc = new List<string>();
-                        report_manager.GenerateBlankGoWork(SaveFileDialog1.FileName, t_dev_type.t_cedar_op);
+                        report_manager.GenerateBlankGoWork(SaveFileDialog1.FileName, t_dev_type.t_dev_type_cedar2);
                     }
                 }
                 catch (Exception)
@@ -186,7 +186,7 @@ namespace PelleLin
         {
             // When connected to the master, personnel fields come from session info; otherwise
             // they come from the cabinet record.
-            if (this.RequestManager.Connection == t_ConnectionStat.CONNECTED_TO_MSTR_AC)
+            if (this.RequestManager.Connection == t_ConnectionStat.Good)
             {
                 this.lbPersonalName.Text = new string(this.Device.session_info.cbnt_worker_name);
                 this.lbPersonalLastname.Text = new string(this.Device.session_info.cbnt_worker_surname);
@@ -273,7 +273,7 @@ namespace PelleLin
             //------------------------
             this.lvUIDs.Items.Clear();
             this.RequestManager.GetAddrListFromNwrkSpec();
-            this.Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.PANEL);
+            this.Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
             // The master always takes row 1; modules are numbered from 2 in list order.
             int num_in_order = 1;
             if (this.Device.MstrDevID.DevUID.Str != null)
@@ -382,7 +382,7 @@ namespace PelleLin
 
         private void ViewRefresh_TabGoWork(t_view_man_refresh_view_type _type)
         {
-            if (_type != t_view_man_refresh_view_type.BATTERY_DRAIN_INDICATION)
+            if (_type != t_view_man_refresh_view_type.view_man_refresh_view_types_none)
             {
             }
         }

@@ -13,8 +13,6 @@ namespace PelleLin
 {
     partial class MainForm
     {
-        List<BlocksGroup> lst_block_group_settings;
-
         private void InitBlockSettings()
         {
             lst_block_group_settings = new List<BlocksGroup>();
@@ -157,38 +155,38 @@ namespace PelleLin
                     t_cbnt_ntwrk_dev_type _type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(settings_addr_list[i]);
                     switch (_subtype)
                     {
-                        case t_cbnt_ntwrk_dev_subtype.STUNDEF:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
                             {
-                                if (_type == t_cbnt_ntwrk_dev_type.INSOL) insol_addr_list.Add(settings_addr_list[i]);
-                                if (_type == t_cbnt_ntwrk_dev_type.SIREN) siren_addr_list.Add(settings_addr_list[i]);
-                                if (_type == t_cbnt_ntwrk_dev_type.RESERVE) ampper_addr_list.Add(settings_addr_list[i]);
+                                if (_type == t_cbnt_ntwrk_dev_type.ERM) insol_addr_list.Add(settings_addr_list[i]);
+                                if (_type == t_cbnt_ntwrk_dev_type.MM) siren_addr_list.Add(settings_addr_list[i]);
+                                if (_type == t_cbnt_ntwrk_dev_type.CCM) ampper_addr_list.Add(settings_addr_list[i]);
                             }
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.ROOMLED:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
                             led_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.SIRENLED:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
                             siren_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.STUNDEF2:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OTHER:
                             insol_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.IN:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
                             ddls_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.OS:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
                             com_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.LIGHT:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                             eyes_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.KEYBOARD:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
                             keyboard_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.KEY:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
                             key_addr_list.Add(settings_addr_list[i]);
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.AMPPER:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_TEST:
                             ampper_addr_list.Add(settings_addr_list[i]);
                             break;
                     }
@@ -232,7 +230,7 @@ namespace PelleLin
                 // address exists.
                 if (settings_addr_list.Count > 0)
                 {
-                    BlocksGroup bgx = new BlocksGroup(Device, t_cbnt_ntwrk_dev_type.PANEL, t_cbnt_ntwrk_dev_subtype.STUNDEF, this.panel3.Width - this.DRGB_RIGHT_MARGIN);
+                    BlocksGroup bgx = new BlocksGroup(Device, t_cbnt_ntwrk_dev_type.ALL, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE, this.panel3.Width - this.DRGB_RIGHT_MARGIN);
                     bgx.Add_BSI(0x60, 0);
                     lst_block_group_settings.Add(bgx);
                 }

@@ -153,7 +153,7 @@ namespace PelleLin
                 if (MessageBox.Show(this, message, caption, buttons) == DialogResult.Yes)
                 {
                     this.RequestManager.BeginFirmwareProcess(
-                    t_request_manager_req_holder_type.ONLINE,
+                    t_request_manager_req_holder_type.MAIN_FORM,
                     addr_to_fw, FWContainer
                     );
                 }
@@ -162,7 +162,7 @@ namespace PelleLin
             {
                 // Devices other than the PC-attached one are updated without asking.
                 this.RequestManager.BeginFirmwareProcess(
-                    t_request_manager_req_holder_type.ONLINE,
+                    t_request_manager_req_holder_type.MAIN_FORM,
                     addr_to_fw, FWContainer
                     );
             }

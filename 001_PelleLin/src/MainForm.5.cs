@@ -1,25 +1,13 @@
 using System;
-using ClassLib;
 using CommClassLib.Device;
 using CommClassLib.Scripts;
 using System.Windows.Forms;
 using CommClassLib.RequestManager;
-using CommClassLib.FirmwareInfo;
 using CommClassLib.Utils;
 using System.Collections.Generic;
-using static PelleLin.Configurator.Ce2UsbDevInterface;
 using System.Drawing;
-using PelleLin.Configurator.InfoView;
-using CommClassLib.Licenser;
-using PelleLin.OperatingTRP.Info;
 using System.Reflection.Emit;
-using CommClassLib.LoadHelper;
-using PelleLin.Configurator.TopologyView;
-using PelleLin.Configurator.MonitoringView;
 using System.Security.Policy;
-using static CommClassLib.Scripts.Parsers.MonitoringBufferParser;
-using CommClassLib.DataBase.BlockLib;
-using CommClassLib.Scripts.ReqBufferCollectors;
 
 namespace PelleLin
 {
@@ -41,8 +29,8 @@ namespace PelleLin
                     // added while no worker is running, then started again to run it.
                     RequestManager.Launcher.Stop();
 
-                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.SET_COMM_CONTEXT,
-                        new object[] { t_request_manager_req_holder_type.EXTERNAL });
+                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_CONTEXT_FROM_ALL_GET,
+                        new object[] { t_request_manager_req_holder_type.MAIN_FORM });
                     RequestManager.Launcher.Start();
 
                     // Group settings are read before the group is made active, so
@@ -94,12 +82,12 @@ namespace PelleLin
             {
                 switch (_type)
                 {
-                    case t_view_man_refresh_view_type.INFO_LOAD:
-                    case t_view_man_refresh_view_type.INFO_CONN:
+                    case t_view_man_refresh_view_type.view_man_refresh_view_types_all:
+                    case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_devinfo:
                         this.FillBgList(this.Device);
                         break;
-                    case t_view_man_refresh_view_type.STRUCT_VER_CONSISTENCE:
-                    case t_view_man_refresh_view_type.ALL:
+                    case t_view_man_refresh_view_type.view_man_refresh_view_type_struct_versions_read:
+                    case t_view_man_refresh_view_type.view_man_refresh_view_types_fw:
                         foreach (var v in lst_block_group_settings)
                         {
                             v.UpdateFirmwareVer();
@@ -198,7 +186,7 @@ namespace PelleLin
 
                 this.ScriptMachine.Queue(new ScriptMethod((script, result) =>
                 {
-                    this.view_manager.NeedRefreshView(t_view_man_refresh_view_type.INFO_LOAD);
+                    this.view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_types_all);
                     CommClassLib.Recovery.RecoveryManager.Instance.SaveAllDiffByDevTypes();
 
                     return true;
@@ -232,6 +220,19 @@ namespace PelleLin
             set
             {
                 this.socket_port_num = value;
+            }
+        }
+
+        //Адрес лаунчера из аргумента ip режима pacs
+        public string LauncherIp
+        {
+            get
+            {
+                return this.launcher_ip;
+            }
+            set
+            {
+                this.launcher_ip = value;
             }
         }
 
@@ -286,9 +287,9 @@ namespace PelleLin
                 #region  Отображени БССР
                 // The regions below scan the same BSIR units several times, each pass taking one
                 // subtype. The region order therefore sets the top-to-bottom order of the panels.
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSIR))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.COMMON))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSIR);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.COMMON);
                     if (bsi_units != null)
                     {
                         for (int i = 0; i < bsi_units.Length; i++)
@@ -296,10 +297,10 @@ namespace PelleLin
                             // Only BSIR addresses 0x42..0x4E with the ALLOWED status bit are
                             // shown. The same filter is used for every BSIR subtype below.
                             if ((((bsi_units[i].dev_add >= 0x42) && (bsi_units[i].dev_add <= 0x4E)))
-                                && ((bsi_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bsi_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bsi_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BLK_BSSR)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bsi_units[i].dev_add);
                                     // Groups are keyed by type and subtype, so all blocks of one
@@ -319,18 +320,18 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени БГНН
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSIR))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.COMMON))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSIR);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.COMMON);
                     if (bsi_units != null)
                     {
                         for (int i = 0; i < bsi_units.Length; i++)
                         {
                             if ((((bsi_units[i].dev_add >= 0x42) && (bsi_units[i].dev_add <= 0x4E)))
-                                && ((bsi_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bsi_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bsi_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BGNN_BOARD_WS)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bsi_units[i].dev_add);
                                     BlocksGroup bg = this.lst_block_group.Find(p => p.BlockType == dev_type && p.BlockSubtype == dev_subtype);
@@ -348,17 +349,17 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени БИ
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BI))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.ERM))
                 {
                     // BI and PI groups are created up front but added to the list only when at
                     // least one allowed unit joined them, so no empty panel is shown.
-                    BlocksGroup bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.BI, panel8.Width - this.DRGB_RIGHT_MARGIN);
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BI);
+                    BlocksGroup bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.ERM, panel8.Width - this.DRGB_RIGHT_MARGIN);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.ERM);
                     if (bi_units != null)
                     {
                         for (int i = 0; i < bi_units.Length; i++)
                         {
-                            if ((bi_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0)
+                            if ((bi_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0)
                             {
                                 bg.Add_BSI(bi_units[i].dev_add, bi_units[i].status);
                             }
@@ -376,21 +377,21 @@ namespace PelleLin
                 // The BGNL group is shown when the master itself is a BGNL. It is also shown when
                 // the link is down or unset and reserve data exists in the first CCM settings
                 // entry.
-                if ((Device_t.CBNT_NTWRK_DEV_TYPE_GET(_dev.MstrDevID.DevAddr) == (int)t_cbnt_ntwrk_dev_type.BGNL)
-                    || ((((RequestManager.LinkStatus == CommClassLib.Utils.t_status.CONNECTION_ERR)
-                    || (RequestManager.LinkStatus == CommClassLib.Utils.t_status.NO_STATUS)) 
+                if ((Device_t.CBNT_NTWRK_DEV_TYPE_GET(_dev.MstrDevID.DevAddr) == (int)t_cbnt_ntwrk_dev_type.CCM)
+                    || ((((RequestManager.LinkStatus == CommClassLib.Utils.t_status.status_error)
+                    || (RequestManager.LinkStatus == CommClassLib.Utils.t_status.status_none)) 
                     && Device.dev_ccm_settings[0].reserve != null)))
                 {
                     // The master address is always the first entry, added with status 0, before
                     // the allowed BGNL units from the spec.
-                    BlocksGroup bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.BGNL, this.panel8.Width - this.DRGB_RIGHT_MARGIN);
+                    BlocksGroup bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.CCM, this.panel8.Width - this.DRGB_RIGHT_MARGIN);
                     bg.Add_BSI(_dev.MstrDevID.DevAddr, 0);
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bgnl_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BGNL);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bgnl_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.CCM);
                     if (bgnl_units != null)
                     {
                         for (int i = 0; i < bgnl_units.Length; i++)
                         {
-                            if ((bgnl_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0)
+                            if ((bgnl_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0)
                             {
                                 bg.Add_BSI(bgnl_units[i].dev_add, bgnl_units[i].status);
                             }
@@ -403,18 +404,18 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени БСМ
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSIR))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.COMMON))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSIR);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.COMMON);
                     if (bsi_units != null)
                     {
                         for (int i = 0; i < bsi_units.Length; i++)
                         {
                             if ((((bsi_units[i].dev_add >= 0x42) && (bsi_units[i].dev_add <= 0x4E)))
-                                && ((bsi_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bsi_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bsi_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BSM_BOARD_520G_WS_M)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bsi_units[i].dev_add);
                                     BlocksGroup bg = this.lst_block_group.Find(p => p.BlockType == dev_type && p.BlockSubtype == dev_subtype);
@@ -433,18 +434,18 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени БДИ
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSIR))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.COMMON))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSIR);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bsi_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.COMMON);
                     if (bsi_units != null)
                     {
                         for (int i = 0; i < bsi_units.Length; i++)
                         {
                             if ((((bsi_units[i].dev_add >= 0x42) && (bsi_units[i].dev_add <= 0x4E)))
-                                && ((bsi_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bsi_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bsi_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BDIST_BOARD_WS_M)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bsi_units[i].dev_add);
                                     BlocksGroup bg = this.lst_block_group.Find(p => p.BlockType == dev_type && p.BlockSubtype == dev_subtype);
@@ -463,9 +464,9 @@ namespace PelleLin
                 #endregion
 
                 #region Отображени БСТМ
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSTM))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.RXTX))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bstm_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSTM);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bstm_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.RXTX);
                     if (bstm_units != null)
                     {
                         for (int i = 0; i < bstm_units.Length; i++)
@@ -473,10 +474,10 @@ namespace PelleLin
                             // BSTM units are accepted only at decimal addresses 50..53 with the
                             // ALLOWED bit. The BSTM and BSTM-M regions split them by subtype.
                             if ((((bstm_units[i].dev_add >= 50) && (bstm_units[i].dev_add <= 53)))
-                                && ((bstm_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bstm_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bstm_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BSTM_BOARD_WS)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bstm_units[i].dev_add);
                                     BlocksGroup bg = this.lst_block_group.Find(p => p.BlockType == dev_type && p.BlockSubtype == dev_subtype);
@@ -494,18 +495,18 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени БСТМ-М
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.BSTM))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.RXTX))
                 {
-                    Device_t.t_cbnt_ntwrk_unit_spec[] bstm_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.BSTM);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] bstm_units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.RXTX);
                     if (bstm_units != null)
                     {
                         for (int i = 0; i < bstm_units.Length; i++)
                         {
                             if ((((bstm_units[i].dev_add >= 50) && (bstm_units[i].dev_add <= 53)))
-                                && ((bstm_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0))
+                                && ((bstm_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0))
                             {
                                 t_cbnt_ntwrk_dev_subtype dev_subtype = CommClassLib.Device.Device_t.GetDeviceSubTypeFromDevAdd(bstm_units[i].dev_add);
-                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.ST_BSTM_2)
+                                if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                                 {
                                     t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(bstm_units[i].dev_add);
                                     BlocksGroup bg = this.lst_block_group.Find(p => p.BlockType == dev_type && p.BlockSubtype == dev_subtype);
@@ -523,15 +524,15 @@ namespace PelleLin
                 #endregion
 
                 #region  Отображени ПИ
-                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.PI))
+                if (cbntNtwrkSpec.ContainsDevType(t_cbnt_ntwrk_dev_type.MM))
                 {
-                    var bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.PI, this.panel8.Width - this.DRGB_RIGHT_MARGIN);
-                    Device_t.t_cbnt_ntwrk_unit_spec[] _units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.PI);
+                    var bg = new BlocksGroup(t_cbnt_ntwrk_dev_type.MM, this.panel8.Width - this.DRGB_RIGHT_MARGIN);
+                    Device_t.t_cbnt_ntwrk_unit_spec[] _units = cbntNtwrkSpec.GetSpecUnits(t_cbnt_ntwrk_dev_type.MM);
                     if (_units != null)
                     {
                         for (int i = 0; i < _units.Length; i++)
                         {
-                            if ((_units[i].status & (uint)(CommClassLib.Status.Dev2MasterStatus.ALLOWED)) != 0)
+                            if ((_units[i].status & (uint)(Device_t.t_cbnt_ntwrk_dev_status_mask.SESSION)) != 0)
                             {
                                 bg.Add_BSI(_units[i].dev_add, _units[i].status);
                             }
@@ -639,7 +640,7 @@ namespace PelleLin
                 {
                     RequestManager.Launcher.Stop();
 
-                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.SET_COMM_CONTEXT, new object[] { t_request_manager_req_holder_type.EXTERNAL});
+                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_CONTEXT_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.MAIN_FORM});
                     RequestManager.Launcher.Start();
 
                     lst_block_group[i].SetRadioCheck(true);
@@ -693,8 +694,8 @@ namespace PelleLin
                 RequestManager.Launcher.Clear();
                 for (int i = 0; i < lst_addr.Count; i++)
                 {
-                    RequestManager.Launcher.AddAction(this.RequestManager, t_req_worker_handler_type.SET_SELECT_DEVICE, new object[] { lst_addr[i],
-                        t_request_manager_req_holder_type.EXTERNAL });
+                    RequestManager.Launcher.AddAction(this.RequestManager, t_req_worker_handler_type.DEV_STATE_ADVANCED_READ, new object[] { lst_addr[i],
+                        t_request_manager_req_holder_type.MAIN_FORM });
                 }
                 RequestManager.Launcher.Start();
             }
@@ -708,7 +709,7 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.INFO_LOAD:
+                case t_view_man_refresh_view_type.view_man_refresh_view_types_all:
                     {
                         LstBlockFill(Device);
                         foreach (var v in this.lst_block_group)
@@ -718,7 +719,7 @@ namespace PelleLin
 
                         break;
                     }
-                case t_view_man_refresh_view_type.STRUCT_VER_CONSISTENCE:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_struct_versions_read:
                     {
                         foreach (var v in this.lst_block_group)
                         {

@@ -10,18 +10,12 @@ using CommClassLib.Device;
 using CommClassLib.Device.DevDataTypes;
 using CommClassLib.ErrorsAndWarnings;
 using CommClassLib.INI;
-using CommClassLib.OsModbus;
 using CommClassLib.ReportManager;
 using CommClassLib.RequestManager;
-using CommClassLib.ReserveGroups;
 using CommClassLib.Scripts;
-using CommClassLib.Scripts.Script101;
-using CommClassLib.Transport;
 using CommClassLib.UserControls;
 using CommClassLib.Utils;
 using CommClassLib.ViewManager;
-using ExcelLibrary.BinaryFileFormat;
-using PelleLin.Controls.USpecifiedGroupTab;
 
 namespace PelleLin
 {
@@ -165,7 +159,7 @@ namespace PelleLin
         {
             // Reports only a transition from Connected to BrokenConnection; a user disconnect or a
             // failed connect attempt produces no dialog.
-            if (e.Old == t_ConnectionStat.Connected && e.New == t_ConnectionStat.BrokenConnection)
+            if (e.Old == t_ConnectionStat.Good && e.New == t_ConnectionStat.Error)
             {
                 string op       = this.ts_progress_label.Text;
                 string capt_str = "Ошибка";
@@ -193,11 +187,11 @@ namespace PelleLin
             // may come from a worker thread.
             if (e.Old != null && e.Old.Signature == 10U)
             {
-                this.Invoke((MethodInvoker) (() => this.ShowPrmStateString(t_request_manager_req_holder_type.Main)));
+                this.Invoke((MethodInvoker) (() => this.ShowPrmStateString(t_request_manager_req_holder_type.MAIN_FORM)));
             }
         }
 
-        private void ShowPrmStateString(t_request_manager_req_holder_type holder = t_request_manager_req_holder_type.Main)
+        private void ShowPrmStateString(t_request_manager_req_holder_type holder = t_request_manager_req_holder_type.MAIN_FORM)
         {
             tssPrmState.Visible = true;
             Device_t.CommonDevStates tl_prm = null;
@@ -207,7 +201,7 @@ namespace PelleLin
             this.Device.StatesDict.Values.CopyTo(arr, 0);
             foreach (var item in arr)
             {
-                if (item.block_subtype == t_cbnt_ntwrk_dev_subtype.Prm)
+                if (item.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                 {
                     tl_prm = item;
                     break;
@@ -243,11 +237,11 @@ namespace PelleLin
 
         private void PrmState_Autoread(object sender, EventArgs e)
         {
-            if (!this.ScriptMachine.Stack.Exists(itm => itm.Signature == 15U))
+            if (!this.ScriptMachine.Stack.Any(itm => itm.Signature == 15U))
             {
                 this.ScriptMachine.Queue(CommScripts.ReadSettings());
             }
-            if (!this.ScriptMachine.Stack.Exists(itm => itm.Signature == 10U))
+            if (!this.ScriptMachine.Stack.Any(itm => itm.Signature == 10U))
             {
                 this.ScriptMachine.Queue(CommScripts.ReadAdvStates());
             }
@@ -266,7 +260,7 @@ namespace PelleLin
             if (k2Control.Autoread && tabControl1.SelectedTab != tpKedr)
             {
                 k2Control.Autoread = false;
-                if (RequestManager.Connection == t_ConnectionStat.Connected)
+                if (RequestManager.Connection == t_ConnectionStat.Good)
                 {
                     RequestManager.CancelAction();
                 }
@@ -321,8 +315,66 @@ namespace PelleLin
         /// controls only after a real state arrives.
         /// </summary>
         private int      OldDevState     = 0xff;
-        private t_status OldLinkStatus   = t_status.BreakCnnctByUser;
+        private t_status OldLinkStatus   = t_status.status_none;
         private int      socket_port_num = 44444;
+        private string   launcher_ip     = string.Empty;
+
+        private ScriptMachine           ScriptMachine;
+        private WarningsIndicate        warningsIndicate;
+        private ExchangeDiagnosticForm  ExchangeDiagnosticForm;
+        private fmLimitsEditor          FmLimitsEditor;
+        private Timer                   timer;
+        private Timer                   tm_state_update;
+        private UpdateLinkStatusDelegate UpdateLinkStatusHandler;
+
+        private BlocksGroup             activeBlockGroup_hwrp;
+        private BlocksGroup             activeBlockGroup_advState;
+        private DropOutGroupRadioBox    activeBlockGroup_testing;
+        private List<BlocksGroup>       lst_block_group;
+        private List<byte>              old_spec_sett_tab;
+        private List<byte>              old_addr_lst;
+        private TabPage                 tcSettings_PrevPage;
+
+        private bool     fmClosing;
+        private bool     no_auth;
+        private bool     need_cabinet_data;
+        private bool     need_cheek_version_structures;
+        private bool     _TestingMode;
+        private int      PingPeriodCntr;
+        private DateTime DbgTime;
+
+        // Положение групп блоков в списках вкладок
+        private int drgb_X, start_drgb_Y, drgb_Y_counter;
+        private int drgb_X_settings, start_drgb_Y_settings, drgb_Y_counter_settings;
+        private int drgb_X_testing, start_drgb_Y_testing, drgb_Y_counter_testing;
+        private int drgb_width;
+
+        // Вкладка настроек МЭК 60870-5-101
+        private List<Label>   lstParam101Name;
+        private List<Control> lstParam101Val;
+        private const int     X_STEP = 10;
+        private const int     Y_STEP = 25;
+
+        // Проверка шлейфа
+        private Dictionary<string, object[]> cbLoopTest_Dict;
+
+        // Запись исполнительной схемы (устаревшая вкладка)
+        private WriteSchOnDeviceProcess write_process;
+        private WriteSchOnDeviceProcess write_process_last;
+        private int        timer_counter;
+        private const int  time_limit_const = 20;
+        private DeviceCommMx commMx;
+        private DeviceCommMx commMx_for_backup;
+        private CommClassLib.SchEditor.DescriberParser SchParser;
+        private CommClassLib.SchEditor.CmdDescrStruct  SchDescriber;
+        private List<CommClassLib.SchEditor.CmdDescrStruct> CmdList = new List<CommClassLib.SchEditor.CmdDescrStruct>();
+        private CbntNtwrk CbntNtwrkSpec = new CbntNtwrk();
+
+        // Панели стартовой вкладки и списка сессий
+        private const int LB_HEIGHT = 20;
+        private const int SPACE_X   = 10;
+        private const int PAN_LOC_X = 240;
+        private const int PAN_LOC_Y = 115;
 
         // Внутренние константные настройки интерфейса управления блоками
         //---------------------------------------------------------------
@@ -355,12 +407,12 @@ namespace PelleLin
                     this.RequestManager.Launcher.Stop();
                     this.RequestManager.Launcher.AddAction(
                             RequestManager,
-                            t_req_worker_handler_type.DevSpecStructOneAddrReadHandler,
-                            new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.BkgrdGeneral },
+                            t_req_worker_handler_type.VERSION_STRUCT_GET,
+                            new object[] { Device.MstrDevID.DevAddr },
                             null, null);
                     this.RequestManager.Launcher.AddAction(
-                            RequestManager, t_req_worker_handler_type.TlDevStateReadRequestHandler,
-                            new object[0], null, null);
+                            RequestManager, t_req_worker_handler_type.DEV_STATE_READ,
+                            new object[] { t_request_manager_req_holder_type.MAIN_FORM }, null, null);
                     this.RequestManager.Launcher.Start();
                 }
 
@@ -465,7 +517,7 @@ namespace PelleLin
                     }
                     this.ts_progress_label.Text = msg_str;
                     var progress_bar_show = msg_str != ""
-                            || this.RequestManager.Mode == RequestManager_t.t_mode.ModeBsi;
+                            || this.RequestManager.Mode == RequestManager_t.t_mode.processing;
                     this.ts_prgrss_bar.Visible     = progress_bar_show;
                     this.ts_progress_label.Visible = progress_bar_show;
                     this.tsCanselAction.Visible    = progress_bar_show;
@@ -565,10 +617,10 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.DevNetworkSpecChanged:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec:
                     this.RefillAddrsComboboxes();
                     break;
-                case t_view_man_refresh_view_type.LinkStatusChanged:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_link_status:
                     this.UpdateLinkStatus();
                     break;
             }
@@ -599,9 +651,9 @@ namespace PelleLin
 
             switch (this.RequestManager.LinkStatus)
             {
-                case t_status.Connecting:
-                case t_status.Connected:
-                case t_status.SetBoodMode:
+                case t_status.status_busy:
+                case t_status.status_success:
+                case t_status.status_ready:
                     this.tsslConnectionStatusOk.Visible = true;
                     this.tsslNoConnection.Visible       = false;
                     if (this.Device.session_info.State != 255) // Устройство отвечает на запрос роли
@@ -613,7 +665,7 @@ namespace PelleLin
                     this.label3.Text = "Вы подключены к УПАСК КЕДР-2.0";
                     this.label3.Text += "\nIP-адрес устройства: " + ip_str + ".";
                     break;
-                case t_status.Timeout:
+                case t_status.status_error:
                     this.tsslConnectionStatusOk.Visible = false;
                     this.Text                           = " ИПО \"Кедр2Линк\"" + ver_string + " © ООО \"ZENDETOR\"" + " - нет подключения";
                     this.tsslNoConnection.Visible       = true;
@@ -623,7 +675,7 @@ namespace PelleLin
                     this.label3.Text += "\nIP-адрес устройства: " + ip_str + ".";
                     this.label3.Text += "\r\nПо какой-то причине подключение отсутствует.";
                     break;
-                case t_status.BreakCnnctByUser:
+                case t_status.status_none:
                     this.tsslConnectionStatusOk.Visible = false;
                     this.tsslNoConnection.Visible       = true;
                     this.Text                           = " ИПО \"Кедр2Линк\"" + ver_string + " © ООО \"ZENDETOR\"" + " - без подключения к аппарату";
@@ -657,7 +709,7 @@ namespace PelleLin
                     this.tm_state_update.Start();
                 }
 
-                this.BlockIndiRefresh(t_view_man_refresh_view_type.DevNetworkSpecChanged);
+                this.BlockIndiRefresh(t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec);
                 this.SetActiveBSI(0);
             }
             else
@@ -678,7 +730,7 @@ namespace PelleLin
 
                 // ShowBreakDialog decides whether the current script may be interrupted; when it
                 // refuses, nothing is queued.
-                if (this.RequestManager.Connection == t_ConnectionStat.Connected && this.ScriptMachine.ShowBreakDialog())
+                if (this.RequestManager.Connection == t_ConnectionStat.Good && this.ScriptMachine.ShowBreakDialog())
                 {
                     this.ScriptMachine.Queue(CommScripts.ReadFirmwareVer());
                     this.ScriptMachine.Queue(CommScripts.ReadHardVer());
@@ -706,7 +758,7 @@ namespace PelleLin
 
             if (this.tabControl1.TabPages[this.tabControl1.SelectedIndex] == this.tabP_BlockStateShow)
             {
-                if (this.RequestManager.Connection == t_ConnectionStat.Connected && this.ScriptMachine.ShowBreakDialog())
+                if (this.RequestManager.Connection == t_ConnectionStat.Good && this.ScriptMachine.ShowBreakDialog())
                 {
                     this.ScriptMachine.Queue(CommScripts.ReadFirmwareVer());
                     this.ScriptMachine.Queue(CommScripts.ReadHardVer());
@@ -715,7 +767,7 @@ namespace PelleLin
                     this.ScriptMachine.Queue(CommScripts.ReadTime(this.Device.MstrDevID.DevAddr));
                 }
                 int lastADI = this.lst_block_group_settings.Count - 1;
-                if (this.isFirstReadSeting && this.lst_block_group_settings.Count > 0 && this.lst_block_group_settings[lastADI].BlockType == t_cbnt_ntwrk_dev_type.Adi)
+                if (this.isFirstReadSeting && this.lst_block_group_settings.Count > 0 && this.lst_block_group_settings[lastADI].BlockType == t_cbnt_ntwrk_dev_type.ALL)
                 {
                     this.isFirstReadSeting = false;
                 }
@@ -724,7 +776,7 @@ namespace PelleLin
             {
                 this.RequestManager.Launcher.Stop();
                 this.RequestManager.Launcher.AddAction(RequestManager,
-                                                       t_req_worker_handler_type.ReadFw_CheckSum_New,
+                                                       t_req_worker_handler_type.DEV_HWRP_READ,
                                                        new object[0], null, null);
                 // The checksum read is queued every time, but the launcher is started only when no
                 // script is running, so the two do not compete for the link.
@@ -744,7 +796,7 @@ namespace PelleLin
                     this.ctlBlankGoWork.GetBlankGoWork();
                     break;
                 case "Состояния":
-                    if (this.RequestManager.Connection == t_ConnectionStat.Connected && this.ScriptMachine.ShowBreakDialog())
+                    if (this.RequestManager.Connection == t_ConnectionStat.Good && this.ScriptMachine.ShowBreakDialog())
                     {
                         this.ScriptMachine.Queue(CommScripts.ReadFWVer());
                         this.ScriptMachine.Queue(CommScripts.ReadHardVer());
@@ -761,7 +813,7 @@ namespace PelleLin
 
         private void btReadSettings_Click(object sender, EventArgs e)
         {
-            if (this.RequestManager.Connection == t_ConnectionStat.Connected)
+            if (this.RequestManager.Connection == t_ConnectionStat.Good)
             {
                 var tl_sct = new ScriptContainer();
                 tl_sct.Stack.Add(CommScripts.ReadHardVer());

@@ -42,19 +42,19 @@ namespace PelleLin
         private void tpHardware_Access()
         {
             // The level is fixed at this value, so every call takes the first branch.
-            cntxt_session_state_t _level = cntxt_session_state_t.ExecSuperUser;
+            cntxt_session_state_t _level = cntxt_session_state_t.t_LINK_SESSION_STAFF;
             switch (_level)
             {
-                case cntxt_session_state_t.ExecSuperUser:
-                case cntxt_session_state_t.ExecUltraUser:
-                case cntxt_session_state_t.ExecServiceEng:
+                case cntxt_session_state_t.t_LINK_SESSION_STAFF:
+                case cntxt_session_state_t.t_LINK_SESSION_ADMIN:
+                case cntxt_session_state_t.t_LINK_SESSION_READWRITE:
                     btHardwareVersionWrite.Visible = false;
                     btHardwareVersionRead.Location = btHardwareVersionWrite.Location;
                     break;
 
-                case cntxt_session_state_t.UserConnected:
-                case cntxt_session_state_t.UserLogined:
-                case cntxt_session_state_t.ExecUser:
+                case cntxt_session_state_t.t_LINK_SESSION_NONE:
+                case cntxt_session_state_t.t_LINK_SESSION_WAIT_4_PSSWRD:
+                case cntxt_session_state_t.t_LINK_SESSION_READONLY:
                     {
                         btHardwareVersionRead.Location = btnLoc;
                         return;
@@ -97,7 +97,7 @@ namespace PelleLin
             {
                 // Satellite modems get no hardware group, and their addresses never reach the
                 // write list.
-                if (_type == t_cbnt_ntwrk_dev_type.SatelliteModem)
+                if (_type == t_cbnt_ntwrk_dev_type.ALL)
                 {
                     continue;
                 }
@@ -147,7 +147,7 @@ namespace PelleLin
         /// </summary>
         private void Clear_OnConnectionChanged(object sender, ChangedEventArgs<t_ConnectionStat> e)
         {
-            if (e.New == t_ConnectionStat.Disconnected)
+            if (e.New == t_ConnectionStat.No)
             {
                 lstHardwareInfoGroup.Clear();
                 lstAllAdd.Clear();
@@ -163,7 +163,7 @@ namespace PelleLin
         {
             RequestManager.Launcher.Stop();
             RequestManager.Launcher.Clear();
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.PerformFirmwareVerReadRequest, new object[] { t_request_manager_req_holder_type.Peredacha2 }, null, null);
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.ALL_DEV_HARDWARE_VER_READ, new object[] { t_request_manager_req_holder_type.MAIN_FORM }, null, null);
             RequestManager.Launcher.Start();
         }
         /// <summary>
@@ -176,7 +176,7 @@ namespace PelleLin
             RequestManager.Launcher.Clear();
             for (int i = 0; i < lstAllAdd.Count; i++)
             {
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.PerformFirmwareVerWriteRequest, new object[] { lstAllAdd[i] }, null, null);
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_HARDWARE_VERSION_WRITE, new object[] { lstAllAdd[i] }, null, null);
             }
             RequestManager.Launcher.Start();
         }
@@ -187,15 +187,16 @@ namespace PelleLin
         /// </summary>
         public void InitLinkLauncherConnection()
         {
-            IPHostEntry host = Dns.GetHostEntry(Dns.GetHostName());
-            // Takes the third address of the local host entry, so the host must resolve to at
-            // least three addresses; with fewer, the index throws.
-            bool res = RequestManager.Init(t_lolevel_connection_type.kl3, host.AddressList[2].ToString(), socket_port_num);
+            // The launcher's address comes from the ip argument of pacs mode; without a valid one the
+            // third address of the local host entry is taken, as before.
+            IPAddress launcher_addr;
+            string addr = IPAddress.TryParse(launcher_ip, out launcher_addr) ? launcher_addr.ToString() : Dns.GetHostEntry(Dns.GetHostName()).AddressList[2].ToString();
+            bool res = RequestManager.Init(t_lolevel_connection_type.kl3, addr, socket_port_num);
             if (res == true)
             {
                 RequestManager.CancelAction();
                 Device.login_list.Clear();
-                RequestManager.GetSessionInfo(t_request_manager_req_holder_type.Peredacha2);
+                RequestManager.GetSessionInfo(t_request_manager_req_holder_type.MAIN_FORM);
             }
             else
             {
@@ -232,7 +233,7 @@ namespace PelleLin
                 Device_t.t_cbnt_session_info_struct _item = Device.login_list[i];
                 // The comparison is made on the raw byte value, so it depends on the numeric order
                 // of the session state enum.
-                if (_item.State > (byte)cntxt_session_state_t.UserLogined)
+                if (_item.State > (byte)cntxt_session_state_t.t_LINK_SESSION_WAIT_4_PSSWRD)
                 {
                     Panel pan = new Panel();
                     Label lbSysurname = new Label();
@@ -371,7 +372,7 @@ namespace PelleLin
         private void btn_get_session_info_click(object sender, EventArgs e)
         {
             Device.login_list.Clear();
-            RequestManager.GetSessionInfo(t_request_manager_req_holder_type.Peredacha2);
+            RequestManager.GetSessionInfo(t_request_manager_req_holder_type.MAIN_FORM);
         }
 
         /// <summary>
@@ -400,9 +401,9 @@ namespace PelleLin
         {
             switch ((CommSignature)(int)e.Value.Signature)
             {
-                case CommSignature.Ltm:
-                case CommSignature.Lbsi:
-                case CommSignature.Tm:
+                case CommSignature.DEV_ADV_STATES_READ:
+                case CommSignature.DEV_ADV_STATE_READ:
+                case CommSignature.DEV_EXT_STATES_READ:
                     if (e.Success == true)
                     {
                         this.Invoke(new MethodInvoker(delegate
@@ -456,11 +457,11 @@ namespace PelleLin
                         switch (activeBlockGroup_advState.BlockType)
                         {
                             
-                            case t_cbnt_ntwrk_dev_type.Undefined_BSI:
-                            case t_cbnt_ntwrk_dev_type.SatelliteModem:
+                            case t_cbnt_ntwrk_dev_type.NO_TYPE:
+                            case t_cbnt_ntwrk_dev_type.ALL:
                                 break;
 
-                            case t_cbnt_ntwrk_dev_type.PDM_CCMGroundsBSI:
+                            case t_cbnt_ntwrk_dev_type.CCM:
                                 // A string Tag marks a CCM state viewer. After handling it the
                                 // code breaks out, so such a control is never checked against the
                                 // relay or input tags.
@@ -476,10 +477,10 @@ namespace PelleLin
                                 {
                                     switch (relay_desc1.desc)
                                     {
-                                        case Device_t.RelayDriverStates_Desc.RelayCCM:
+                                        case Device_t.RelayDriverStates_Desc.relay_flags:
                                             PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateCCMDevState((Label)_cntrl, selected_Bsi_addr, relay_desc1);
                                             break;
-                                        case Device_t.RelayDriverStates_Desc.RelayRele:
+                                        case Device_t.RelayDriverStates_Desc.bRelay_state:
                                             PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateCCMReleState((Label)    _cntrl, selected_Bsi_addr);
                                             break;
                                         default:
@@ -498,33 +499,33 @@ namespace PelleLin
                                 {
                                     switch (input_desc1.desc)
                                     {
-                                        case Device_t.InputDriverStates_Desc.Scan:
+                                        case Device_t.InputDriverStates_Desc.input_state:
                                             PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateInputStateScan(_cntrl, _bsi_state, input_desc1);
                                             break;
-                                        case Device_t.InputDriverStates_Desc.Selftest_Input:
+                                        case Device_t.InputDriverStates_Desc.fault_state:
                                             PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateInputForSelftestStates(_cntrl, _bsi_state, input_desc1);
                                             break;
                                     }
                                 }
                                 break;
-                            case t_cbnt_ntwrk_dev_type.TM_SignLampBSI:
+                            case t_cbnt_ntwrk_dev_type.COMMON:
                                 {
                                     // For this block type the subtype comes from the address, and
                                     // it decides which driver states the controls show.
                                     t_cbnt_ntwrk_dev_subtype _subtype = Device_t.GetDeviceSubTypeFromDevAdd(selected_Bsi_addr);
                                     switch (_subtype)
                                     {
-                                        case t_cbnt_ntwrk_dev_subtype.Undefined:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
                                             break;
-                                        case t_cbnt_ntwrk_dev_subtype.DriverIO:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
                                             if (_cntrl.Tag is Device_t.InputDriverStates_Desc_struct input_desc2)
                                             {
                                                 switch (input_desc2.desc)
                                                 {
-                                                    case Device_t.InputDriverStates_Desc.Scan:
+                                                    case Device_t.InputDriverStates_Desc.input_state:
                                                         PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateInputStateScan(_cntrl, _bsi_state, input_desc2);
                                                         break;
-                                                    case Device_t.InputDriverStates_Desc.Selftest_Input:
+                                                    case Device_t.InputDriverStates_Desc.fault_state:
                                                         PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateInputForSelftestStates(_cntrl, _bsi_state, input_desc2);
                                                         break;
                                                 }
@@ -535,7 +536,7 @@ namespace PelleLin
                                                 PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateSysPwrCntrlStates(_cntrl, (Device_t.SysPwrCntrlStates_t)temp_utility_state);
                                             }
                                             break;
-                                        case t_cbnt_ntwrk_dev_subtype.RelayDriver:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
                                             if (_cntrl.Tag is Device_t.RelayDriverStates_Desc_struct)
                                             {
                                                 Device_t.UtilityStates temp_utility_state = _bsi_state.BlockUtilityStatesLst.Find(x => x is Device_t.RelayDriverStates_t);
@@ -547,7 +548,7 @@ namespace PelleLin
                                                 PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateSysPwrCntrlStates(_cntrl, (Device_t.SysPwrCntrlStates_t)temp_utility_state);
                                             }
                                             break;
-                                        case t_cbnt_ntwrk_dev_subtype.LpaWorkManager:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                                             if (_cntrl.Tag is Device_t.LpaWorkManagerStates_Desc)
                                             {
                                                 Device_t.UtilityStates temp_utility_state = _bsi_state.BlockUtilityStatesLst.Find(x => x is Device_t.LpaWorkManagerStates_t);
@@ -559,7 +560,7 @@ namespace PelleLin
                                                 PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateSysPwrCntrlStates(_cntrl, (Device_t.SysPwrCntrlStates_t)temp_utility_state);
                                             }
                                             break;
-                                        case t_cbnt_ntwrk_dev_subtype.FpaIndiDriver:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
                                             if (_cntrl.Tag is Device_t.FpaIndiDriverStates_Desc)
                                             {
                                                 Device_t.UtilityStates temp_utility_state = _bsi_state.BlockUtilityStatesLst.Find(x => x is Device_t.FpaIndiDriverStates);
@@ -576,10 +577,10 @@ namespace PelleLin
                                                 PelleLin.BlocksStateAdvansed.CommonStates.BlockStatesAdvansed_ShowAndUpdate_Common.UpdateSysPwrCntrlStates(_cntrl, (Device_t.SysPwrCntrlStates_t)temp_utility_state);
                                             }
                                             break;
-                                        case t_cbnt_ntwrk_dev_subtype.BlokIndikatsiiTablo:
-                                        case t_cbnt_ntwrk_dev_subtype.DstuDriver:
-                                        case t_cbnt_ntwrk_dev_subtype.RadioInterface:
-                                        case t_cbnt_ntwrk_dev_subtype.MP_Player:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OTHER:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_TEST:
+                                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_MM:
                                         // Subtypes with no driver view of their own only update
                                         // the power control state.
                                         default:
@@ -594,7 +595,7 @@ namespace PelleLin
                                     }
                                     break;
                                 }
-                            case t_cbnt_ntwrk_dev_type.DSP_ShosseReleBSI:
+                            case t_cbnt_ntwrk_dev_type.ERM:
                                 if (_cntrl.Tag is Device_t.RelayDriverStates_Desc_struct relay_desc2)
                                 {
                                     Device_t.UtilityStates temp_utility_state = _bsi_state.BlockUtilityStatesLst.Find(x => x is Device_t.RelayDriverStates_t);

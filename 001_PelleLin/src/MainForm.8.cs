@@ -6,11 +6,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using CommClassLib;
 using CommClassLib.Comm_client;
-using CommClassLib.ConfigStreaming;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
-using CommClassLib.ScriptsTests;
 using CommClassLib.Utils;
 using CommClassLib.ReportManager;
 using CommClassLib.ViewManager;
@@ -19,7 +17,6 @@ using System.Drawing;
 using System.Collections;
 using PelleLin.BlocksStateAdvansed.CommonStates;
 using PelleLin.Controls;
-using PelleLin.ConfigSpecTab;
 
 namespace PelleLin
 {
@@ -58,21 +55,21 @@ namespace PelleLin
                 bg.lst_settingsHolder[i].LineAdd(label_type, label_addr);
                 switch (bg.BlockType)
                 {
-                    case t_cbnt_ntwrk_dev_type.TYPE_ERM:
+                    case t_cbnt_ntwrk_dev_type.ERM:
                         {
                             pbCedarBird.Visible = false;
                             lbBirdsText.Visible = false;
                             BlockStatesAdvansed_ShowAndUpdate_Common.FillErmDevState(bg.lst_settingsHolder[i], addirstmp[i], Device);
                             break;
                         }
-                    case t_cbnt_ntwrk_dev_type.TYPE_COMMON:
+                    case t_cbnt_ntwrk_dev_type.COMMON:
                         {
                             pbCedarBird.Visible = false;
                             lbBirdsText.Visible = false;
                             BlockStatesAdvansed_ShowAndUpdate_Common.FillCommonDevState(bg.lst_settingsHolder[i], addirstmp[i], Device);
                             break;
                         }
-                    case t_cbnt_ntwrk_dev_type.TYPE_GCK:
+                    case t_cbnt_ntwrk_dev_type.CCM:
                         {
                             pbCedarBird.Visible = false;
                             lbBirdsText.Visible = false;
@@ -81,11 +78,11 @@ namespace PelleLin
                         }
                     // EDM and RRP blocks get only the address line, with no state rows and no
                     // placeholder text.
-                    case t_cbnt_ntwrk_dev_type.TYPE_EDM:
+                    case t_cbnt_ntwrk_dev_type.MM:
                         {
                             break;
                         }
-                    case t_cbnt_ntwrk_dev_type.TYPE_RRP:
+                    case t_cbnt_ntwrk_dev_type.RXTX:
                         {
                             break;
                         }
@@ -97,7 +94,7 @@ namespace PelleLin
                 }
                 // USO blocks get editable controls for any rights level above guest; others stay
                 // as the holder sets them.
-                if ((bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.TYPE_USO) && (Device.CurrentRightsLevelGet() != cntxt_session_state_t.CONSCOMM_GUEST))
+                if ((bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT) && (Device.CurrentRightsLevelGet() != cntxt_session_state_t.t_LINK_SESSION_READONLY))
                 {
                     bg.lst_settingsHolder[i].CntrlsEnable(true);
                 }
@@ -206,7 +203,7 @@ namespace PelleLin
         private void SendReqToRead101SettingsFromDev()
         {
             RequestManager.CancelAction();
-            RequestManager.GetIEC101Settings(t_request_manager_req_holder_type.RM_FIRST);
+            RequestManager.GetIEC101Settings(t_request_manager_req_holder_type.MAIN_FORM);
         }
 
         private void PlaceSettingControls(Panel pan)
@@ -281,8 +278,8 @@ namespace PelleLin
             ScriptMachine.ScriptFinished += delegate (object sender, ScriptResultArgs e) {
                 var sign = (CommSignature)e.Value.Signature;
                 this.Invoke((MethodInvoker)(() => {
-                    if (sign == CommSignature.ReadDevAddrs ||
-                        sign == CommSignature.ReadCbntNtwrkSpec)
+                    if (sign == CommSignature.DEV_INFO_READ ||
+                        sign == CommSignature.DEV_SPEC_READ)
                     {
                         cbLoopTest_Refill();
                     }
@@ -302,6 +299,56 @@ namespace PelleLin
 
         }
 
+        /// <summary>
+        /// Группы вкладки обслуживания по состоянию связи и уровню доступа: спецификация - с
+        /// уровня "чтение и запись", смена пароля - при подключении.
+        /// </summary>
+        private void tpRequests_Access()
+        {
+            bool connected = RequestManager.Connection == t_ConnectionStat.Good;
+            byte state = Device.session_info.State;
+            gbRequestSpec.Visible = connected && state >= 4 && state != 255;
+            gbPassword.Enabled = connected && state != 255;
+        }
+
+        private void tpRequests_Access(object sender, EventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(tpRequests_Access));
+            }
+            else
+            {
+                tpRequests_Access();
+            }
+        }
+
+        private void RequestsTab_Refresh(t_view_man_refresh_view_type _type)
+        {
+            switch (_type)
+            {
+                case t_view_man_refresh_view_type.view_man_refresh_view_types_all:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec:
+                    RefillAddrsComboboxes();
+                    break;
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_link_status:
+                    tpRequests_Access();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Перечень блоков для петлевой проверки: ВЧ-каналы и цифровые каналы из спецификации.
+        /// </summary>
+        private void cbLoopTest_Refill()
+        {
+            cbLoopTest_Dict.Clear();
+            foreach (byte addr in RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.RXTX))
+            {
+                cbLoopTest_Dict[GetBlockName(addr) + " №" + Device_t.GetBlockNum(addr)] = new object[] { addr };
+            }
+        }
+
         #region 101_log
 
         private void RM_ReadLogs_RequestTab(t_request_manager_req_holder_type holder)
@@ -313,7 +360,7 @@ namespace PelleLin
         private void ReadLogs_OnScriptFinished(object sender, ScriptResultArgs e)
         {
             // Only log-read scripts refresh the list; other finished scripts share this event.
-            if (e.Value.Signature == (uint)CommSignature.ReadDevLog)
+            if (e.Value.Signature == (uint)CommSignature.DEV_LOG_READ)
             {
                 this.Invoke((MethodInvoker)LogsListViewUpdate);
             }
@@ -384,7 +431,7 @@ namespace PelleLin
         {
             // Nothing is shown while disconnected; a specification that fails its data check
             // triggers an error box instead of a status text.
-            if (RequestManager.Connection != t_ConnectionStat.DISCONNECTED)
+            if (RequestManager.Connection != t_ConnectionStat.No)
             {
                 if (Device.CbntNtwrkSpec.IsDataCorrect)
                 {
@@ -407,13 +454,13 @@ namespace PelleLin
 
         private void RM_SpecStatusRead_RequestTab(object sender, ScriptResultArgs e)
         {
-            if (e.Value.Signature == (uint)CommSignature.ReadSpecLock)
+            if (e.Value.Signature == (uint)CommSignature.DEV_SPEC_READ)
             {
                 // Script completion events can arrive off the UI thread, so the label update is
                 // marshalled with Invoke.
                 this.Invoke((MethodInvoker)delegate
                 {
-                    RM_SpecStatusRead_RequestTab(t_request_manager_req_holder_type.RM_FIRST);
+                    RM_SpecStatusRead_RequestTab(t_request_manager_req_holder_type.MAIN_FORM);
                 });
             }
         }
@@ -483,7 +530,7 @@ namespace PelleLin
 
         private void ReqManager_From2DeviceReqClockSet(t_request_manager_req_holder_type holder)
         {
-            if (holder == t_request_manager_req_holder_type.RM_FIRST)
+            if (holder == t_request_manager_req_holder_type.MAIN_FORM)
             {
                 UpdateClock();
             }
@@ -491,7 +538,7 @@ namespace PelleLin
 
         private void ScriptMachine_ClockReaded(object sender, ValueEventArgs<Script> e)
         {
-            if ((e.Value.Signature == (uint)CommSignature.ReadTime) && (!this.IsDisposed))
+            if ((e.Value.Signature == (uint)CommSignature.DEV_TIME_READ) && (!this.IsDisposed))
             {
                 this.Invoke((MethodInvoker)delegate { UpdateClock(); });
             }
@@ -564,8 +611,8 @@ namespace PelleLin
             RequestManager.command_req(Device.MstrDevID.DevAddr, (ushort)(13), 0);
             RequestManager.WaitAnsw();
 
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.ReadCbntNtwrkSpec,
-                new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.RM_FIRST },
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_SPEC_GET,
+                new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.MAIN_FORM },
                 null,
                 null);
 
@@ -581,8 +628,8 @@ namespace PelleLin
                 RequestManager.command_req(Device.MstrDevID.DevAddr, (ushort)(14), 0);
                 RequestManager.WaitAnsw();
 
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.ReadCbntNtwrkSpec,
-                    new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.RM_FIRST },
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_SPEC_GET,
+                    new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.MAIN_FORM },
                     null,
                     null);
 
@@ -626,19 +673,19 @@ namespace PelleLin
             if (RequestManager.isReady())
             {
                 RequestManager.GetCommonCbntNetworkContextFromAll(
-                    t_request_manager_req_holder_type.RM_FIRST);
+                    t_request_manager_req_holder_type.MAIN_FORM);
             }
         }
 
         private void ReqManager_From2DeviceCommonContextRead(t_request_manager_req_holder_type holder)
         {
-            if (holder == t_request_manager_req_holder_type.RM_FIRST)
+            if (holder == t_request_manager_req_holder_type.MAIN_FORM)
             {
                 tv_cbnt_ntwrk_stat.Nodes.Clear();
                 List<TreeNode> contexts_nodes = new List<TreeNode>();
                 // ToArray takes a snapshot so the loop is not disturbed if the context list
                 // changes while the tree is built.
-                foreach (var node in Device.CbntNtwrkContexts.ToArray())
+                foreach (Device_t.CbntNtwrkContext node in Device.CbntNtwrkContexts.ToArray())
                 {
                     TreeNode nd = null;
                     byte addr = node.GetDeviceAdd();
@@ -762,7 +809,7 @@ namespace PelleLin
                 {
                     // Report generation errors are swallowed; the user gets no message if the file
                     // is not written.
-                    report_manager.GenerateDevInfoReport(sfd.FileName, t_dev_type.DEVICE_POST);
+                    report_manager.GenerateDevInfoReport(sfd.FileName, t_dev_type.t_dev_type_cedar2);
                 }
                 catch
                 {

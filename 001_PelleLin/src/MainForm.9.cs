@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using CommClassLib.Utils.Managers.Cbnt;
-using CommClassLib.Utils.Managers.Request;
 using CommClassLib.Device;
 using CommClassLib.Utils;
 using CommClassLib.SchEditor;
 using System.IO;
-using ExcelLibrary.BinaryFileFormat;
 using CommClassLib.UserControls;
-using CommClassLib.Utils.Managers.ComPort;
 using CommClassLib.Containers;
 using System.Drawing;
 using CommClassLib;
@@ -41,12 +37,12 @@ namespace PelleLin
                 for (int i = 0; i < 24; ++i)
                 {
                     List<byte> schKeys = SchParser.GetNumKeysFromNumRelay(i);
-                    ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(i);
-                    if (schKeys != null && logic != ValbelorComponents.LogicTypes.unknown)
+                    CommClassLib.ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(i);
+                    if (schKeys != null && logic != CommClassLib.ValbelorComponents.LogicTypes.NOKEYS)
                     {
                         int mod_num = 0;
                         int out_num = 0;
-                        ValbelorComponents.Numeration.GetClemNumFromRelNum(i, ref mod_num, ref out_num);
+                        CommClassLib.ValbelorComponents.Numeration.GetClemNumFromRelNum(i, ref mod_num, ref out_num);
                         // The item text starts with "KL" followed by the 1-based relay number and
                         // then a space and parenthesis, and lbSchEdRel_GetRelNum reads it back in
                         // that form; for example, "KL5 (m, o)" gives relay 4.
@@ -75,11 +71,11 @@ namespace PelleLin
 
                 int tmpCrd = newFormWindow.RelayNum;
 
-                ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
-                if (logic != ValbelorComponents.LogicTypes.and && logic != ValbelorComponents.LogicTypes.or)
+                CommClassLib.ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
+                if (logic != CommClassLib.ValbelorComponents.LogicTypes.AND && logic != CommClassLib.ValbelorComponents.LogicTypes.OR)
                 {
                     // Если логика реле ещё не задана (не И и не ИЛИ), то ставим И
-                    SchParser.SetLogicFromNumRelay(tmpCrd, ValbelorComponents.LogicTypes.and);
+                    SchParser.SetLogicFromNumRelay(tmpCrd, CommClassLib.ValbelorComponents.LogicTypes.AND);
                     SchDescriber.Describer = SchParser.GeneratePath();
                     // Every edit follows the same order: regenerate the describer from the parser,
                     // store it in the selected command, then push it into the matrix, so the list,
@@ -107,7 +103,7 @@ namespace PelleLin
             int tmpSelectRelNum = lbSchEdRel.SelectedIndex;
 
             int tmpCrd = lbSchEdRel_GetRelNum();
-            ValbelorComponents.LogicTypes logic = ValbelorComponents.LogicTypes.unknown;
+            CommClassLib.ValbelorComponents.LogicTypes logic = CommClassLib.ValbelorComponents.LogicTypes.NOKEYS;
             // Removing a relay means setting its logic to unknown, which drops it from the list on
             // the next refill.
             SchParser.SetLogicFromNumRelay(tmpCrd, logic);
@@ -161,13 +157,13 @@ namespace PelleLin
 
             if (isSchParserInit)
             {
-                ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(num);
+                CommClassLib.ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(num);
                 switch (logic)
                 {
-                    case ValbelorComponents.LogicTypes.or:
+                    case CommClassLib.ValbelorComponents.LogicTypes.OR:
                         s = "ИЛИ";
                         break;
-                    case ValbelorComponents.LogicTypes.and:
+                    case CommClassLib.ValbelorComponents.LogicTypes.AND:
                         s = "И";
                         break;
                     default:
@@ -187,10 +183,10 @@ namespace PelleLin
 
             int tmpCrd = lbSchEdRel_GetRelNum();
 
-            ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
+            CommClassLib.ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
             // Cycles through the enum values in declaration order, wrapping to the start and
             // skipping unknown and use_default, so only real logic types are ever set.
-            List<ValbelorComponents.LogicTypes> list = new List<ValbelorComponents.LogicTypes>((ValbelorComponents.LogicTypes[])Enum.GetValues(typeof(ValbelorComponents.LogicTypes)));
+            List<CommClassLib.ValbelorComponents.LogicTypes> list = new List<CommClassLib.ValbelorComponents.LogicTypes>((CommClassLib.ValbelorComponents.LogicTypes[])Enum.GetValues(typeof(CommClassLib.ValbelorComponents.LogicTypes)));
             int i = list.IndexOf(logic);
             do
             {
@@ -200,7 +196,7 @@ namespace PelleLin
                     ++i;
 
                 logic = list[i];
-            } while (logic == ValbelorComponents.LogicTypes.unknown || logic == ValbelorComponents.LogicTypes.use_default);
+            } while (logic == CommClassLib.ValbelorComponents.LogicTypes.NOKEYS || logic == CommClassLib.ValbelorComponents.LogicTypes.NONE);
             SchParser.SetLogicFromNumRelay(tmpCrd, logic);
             SchDescriber.Describer = SchParser.GeneratePath();
             CmdList[tmpSelectCmdNum] = SchDescriber;
@@ -228,7 +224,7 @@ namespace PelleLin
                 {
                     // если реле выбрано
                     List<byte> schKeys = SchEd_StringToKeys(tbSchEdRelGrp.Text);
-                    ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
+                    CommClassLib.ValbelorComponents.LogicTypes logic = SchParser.GetLogicFromNumRelay(tmpCrd);
                     SchParser.RewriteKeys(schKeys, tmpCrd, logic);
                     SchDescriber.Describer = SchParser.GeneratePath();
                     CmdList[tmpSelectCmdNum] = SchDescriber;
@@ -264,9 +260,9 @@ namespace PelleLin
             {
                 for (int i = 0; i < keys.Count - 1; ++i)
                 {
-                    res += ValbelorComponents.Numeration.GetNameKey(keys[i]).ToString() + " ";
+                    res += CommClassLib.ValbelorComponents.Numeration.GetNameKey(keys[i]).ToString() + " ";
                 }
-                res += ValbelorComponents.Numeration.GetNameKey(keys[keys.Count - 1]).ToString();
+                res += CommClassLib.ValbelorComponents.Numeration.GetNameKey(keys[keys.Count - 1]).ToString();
             }
             return res;
         }
@@ -275,7 +271,7 @@ namespace PelleLin
         {
             // Each MRM module gives 8 keys; key numbers the user enters at or above this count are
             // dropped silently.
-            int maximum = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.eMRM).Count * 8;
+            int maximum = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.MM).Count * 8;
             List<byte> keys = new List<byte>();
 
             for (int i = 0; i < text.Length; ++i)
@@ -329,7 +325,7 @@ namespace PelleLin
             }
             // The key dialog is told how many MRM modules there are, the same count that limits
             // key parsing.
-            int count = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.eMRM).Count;
+            int count = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.MM).Count;
             KeysDialog nkd = new KeysDialog(SchEd_StringToKeys(tb.Text), count);
             if (nkd.ShowDialog(this) == DialogResult.OK)
             {
@@ -354,7 +350,7 @@ namespace PelleLin
                 {
                     RequestManager.Launcher.Stop();
                     RequestManager.Launcher.Clear();
-                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.BeginGetCommMx, new object[] { t_request_manager_req_holder_type.FromDeviceReqCommMx });
+                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.MAIN_FORM });
                     RequestManager.Launcher.Start();
                     write_process = WriteSchOnDeviceProcess.get_final_schema_from_device;
                 }
@@ -362,7 +358,7 @@ namespace PelleLin
             // The timeout counts ticks only while the state has not changed since the last tick
             // and a set request is still the active handler; any change of state restarts the
             // count.
-            if (write_process == write_process_last && RequestManager.Worker.DoWorkHandler == t_req_worker_handler_type.BeginSetCommMx && write_process != WriteSchOnDeviceProcess.save_dev_schema_backup)
+            if (write_process == write_process_last && RequestManager.Worker.DoWorkHandler == t_req_worker_handler_type.COMM_MX_FOR_ALL_SET && write_process != WriteSchOnDeviceProcess.save_dev_schema_backup)
             {
                 timer_counter++;
                 // When the limit is reached, the pending request is cancelled and the process
@@ -382,7 +378,7 @@ namespace PelleLin
             }
             else
             {
-                List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.eECM);
+                List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
                 write_process_last = write_process;
                 timer_counter = 0;
                 // The allowed wait grows with the number of ECM modules; for example, with three
@@ -402,7 +398,7 @@ namespace PelleLin
         {
             RequestManager.Launcher.Stop();
             RequestManager.Launcher.Clear();
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.BeginGetCommMx, new object[] { t_request_manager_req_holder_type.FromDeviceReqCommMx });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.MAIN_FORM });
             RequestManager.Launcher.Start();
         }
 
@@ -419,7 +415,7 @@ namespace PelleLin
             {
                 case WriteSchOnDeviceProcess.no_compare:
                     {
-                        List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.eECM);
+                        List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
                         // With no ECM addresses there is nothing to write to, so the user is
                         // offered a fresh read of the network specification instead.
                         if (addr_lst.Count > 0)
@@ -430,7 +426,7 @@ namespace PelleLin
                                 MessageBox.Show("Подождите, сейчас я считаю схему с устройства, чтобы сделать бэкап.", "Мне нужно немного времени.");
                                 RequestManager.Launcher.Stop();
                                 RequestManager.Launcher.Clear();
-                                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.BeginGetCommMx, new object[] { t_request_manager_req_holder_type.FromDeviceReqCommMx });
+                                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.MAIN_FORM });
                                 RequestManager.Launcher.Start();
                             }
                             else
@@ -456,7 +452,7 @@ namespace PelleLin
                                 RequestManager.CancelAction();
                                 RequestManager.Launcher.Stop();
                                 RequestManager.Launcher.Clear();
-                                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.BeginGetCbntNtwrkSpec, new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.FromDeviceReqCommMx });
+                                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_SPEC_GET, new object[] { Device.MstrDevID.DevAddr, t_request_manager_req_holder_type.MAIN_FORM });
                                 RequestManager.Launcher.Start();
                             }
                         }
@@ -489,7 +485,7 @@ namespace PelleLin
                         
                         if (MessageBox.Show("Сейчас схема будет записана в шкаф. Перед этим он будет выведен из работы. Продолжим?", "Запись в шкаф", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.eECM);
+                            List<byte> addr_lst = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
                             List<byte> with_schemas = new List<byte>();
                             List<byte> without = new List<byte>();
                             bool compl_compare = true;
@@ -570,7 +566,7 @@ namespace PelleLin
                                     commMx.DeviceCommMxSet(Device, df);
                                     RequestManager.Launcher.Stop();
                                     RequestManager.Launcher.Clear();
-                                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.BeginSetCommMx, new object[0]);
+                                    RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.COMM_MX_FOR_ALL_SET, new object[0]);
                                     RequestManager.Launcher.Start();
                                     write_process = WriteSchOnDeviceProcess.final_schema_go_to_device;
                                 }
@@ -623,7 +619,7 @@ namespace PelleLin
                         {
                             // Sets which serialized fields are accepted, based on the MIR device
                             // IDs, before the file content is copied into the device model.
-                            Device_t.DevID[] min_versions = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.eMIR);
+                            Device_t.DevID[] min_versions = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ERM);
                             List<Type> typs = new List<Type>();
                             typs.Add(typeof(CommClassLib.Device.Device_t.t_erm_pa_comm_mx_v2_struct[][]));
                             typs.Add(typeof(DeviceCommMx.CommMxByteArray));
@@ -666,11 +662,11 @@ namespace PelleLin
                             df.extraTypes = Device_t.GetSupportedSerializeableTypes();
                             cnt.SerializeTime = DateTime.Now;
                             cnt.User = new string(Device.session_info.cbnt_worker_surname);
-                            cnt.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.eMIR);
+                            cnt.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ERM);
                             // The kedr2sch container records the time, the operator's surname and
                             // the MIR IDs that LoadFromFile uses when reading the file back.
-                            cnt.DevType = t_cbnt_ntwrk_dev_type.NetworkType;
-                            cnt.ContainerType = t_ContainerType.UstuzSettings;
+                            cnt.DevType = t_cbnt_ntwrk_dev_type.ALL;
+                            cnt.ContainerType = t_ContainerType.t_CBNT_SAVED_STATE;
                             cnt.Info = new object[] { _commMxSave.comm_mx, scm.comm_mx };
 
                             df.SaveSCH2CompressedXml(ref cnt, sfd);
@@ -750,9 +746,22 @@ namespace PelleLin
             return check;
         }
 
+        /// <summary>
+        /// Переносит описатель команды из CmdList в матрицу коммутации (обратно AddCmdFromDeviceCommMx).
+        /// </summary>
+        private void Cmd2CommMx(int _cmd_num)
+        {
+            if (commMx == null || _cmd_num < 0 || _cmd_num >= CmdList.Count)
+            {
+                return;
+            }
+            CmdDescrStruct cds = CmdList[_cmd_num];
+            commMx.comm_mx.data[cds.NumMod][cds.NumCmd].sw_str = cds.Describer;
+        }
+
         public void SetCmdList(List<CmdDescrStruct> cmd_lst)
         {
-            cmd_lst.Sort(new ValbelorComponents.CmdStrct_SortByOrder());
+            cmd_lst.Sort(new CommClassLib.ValbelorComponents.CmdStrct_SortByOrder());
             SchContainer.SetCmdList(cmd_lst);
         }
 
@@ -771,8 +780,8 @@ namespace PelleLin
                     AddCmdFromDeviceCommMx();
                     CbntNtwrkSpec.NtwrkSpecFromDeviceSet(Device, df);
                     byte[] ecm, mrm;
-                    ecm = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.eECM).ToArray();
-                    mrm = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.eMRM).ToArray();
+                    ecm = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.ERM).ToArray();
+                    mrm = CbntNtwrkSpec.GetAddList(RequestManager, t_cbnt_ntwrk_dev_type.MM).ToArray();
                 }
             }
             else

@@ -3,29 +3,18 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
 using System.Drawing;
-using CommClassLib.Tasks;
 using CommClassLib.Utils;
 using CommClassLib.Utils.Observable;
 using CommClassLib.Controls;
-using CommClassLib.Transport;
-using CommClassLib.Transport.Allocation;
 using System.Collections.Generic;
 using System.Linq;
 using CommClassLib.Device.DevDataTypes;
-using CommClassLib.Device.Device0x19;
 using CommClassLib.RequestManager;
 using CommClassLib.ReportManager;
-using CommClassLib.Device.Device0x22;
-using CommClassLib.ReportManager.ReportForms;
 using CommClassLib.ViewManager;
 using CommClassLib.Scripts;
 using CommClassLib.Device;
-using CommClassLib.Logging;
-using CommClassLib.Table;
-using CommClassLib.Cache;
-using PelleLin.GUI.Forms;
 using PelleLin.Properties;
-using CommClassLib.Device.DevDataTypesEx;
 using PelleLin.Forms.Configurator;
 
 namespace PelleLin
@@ -57,7 +46,7 @@ namespace PelleLin
         // with a live transport nothing is closed at this point.
         if (RequestManager.Client.Transport == null)
           {
-          RequestManager.CloseSession(t_request_manager_req_holder_type.t_sys);
+          RequestManager.CloseSession(t_request_manager_req_holder_type.MAIN_FORM);
           }
         }
       // Sets the closing flag before the diagnostic window is disposed, so code that checks it
@@ -90,7 +79,7 @@ namespace PelleLin
     #region запись настроек [PelleLin.MainForm]
     private void btWriteSettings_Click(object sender, EventArgs e)
       {
-      if (RequestManager.Connection == t_ConnectionStat.t_connected)
+      if (RequestManager.Connection == t_ConnectionStat.Good)
         {
         btWriteSettings_SetCommonValues();
         tcSettings.Focus();
@@ -156,11 +145,11 @@ namespace PelleLin
           RequestManager.Launcher.Clear();
           RequestManager.Launcher.AddAction(
             RequestManager,
-            t_req_worker_handler_type.t_blank_clear,
+            t_req_worker_handler_type.DEV_INFO_CLEAR,
             new object[] { false }, null, null);
           RequestManager.Launcher.AddAction(
             RequestManager,
-            t_req_worker_handler_type.t_settings_write,
+            t_req_worker_handler_type.DEV_SETTINGS_SET,
             new object[0], null, null);
           RequestManager.Launcher.Start();
           }
@@ -179,9 +168,9 @@ namespace PelleLin
         {
         foreach (IFieldControl field in fields)
           {
-          if (field is FieldControl.FieldControlGrp)
+          if (field is CommClassLib.Controls.FieldControl.FieldControlGrp)
             {
-            WriteFields((field as FieldControl.FieldControlGrp).Fields);
+            WriteFields((field as CommClassLib.Controls.FieldControl.FieldControlGrp).Fields);
             }
           else if (field is IFieldControlValue)
             {
@@ -268,7 +257,7 @@ namespace PelleLin
     private void обновитьСостояниеToolStripMenuItem_Click(object sender, EventArgs e)
       {
 
-      RequestManager.OnStartContextRead(t_request_manager_req_holder_type.t_sys);
+      RequestManager.OnStartContextRead(t_request_manager_req_holder_type.MAIN_FORM);
       }
 
     private void подключитьсяToolStripMenuItem_Click(object sender, LinkLabelLinkClickedEventArgs e)
@@ -281,16 +270,16 @@ namespace PelleLin
       CommClassLib.Utils.t_status ls = RequestManager.LinkStatus;
       switch (ls)
         {
-        case CommClassLib.Utils.t_status.opening:
-        case CommClassLib.Utils.t_status.starting:
-        case CommClassLib.Utils.t_status.ready_nologin:
+        case CommClassLib.Utils.t_status.status_busy:
+        case CommClassLib.Utils.t_status.status_ready:
+        case CommClassLib.Utils.t_status.status_success:
           // Running scripts are broken off and a pending variable-mode action is cancelled until
           // none is left, so the disconnect sequence queued below starts from an idle state.
           while (ScriptMachine.Stack.Count > 0)
             {
             ScriptMachine.Break();
             }
-          while(RequestManager.Mode == RequestManager_t.t_mode.variable)
+          while(RequestManager.Mode == RequestManager_t.t_mode.processing)
             {
             RequestManager.CancelAction();
             }
@@ -303,10 +292,10 @@ namespace PelleLin
           break;
         // In the closed and login states the button opens the registration form modally and does
         // not start the link itself.
-        case CommClassLib.Utils.t_status.close:
-        case CommClassLib.Utils.t_status.login:
+        case CommClassLib.Utils.t_status.status_none:
+        case CommClassLib.Utils.t_status.status_error:
           view_manager.ShowForm(this,
-            new ViewManFormKeyInfo(t_view_man_form_designation.t_modal, "RegForm", typeof(RegForm)), true);
+            new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), true);
           break;
         }
       }
@@ -557,7 +546,7 @@ namespace PelleLin
 
     private void Button21_Click(object sender, EventArgs e)
       {
-      settingsLimitsManager.GetMin(Device_t.enum_rxtx_hf_settings_identity.ck_setting_type_50_inemr_protocol_30);
+      settingsLimitsManager.GetMin(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE);
       }
 
     private void РедакторПредельныхЗначенийНастроекToolStripMenuItem_Click(object sender, EventArgs e)
@@ -641,7 +630,7 @@ namespace PelleLin
 
       switch ((cntxt_session_state_t)Device.session_info.State)
         {
-        case cntxt_session_state_t.cntxt_session_state_02_user_logged_face_avail_but_device_not_ident:
+        case cntxt_session_state_t.t_LINK_SESSION_READONLY:
           if (tabControl1.TabPages.Contains(tabLog))
             {
             tabControl1.TabPages.Remove(tabLog);
@@ -651,7 +640,7 @@ namespace PelleLin
             tabControl1.TabPages.Remove(tpFW);
             }
           break;
-        case cntxt_session_state_t.cntxt_session_state_03_all_fine:
+        case cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES:
           if (tabControl1.TabPages.Contains(tabLog))
             {
             tabControl1.TabPages.Remove(tabLog);
@@ -661,9 +650,9 @@ namespace PelleLin
             tabControl1.TabPages.Remove(tpFW);
             }
           break;
-        case cntxt_session_state_t.cntxt_session_state_05_dissability_update_with_other_tur:
+        case cntxt_session_state_t.t_LINK_SESSION_ADMIN:
           break;
-        case cntxt_session_state_t.cntxt_session_state_06_demand_old_level_password:
+        case cntxt_session_state_t.t_LINK_SESSION_STAFF:
           break;
         default:
           if (tabControl1.TabPages.Contains(tabLog))
@@ -675,7 +664,7 @@ namespace PelleLin
 
       // The requests tab is placed right after the blank tab from state 2 upward and removed below
       // it; IndexOf returns -1 if the blank tab is gone, which makes the insert index 0.
-      if (Device.session_info.State >= (byte)cntxt_session_state_t.cntxt_session_state_02_user_logged_face_avail_but_device_not_ident)
+      if (Device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_READONLY)
         {
         if (!tabControl1.TabPages.Contains(tabP_Requests))
           {
@@ -692,7 +681,7 @@ namespace PelleLin
         }
 
       // The testing tab is shown only from state 3 upward and is added at the end.
-      if (Device.session_info.State >= (byte)cntxt_session_state_t.cntxt_session_state_03_all_fine)
+      if (Device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES)
         {
         if (!tabControl1.TabPages.Contains(tabP_Testing))
           {
@@ -736,14 +725,14 @@ namespace PelleLin
 
     private void btReadHWRP_Click(object sender, EventArgs e)
       {
-      if (RequestManager.Connection == t_ConnectionStat.t_connected)
+      if (RequestManager.Connection == t_ConnectionStat.Good)
         {
         // The launcher is stopped but not cleared, so earlier actions still queued run along with
         // this read.
         RequestManager.Launcher.Stop();
         RequestManager.Launcher.AddAction(
           RequestManager,
-          t_req_worker_handler_type.t_read_hw_rp_data,
+          t_req_worker_handler_type.DEV_HWRP_READ,
           new object[0], null, null);
         RequestManager.Launcher.Start();
         }
@@ -755,7 +744,7 @@ namespace PelleLin
 
     private void btWriteHWRP_Click(object sender, EventArgs e)
       {
-      if (RequestManager.Connection == t_ConnectionStat.t_connected)
+      if (RequestManager.Connection == t_ConnectionStat.Good)
         {
         ReadActiveGroupHWRP();
         RequestManager.Launcher.Stop();
@@ -764,12 +753,12 @@ namespace PelleLin
         RequestManager.Launcher.Clear();
         RequestManager.Launcher.AddAction(
           RequestManager,
-          t_req_worker_handler_type.t_hwrp_source_read,
+          t_req_worker_handler_type.DEV_HWRP_READ,
           new object[0], null, null);
         RequestManager.Launcher.AddAction(
           RequestManager,
-          t_req_worker_handler_type.t_hwrp_source_write,
-          new object[] { (byte)81, t_request_manager_req_holder_type.t_sys }, null, null);
+          t_req_worker_handler_type.DEV_HWRP_WRITE,
+          new object[0], null, null);
         RequestManager.Launcher.Start();
         }
       else

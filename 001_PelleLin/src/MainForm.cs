@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CommClassLib.Utils;
 using CommClassLib.Device;
-using CommClassLib.WindowsForms;
 using System.Linq;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
@@ -11,8 +10,6 @@ using CommClassLib.ErrorsAndWarnings;
 using PelleLin.BlockHwrpShow;
 using PelleLin.Controls;
 using PelleLin.BlockSettings.BlockSettingsRead;
-using PelleLin.BlockSettings.BlockSettingsWrite;
-using CommClassLib.Messages;
 using CommClassLib.ViewManager;
 using System.Drawing;
 
@@ -28,14 +25,14 @@ namespace PelleLin
             {
                 if(lst_block_group_hwrp[i] == sender)
                 {
-                    if (RequestManager.Connection == t_ConnectionStat.ESTABLISHED)
+                    if (RequestManager.Connection == t_ConnectionStat.Good)
                     {
                         // The launcher is stopped while the read action is queued and then started
                         // again.
                         RequestManager.Launcher.Stop();
                         RequestManager.Launcher.AddAction(RequestManager,
-                            t_req_worker_handler_type.REQ_FROM_DEVICE_DEV_SETTINGS_READ,
-                            new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS }
+                            t_req_worker_handler_type.DEV_SETTINGS_READ,
+                            new object[1] { t_request_manager_req_holder_type.MAIN_FORM }
                             );
                         RequestManager.Launcher.Start();
                     }
@@ -80,11 +77,11 @@ namespace PelleLin
         {
             switch(_type)
             {
-                case t_view_man_refresh_view_type.RVM_REFRESH_2_INIT:
-                case t_view_man_refresh_view_type.RVM_REFRESH_BLOCK_LISTS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_types_all:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec:
                     LstBlockHWRPFill(Device);
                     break;
-                case t_view_man_refresh_view_type.RVM_REFRESH_FIRMVARE_STATUS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_types_fw:
                     foreach (var item in lst_block_group_hwrp)
                     {
                         item.UpdateFirmwareVer();
@@ -127,11 +124,11 @@ namespace PelleLin
                 {
                     switch (activeBlockGroup_hwrp?.BlockType)
                     {
-                        case t_cbnt_ntwrk_dev_type.RX_BLOCK_BSI2:
+                        case t_cbnt_ntwrk_dev_type.RXTX:
                             // RX groups read high-frequency calibrations for the high-frequency
                             // subtype and digital ones for any other subtype; LPA groups are read
                             // only for the LPA subtype, and other block types are not read.
-                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.RX_BLOCK_BSI2_HIGH_FREQ)
+                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                             {
                                 BlockSettingsRead_HfHWRP.ReadAllHfHWRPValues(activeBlockGroup_hwrp, Device);
                             }
@@ -140,8 +137,8 @@ namespace PelleLin
                                 BlockSettingsRead_DgtlHWRP.ReadAllDgtlRxHWRPValues(activeBlockGroup_hwrp, Device);
                             }
                             break;
-                        case t_cbnt_ntwrk_dev_type.LPA_BLOCK_BSI2:
-                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.LPA_BLOCK_BSI2_LPA)
+                        case t_cbnt_ntwrk_dev_type.COMMON:
+                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
                             {
                                 BlockSettingsRead_LpaHWRP.ReadAllLpaHWRPValues(activeBlockGroup_hwrp, Device);
                             }
@@ -167,7 +164,7 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.RVM_GET_ERR_AND_WARN_SETTINGS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_settings_load_from_hdd:
                     if (activeBlockGroup_hwrp != null)
                     {
                         UpdateHWRP(activeBlockGroup_hwrp);
@@ -244,7 +241,7 @@ namespace PelleLin
 
         private void RM_HWRPReadAfterSet(t_request_manager_req_holder_type holder)
         {
-            if(activeBlockGroup_hwrp?.BlockType == t_cbnt_ntwrk_dev_type.FREQUENCY_OUTPUT_BLOCK_BSI2)
+            if(activeBlockGroup_hwrp?.BlockType == t_cbnt_ntwrk_dev_type.MM)
             {
                 UpdateHWRP(activeBlockGroup_hwrp);
             }
@@ -273,7 +270,7 @@ namespace PelleLin
 
                     // Frequency-output blocks get an empty holder here; the calibration rows below
                     // are built only for other block types.
-                    if (bg.BlockType != t_cbnt_ntwrk_dev_type.FREQUENCY_OUTPUT_BLOCK_BSI2)
+                    if (bg.BlockType != t_cbnt_ntwrk_dev_type.MM)
                     {
                         BlockSettingsAbstract bsa = null;
                         if (Device.DictBlockStructureVersion.ContainsKey(lst_bsi[i]))
@@ -320,18 +317,18 @@ namespace PelleLin
 
                             switch (bg.BlockType)
                             {
-                                case t_cbnt_ntwrk_dev_type.RX_BLOCK_BSI2:
-                                    if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.RX_BLOCK_BSI2_DIGITAL)
+                                case t_cbnt_ntwrk_dev_type.RXTX:
+                                    if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                                     {
                                         BlockHWRPShow_RxDGTL.FillRxDgtlHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device);
                                     }
-                                    else if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.RX_BLOCK_BSI2_HIGH_FREQ)
+                                    else if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                                     {
                                         BlockHWRPShow_RxHF.FillRxHfHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device);
                                     }
                                     break;
-                                case t_cbnt_ntwrk_dev_type.LPA_BLOCK_BSI2:
-                                    if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.LPA_BLOCK_BSI2_LPA)
+                                case t_cbnt_ntwrk_dev_type.COMMON:
+                                    if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
                                     {
                                         BlockHWRPShow_LPA.FillRxLPAHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device, ButtonCalibLPA_Click);
                                     }
@@ -363,18 +360,18 @@ namespace PelleLin
                     var set = settingsDict[lst_bsi[i]];
                     switch (bg.BlockType)
                     {
-                        case t_cbnt_ntwrk_dev_type.RX_BLOCK_BSI2:
-                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.RX_BLOCK_BSI2_DIGITAL)
+                        case t_cbnt_ntwrk_dev_type.RXTX:
+                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                             {
                                 BlockHWRPShow_RxDGTL.UpdateRxDgtlHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device);
                             }
-                            else if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.RX_BLOCK_BSI2_HIGH_FREQ)
+                            else if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                             {
                                 BlockHWRPShow_RxHF.UpdateLPAHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device);
                             }
                             break;
-                        case t_cbnt_ntwrk_dev_type.LPA_BLOCK_BSI2:
-                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.LPA_BLOCK_BSI2_LPA)
+                        case t_cbnt_ntwrk_dev_type.COMMON:
+                            if (bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
                             {
                                 BlockHWRPShow_LPA.UpdateLpaHWRP(bg.lst_settingsHolder[i], lst_bsi[i], Device);
                             }
@@ -390,9 +387,85 @@ namespace PelleLin
             HWRP_pan.Controls.Clear();
             HWRP_pan.Controls.Add(activeBlockGroup_hwrp.lst_settingsHolder[activeBlockGroup_hwrp.GetNumSelectedBsi()]);
         }
+
+        private void InitBlockHWRP()
+        {
+            view_manager.RefreshViewDelegate += BlockIndiRefresh_HWRP;
+        }
+
+        /// <summary>
+        /// Список групп блоков вкладки калибровок: по одной группе на тип и подтип блока.
+        /// </summary>
+        private void LstBlockHWRPFill(Device_t _dev)
+        {
+            lst_block_group_hwrp.Clear();
+            activeBlockGroup_hwrp = null;
+            foreach (byte addr in _dev.GetActualAddrs())
+            {
+                t_cbnt_ntwrk_dev_subtype _subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+                t_cbnt_ntwrk_dev_type _type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
+                BlocksGroup bg = lst_block_group_hwrp.Find(p => p.BlockType == _type && p.BlockSubtype == _subtype);
+                if (bg == null)
+                {
+                    bg = new BlocksGroup(_dev, _type, _subtype, panHWRPList.Width - DRGB_RIGHT_MARGIN);
+                    lst_block_group_hwrp.Add(bg);
+                }
+                bg.Add_BSI(addr, 0);
+            }
+
+            panHWRPList.Controls.Clear();
+            int y = DRGB_START_Y;
+            foreach (BlocksGroup bg in lst_block_group_hwrp)
+            {
+                bg.SetDogrbLocation(new Point(DRGB_START_X, y));
+                y += DRGB_HSPACE + DRGB_HEIGHT;
+                panHWRPList.Controls.Add(bg);
+                bg.OnMouseClickDelegate += dgrbListHWRP_MouseClick;
+                bg.OnChangeBSISelectDelegate += BSI_HWRP_ChangeSelect;
+            }
+        }
+
+        private void MainForm_HWRPControlsShowHide(int _state)
+        {
+            // Запись калибровок - с уровня доступа "чтение и запись" (состояние 4)
+            btWriteHWRP.Enabled = _state >= 4 && _state <= 6;
+        }
         #endregion
 
         #region SETTINGS
+        /// <summary>
+        /// Положение МИР/МУ в шкафу должно совпадать с номером блока по его адресу; расхождение
+        /// исправляется в настройках и показывается предупреждением.
+        /// </summary>
+        private void MmErmLocationCheckAndFix()
+        {
+            List<byte> lst_fixed = new List<byte>();
+            DeviceSettingsDict actual_settings = Device.GetActualSettings();
+            foreach (var item in actual_settings)
+            {
+                byte addr = item.Key;
+                t_cbnt_ntwrk_dev_type _type = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
+                if ((_type != t_cbnt_ntwrk_dev_type.ERM && _type != t_cbnt_ntwrk_dev_type.MM) || item.Value == null)
+                {
+                    continue;
+                }
+                byte location;
+                byte block_num = Device_t.GetBlockNum_b(addr);
+                if (item.Value.TryGetSettingsByte(out location, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1) && location != block_num)
+                {
+                    item.Value.SetSettingsValueFromObject(block_num, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
+                    lst_fixed.Add(addr);
+                }
+            }
+            if (lst_fixed.Count > 0)
+            {
+                warningsIndicate.TroubleOccured((int)WarningsIndicate.WarningsCodes.MmErmWrongLocation, lst_fixed);
+            }
+            else
+            {
+                warningsIndicate.RemoveTrouble((int)WarningsIndicate.WarningsCodes.MmErmWrongLocation);
+            }
+        }
         private void InitTabSettings()
         {
             RequestManager.From2DeviceReqSettingsSetDelegate += RM_SettingsRead;
@@ -406,15 +479,15 @@ namespace PelleLin
             RequestManager.From2DeviceReqSettingsReadAfterSetDelegate += RM_SettingsReadAfterSet;
             view_manager.RefreshViewDelegate += ViewSettingsRefresh;
 
-            warningsIndicate.DelegateSet((int)eSettingsEanWarningFlags.MM_ERM_LOCATION_WRONG, onWarningMarkerMmErmLocationWrongClick);
-            warningsIndicate.DelegateSet((int)eSettingsEanWarningFlags.PROPERTIES_IS_NOT_READ, onWarningMarkerPropertiesIsNotReadClick);
+            warningsIndicate.DelegateSet((int)WarningsIndicate.WarningsCodes.MmErmWrongLocation, onWarningMarkerMmErmLocationWrongClick);
+            warningsIndicate.DelegateSet((int)WarningsIndicate.WarningsCodes.PropertiesIsNotRead, onWarningMarkerPropertiesIsNotReadClick);
         }
 
         void ViewSettingsRefresh(t_view_man_refresh_view_type _type)
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.RVM_GET_ERR_AND_WARN_SETTINGS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_settings_load_from_hdd:
                     if (activeBlockGroup_settings != null)
                     {
                         UpdateSettings(activeBlockGroup_settings);
@@ -608,7 +681,7 @@ namespace PelleLin
                 // touched; other script signatures are ignored.
                 case 0x000000f:
                     this.Invoke(new MethodInvoker(() => {
-                        RM_SettingsRead(t_request_manager_req_holder_type.HOLDER_SETINGS);
+                        RM_SettingsRead(t_request_manager_req_holder_type.MAIN_FORM);
                     }));
                     break;
             }
@@ -618,7 +691,7 @@ namespace PelleLin
         {
             // Only LPA block addresses are checked for missing firmware, structure and board
             // versions.
-            var lst_lpa_addr = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.LPA_BLOCK_BSI2);
+            var lst_lpa_addr = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.COMMON);
             tSDDBAttention.DropDownItems.Clear();
 
             foreach (byte addr in lst_lpa_addr)
@@ -700,7 +773,7 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.RVM_REFRESH_BLOCK_LISTS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec:
                     DropDownAttentionFill();
                     break;
 
@@ -710,10 +783,10 @@ namespace PelleLin
         private void RM_SettingsErrorCheck(t_request_manager_req_holder_type holder)
         {
             List<byte> lst_addr_war_props_not_read = new List<byte>();
-            var lst_components_addr = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.LPA_BLOCK_BSI2);
+            var lst_components_addr = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.COMMON);
             // Properties are checked for both LPA and TX blocks; any address without properties
             // raises one warning that lists all such addresses.
-            lst_components_addr.AddRange(RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.TX_BLOCK_BSI2));
+            lst_components_addr.AddRange(RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.RXTX));
 
             foreach (byte addr in lst_components_addr)
             {
@@ -724,15 +797,29 @@ namespace PelleLin
             }
             if (lst_addr_war_props_not_read.Count > 0)
             {
-                warningsIndicate.TroubleOccured((int)eSettingsEanWarningFlags.PROPERTIES_IS_NOT_READ, lst_addr_war_props_not_read);
+                warningsIndicate.TroubleOccured((int)WarningsIndicate.WarningsCodes.PropertiesIsNotRead, lst_addr_war_props_not_read);
             }
             else
             {
-                warningsIndicate.RemoveTrouble((int)eSettingsEanWarningFlags.PROPERTIES_IS_NOT_READ);
+                warningsIndicate.RemoveTrouble((int)WarningsIndicate.WarningsCodes.PropertiesIsNotRead);
             }
         }
 
         #region Error/Warning MarkerClick
+        void onWarningMarkerMmErmLocationWrongClick(object sender, EventArgs e)
+        {
+            // Значения уже исправлены - предупреждение только снимается
+            warningsIndicate.RemoveTrouble((int)WarningsIndicate.WarningsCodes.MmErmWrongLocation);
+        }
+
+        void onWarningMarkerPropertiesIsNotReadClick(object sender, EventArgs e)
+        {
+            if (RequestManager.Connection == t_ConnectionStat.Good && ScriptMachine.ShowBreakDialog())
+            {
+                ScriptMachine.Queue(CommScripts.ReadProperties());
+            }
+        }
+
         void onAttentionMarkerClick(object sender, EventArgs e)
         {
             if(MessageBox.Show
@@ -750,15 +837,15 @@ namespace PelleLin
                 for (int i = 0; i < 3; i++)
                 {
                     RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_FIRMVARE_VER_READ,
-                        new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS }
+                        t_req_worker_handler_type.ALL_DEV_FIRMWARE_VER_READ,
+                        new object[1] { t_request_manager_req_holder_type.MAIN_FORM }
                         );
                     RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_HARDWARE_VER_READ,
-                        new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS }
+                        t_req_worker_handler_type.ALL_DEV_HARDWARE_VER_READ,
+                        new object[1] { t_request_manager_req_holder_type.MAIN_FORM }
                         );
                     RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_SYSTEM_DEV_STRUCT_VER_READ,
+                        t_req_worker_handler_type.VERSION_STRUCT_GET_FOR_ALL,
                         new object[0]
                         );
                 }
@@ -779,20 +866,20 @@ namespace PelleLin
                 for (int i = 0; i < 3; i++)
                 {
                     RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_FIRMVARE_VER_READ,
-                        new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS }
+                        t_req_worker_handler_type.ALL_DEV_FIRMWARE_VER_READ,
+                        new object[1] { t_request_manager_req_holder_type.MAIN_FORM }
                         );
                     RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_HARDWARE_VER_READ,
-                        new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS }
+                        t_req_worker_handler_type.ALL_DEV_HARDWARE_VER_READ,
+                        new object[1] { t_request_manager_req_holder_type.MAIN_FORM }
                         );
                 }
 
                 // The device description request is queued once, after the repeated version
                 // requests.
                 RequestManager.Launcher.AddAction(RequestManager,
-                        t_req_worker_handler_type.REQ_FROM_DEVICE_DEV_DESCRIPTION_READ,
-                        new object[1] { t_request_manager_req_holder_type.HOLDER_SETINGS });
+                        t_req_worker_handler_type.COMMON_DEV_GET_UTIL_DESCRIPTION,
+                        new object[1] { t_request_manager_req_holder_type.MAIN_FORM });
                 RequestManager.Launcher.Start();
             }
         }
@@ -804,7 +891,7 @@ namespace PelleLin
 
         private void RM_SettingsReadAfterSet(t_request_manager_req_holder_type holder)
         {
-            if(activeBlockGroup_settings?.BlockType == t_cbnt_ntwrk_dev_type.FREQUENCY_OUTPUT_BLOCK_BSI2)
+            if(activeBlockGroup_settings?.BlockType == t_cbnt_ntwrk_dev_type.MM)
             {
                 UpdateSettings(activeBlockGroup_settings);
             }

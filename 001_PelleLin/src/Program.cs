@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Forms;
 using CommClassLib.ViewManager;
 using CommClassLib.Utils;
-using CommClassLib.Protocols;
 using System.Threading.Tasks;
 using System.Threading;
 using PelleLin.Properties;
@@ -216,9 +215,9 @@ namespace PelleLin
 
             recovery_manager.PathToRecoveryFolder = PathToRecoveryFolder;
 
-            view_manager.RegisteredFormTypes.Add(new ViewManFormKeyInfo(t_view_man_form_designation.vmf_reg_win, string.Empty, typeof(RegForm)));
+            view_manager.RegisteredFormTypes.Add(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, string.Empty, typeof(RegForm)));
 
-            view_manager.RegisteredFormTypes.Add(new ViewManFormKeyInfo(t_view_man_form_designation.vmf_srv_win, string.Empty, typeof(MainForm)));
+            view_manager.RegisteredFormTypes.Add(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_main, string.Empty, typeof(MainForm)));
 
             view_manager.ViewManClosedDelegate += AppIntendToClose;
 
@@ -227,7 +226,7 @@ namespace PelleLin
                 // Passing false to ShowForm differs from the non-launcher path. The result is cast
                 // with "as", so a null or non-RegForm return makes the call below throw
                 // NullReferenceException.
-                object f = view_manager.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.vmf_reg_win, "RegForm", typeof(RegForm)), false);
+                object f = view_manager.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
                 // Application.Run() with no form keeps the message loop alive until
                 // AppIntendToClose calls Application.Exit; if the launcher connection fails, the
                 // loop is never entered.
@@ -237,7 +236,7 @@ namespace PelleLin
             }
             else
             {
-                view_manager.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.vmf_reg_win, "RegForm", typeof(RegForm)));
+                view_manager.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)));
                 Application.Run();
             }
         }

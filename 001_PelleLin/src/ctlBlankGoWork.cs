@@ -61,12 +61,12 @@ namespace PelleLin
 			RequestManager.Launcher.Clear();
 			foreach(byte addr in nwrk)
 			{
-				RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.eReqWorkerHandlerTypeReadSwVersion, new object[] { addr }, null, null);
-				RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.eReqWorkerHandlerTypeReadHwVersion, new object[] { addr }, null, null);
+				RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_FIRMWARE_VER_READ, new object[] { addr }, null, null);
+				RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_HARDWARE_VERSION_READ, new object[] { addr }, null, null);
 			}
 			// One soft-variant read is queued after all per-address reads, with address 0 and the
-			// Max holder type.
-			RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.eReqWorkerHandlerTypeReadSoftVar, new object[] { (byte)0, t_request_manager_req_holder_type.eReqHolderTypeMax}, null, null);
+			// default holder.
+			RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.READ_BLOCK_PROPERTIES, new object[] { (byte)0, t_request_manager_req_holder_type.NONE}, null, null);
 			
 			RequestManager.Launcher.Start();
 
@@ -92,7 +92,7 @@ namespace PelleLin
 
 			// While connected, the name fields come from session_info, otherwise from the
 			// cbnt_info last read from the device.
-			if (RequestManager.Connection == t_ConnectionStat.CONNECTED)
+			if (RequestManager.Connection == t_ConnectionStat.Good)
 			{
 				lbPersonalName.Text = new String(Device.session_info.cbnt_worker_name);
 				lbPersonalLastname.Text = new String(Device.session_info.cbnt_worker_surname);
@@ -190,7 +190,7 @@ namespace PelleLin
 			BlankSettings.blank.cbnt_worker_surname = Device.session_info.cbnt_worker_surname;
 
 			DateTime tmp = new DateTime();
-			if (CommonUtils.TryParseTimeFromCP56(Device.cbnt_info.time, out tmp))
+			if (CommonUtils.TryParseTimeFromCP56(Device.cbnt_info.time, ref tmp))
 			{
 				lbl_setup_time.Text = tmp.ToString();
 			}
@@ -204,7 +204,7 @@ namespace PelleLin
 			BGW_modul_Table.Items.Clear();
 
 			// Сначала записывает Мастрер
-			Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.eCbntNtwrkDevTypeMaster);
+			Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.CCM);
 			// The return value is discarded here; the list itself is rebuilt from CbntNtwrkSpec
 			// below.
 			RequestManager.GetAddrListFromNwrkSpec();
@@ -327,7 +327,7 @@ namespace PelleLin
 
 		private void btnClearBlank_Click( object sender, EventArgs e )
 		{
-			if( RequestManager.Connection == t_ConnectionStat.CONNECTED )
+			if( RequestManager.Connection == t_ConnectionStat.Good )
 			{
 				// The false value is passed to EraseDevInfo as its remember-save argument.
 				const bool REMEMBER_SAVE = false;
@@ -353,7 +353,7 @@ namespace PelleLin
 
 		private void btnLoadAndLaunch_Click( object sender, EventArgs e )
 		{
-			if( RequestManager.Connection == t_ConnectionStat.CONNECTED )
+			if( RequestManager.Connection == t_ConnectionStat.Good )
 			{
 				// The time label is set before validation, so it shows the current time even when
 				// the write is refused for empty fields.
@@ -450,7 +450,7 @@ namespace PelleLin
 					// skipped, with no file and no message.
 					if (Path.GetExtension(saveFileDialog.FileName).ToLower() == ".pdf")
 					{
-						ReportManager.GenerateBlankGoWork(saveFileDialog.FileName, t_dev_type.t_dev_type_kedr);
+						ReportManager.GenerateBlankGoWork(saveFileDialog.FileName, t_dev_type.t_dev_type_cedar2);
 					}
 				}
 				catch (System.Exception)
@@ -465,7 +465,7 @@ namespace PelleLin
 
 		private void btnShowBlank_Click(object sender, EventArgs e)
 		{
-			if (RequestManager.Connection == t_ConnectionStat.CONNECTED)
+			if (RequestManager.Connection == t_ConnectionStat.Good)
 			{
 				fmActualBlank fmBlank = new fmActualBlank();
 				fmBlank.ShowDialog();
@@ -480,7 +480,7 @@ namespace PelleLin
 		{
 			// Writing needs both a user level of at least FACTORY and the confirmation box
 			// checked; either one alone leaves the button disabled.
-			bool Ena = RequestManager_t.Instance.UserLevel >= eUserLevelTransitionTreshold.FACTORY && cbTrueRemember.Checked;
+			bool Ena = RequestManager_t.Instance.UserLevel >= cntxt_session_state_t.t_LINK_SESSION_STAFF && cbTrueRemember.Checked;
 			btnLoadAndLaunch.Enabled = Ena;
 		}
 
@@ -490,12 +490,12 @@ namespace PelleLin
 		private void LoadBlankIni()
 		{
 
-			if (File.Exists(InitPath + "\\" + BlankInitFileName))
+			if (File.Exists(Path.Combine(InitPath, BlankInitFileName)))
 			{
 				// If the file is absent, BlankSettings keeps its default instance and
 				// Device.dc_info is left as it was. If Read returns something that is not a
 				// BlankSettingsIni, the "as" cast yields null and the next line throws.
-				BlankSettings = InitialSettingsBase.Read(InitPath + "\\" + BlankInitFileName, typeof(BlankSettingsIni)) as BlankSettingsIni;
+				BlankSettings = InitialSettingsBase.Read(Path.Combine(InitPath, BlankInitFileName), typeof(BlankSettingsIni)) as BlankSettingsIni;
 				Device.dc_info = BlankSettings.dc_info;
 			}
 		}
@@ -511,7 +511,7 @@ namespace PelleLin
 			BlankSettings.dc_info = Device.dc_info;
 
 			string curPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-			BlankSettings.Write(curPath + "\\" + BlankInitFileName);
+			BlankSettings.Write(Path.Combine(curPath, BlankInitFileName));
 		}
 
 		protected override void Dispose( bool disposing )

@@ -112,7 +112,7 @@ namespace PelleLin
                 DateTime time = new DateTime();
                 ListViewItem.ListViewSubItem itmDate = new ListViewItem.ListViewSubItem();
                 itmDate.Name = "itmDate";
-                if (CommonUtils.TryParseTimeFromCP56(Ev.Struct.time, out time))
+                if (CommonUtils.TryParseTimeFromCP56(Ev.Struct.time, ref time))
                 {
                     itmDate.Text = time.ToString() + ":" + time.Millisecond.ToString().PadLeft(3, '0');
                 }
@@ -135,9 +135,9 @@ namespace PelleLin
                 string evDescr = Device.GetEventDesсription(Ev.Struct);
                 string text = evDescr;
                 if (
-                    Device_t.CBNT_NTWRK_DEV_TYPE_GET(Ev.Struct.lb_add_ie) == (int)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_MRD_NBIS
+                    Device_t.CBNT_NTWRK_DEV_TYPE_GET(Ev.Struct.lb_add_ie) == (int)t_cbnt_ntwrk_dev_type.RXTX
                     &&
-                    Device_t.GetDeviceSubTypeFromDevAdd(Ev.Struct.lb_add_ie) == t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUBTYPE_MRD_PED
+                    Device_t.GetDeviceSubTypeFromDevAdd(Ev.Struct.lb_add_ie) == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL
                     )
                 {
                     if (obj_ie == 64
@@ -221,7 +221,7 @@ namespace PelleLin
 
         private void btnRead_Click(object sender, EventArgs e)
         {
-            if (RequestManager.Connection == t_ConnectionStat.dcCONNECTED)
+            if (RequestManager.Connection == t_ConnectionStat.Good)
             {
 
                 if (ScriptMachine.ShowBreakDialog())
@@ -307,7 +307,7 @@ namespace PelleLin
                 DeviceContainer _container = new DeviceContainer();
                 deviceDataFlow.LoadCompressedXml(ref _container, path);
                 if (_container.Info != null) //Проверяем не повреждены ли данные  
-                    if (_container.CheckHash() && _container.ContainerType == t_ContainerType.DataContainer) //Проверяем хэш и тип передаваемой информации
+                    if (_container.CheckHash() && _container.ContainerType == t_ContainerType.t_EVENTS) //Проверяем хэш и тип передаваемой информации
                     {
                         try
                         {   string filename = Path.GetFileName(path);
@@ -355,8 +355,8 @@ namespace PelleLin
 
 
                                     DeviceSerializerFlags flags = 0; DeviceContainer container;
-                                    flags = DeviceSerializerFlags.CommonFlags.OSPF | DeviceSerializerFlags.CommonFlags.RFS |
-                                            DeviceSerializerFlags.CommonFlags.RTC | DeviceSerializerFlags.CommonFlags.ETH;
+                                    flags = DeviceSerializerFlags.FWVersions | DeviceSerializerFlags.Properties |
+                                            DeviceSerializerFlags.Hardware;
                                     container = new DeviceContainer();
                                     container.Info = _container.Info[2] as object[];
                                     Device.LoadContainer(container, flags, null);
@@ -368,7 +368,7 @@ namespace PelleLin
                             {
                              
                                 scriptForm.ShowDialog();
-                                if (importScript.Status != ScriptStatus.Suceeded)
+                                if (importScript.Status != ScriptStatus.Success)
                                 {
                                     // If the import did not succeed, the event list is restored to
                                     // its state before the import, so a partial import leaves
@@ -430,8 +430,8 @@ namespace PelleLin
                     RequestManager.Launcher.AddAction
                         (
                         RequestManager,
-                        t_req_worker_handler_type.RequestManager_t_UpdateDevicesInfo,
-                        new object[] { devNumbers[i] },
+                        t_req_worker_handler_type.DEV_INFO_READ,
+                        new object[] { devNumbers[i], t_request_manager_req_holder_type.NONE },
                         null, null
                         );
                 }
@@ -444,10 +444,10 @@ namespace PelleLin
                     switch (extension.ToLower())
                     {
                         case ".pdf":
-                            ReportManager.GenerateFullReport2(sv.FileName, t_dev_type.KEDR,GetReportSort(),GetSortOrder());
+                            ReportManager.GenerateFullReport2(sv.FileName, t_dev_type.t_dev_type_cedar2,GetReportSort(),GetSortOrder());
                             MessageBox.Show("Отчет о событиях успешно сохранен.");
                             RequestManager.Launcher.Stop();
-                            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.RequestManager_t_GetSessionInfo, new object[] { t_request_manager_req_holder_type.Ctl2Events_UPDATE }, null, null);
+                            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_SESSION_INFO_READ, new object[] { t_request_manager_req_holder_type.NONE }, null, null);
                             RequestManager.Launcher.Start();
                             break;
                         case ".kedr2evnt":
@@ -463,13 +463,13 @@ namespace PelleLin
                                 container.User = new String(Device.session_info.cbnt_worker_surname);
                                 container.DevType = 0;
                                 container.SerializeTime = DateTime.Now;
-                                container.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_KEDR);
-                                container.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.CommonInfo };
-                                container.ContainerType = t_ContainerType.DataContainer;
+                                container.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
+                                container.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.t_EVENTS_ARR };
+                                container.ContainerType = t_ContainerType.t_EVENTS;
                                 DeviceSerializerFlags flags;
-                                flags = DeviceSerializerFlags.CommonFlags.OSPF | DeviceSerializerFlags.CommonFlags.RFS |
-                                DeviceSerializerFlags.CommonFlags.RTC | DeviceSerializerFlags.CommonFlags.ETH;
-                                container.GetFromDevice(flags, Device.GetAllAddrs());
+                                flags = DeviceSerializerFlags.FWVersions | DeviceSerializerFlags.Properties |
+                                DeviceSerializerFlags.Hardware;
+                                container.GetFromDevice(flags, RequestManager.GetAddrListFromNwrkSpec(), null);
                                 info.Add(container.Info as Object[]);
                                 container.Info = info.ToArray();
                                 // The hash is computed after Info is complete. Any later change to
@@ -553,27 +553,27 @@ namespace PelleLin
         }
         ReportManager.SortBy GetReportSort()
         {
-            ReportManager.SortBy srt = ReportManager.SortBy.DATETIME;
+            ReportManager.SortBy srt = ReportManager.SortBy.DATE;
             if(SortingColumn!=null)
             {
-                // Only columns 1 to 5 map to report orderings. The journal column (4) maps to
-                // NONE, and column 0 or columns 6 and up leave the DATETIME default.
+                // Only columns 1 to 5 map to report orderings, each to the field its column shows;
+                // column 0 or columns 6 and up leave the DATE default.
                 switch (SortingColumn.Index)
                 {
                     case 1:
-                        srt = ReportManager.SortBy.DATETIME;
+                        srt = ReportManager.SortBy.DATE;
                         break;
                     case 2:
-                        srt = ReportManager.SortBy.TYPE;
+                        srt = ReportManager.SortBy.PARAMETR;
                         break;
                     case 3:
-                        srt = ReportManager.SortBy.OBJECT;
+                        srt = ReportManager.SortBy.DEV;
                         break;
                     case 4:
-                        srt = ReportManager.SortBy.NONE;
+                        srt = ReportManager.SortBy.JOURNAL;
                         break;
                     case 5:
-                        srt = ReportManager.SortBy.OBJECT_SUBTYPE;
+                        srt = ReportManager.SortBy.EV_TYPE;
                         break;
                 }
 
@@ -683,7 +683,7 @@ namespace PelleLin
                         &&
                         Device_t.GetDeviceSubTypeFromDevAdd(addr) == item.block_subtype)
                         ||
-                        item.block_type == t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_KEDR
+                        item.block_type == t_cbnt_ntwrk_dev_type.ALL
                         )
                     {
                         foundeventCode = true;
@@ -775,7 +775,7 @@ namespace PelleLin
         {
             // The list is cleared on a new connection so events from another device are not mixed
             // in.
-            if (e.New == t_ConnectionStat.dcCONNECTED)
+            if (e.New == t_ConnectionStat.Good)
             {
                 Clear(sender, e);
             }
@@ -816,7 +816,7 @@ namespace PelleLin
             {
                 Device_t.t_cbnt_session_info_struct Login = Device.login_list[i];
                 // Sessions whose access level is none or lower are not shown.
-                if (Login.State > (uint)t_cbnt_worker_access_lvl.CBNT_WORKER_ACCESS_NONE)
+                if (Login.State > (uint)cntxt_session_state_t.t_LINK_SESSION_NONE)
                 {
                     Panel p = new Panel();
                     Label Family = new Label();
@@ -862,7 +862,7 @@ namespace PelleLin
                     BTimeLbl.Height = LB_HEIGHT;
                     DateTime BTime = new DateTime();
                     string BTimeText = "";
-                    if (CommonUtils.TryParseTimeFromCP56(Login.BeginTimeStamp, out BTime))
+                    if (CommonUtils.TryParseTimeFromCP56(Login.BeginTimeStamp, ref BTime))
                         BTimeText = BTime.ToString();
                     else
                         BTimeText = Login.BeginTimeStamp.ToString();
@@ -877,9 +877,9 @@ namespace PelleLin
                     ETimeLbl.Width = LB_ENDSESSIONTIME_LENGTH;
                     ETimeLbl.Location = new Point(AccessLvl.Location.X, Patronym.Location.Y);
                     ETimeLbl.Height = LB_HEIGHT;
-                    DateTime ETime;
+                    DateTime ETime = new DateTime();
                     string ETimeText = "";
-                    if (CommonUtils.TryParseTimeFromCP56(Login.EndTimeStamp, out ETime))
+                    if (CommonUtils.TryParseTimeFromCP56(Login.EndTimeStamp, ref ETime))
                         ETimeText += ETime.ToString();
                     else
                         ETimeText += Login.EndTimeStamp.ToString();
@@ -928,7 +928,7 @@ namespace PelleLin
         
         private void btnUpdateLogin_Click(object sender, EventArgs e)
         {
-            if (RequestManager.Connection == t_ConnectionStat.dcCONNECTED)
+            if (RequestManager.Connection == t_ConnectionStat.Good)
             {
                 for (int i = pnlLogin.Controls.Count - 1; i >= 0; i--)
                 {
@@ -937,7 +937,7 @@ namespace PelleLin
                 // The list is emptied before the request so that the reply rebuilds it from
                 // scratch.
                 Device.login_list.Clear();
-                RequestManager.GetSessionInfo(t_request_manager_req_holder_type.Ctl2Events_UPDATE);
+                RequestManager.GetSessionInfo(t_request_manager_req_holder_type.NONE);
             }
             else MessageBox.Show("Недоступно без подключения к устройству.");
         }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.IO;
 using CommClassLib;
 using ExcelLibrary.SpreadSheet;
+using Utils = CommClassLib.Utils;
 
 namespace PelleLin
 {
@@ -59,13 +60,13 @@ namespace PelleLin
 
         private void btn_context_read_Click(object sender, EventArgs e)
         {
-            if (RequestManager.Connection == Utils.t_ConnectionStat.CONNECTED)
+            if (RequestManager.Connection == Utils.t_ConnectionStat.Good)
             {
                 // Pending requests are cancelled first, and the read starts only if the manager
                 // reports ready afterwards; otherwise the click does nothing.
                 RequestManager.CancelAction();
                 if (RequestManager.isReady())
-                    RequestManager.GetCommonCbntNetworkContextFromAll(Utils.t_request_manager_req_holder_type.MANUAL_REQ);
+                    RequestManager.GetCommonCbntNetworkContextFromAll(Utils.t_request_manager_req_holder_type.NONE);
             }
             else
                 MessageBox.Show("Недоступно без подключения к устройству.");
@@ -95,9 +96,10 @@ namespace PelleLin
             List<TreeNode> tree_items = new List<TreeNode>();                   // список корневых элементов дерева
             // ToArray copies the context list first, so changes made to it during the loop do not
             // break the enumeration.
-            foreach (var item in Device.CbntNtwrkContexts.ToArray())
+            foreach (var pair in Device.CbntNtwrkContexts.Storage.ToArray())
             {
-                byte item_add = item.GetDeviceAdd();
+                var item = pair.Value;
+                byte item_add = (byte)pair.Key.ID;
                 Utils.t_cbnt_ntwrk_dev_type type = (Utils.t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(item_add);
                 Utils.t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(item_add);
                 TreeNode item_node;

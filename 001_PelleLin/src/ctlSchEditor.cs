@@ -112,7 +112,7 @@ namespace PelleLin
                         if (((object[])cntr.Info).Length != 0)
                         {
                             //обновление UID (они менялись с версии 1.04)
-                            Device_t.DevID[] devs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.BRIVOVO_K2A_SERVER);
+                            Device_t.DevID[] devs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
                             List<Type> supp = new List<Type>();
                             supp.Add(typeof(Device_t.t_erm_pa_comm_mx_v2_struct[][]));
                             supp.Add(typeof(DeviceCommMx.CommMxByteArray));
@@ -177,8 +177,8 @@ namespace PelleLin
             using (SaveFileDialog sfd = new SaveFileDialog())
             {
                 // The default file name is built from the cabinet number and place labels.
-                String num = Device.cbnt_info.cbnt_num_lbl.GetStringFromCharArray();
-                String place = Device.cbnt_info.cbnt_place_lbl.GetStringFromCharArray();
+                String num = CommonUtils.GetStringFromCharArray(Device.cbnt_info.cbnt_num_lbl);
+                String place = CommonUtils.GetStringFromCharArray(Device.cbnt_info.cbnt_place_lbl);
                 sfd.FileName = "Исполнительная схема КЕДР-2.0 №" + num + " " + place;
                 sfd.Filter = @"kedr2sch (*.kedr2sch)|*.kedr2sch| PDF (*.pdf)|*.pdf|BMP (*.bmp)|*.bmp|DXF (*.dxf)|*.dxf";
                 if (sfd.ShowDialog() == DialogResult.OK)
@@ -331,9 +331,9 @@ namespace PelleLin
                 ddf.extraTypes = Device_t.GetSupportedSerializeableTypes();
                 cntr.SerializeTime = DateTime.Now;
                 cntr.User = new string(Device.session_info.cbnt_worker_surname);
-                cntr.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.BRIVOVO_K2A_SERVER);
-                cntr.DevType = t_cbnt_ntwrk_dev_type.BRIVOVO_K2A;
-                cntr.ContainerType = t_ContainerType.COMMMX;
+                cntr.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
+                cntr.DevType = t_cbnt_ntwrk_dev_type.ALL;
+                cntr.ContainerType = t_ContainerType.t_COMM_MX;
                 List<object> comms = new List<object>();
                 comms.Add(cmd_mx1.comm_mx);
                 comms.Add(cmd_mx2.comm_mx);
@@ -412,7 +412,7 @@ namespace PelleLin
 
         private void btnDevRead_Click(object sender, EventArgs e)
         {
-            if (ReqManager.Connection == t_ConnectionStat.CONNECTED)
+            if (ReqManager.Connection == t_ConnectionStat.Good)
             {
                 if (ScriptMachine.ShowBreakDialog())
                     ScriptMachine.Queue(CommScripts.ReadExSch());
@@ -429,7 +429,7 @@ namespace PelleLin
         /// </summary>
         private void btnDevWrite_Click(object sender, EventArgs e)
         {
-            if (ReqManager.Connection == t_ConnectionStat.CONNECTED)
+            if (ReqManager.Connection == t_ConnectionStat.Good)
             {
                 // A session state of 3 or lower blocks writing.
                 if (Device.session_info.State > 3)
@@ -460,10 +460,10 @@ namespace PelleLin
             int user_level = Device.session_info.State;
             t_ConnectionStat conn_stat = ReqManager.Connection;
 
-            btnDevRead.Enabled = (conn_stat == t_ConnectionStat.CONNECTED);
+            btnDevRead.Enabled = (conn_stat == t_ConnectionStat.Good);
             // ctlSchEditor_AllowRefresh sets these same two buttons by user level instead.
             // Whichever handler runs last decides their state.
-            btnDevWrite.Enabled = (conn_stat == t_ConnectionStat.CONNECTED) && (user_level != 255) && (user_level > 3);
+            btnDevWrite.Enabled = (conn_stat == t_ConnectionStat.Good) && (user_level != 255) && (user_level > 3);
 
         }
 
@@ -648,9 +648,9 @@ namespace PelleLin
         {
             // When disconnected, all known addresses of this device type are offered instead of
             // the network list.
-            List<byte> addrs = Device.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.BRIVOVO_K2A);
-            if (ReqManager.Connection == t_ConnectionStat.DISCONNECTED)
-                addrs = Device.GetAddrsByTypeAll(t_cbnt_ntwrk_dev_type.BRIVOVO_K2A);
+            List<byte> addrs = ReqManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM);
+            if (ReqManager.Connection == t_ConnectionStat.No)
+                addrs = Device.GetAddrsByTypeAll(t_cbnt_ntwrk_dev_type.ERM);
 
             ExCommand new_cmd = new ExCommand();
             ctlSchEditorCmd diag = new ctlSchEditorCmd(new_cmd, addrs.ToArray());
@@ -688,11 +688,11 @@ namespace PelleLin
             if (cmd != null)
             {
                 // A logic value other than AND or OR leaves the button text empty.
-                if (cmd.Logic == LogicTypes.AND)
+                if (cmd.Logic == LogicTypes.And)
                 {
                     text = "И";
                 }
-                else if (cmd.Logic == LogicTypes.OR)
+                else if (cmd.Logic == LogicTypes.Or)
                 {
                     text = "ИЛИ";
                 }
@@ -713,17 +713,17 @@ namespace PelleLin
             ExCommand cmd = dgvCommands_GetCommand();
             if (cmd != null)
             {
-                if (cmd.Logic == LogicTypes.AND)
+                if (cmd.Logic == LogicTypes.And)
                 {
-                    cmd.Logic = LogicTypes.OR;
+                    cmd.Logic = LogicTypes.Or;
                 }
-                else if (cmd.Logic == LogicTypes.OR)
+                else if (cmd.Logic == LogicTypes.Or)
                 {
-                    cmd.Logic = LogicTypes.AND;
+                    cmd.Logic = LogicTypes.And;
                 }
                 else
                 {
-                    cmd.Logic = LogicTypes.OR;
+                    cmd.Logic = LogicTypes.Or;
                 }
                 ctlExSch.Refill(cmd);
             }
@@ -787,9 +787,9 @@ namespace PelleLin
         {
             ExCommand cmd = dgvCommands_GetCommand();
 
-            int keysCnt = Device.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.BRIVOVO_K2AK).Count;
+            int keysCnt = ReqManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.MM).Count;
             // When disconnected, a fixed count of 8 keys is offered.
-            if (ReqManager.Connection == t_ConnectionStat.DISCONNECTED)
+            if (ReqManager.Connection == t_ConnectionStat.No)
                 keysCnt = 8;
 
             using (ctlSchEditorKeys ctlKeys = new ctlSchEditorKeys(keysCnt, cmd.Keys.ToArray()))
@@ -929,11 +929,11 @@ namespace PelleLin
             ExRelay rel = dgvRelays_GetRelay();
             if (rel != null)
             {
-                if (rel.Logic == LogicTypes.AND)
+                if (rel.Logic == LogicTypes.And)
                 {
                     text = "И";
                 }
-                else if (rel.Logic == LogicTypes.OR)
+                else if (rel.Logic == LogicTypes.Or)
                 {
                     text = "ИЛИ";
                 }
@@ -951,17 +951,17 @@ namespace PelleLin
             ExRelay rel = dgvRelays_GetRelay();
             if (rel != null)
             {
-                if (rel.Logic == LogicTypes.AND)
+                if (rel.Logic == LogicTypes.And)
                 {
-                    rel.Logic = LogicTypes.OR;
+                    rel.Logic = LogicTypes.Or;
                 }
-                else if (rel.Logic == LogicTypes.OR)
+                else if (rel.Logic == LogicTypes.Or)
                 {
-                    rel.Logic = LogicTypes.AND;
+                    rel.Logic = LogicTypes.And;
                 }
                 else
                 {
-                    rel.Logic = LogicTypes.OR;
+                    rel.Logic = LogicTypes.Or;
                 }
                 ExCommand cmd = dgvCommands_GetCommand();
                 ctlExSch.Refill(cmd);
@@ -1025,8 +1025,8 @@ namespace PelleLin
         {
             ExRelay rel = dgvRelays_GetRelay();
 
-            int keysCnt = Device.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.BRIVOVO_K2AK).Count;
-            if (ReqManager.Connection == t_ConnectionStat.DISCONNECTED)
+            int keysCnt = ReqManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.MM).Count;
+            if (ReqManager.Connection == t_ConnectionStat.No)
                 keysCnt = 8;
 
             using (ctlSchEditorKeys ctlKeys = new ctlSchEditorKeys(keysCnt, rel.Keys.ToArray()))
@@ -1071,8 +1071,8 @@ namespace PelleLin
         private void ctlSchEditor_AllowRefresh()
         {
             cntxt_session_state_t curr = ReqManager.UserLevel;
-            bool schEditAllow = ((curr >= cntxt_session_state_t.EXPERT_LEVEL) ||
-                (curr == cntxt_session_state_t.ROOT_LEVEL));
+            bool schEditAllow = ((curr >= cntxt_session_state_t.t_LINK_SESSION_READWRITE) ||
+                (curr == cntxt_session_state_t.t_LINK_SESSION_STAFF));
 
             ExCommand cmd = dgvCommands_GetCommand();
             bool cmdSelected = (cmd != null);
@@ -1089,8 +1089,8 @@ namespace PelleLin
             btnBaseKeysEdit.Enabled = (schEditAllow && relSelected);
 
             // Reading needs a higher level (EXPERT2) than writing (EXPERT).
-            btnDevRead.Enabled = curr >= cntxt_session_state_t.EXPERT2_LEVEL;
-            btnDevWrite.Enabled = curr >= cntxt_session_state_t.EXPERT_LEVEL;
+            btnDevRead.Enabled = curr >= cntxt_session_state_t.t_LINK_SESSION_ADMIN;
+            btnDevWrite.Enabled = curr >= cntxt_session_state_t.t_LINK_SESSION_READWRITE;
         }
 
         private void ctlSchEditor_AllowRefresh(Object sender, EventArgs e)
@@ -1112,7 +1112,7 @@ namespace PelleLin
         /// </summary>
         private void Clear_OnConnectionChanged(Object sender, ChangedEventArgs<t_ConnectionStat> e)
         {
-            if (e.New == t_ConnectionStat.CONNECTED)
+            if (e.New == t_ConnectionStat.Good)
             {
                 ctlExSch.Commands.Clear();
                 while (dgvCommands.SelectedRows.Count > 0)

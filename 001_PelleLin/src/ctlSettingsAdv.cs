@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using ExcelLibrary.SpreadSheet;
 using CommClassLib.Utils;
 using CommClassLib.Controls;
 using CommClassLib.Device;
@@ -89,7 +88,7 @@ namespace PelleLin
         {
             // While a connection is up, a file load refills the panels without accepting pending
             // changes.
-            if (RequestManager_t.Instance.Connection != t_ConnectionStat.Connected)
+            if (RequestManager_t.Instance.Connection != t_ConnectionStat.Good)
             {
                 ctlSettingsAdvPanels.AcceptChanges();
             }

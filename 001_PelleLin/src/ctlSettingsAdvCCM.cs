@@ -48,8 +48,8 @@ namespace PelleLin
             this.fGrpKey = new CommClassLib.Controls.FieldControlCombo();
             this.fMask   = new CommClassLib.Controls.FieldControlArrayBool();
 
-            Device_t.CCM_NetworkDevTypes ntType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
-            Device_t.CCM_RelaySubunitTypes relSubType =Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
+            var ntType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
+            var relSubType =Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
 
             Device_t.HardwareVersion hv = null;
             try
@@ -284,7 +284,7 @@ namespace PelleLin
                 Array arr = null;
                 // A missing array leaves the combo at 0 with success false. The index comes from
                 // Args[1], set to the relay number when the field was built.
-                success = settings.TryGetSettingsArray(out arr, Device_t.enum_ccm_settings_identity.AlarmRelaysSettings);
+                success = settings.TryGetSettingsArray(out arr, Device_t.enum_ccm_settings_identity.ALARM_RELAY, -1, -1);
                 // Определяем номер контрола (инекс реле)
                 int inx = (int)args[1];
                 if (success)
@@ -308,11 +308,11 @@ namespace PelleLin
 
                 // The array is read, one element changed and the whole array written back, so
                 // other relays keep their values.
-                Array arr = settings.GetSettingsArray(Device_t.enum_ccm_settings_identity.AlarmRelaysSettings);
+                Array arr = settings.GetSettingsArray(Device_t.enum_ccm_settings_identity.ALARM_RELAY, -1, -1);
                 
                 arr.SetValue((byte)v, inx);
 
-                settings.SetSettingsValueFromObject(arr, Device_t.enum_ccm_settings_identity.AlarmRelaysSettings);
+                settings.SetSettingsValueFromObject(arr, Device_t.enum_ccm_settings_identity.ALARM_RELAY, -1, -1);
             }
         }
         #endregion
@@ -347,7 +347,7 @@ namespace PelleLin
             byte[] enterArr = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref enterArr, Device_t.enum_ccm_settings_identity.ExtEnterPtr);
+                success = settings.TryGetSettingsBytes(out enterArr, Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, -1, -1);
             }
             if (success)
             {
@@ -365,13 +365,13 @@ namespace PelleLin
             byte nbtblocked = 0;
             if (success)
             {
-                var t = settings.TryGetSettingsByte(out nbtblocked, Device_t.enum_ccm_settings_identity.IOAFPASettingsNbtBlocked);
+                var t = settings.TryGetSettingsByte(out nbtblocked, Device_t.enum_ccm_settings_identity.CABINET_ARCHY, -1, -1);
             }
 
             UInt32 sac1blocked = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt32(out sac1blocked, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                success = settings.TryGetSettingsUInt32(out sac1blocked, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
             }
 
             int devActive = (int)(sac1blocked & 0x01);
@@ -451,7 +451,7 @@ namespace PelleLin
             byte[] enter = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref enter, Device_t.enum_ccm_settings_identity.ExtEnterPtr);
+                success = settings.TryGetSettingsBytes(out enter, Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, -1, -1);
             }
             int inx = (int)args[1];
             int retVal = -1;
@@ -478,7 +478,7 @@ namespace PelleLin
             byte[] enter = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref enter, Device_t.enum_ccm_settings_identity.ExtEnterPtr);
+                success = settings.TryGetSettingsBytes(out enter, Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, -1, -1);
             }
 
             if (success)
@@ -487,7 +487,7 @@ namespace PelleLin
                 // fails.
                 enter.SetValue((byte)v, inx);
 
-                settings.SetSettingsValueFromObject(enter, Device_t.enum_ccm_settings_identity.ExtEnterPtr);
+                settings.SetSettingsValueFromObject(enter, Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, -1, -1);
             }
         }
         #endregion
@@ -506,7 +506,7 @@ namespace PelleLin
             if (success)
             {
                 byte assign;
-                success = settings.TryGetSettingsByte(out assign, Device_t.enum_ccm_settings_identity.Button1Assign);
+                success = settings.TryGetSettingsByte(out assign, Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT, -1, -1);
                 if (success)
                 {
                     retVal = assign;
@@ -521,7 +521,7 @@ namespace PelleLin
             byte addr = (byte)args[0];
             if (Device_t.Instance.GetActualSettings().TryGetValue(addr, out var settings))
             {
-                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_ccm_settings_identity.Button1Assign);
+                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT, -1, -1);
             }
         }
         #endregion
@@ -538,7 +538,7 @@ namespace PelleLin
             int retVal = -1;
             if (success)
             {
-                success = settings.TryGetSettingsUInt32(out uint v, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                success = settings.TryGetSettingsUInt32(out uint v, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                 if (success)
                 {
                     // Bit 0 of HardLogicPtr selects the default control mode: 0 is the first list
@@ -556,14 +556,14 @@ namespace PelleLin
             if (Device_t.Instance.GetActualSettings().TryGetValue(addr, out var settings))
             {
                 // Считываем
-                if (settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.HardLogicPtr))
+                if (settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1))
                 {
                     // Записываем
                     uint rVal = (uint)((v > 0) ? 1 : 0);
                     // Clears only bit 0; the 64-bit literal is truncated back to 32 bits, keeping
                     // bits 1..31.
                     uint rSet = (uint)((val & 0xFFFFFFFFFFFFFFFEu) | rVal);
-                    settings.SetSettingsValueFromObject(rSet, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                    settings.SetSettingsValueFromObject(rSet, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                 }
             }
         }
@@ -582,7 +582,7 @@ namespace PelleLin
             var v = 0u;
             if (success)
             {
-                success = settings.TryGetSettingsUInt32(out v, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                success = settings.TryGetSettingsUInt32(out v, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                 if (success)
                 {
                     retVal = (v & 0x02u) == 0;
@@ -598,11 +598,11 @@ namespace PelleLin
             {
                 // The read result is not checked; a failed read leaves val 0, so the stored word
                 // becomes only the new bit 1.
-                settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                 // Inverted storage: an unticked box writes 1 to bit 1, a ticked box writes 0.
                 uint rVal = (uint)((v == false) ? 1 : 0);
                 uint rSet = (uint)((val & 0xfFFFFFFFFFFFFFFDu) | (rVal << 1));
-                settings.SetSettingsValueFromObject(rSet, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                settings.SetSettingsValueFromObject(rSet, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
             }
         }
         #endregion
@@ -621,7 +621,7 @@ namespace PelleLin
             if (success)
             {
                 // Считываем
-                success = settings.TryGetSettingsUInt32(out v, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                success = settings.TryGetSettingsUInt32(out v, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
             }
             if (success)
             {
@@ -641,14 +641,14 @@ namespace PelleLin
             }
 
             // Считываем
-            bool success = settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+            bool success = settings.TryGetSettingsUInt32(out uint val, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
             if (success)
             {
                 // Clears bit 2 and ORs v shifted into it; v is the combo index, 0 or 1, so only
                 // bit 2 changes.
                 val = (uint)((val & 0xfffffffffffffffbu) | (uint)(v << 2));
                 // Записываем
-                settings.SetSettingsValueFromObject(val, Device_t.enum_ccm_settings_identity.HardLogicPtr);
+                settings.SetSettingsValueFromObject(val, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
             }
         }
         #endregion
@@ -665,7 +665,7 @@ namespace PelleLin
             if (success)
             {
                 byte key;
-                success = settings.TryGetSettingsByte(out key, Device_t.enum_ccm_settings_identity.swKeyUprStartPtr);
+                success = settings.TryGetSettingsByte(out key, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX, -1, -1);
                 if (success)
                 {
                     retVal = key;
@@ -680,7 +680,7 @@ namespace PelleLin
             byte addr = (byte)args[0];
             if (Device_t.Instance.GetActualSettings().TryGetValue(addr, out var settings))
             {
-                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_ccm_settings_identity.swKeyUprStartPtr);
+                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX, -1, -1);
             }
         }
         #endregion
@@ -697,7 +697,7 @@ namespace PelleLin
             if (success)
             {
                 success = settings.TryGetSettingsByte(out mask, 
-                    Device_t.enum_ccm_settings_identity.swKeyUprMaskEnable);
+                    Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK, -1, -1);
             }
             
             // маска управления
@@ -736,7 +736,7 @@ namespace PelleLin
                         mask = (byte)(mask | (0x01 << inx));
                     }
                 }
-                settings.SetSettingsValueFromObject(mask, Device_t.enum_ccm_settings_identity.swKeyUprMaskEnable);
+                settings.SetSettingsValueFromObject(mask, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK, -1, -1);
             }
         }
 
@@ -771,7 +771,7 @@ namespace PelleLin
             byte[] keys = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref keys, Device_t.enum_ccm_settings_identity.swKeyLogicPtr);
+                success = settings.TryGetSettingsBytes(out keys, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, -1, -1);
             }
             int inx = (int)args[1];
             int retVal = -1;
@@ -800,7 +800,7 @@ namespace PelleLin
             byte[] keys = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref keys, Device_t.enum_ccm_settings_identity.swKeyLogicPtr);
+                success = settings.TryGetSettingsBytes(out keys, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, -1, -1);
             }
 
             if (success)
@@ -809,7 +809,7 @@ namespace PelleLin
                 // values.
                 keys.SetValue((byte)inx, (int)args[1]);
 
-                settings.SetSettingsValueFromObject(keys, Device_t.enum_ccm_settings_identity.swKeyLogicPtr);
+                settings.SetSettingsValueFromObject(keys, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, -1, -1);
             }
         }
         #endregion

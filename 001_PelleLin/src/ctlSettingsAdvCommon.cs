@@ -64,7 +64,7 @@ namespace PelleLin
             FieldsGlobalAlarm_1_2_4.Text = "   Способ сброса сигнализации \"Неисправность устройства\"";
             // Args[0] must be boxed as uint, because the alarm handlers unbox it with
             // (uint)args[0] and a different boxed type would throw InvalidCastException.
-            FieldsGlobalAlarm_1_2_4.Args.Add((uint)enum_conf_alarm_control_flags.alarm_neispr);
+            FieldsGlobalAlarm_1_2_4.Args.Add((uint)enumBITS_GlobalAlarmSett.ALL_DEV_FAULTS_WITHOUT_CHECK_BACK_BIT);
             FieldsGlobalAlarm_1_2_4.ReadFunc = GlobalAlarm_Read;
             FieldsGlobalAlarm_1_2_4.WriteFunc = GlobalAlarm_Write;
             FieldsGlobalAlarm_1_2_4.ValidationFunc = GlobalAlarm_Validation;
@@ -73,7 +73,7 @@ namespace PelleLin
             FieldControlCombo FieldsGlobalAlarm_2_2_4 = new FieldControlCombo();
             FieldsGlobalAlarm_2_2_4.Items.AddRange(new string[] { "Ручной", "Автоматический" });
             FieldsGlobalAlarm_2_2_4.Text = "   Способ сброса сигнализации \"Предупреждение\"";
-            FieldsGlobalAlarm_2_2_4.Args.Add((uint)enum_conf_alarm_control_flags.alarm_preduprezhd);
+            FieldsGlobalAlarm_2_2_4.Args.Add((uint)enumBITS_GlobalAlarmSett.ALL_WARNINGS_WITHOUT_CHECK_BACK_BIT);
             FieldsGlobalAlarm_2_2_4.ReadFunc = GlobalAlarm_Read;
             FieldsGlobalAlarm_2_2_4.WriteFunc = GlobalAlarm_Write;
             FieldsGlobalAlarm_2_2_4.ValidationFunc = GlobalAlarm_Validation;
@@ -82,7 +82,7 @@ namespace PelleLin
             FieldControlCombo FieldsFlagNeispr3_2_4 = new FieldControlCombo();
             FieldsFlagNeispr3_2_4.Items.AddRange(new string[] { "Ручной", "Автоматический" });
             FieldsFlagNeispr3_2_4.Text = "   Способ сброса сигнализации \"Неисправность канала\"";
-            FieldsFlagNeispr3_2_4.Args.Add((uint)enum_conf_alarm_control_flags.alarm_neispr2);
+            FieldsFlagNeispr3_2_4.Args.Add((uint)enumBITS_GlobalAlarmSett.ALL_CH_FAULTS_WITHOUT_CHCK_BCK_BIT);
             FieldsFlagNeispr3_2_4.ReadFunc = GlobalAlarm_Read;
             FieldsFlagNeispr3_2_4.WriteFunc = GlobalAlarm_Write;
             FieldsFlagNeispr3_2_4.ValidationFunc = GlobalAlarm_Validation;
@@ -91,7 +91,7 @@ namespace PelleLin
             FieldControlCombo FieldsCUR_AVT = new FieldControlCombo();
             FieldsCUR_AVT.Items.AddRange(new string[] { "Ручной", "Автоматический" });
             FieldsCUR_AVT.Text = "   Снятие блокировки приемника после исчезновения аппаратной неисправности";
-            FieldsCUR_AVT.Args.Add((uint)enum_conf_alarm_control_flags.cur_avt_prm);//флаг обратный. в устройствах 1.3.6 и выше работает ручной по умолчанию
+            FieldsCUR_AVT.Args.Add((uint)enumBITS_GlobalAlarmSett.RX_LOCKING_WITHOUT_CHECK_BACK_BIT);//флаг обратный. в устройствах 1.3.6 и выше работает ручной по умолчанию
             FieldsCUR_AVT.ReadFunc = GlobalAlarm_Read;
             FieldsCUR_AVT.WriteFunc = GlobalAlarm_Write;
             FieldsCUR_AVT.ValidationFunc = GlobalAlarm_Validation;
@@ -100,7 +100,7 @@ namespace PelleLin
             FieldControlCombo FieldsCUR_AVT_PRD = new FieldControlCombo();
             FieldsCUR_AVT_PRD.Items.AddRange(new string[] { "Ручной", "Автоматический" });
             FieldsCUR_AVT_PRD.Text = "   Снятие блокировки передатчика после исчезновения аппаратной неисправности";
-            FieldsCUR_AVT_PRD.Args.Add((uint)enum_conf_alarm_control_flags.cur_avt_prd);//флаг обратный. в устройствах 1.3.6 и выше работает ручной по умолчанию
+            FieldsCUR_AVT_PRD.Args.Add((uint)enumBITS_GlobalAlarmSett.TX_LOCKING_WITHOUT_CHECK_BACK_BIT);//флаг обратный. в устройствах 1.3.6 и выше работает ручной по умолчанию
             FieldsCUR_AVT_PRD.ReadFunc = GlobalAlarm_Read;
             FieldsCUR_AVT_PRD.WriteFunc = GlobalAlarm_Write;
             FieldsCUR_AVT_PRD.ValidationFunc = GlobalAlarm_Validation;
@@ -114,7 +114,7 @@ namespace PelleLin
             FieldControlCombo FieldsAlarm_Mir = new FieldControlCombo();
             FieldsAlarm_Mir.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
             FieldsAlarm_Mir.Text = "   Ошибка автоконтроля выхода МИР";
-            FieldsAlarm_Mir.Args.Add((uint)enum_conf_alarm_control_flags.alarm_mir);
+            FieldsAlarm_Mir.Args.Add((uint)enumBITS_GlobalAlarmSett.ERM_UNITED_FAULT_IS_WARNING);
             FieldsAlarm_Mir.ReadFunc = GlobalAlarm_Read;
             FieldsAlarm_Mir.WriteFunc = GlobalAlarm_Write;
             FieldsAlarm_Mir.ValidationFunc = GlobalAlarm_Validation;
@@ -123,7 +123,7 @@ namespace PelleLin
             FieldControlCombo FieldsAlarmAvtCtrlOut = new FieldControlCombo();
             FieldsAlarmAvtCtrlOut.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
             FieldsAlarmAvtCtrlOut.Text = "   Ошибка автоконтроля выхода ВЫХ";
-            FieldsAlarmAvtCtrlOut.Args.Add((uint)enum_conf_alarm_control_flags.alarm_out);
+            FieldsAlarmAvtCtrlOut.Args.Add((uint)enumBITS_GlobalAlarmSett.OUTPUTS_UNITED_FAULT_IS_WARNING);
             FieldsAlarmAvtCtrlOut.ReadFunc = GlobalAlarm_Read;
             FieldsAlarmAvtCtrlOut.WriteFunc = GlobalAlarm_Write;
             FieldsAlarmAvtCtrlOut.ValidationFunc = GlobalAlarm_Validation;
@@ -132,7 +132,7 @@ namespace PelleLin
             FieldControlCombo FieldsAlarmAvtCtrlIn = new FieldControlCombo();
             FieldsAlarmAvtCtrlIn.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
             FieldsAlarmAvtCtrlIn.Text = "   Ошибка автоконтроля входа ВХ";
-            FieldsAlarmAvtCtrlIn.Args.Add((uint)enum_conf_alarm_control_flags.alarm_in);
+            FieldsAlarmAvtCtrlIn.Args.Add((uint)enumBITS_GlobalAlarmSett.INPUTS_UNITED_SELFCHECK_FAULT_IS_WARNING);
             FieldsAlarmAvtCtrlIn.ReadFunc = GlobalAlarm_Read;
             FieldsAlarmAvtCtrlIn.WriteFunc = GlobalAlarm_Write;
             FieldsAlarmAvtCtrlIn.ValidationFunc = GlobalAlarm_Validation;
@@ -141,7 +141,7 @@ namespace PelleLin
             FieldControlCombo FieldsAlarm_DV_snizh_iz = new FieldControlCombo();
             FieldsAlarm_DV_snizh_iz.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
             FieldsAlarm_DV_snizh_iz.Text = "   Снижена изоляция в цепи ДВ";
-            FieldsAlarm_DV_snizh_iz.Args.Add((uint)enum_conf_alarm_control_flags.alarm_dv_low_iz);
+            FieldsAlarm_DV_snizh_iz.Args.Add((uint)enumBITS_GlobalAlarmSett.INPUTS_UNITED_LEAKAGE_FAULT_IS_WARNING);
             FieldsAlarm_DV_snizh_iz.ReadFunc = GlobalAlarm_Read;
             FieldsAlarm_DV_snizh_iz.WriteFunc = GlobalAlarm_Write;
             FieldsAlarm_DV_snizh_iz.ValidationFunc = GlobalAlarm_Validation;
@@ -150,7 +150,7 @@ namespace PelleLin
             FieldControlCombo FieldsAlarm_VX_zk = new FieldControlCombo();
             FieldsAlarm_VX_zk.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
             FieldsAlarm_VX_zk.Text = "   Замыкание на землю в цепях ВХ";
-            FieldsAlarm_VX_zk.Args.Add((uint)enum_conf_alarm_control_flags.alarm_vx_zk);
+            FieldsAlarm_VX_zk.Args.Add((uint)enumBITS_GlobalAlarmSett.INPUTS_UNITED_SHORT_CIRCUIT_FAULT_IS_WARNING);
             FieldsAlarm_VX_zk.ReadFunc = GlobalAlarm_Read;
             FieldsAlarm_VX_zk.WriteFunc = GlobalAlarm_Write;
             FieldsAlarm_VX_zk.ValidationFunc = GlobalAlarm_Validation;
@@ -164,7 +164,7 @@ namespace PelleLin
             FieldControlCombo FieldsWATCHDOG = new FieldControlCombo();
             FieldsWATCHDOG.Text = "   Отложенное срабатывание сигнализации (5 сек)";
             FieldsWATCHDOG.Items.AddRange(new string[] { "Выключено", "Включено" });
-            FieldsWATCHDOG.Args.Add((uint)enum_conf_alarm_control_flags.alarm_watchdog);
+            FieldsWATCHDOG.Args.Add((uint)enumBITS_GlobalAlarmSett.ADD_FIVE_SECONDS_GAP_BIT);
             FieldsWATCHDOG.ReadFunc = GlobalAlarm_Read;
             FieldsWATCHDOG.WriteFunc = GlobalAlarm_Write;
             FieldsWATCHDOG.ValidationFunc = GlobalAlarm_Validation;
@@ -180,13 +180,13 @@ namespace PelleLin
         private int Scenario_Read(object[] args, ref bool success, ref object[] output)
         {
             FieldControlCombo field = (FieldControlCombo)args[0];
-            var SettingsMstr = Device.GetMstrSettings();
+            var SettingsMstr = Device.GetMasterSettings();
             byte btsettings;
             string scen = "";
 
             // Reads only the master block. If there are no master settings or the byte is missing,
             // scen stays empty and no item is selected.
-            if ((SettingsMstr != null) && (SettingsMstr.TryGetSettingsByte(out btsettings, enum_one_for_all_settings_identity.common, -1, -1) == true))
+            if ((SettingsMstr != null) && (SettingsMstr.TryGetSettingsByte(out btsettings, enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1) == true))
             {
                 CmdsProcessScenario? scen1 = CmdsProcessScenarioEx.Parse(btsettings);
                 if (scen1.HasValue)
@@ -220,8 +220,8 @@ namespace PelleLin
             {
                 // Blocks without the common settings field are skipped rather than failing the
                 // whole write.
-                if (i.ExistSettingsField(enum_one_for_all_settings_identity.common, -1, -1) == false) continue;
-                i.SetSettingsValueFromObject(x, enum_one_for_all_settings_identity.common, -1, -1);
+                if (i.ExistSettingsField(enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1) == false) continue;
+                i.SetSettingsValueFromObject(x, enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1);
             }
         }
         /// <summary>
@@ -241,7 +241,7 @@ namespace PelleLin
                 foreach (BlockSettingsAbstract i in Settingss)
                 {
                     byte btxse;
-                    if (i.TryGetSettingsByte(out btxse, enum_one_for_all_settings_identity.common, -1, -1) == false) continue;
+                    if (i.TryGetSettingsByte(out btxse, enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1) == false) continue;
                     match = CommonUtils.Compare(x, btxse);
                     // Stops at the first block that disagrees. Blocks without the field are
                     // ignored, not counted as mismatches.
@@ -256,12 +256,12 @@ namespace PelleLin
         /// </summary>
         private int GlobalAlarm_Read(object[] args, ref bool success, ref object[] output)
         {
-            var SettingsMstr = Device.GetMstrSettings();
+            var SettingsMstr = Device.GetMasterSettings();
             success = SettingsMstr != null;
             uint val = 0;
             if (success)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 success = SettingsMstr.TryGetSettingsUInt32(out val, si, Pidx, Pidx);
             }
@@ -284,7 +284,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 if (SettingsByAddress.ExistSettingsField(si, Pidx, Pidx) == false) continue;
                 uint flag = (uint)args[0];
@@ -311,7 +311,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 uint val;
                 if (SettingsByAddress.TryGetSettingsUInt32(out val, si, Pidx, Pidx) == false) continue;
@@ -328,12 +328,12 @@ namespace PelleLin
         /// </summary>
         private decimal Timeout_Read(object[] args, ref bool success, ref object[] output)
         {
-            var SettingsMstr = Device.GetMstrSettings();
+            var SettingsMstr = Device.GetMasterSettings();
             success = SettingsMstr != null;
             uint hz = 0;
             if (success)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 success = SettingsMstr.TryGetSettingsUInt32(out hz, si, Pidx, Pidx);
             }
@@ -355,7 +355,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 if (SettingsByAddress.ExistSettingsField(si, Pidx, Pidx) == false) continue;
                 uint val = SettingsByAddress.GetSettingsUInt32(si, Pidx, Pidx);
@@ -381,7 +381,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.conf_alarm_control;
+                enum_one_for_all_settings_identity si = enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT;
                 int Pidx = -1;
                 uint val;
                 if (SettingsByAddress.TryGetSettingsUInt32(out val, si, Pidx, Pidx) == false) continue;
@@ -404,14 +404,14 @@ namespace PelleLin
         /// </summary>
         private decimal MaxAllowedCmds_Read(object[] args, ref bool success, ref object[] output)
         {
-            var SettingsMstr = Device.GetMstrSettings();
+            var SettingsMstr = Device.GetMasterSettings();
             success = SettingsMstr != null;
             byte vu8 = 0;
             if (success)
             {
                 // Reads from profile settings, not from the common settings used by the other
                 // fields.
-                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.max_allowed_cmd_count;
+                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.DESC;
                 int Pidx = -1;
                 success = SettingsMstr.TryGetSettingsByte(out vu8, si, Pidx, Pidx);
             }
@@ -427,7 +427,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.max_allowed_cmd_count;
+                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.DESC;
                 int Pidx = -1;
                 if (SettingsByAddress.ExistSettingsField(si, Pidx, Pidx) == false) continue;
                 // The decimal-to-byte conversion drops any fraction and throws OverflowException
@@ -446,7 +446,7 @@ namespace PelleLin
             var Settingss = Device_t.Instance.GetActualSettings().Values;
             foreach (BlockSettingsAbstract SettingsByAddress in Settingss)
             {
-                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.max_allowed_cmd_count;
+                enum_profile_exe_pa_identity si = enum_profile_exe_pa_identity.DESC;
                 int Pidx = -1;
                 byte vu8;
                 if (SettingsByAddress.TryGetSettingsByte(out vu8, si, Pidx, Pidx) == false) continue;

@@ -6,19 +6,8 @@ using System.Drawing;
 using CommClassLib.Controls;
 using CommClassLib.Controls.FieldControl;
 using CommClassLib.Device;
-using CommClassLib.Comm;
-using CommClassLib.DeviceLoad;
-using CommClassLib.DeviceDebugCtrl;
-using Log.UILog;
-using CommClassLib.Configurations;
-using Log;
 using CommClassLib.Utils;
 using CommClassLib.Scripts;
-using CommClassLib.Tables;
-using CommClassLib.DeviceDiagUI;
-using CommClassLib.DeviceDiag;
-using ExcelLibrary.SpreadSheet;
-using СedarLibrary;
 
 namespace PelleLin
 {
@@ -55,7 +44,7 @@ namespace PelleLin
             fcRelayOnDelay.DecimalPlaces = 0;
             fcRelayOnDelay.Args.Add(devAddr);
             // args[1] selects which relay delay array the shared read and write callbacks work on.
-            fcRelayOnDelay.Args.Add(Device_t.t_relay_driver_settings_nt_enum.eRelayOnDelay);
+            fcRelayOnDelay.Args.Add(Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0);
             fcRelayOnDelay.ReadFunc = UInt16Arr_Read;
             fcRelayOnDelay.WriteFunc = UInt16Arr_Write;
             fcgDelay.Fields.Add(fcRelayOnDelay);
@@ -66,7 +55,7 @@ namespace PelleLin
             fcRelayOffDelay.ValueMin = 0;
             fcRelayOffDelay.DecimalPlaces = 0;
             fcRelayOffDelay.Args.Add(devAddr);
-            fcRelayOffDelay.Args.Add(Device_t.t_relay_driver_settings_nt_enum.eRelayOffDelay);
+            fcRelayOffDelay.Args.Add(Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0);
             fcRelayOffDelay.ReadFunc = UInt16Arr_Read;
             fcRelayOffDelay.WriteFunc = UInt16Arr_Write;
             fcgDelay.Fields.Add(fcRelayOffDelay);
@@ -106,7 +95,7 @@ namespace PelleLin
             byte val = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.erm_erm_cfgs); 
+                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1); 
             }
 
             int ret = -1;
@@ -137,7 +126,7 @@ namespace PelleLin
             BlockSettingsAbstract sttngs;
             byte val;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs) &&
-                sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.erm_erm_cfgs))
+                sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1))
             {                
                 if (inx == 0)
                 {
@@ -155,7 +144,7 @@ namespace PelleLin
                     val = (byte)(val & ~0x01);
                 }
 
-                sttngs.SetSettingsValueFromObject(val, Device_t.enum_erm_settings_identity.erm_erm_cfgs);
+                sttngs.SetSettingsValueFromObject(val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
             }
         }
 
@@ -170,7 +159,7 @@ namespace PelleLin
             byte val = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.erm_erm_cfgs);
+                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
             }
 
             return (val & 4) > 0;
@@ -186,7 +175,7 @@ namespace PelleLin
             byte val = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.erm_erm_cfgs);
+                success = sttngs.TryGetSettingsByte(out val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
             }
 
             if (success)
@@ -199,7 +188,7 @@ namespace PelleLin
                 {
                     val = (byte)(val & ~4);
                 }
-                sttngs.SetSettingsValueFromObject(val, Device_t.enum_erm_settings_identity.erm_erm_cfgs);
+                sttngs.SetSettingsValueFromObject(val, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
             }
         }
         private decimal Vers_Read(object[] args, ref bool success, ref object[] output)
@@ -211,7 +200,7 @@ namespace PelleLin
             ushort ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsUInt16(out ret, Device_t.enum_erm_settings_identity.erm_fwver);
+                success = sttngs.TryGetSettingsUInt16(out ret, Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
             }
 
             return (decimal)ret;
@@ -221,7 +210,7 @@ namespace PelleLin
             BlockSettingsAbstract sttngs;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs))
             {
-                sttngs.SetSettingsValueFromObject((ushort)v, Device_t.enum_erm_settings_identity.erm_fwver);
+                sttngs.SetSettingsValueFromObject((ushort)v, Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
             }
         }
         /// <summary>
@@ -238,7 +227,7 @@ namespace PelleLin
             Array arr = null;
             if (success)
             {
-                success = sttngs.TryGetSettingsArray(out arr, id);
+                success = sttngs.TryGetSettingsArray(out arr, id, -1, -1);
             }
 
 
@@ -307,7 +296,7 @@ namespace PelleLin
             
             if (success)
             {
-                Array arr1 = (Array)sttngs.GetSettingsArray(id);
+                Array arr1 = (Array)sttngs.GetSettingsArray(id, -1, -1);
 
                 if (arr1.Length > 0 &&
                     arr1.GetValue(0) is Array &&
@@ -336,7 +325,7 @@ namespace PelleLin
                     }
                 }
 
-                sttngs.SetSettingsValueFromObject(arr1, id);
+                sttngs.SetSettingsValueFromObject(arr1, id, -1, -1);
             }
         }
 
@@ -351,7 +340,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
 
             return ret != 0xff;
@@ -367,7 +356,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
             if (success)
             {
@@ -387,7 +376,7 @@ namespace PelleLin
 
                 if (ret != u8)
                 {
-                    sttngs.SetSettingsValueFromObject(u8, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                    sttngs.SetSettingsValueFromObject(u8, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
                 }
             }
         }
@@ -403,7 +392,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
             if (ret == 0xff)
             {
@@ -426,7 +415,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                success = sttngs.TryGetSettingsByte(out ret, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
 
             if (success)
@@ -435,7 +424,7 @@ namespace PelleLin
                 {
                     ret = (byte)(d / 100);
                 }
-                sttngs.SetSettingsValueFromObject(ret, Device_t.t_relay_driver_settings_nt_enum.сSelftestPeriod);
+                sttngs.SetSettingsValueFromObject(ret, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
         }
         /// <summary>
@@ -459,7 +448,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                sttngs.TryGetSettingsByte(out ret, Device_t.CommonPartSettingsEnum.moduleLocation);
+                sttngs.TryGetSettingsByte(out ret, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
             }
 
             return (decimal)ret;
@@ -470,7 +459,7 @@ namespace PelleLin
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs))
             {
                 byte b = (byte)d;
-                sttngs.SetSettingsValueFromObject(b, Device_t.CommonPartSettingsEnum.moduleLocation);
+                sttngs.SetSettingsValueFromObject(b, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
             }
         }        
         #endregion Функции работы с полями

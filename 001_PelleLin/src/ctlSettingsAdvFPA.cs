@@ -23,12 +23,12 @@ namespace PelleLin
         public ctlSettingsAdvFPA(byte devAddr)
         {
                         
-            t_devNetworkType devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
-            t_devNetworkSubType devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
+            var devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
+            var devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
 
             #region IP Cache
             
-            FieldControl.FieldControlGrp fIPCache = new FieldControl.FieldControlGrp();
+            CommClassLib.Controls.FieldControl.FieldControlGrp fIPCache = new CommClassLib.Controls.FieldControl.FieldControlGrp();
             fIPCache.Text = "Настройки Ethernet";
             fIPCache.Font = new System.Drawing.Font(fIPCache.Font, System.Drawing.FontStyle.Bold);
             base.Fields.Add(fIPCache);
@@ -39,7 +39,7 @@ namespace PelleLin
                 // Args order is the contract with IP_Read and IP_Write: index 0 is the device
                 // address byte, index 1 is the Ethernet setting identity.
                 fpa_ip_adr.Args.Add(devAddr);
-                fpa_ip_adr.Args.Add(Device_t.enum_eth_comm_identity.server_ip_address);
+                fpa_ip_adr.Args.Add(Device_t.enum_eth_comm_identity.IP);
                 fpa_ip_adr.ReadFunc = IP_Read;
                 fpa_ip_adr.WriteFunc = IP_Write;
                 fIPCache.Fields.Add(fpa_ip_adr);
@@ -47,7 +47,7 @@ namespace PelleLin
                 FieldControlText fpa_getwey = new FieldControlText();
                 fpa_getwey.Text = "   Шлюз";
                 fpa_getwey.Args.Add(devAddr);
-                fpa_getwey.Args.Add(Device_t.enum_eth_comm_identity.server_gateway);
+                fpa_getwey.Args.Add(Device_t.enum_eth_comm_identity.GW);
                 fpa_getwey.ReadFunc = IP_Read;
                 fpa_getwey.WriteFunc = IP_Write;
                 fIPCache.Fields.Add(fpa_getwey);
@@ -55,7 +55,7 @@ namespace PelleLin
                 FieldControlText fpa_subnet = new FieldControlText();
                 fpa_subnet.Text = "   Маска подсети";
                 fpa_subnet.Args.Add(devAddr);
-                fpa_subnet.Args.Add(Device_t.enum_eth_comm_identity.server_subnet);
+                fpa_subnet.Args.Add(Device_t.enum_eth_comm_identity.MASK);
                 fpa_subnet.ReadFunc = IP_Read;
                 fpa_subnet.WriteFunc = IP_Write;
                 fIPCache.Fields.Add(fpa_subnet);
@@ -84,7 +84,7 @@ namespace PelleLin
             byte[] ip = null;
 
             if (success)
-                success = blockSets.TryGetSettingsBytes(out ip, identity);
+                success = blockSets.TryGetSettingsBytes(out ip, identity, -1, -1);
 
             if (success)
                 ret = new IPAddress(ip).ToString();
@@ -106,7 +106,7 @@ namespace PelleLin
             {
                 // GetAddressBytes yields four bytes for IPv4 input; the stored byte count follows
                 // whatever address family was typed.
-                blockSets.SetSettingsValueFromObject(ret.GetAddressBytes(), identity);   
+                blockSets.SetSettingsValueFromObject(ret.GetAddressBytes(), identity, -1, -1);   
             }
         }
         #endregion
@@ -128,7 +128,7 @@ namespace PelleLin
             string txt = "";
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, identity);
+                success = blockSets.TryGetSettingsByte(out hold, identity, -1, -1);
             
             // A byte outside 0..7 leaves txt empty, so IndexOf gives -1 unless the combo holds an
             // empty item.
@@ -172,7 +172,7 @@ namespace PelleLin
         private void CmdsCsIndi_Write(int inx, object[] args, ref object[] output)
         {
             FieldControlCombo combo = (FieldControlCombo)args[0];
-            BlockSettingsAbstract blockSets;
+            BlockSettingsAbstract blockSets = null;
             // A negative index means nothing is selected, and then nothing is written.
             bool ret = inx > -1 &&
                                     Device_t.Instance.GetActualSettings().TryGetValue((byte)args[1], out blockSets);
@@ -209,7 +209,7 @@ namespace PelleLin
                         break;                                
                 }
                 Device_t.enum_fpa_identity identity = (Device_t.enum_fpa_identity)args[2];
-                blockSets.SetSettingsValueFromObject(val, identity);
+                blockSets.SetSettingsValueFromObject(val, identity, -1, -1);
             }
         }
     }

@@ -45,7 +45,7 @@ namespace PelleLin
             // Args are read by position: index 0 must be the device address as a byte and index 1
             // the parameter enum, or the casts in UInt16Arr_Read and UInt16Arr_Write fail.
             ctl.Args.Add(devAddr);
-            ctl.Args.Add(Device_t.t_input_state_scan_settings_nt_enum.T_INPUT_CONTACT_RESOLUTION_TIME);
+            ctl.Args.Add(Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD);
             ctl.ReadFunc = UInt16Arr_Read;
             ctl.WriteFunc = UInt16Arr_Write;
             grp.Fields.Add(ctl);
@@ -57,7 +57,7 @@ namespace PelleLin
             ctlContactResolutionTimeMss.ValueMin = 0;
             ctlContactResolutionTimeMss.DecimalPlaces = 0;
             ctlContactResolutionTimeMss.Args.Add(devAddr);
-            ctlContactResolutionTimeMss.Args.Add(Device_t.t_input_state_scan_settings_nt_enum.T_INPUT_REG_BLOCKING);
+            ctlContactResolutionTimeMss.Args.Add(Device_t.t_input_state_scan_settings_nt_enum.DISA_PERIOD);
             ctlContactResolutionTimeMss.ReadFunc = UInt16Arr_Read;
             ctlContactResolutionTimeMss.WriteFunc = UInt16Arr_Write;
             grp.Fields.Add(ctlContactResolutionTimeMss);
@@ -83,7 +83,7 @@ namespace PelleLin
             ushort[] arr = null;
             if (success)
             {
-                success = blockSettingsAbstract.TryGetSettingsArrayUInt16(ref arr, par_nt);
+                success = blockSettingsAbstract.TryGetSettingsArrayUInt16(out arr, par_nt, -1, -1);
             }
             if (!success)
             {
@@ -122,7 +122,7 @@ namespace PelleLin
                     // numbers.
                     uiArr[i] = (ushort)arr[i];
                 }
-                blockSettingsAbstract.SetSettingsValueFromObject(uiArr, par_nt);
+                blockSettingsAbstract.SetSettingsValueFromObject(uiArr, par_nt, -1, -1);
             }
         } // UInt16Arr_Write()
 
@@ -138,7 +138,7 @@ namespace PelleLin
             ushort value = 0;
             if (success)
             {
-                success = blockSettingsAbstract.TryGetSettingsUInt16(out value, par_nt);
+                success = blockSettingsAbstract.TryGetSettingsUInt16(out value, par_nt, -1, -1);
             }
 
             return value;
@@ -152,7 +152,7 @@ namespace PelleLin
                 Device_t.t_input_for_selftest_settings_nt_enum par_nt =
                     (Device_t.t_input_for_selftest_settings_nt_enum)((object[])(args))[1];
 
-                blockSettingsAbstract.SetSettingsValueFromObject((ushort)v, par_nt);
+                blockSettingsAbstract.SetSettingsValueFromObject((ushort)v, par_nt, -1, -1);
             }
         } // SelftestPeriod_Write()
     }

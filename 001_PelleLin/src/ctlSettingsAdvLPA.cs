@@ -4,7 +4,6 @@ using System.Drawing;
 using CommClassLib.Device;
 using CommClassLib.Controls;
 using CommClassLib.RequestManager;
-using CommClassLib.Protocols;
 using CommClassLib.Scripts;
 using CommClassLib.Utils;
 using System.Windows.Forms;
@@ -24,8 +23,8 @@ namespace PelleLin
 
         public ctlSettingsAdvLPA(byte devAddr)
         {
-            t_devNetworkType devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
-            t_devNetworkSubType devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
+            var devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
+            var devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
 
             Dictionary<byte, BlockSettingsAbstract> dictActualSetts = Device.GetActualSettings();
             // These branches only look up settings by structure version and keep nothing, so they
@@ -70,7 +69,7 @@ namespace PelleLin
             RequestManager.ConnectionChanged += CalibLPA_OnConnectionChanged;
             // The calibration button is enabled only while connected through a COM port; the
             // handler below keeps this in sync.
-            fCalib.Enabled = RequestManager.Connection == t_ConnectionStat.connected_to_com ? true : false;
+            fCalib.Enabled = RequestManager.Connection == t_ConnectionStat.Good && RequestManager.Client?.Transport is CommClassLib.USB_comm.usb_transport_cdc;
             Fields.Add(fCalib);
 
             base.Read();
@@ -108,29 +107,29 @@ namespace PelleLin
             ValueType value = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsValueType(out value, Device_t.enum_lpa_work_manager_identity.HAND_VERS_LF);
+                success = blockSets.TryGetSettingsValueType(out value, Device_t.enum_lpa_work_manager_identity.LF_VERSION, -1, -1);
 
             int ret = -1;
             if (success && value is Device_t.LF_block_ver_core_part_t)
             {
                 switch ((Device_t.LF_block_ver_core_part_t)value)
                 {
-                    case Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_600_T_10A:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_023_00:
                         ret = 0;
                         break;
-                    case Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_1200_T_10A:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_023_00_01:
                         ret = 1;
                         break;
-                    case Device_t.LF_block_ver_core_part_t.IS_TELSI_LF:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_023_00_02:
                         ret = 2;
                         break;
-                    case Device_t.LF_block_ver_core_part_t.IS_MONETA_F50_LF:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_020_00_041:
                         ret = 3;
                         break;
-                    case Device_t.LF_block_ver_core_part_t.IS_MONETA_F75_LF:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_020_00_042:
                         ret = 4;
                         break;
-                    case Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_1200_KO_10A:
+                    case Device_t.LF_block_ver_core_part_t.USK_190_020_00_043:
                         ret = 5;
                         break;
                 }
@@ -148,29 +147,29 @@ namespace PelleLin
             BlockSettingsAbstract blockSets;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out blockSets))
             {
-                Device_t.LF_block_ver_core_part_t value = Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_600_T_10A;
+                Device_t.LF_block_ver_core_part_t value = Device_t.LF_block_ver_core_part_t.USK_190_023_00;
                 switch (inx)
                 {
                     case 0:
-                        value = Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_600_T_10A;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_023_00;
                         break;
                     case 1:
-                        value = Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_1200_T_10A;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_023_00_01;
                         break;
                     case 2:
-                        value = Device_t.LF_block_ver_core_part_t.IS_TELSI_LF;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_023_00_02;
                         break;
                     case 3:
-                        value = Device_t.LF_block_ver_core_part_t.IS_MONETA_F50_LF;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_020_00_041;
                         break;
                     case 4:
-                        value = Device_t.LF_block_ver_core_part_t.IS_MONETA_F75_LF;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_020_00_042;
                         break;
                     case 5:
-                        value = Device_t.LF_block_ver_core_part_t.IS_BOLID_LF_1200_KO_10A;
+                        value = Device_t.LF_block_ver_core_part_t.USK_190_020_00_043;
                         break;
                 }
-                blockSets.SetSettingsValueFromObject(value, Device_t.enum_lpa_work_manager_identity.HAND_VERS_LF);
+                blockSets.SetSettingsValueFromObject(value, Device_t.enum_lpa_work_manager_identity.LF_VERSION, -1, -1);
             }
         }
         /// <summary>
@@ -185,7 +184,7 @@ namespace PelleLin
             byte hold = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, Device_t.enum_lpa_work_manager_identity.WRK_MODE);
+                success = blockSets.TryGetSettingsByte(out hold, Device_t.enum_lpa_work_manager_identity.MODE, -1, -1);
 
             return Device_t.LfModeEx.ToString((Device_t.LfMode)hold);
         }
@@ -200,7 +199,7 @@ namespace PelleLin
             UInt32 val = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsUInt32(out val, Device_t.enum_lpa_work_manager_identity.DDS_FREQ);
+                success = blockSets.TryGetSettingsUInt32(out val, Device_t.enum_lpa_work_manager_identity.DDS_FREQ, -1, -1);
 
             return val;
         }
@@ -214,15 +213,15 @@ namespace PelleLin
             BlockSettingsAbstract blockSets;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out blockSets))
             {
-                blockSets.SetSettingsValueFromObject((UInt32)v, Device_t.enum_lpa_work_manager_identity.DDS_FREQ);
+                blockSets.SetSettingsValueFromObject((UInt32)v, Device_t.enum_lpa_work_manager_identity.DDS_FREQ, -1, -1);
             }
         }
         private void CalibLPA_Click(object sender, EventArgs e)
         {
             // Despite its name, numBlocks is the device address stored in the button's Tag.
             byte numBlocks = (byte)((Button)sender).Tag;
-            List<byte> lsIpAddr = RequestManager_t.Instance.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_OUTPUT,
-                   t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUBTYPE_LPA);
+            List<byte> lsIpAddr = RequestManager_t.Instance.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.COMMON,
+                   t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA);
             Device_t.FirmwareVersion firmwareVersion = null;
             // The wizard is chosen from the firmware of the first LPA output device the request
             // manager lists, not from the clicked device.
@@ -253,7 +252,7 @@ namespace PelleLin
             // Without a window handle Invoke would throw, so changes before the handle exists are
             // dropped.
             if (this.IsHandleCreated)
-                this.Invoke((MethodInvoker)(() => fCalib.Enabled = e.New == t_ConnectionStat.connected_to_com ? true : false));
+                this.Invoke((MethodInvoker)(() => fCalib.Enabled = e.New == t_ConnectionStat.Good && RequestManager.Client?.Transport is CommClassLib.USB_comm.usb_transport_cdc));
         }
         #endregion
     }

@@ -3,11 +3,9 @@ using System.Windows.Forms;
 
 using CommClassLib.Controls;
 using CommClassLib.Controls.FieldControl;
-using CommClassLib.Tables;
 using CommClassLib.Scripts;
 using CommClassLib.Device;
 
-using ExcelLibrary.SpreadSheet;
 
 namespace PelleLin
 {
@@ -39,7 +37,7 @@ namespace PelleLin
             fKeyActiveDelayed.Text = "Задержка фиксации ключей, мс";
             fKeyActiveDelayed.DecimalPlaces = 0;
             fKeyActiveDelayed.Args.Add(devAddr);
-            fKeyActiveDelayed.Args.Add(Device_t.enum_mm_settings_identity.mm_key_activedelayednt);
+            fKeyActiveDelayed.Args.Add(Device_t.enum_mm_settings_identity.KEY_ANTIBOUNCE);
             fKeyActiveDelayed.ReadFunc = Array_Read;
             fKeyActiveDelayed.WriteFunc = Array_Write;
             // Marked read-only, so Array_Write is attached but is not expected to run from this
@@ -51,7 +49,7 @@ namespace PelleLin
             fKeyActivePeriod.Text = "Период блокировки ключей, мс";
             fKeyActivePeriod.DecimalPlaces = 0;
             fKeyActivePeriod.Args.Add(devAddr);
-            fKeyActivePeriod.Args.Add(Device_t.enum_mm_settings_identity.mm_key_activeperiodnt);
+            fKeyActivePeriod.Args.Add(Device_t.enum_mm_settings_identity.KEY_LOCK_PERIOD);
             fKeyActivePeriod.ReadFunc = Array_Read;
             fKeyActivePeriod.WriteFunc = Array_Write;
             fKeyActivePeriod.MarkReadonly();
@@ -61,7 +59,7 @@ namespace PelleLin
             fInputDelayed.Text = "Задержка фиксации входов, мс";
             fInputDelayed.DecimalPlaces = 0;
             fInputDelayed.Args.Add(devAddr);
-            fInputDelayed.Args.Add(Device_t.enum_mm_settings_identity.mm_input_delayednt);
+            fInputDelayed.Args.Add(Device_t.enum_mm_settings_identity.UPASK_INPUT_ANTIBOUNCE);
             fInputDelayed.ReadFunc = Array_Read;
             fInputDelayed.WriteFunc = Array_Write;
             fInputDelayed.MarkReadonly();
@@ -71,7 +69,7 @@ namespace PelleLin
             fInputPeriod.Text = "Период блокировки входов, мс";
             fInputPeriod.DecimalPlaces = 0;
             fInputPeriod.Args.Add(devAddr);
-            fInputPeriod.Args.Add(Device_t.enum_mm_settings_identity.mm_input_periodnt);
+            fInputPeriod.Args.Add(Device_t.enum_mm_settings_identity.UPASK_INPUT_LOCK_PERIOD);
             fInputPeriod.ReadFunc = Array_Read;
             fInputPeriod.WriteFunc = Array_Write;
             fInputPeriod.MarkReadonly();
@@ -116,18 +114,18 @@ namespace PelleLin
             ValueType val = (ValueType)0;
             if (success)
             {
-                success = sttngs.TryGetSettingsValueType(ref val, Device_t.enum_mm_settings_identity.mm_mmType);
+                success = sttngs.TryGetSettingsValueType(out val, Device_t.enum_mm_settings_identity.DEV_TYPE, -1, -1);
 
             }
 
             int ret = -1;
             if (success)
             {
-                if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.mmtFIFO)
+                if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.MM_TYPE_NONE)
                     ret = 0;
-                else if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.mmtConstantlyHeld)
+                else if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.MM_TYPE_SWITCH)
                     ret = 1;
-                else if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.mmtOnePress)
+                else if ((Device_t.t_mm_type_enum)val == Device_t.t_mm_type_enum.MM_TYPE_BUTTON)
                 {
 
                     ret = 2;
@@ -144,14 +142,14 @@ namespace PelleLin
             BlockSettingsAbstract sttngs;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs))
             {
-                Device_t.t_mm_type_enum mmtp = Device_t.t_mm_type_enum.mmtFIFO;
+                Device_t.t_mm_type_enum mmtp = Device_t.t_mm_type_enum.MM_TYPE_NONE;
                 if (inx == 0)
-                    mmtp = Device_t.t_mm_type_enum.mmtFIFO;
+                    mmtp = Device_t.t_mm_type_enum.MM_TYPE_NONE;
                 else if (inx == 1)
-                    mmtp = Device_t.t_mm_type_enum.mmtConstantlyHeld;
+                    mmtp = Device_t.t_mm_type_enum.MM_TYPE_SWITCH;
                 else if (inx == 2)
-                    mmtp = Device_t.t_mm_type_enum.mmtOnePress;
-                sttngs.SetSettingsValueFromObject(mmtp, Device_t.enum_mm_settings_identity.mm_mmType);
+                    mmtp = Device_t.t_mm_type_enum.MM_TYPE_BUTTON;
+                sttngs.SetSettingsValueFromObject(mmtp, Device_t.enum_mm_settings_identity.DEV_TYPE, -1, -1);
             }
         }
         /// <summary>
@@ -166,7 +164,7 @@ namespace PelleLin
             ushort ret = 0;
             if (success)
             {
-                success = sttngs.TryGetSettingsUInt16(out ret, Device_t.enum_mm_settings_identity.mm_fwver);
+                success = sttngs.TryGetSettingsUInt16(out ret, Device_t.enum_mm_settings_identity.DEV_VERSION, -1, -1);
             }
 
             return (decimal)ret;
@@ -176,7 +174,7 @@ namespace PelleLin
             BlockSettingsAbstract sttngs;
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs))
             {
-                sttngs.SetSettingsValueFromObject((ushort)v, Device_t.enum_mm_settings_identity.mm_fwver);
+                sttngs.SetSettingsValueFromObject((ushort)v, Device_t.enum_mm_settings_identity.DEV_VERSION, -1, -1);
             }
         }
 
@@ -193,7 +191,7 @@ namespace PelleLin
             Array arr = null;
             if (success)
             {
-                success = sttngs.TryGetSettingsArray(out arr, id);
+                success = sttngs.TryGetSettingsArray(out arr, id, -1, -1);
             }
 
 
@@ -228,13 +226,13 @@ namespace PelleLin
                 Device_t.enum_mm_settings_identity id = (Device_t.enum_mm_settings_identity)args[1];
 
                 Array arr1;
-                if (sttngs.TryGetSettingsArray(out arr1, id))
+                if (sttngs.TryGetSettingsArray(out arr1, id, -1, -1))
                 {
                     for (int i = 0; i < arr1.Length; i++)
                     {
                         arr1.SetValue((byte)arr[i], i);
                     }
-                    sttngs.SetSettingsValueFromObject(arr1, id);
+                    sttngs.SetSettingsValueFromObject(arr1, id, -1, -1);
                 }
 
             }
@@ -252,7 +250,7 @@ namespace PelleLin
             byte ret = 0;
             if (success)
             {
-                sttngs.TryGetSettingsByte(out ret, Device_t.CommonPartSettingsEnum.moduleLocation);
+                sttngs.TryGetSettingsByte(out ret, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
             }
 
             return (decimal)ret;
@@ -266,7 +264,7 @@ namespace PelleLin
             if (Device_t.Instance.GetActualSettings().TryGetValue((byte)args[0], out sttngs))
             {
                 byte b = (byte)d;
-                sttngs.SetSettingsValueFromObject(b, Device_t.CommonPartSettingsEnum.moduleLocation);
+                sttngs.SetSettingsValueFromObject(b, Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
             }
         }
         #endregion Функции работы с полями

@@ -20,11 +20,11 @@ namespace PelleLin
        
         public ctlSettingsAdvOutput(byte devAddr)
         {
-            t_devNetworkType devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
-            t_devNetworkSubType devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
+            var devNetworkType = Device_t.CBNT_NTWRK_DEV_TYPE_GET(devAddr);
+            var devNetworkSubType = Device_t.GetDeviceSubTypeFromDevAdd(devAddr);
 
             #region Delays
-            FieldControl.FieldControlGrp fCommand = new FieldControl.FieldControlGrp();
+            CommClassLib.Controls.FieldControl.FieldControlGrp fCommand = new CommClassLib.Controls.FieldControl.FieldControlGrp();
             fCommand.Text = "Задержки";
             fCommand.Font = new System.Drawing.Font(fCommand.Font, System.Drawing.FontStyle.Bold);
             base.Fields.Add(fCommand);
@@ -37,7 +37,7 @@ namespace PelleLin
             fDelayOnWrk.Args.Add(devAddr);
             // Args order is the contract with UInt16Arr_Read and UInt16Arr_Write: index 0 is the
             // device address, index 1 is the relay setting identity.
-            fDelayOnWrk.Args.Add(Device_t.t_relay_driver_settings_nt_enum.DELAY_ON);
+            fDelayOnWrk.Args.Add(Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0);
             fDelayOnWrk.ReadFunc = UInt16Arr_Read;
             fDelayOnWrk.WriteFunc = UInt16Arr_Write;
             fCommand.Fields.Add(fDelayOnWrk);
@@ -48,7 +48,7 @@ namespace PelleLin
             fDelayOffWrk.ValueMin = 0;
             fDelayOffWrk.DecimalPlaces = 0;
             fDelayOffWrk.Args.Add(devAddr);
-            fDelayOffWrk.Args.Add(Device_t.t_relay_driver_settings_nt_enum.DELAY_OFF);
+            fDelayOffWrk.Args.Add(Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0);
             fDelayOffWrk.ReadFunc = UInt16Arr_Read;
             fDelayOffWrk.WriteFunc = UInt16Arr_Write;
             fCommand.Fields.Add(fDelayOffWrk);
@@ -72,7 +72,7 @@ namespace PelleLin
             Array arr = null;
 
             if(success)
-                success = blockSets.TryGetSettingsArray(out arr, identity);
+                success = blockSets.TryGetSettingsArray(out arr, identity, -1, -1);
 
             decimal[] ret;
             string[] text;
@@ -138,7 +138,7 @@ namespace PelleLin
             Array arr_1 = null;
             
             if (success)
-                success = blockSets.TryGetSettingsArray(out arr_1, identity);
+                success = blockSets.TryGetSettingsArray(out arr_1, identity, -1, -1);
             
             if(success)
             {
@@ -167,7 +167,7 @@ namespace PelleLin
                         arr_copy[i] = (UInt16)arr[i];
                 }
                 // The array was edited in place, and it is then passed back to be stored.
-                blockSets.SetSettingsValueFromObject(arr_1, identity);
+                blockSets.SetSettingsValueFromObject(arr_1, identity, -1, -1);
             }
         }
         #endregion
@@ -180,7 +180,7 @@ namespace PelleLin
             byte hold = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
 
             // The byte 0xFF means self-test is off. Any other value, including a failed read (0),
             // reads as on.
@@ -195,7 +195,7 @@ namespace PelleLin
             byte hold = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
 
             // Turning off stores 0xFF. Turning on from off stores 100, and turning on while
             // already on keeps the current byte. Nothing is written when the byte doesn't change.
@@ -206,7 +206,7 @@ namespace PelleLin
                 else if (wr == 0xFF)
                     wr = 100;
                 if (hold != wr)
-                    blockSets.SetSettingsValueFromObject(wr, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                    blockSets.SetSettingsValueFromObject(wr, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
         }
 
@@ -221,7 +221,7 @@ namespace PelleLin
             byte hold = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             if (hold == 255) hold = 100;
 
             return hold * 100;
@@ -234,7 +234,7 @@ namespace PelleLin
             byte hold = 0;
 
             if (success)
-                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                success = blockSets.TryGetSettingsByte(out hold, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
 
 
             // While self-test is off (255) the byte is written back unchanged. Otherwise d/100 is
@@ -242,7 +242,7 @@ namespace PelleLin
             if (success)
             {
                 if (hold != 255) hold = (byte)(d / 100);
-                blockSets.SetSettingsValueFromObject(hold, Device_t.t_relay_driver_settings_nt_enum.SELFTEST_STATE);
+                blockSets.SetSettingsValueFromObject(hold, Device_t.t_relay_driver_settings_nt_enum.RELAY_SELFTEST_PERIOD_MS, -1, -1);
             }
         }
 

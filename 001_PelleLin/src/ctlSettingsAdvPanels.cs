@@ -92,47 +92,47 @@ namespace PelleLin
                         {
                             switch (devtype)
                             {
-                                case t_cbnt_ntwrk_dev_type.cbntErm:
+                                case t_cbnt_ntwrk_dev_type.ERM:
                                     {
                                         panel = new ctlSettingsAdvERM(addr);
                                     } break;
-                                case t_cbnt_ntwrk_dev_type.cbntMm:
+                                case t_cbnt_ntwrk_dev_type.MM:
                                     {
                                         panel = new ctlSettingsAdvMM(addr);
                                     } break;
-                                case t_cbnt_ntwrk_dev_type.cbntCcm:
+                                case t_cbnt_ntwrk_dev_type.CCM:
                                     {
                                         panel = new ctlSettingsAdvCCM(addr);
                                     } break;
-                                case t_cbnt_ntwrk_dev_type.cbntRxTx:
+                                case t_cbnt_ntwrk_dev_type.RXTX:
                                     {
                                         panel = new ctlSettingsAdvRxTx(addr);
                                     } break;
-                                case t_cbnt_ntwrk_dev_type.cbntRxTxM:
+                                case t_cbnt_ntwrk_dev_type.COMMON:
                                     {
                                         // This type is split further by subtype. Both relay
                                         // subtypes share the plain RxTx panel.
                                         switch(devsubtype)
                                         {
-                                            case t_cbnt_ntwrk_dev_subtype.cbntRxTx:
-                                            case t_cbnt_ntwrk_dev_subtype.cbntRxTxM:
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
                                                 // на середине трассы
                                                 {
                                                     panel = new ctlSettingsAdvRxTx(addr);
                                                 } break;
-                                            case t_cbnt_ntwrk_dev_subtype.IN: // Входной
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT: // Входной
                                                 {
                                                     panel = new ctlSettingsAdvInput(addr);
                                                 } break;
-                                            case t_cbnt_ntwrk_dev_subtype.OUT: // Выходной
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT: // Выходной
                                                 {
                                                     panel = new ctlSettingsAdvOutput(addr);
                                                 } break;
-                                            case t_cbnt_ntwrk_dev_subtype.LPA:  // С линейной АПС
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:  // С линейной АПС
                                                 {
                                                     panel = new ctlSettingsAdvLPA(addr);
                                                 } break;
-                                            case t_cbnt_ntwrk_dev_subtype.FPA: // С функциональной АПС
+                                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA: // С функциональной АПС
                                                 {
                                                     panel = new ctlSettingsAdvFPA(addr);
                                                 } break;

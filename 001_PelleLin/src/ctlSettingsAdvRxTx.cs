@@ -49,7 +49,7 @@ namespace PelleLin
 
             // Only the HF_RXTX_BASIC subtype gets the analog layout. Every other subtype, RX_TX
             // included, falls into the digital branch below.
-            if (Device_t.GetDeviceSubTypeFromDevAdd(devAddr) == CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.HF_RXTX_BASIC)
+            if (Device_t.GetDeviceSubTypeFromDevAdd(devAddr) == CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
             {
                 // The structure version defaults to zeros when the block has no recorded version.
                 // Nothing later in this constructor reads the value.
@@ -93,7 +93,7 @@ namespace PelleLin
                 // reordered freely as long as every text matches a string in those methods.
                 fFreqPlanRx.Args.Add(fFreqPlanRx);
                 fFreqPlanRx.Args.Add(devAddr);
-                fFreqPlanRx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN_RX);
+                fFreqPlanRx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX);
                 fFreqPlanRx.Items.AddRange(new object[] { "КЕДР1 базовый", "ТРИТОН базовый", "СТО04", "ВЧТО1", "ВЧТО2", "2+2 совмещенный", "АНКА-АВПА прямой спектр", "АНКА-АВПА инверсный спектр",
                                                              "КЕДР2_64КПА", "ТРИТОН 3С/1", "ТРИТОН 3С/2", "ТРИТОН 3о/1", "ТРИТОН 3о/2",
                                                              "КЕДР1КС3850", "КЕДР1_64КПА", "АНКА-АВПА КС3120 прямой спектр", "АНКА-АВПА КС3120 инверсный спектр", "АКПА (АКПА-В) прямой спектр", "АКПА (АКПА-В) инверсный спектр",
@@ -111,7 +111,7 @@ namespace PelleLin
                 fFreqPlanTx.Text = "Функциональный план передатчика";
                 fFreqPlanTx.Args.Add(fFreqPlanTx);
                 fFreqPlanTx.Args.Add(devAddr);
-                fFreqPlanTx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN_TX);
+                fFreqPlanTx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX);
                 fFreqPlanTx.Items.AddRange(new object[] { "КЕДР1 базовый", "ТРИТОН базовый", "СТО04", "ВЧТО1", "ВЧТО2", "2+2 совмещенный", "АНКА-АВПА прямой спектр", "АНКА-АВПА инверсный спектр",
                                                              "КЕДР2_64КПА", "ТРИТОН 3С/1", "ТРИТОН 3С/2", "ТРИТОН 3о/1", "ТРИТОН 3о/2",
                                                              "КЕДР1КС3850", "КЕДР1_64КПА", "АНКА-АВПА КС3120 прямой спектр", "АНКА-АВПА КС3120 инверсный спектр", "АКПА (АКПА-В) прямой спектр", "АКПА (АКПА-В) инверсный спектр",
@@ -134,7 +134,7 @@ namespace PelleLin
                 fFreqRx.Args.Add(devAddr);
                 // The start identity also tells Freq_Read and Freq_Write which shift to use.
                 // HF_F_RX_START selects the Rx shift, and any other identity selects the Tx shift.
-                fFreqRx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.HF_F_RX_START);
+                fFreqRx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX);
                 fFreqRx.ReadFunc = Freq_Read;
                 fFreqRx.WriteFunc = Freq_Write;
                 fFreqRx.ReactFunc = FreqPlanRx_React;
@@ -147,7 +147,7 @@ namespace PelleLin
                 fFreqTx.DecimalPlaces = 0;
                 fFreqTx.Text = "Частота ПРД, Fн (Гц)";
                 fFreqTx.Args.Add(devAddr);
-                fFreqTx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.HF_F_TX_START);
+                fFreqTx.Args.Add(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX);
                 fFreqTx.ReadFunc = Freq_Read;
                 fFreqTx.WriteFunc = Freq_Write;
                 fFreqTx.ReactFunc = FreqPlanTx_React;
@@ -162,7 +162,7 @@ namespace PelleLin
                 fCmdPrior.ValueMax = 254;
                 fCmdPrior.DecimalPlaces = 0;
                 fCmdPrior.Args.Add(devAddr);
-                fCmdPrior.Args.Add(Device_t.enum_rxtx_hf_settings_identity.HF_CMD_Z);
+                fCmdPrior.Args.Add(Device_t.enum_rxtx_hf_settings_identity.COMMAND_TX_PRIO);
                 fCmdPrior.ReadFunc = CmdPrior_Read;
                 fCmdPrior.WriteFunc = CmdPrior_Write;
                 fCmdPrior.ReactFunc = FreqPlanTx_React;
@@ -270,7 +270,7 @@ namespace PelleLin
                 // ResetTimeout_Read and ResetTimeout_Write take an IdentityStruct in Args[1], not
                 // a plain enum. The same handlers therefore serve the analog TIMEOUT_RESUME_CS and
                 // the digital per-channel RESET_TIMEOUT.
-                fRxResumeTimeout.Args.Add(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TIMEOUT_RESUME_CS, -1, -1));
+                fRxResumeTimeout.Args.Add(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_RECOVER_TIMEOUT_MS, -1, -1));
                 fRxResumeTimeout.ReadFunc = ResetTimeout_Read;
                 fRxResumeTimeout.WriteFunc = ResetTimeout_Write;
                 fRxResumeTimeout.ReactFunc = RxFaultTimeout_React;
@@ -471,14 +471,14 @@ namespace PelleLin
                     FieldControlArrayBool fOwnUseRx = new FieldControlArrayBool();
                     fOwnUseRx.Text = "      Разрешение отработки на прием";
                     fOwnUseRx.Args.Add(devAddr);
-                    fOwnUseRx.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.OWN_USE, ch, -1));
+                    fOwnUseRx.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.RX_OWN_USE, ch, -1));
                     fOwnUseRx.ReadFunc = OwnUse_Read;
                     fOwnUseRx.WriteFunc = OwnUse_Write;
                     fOwnUseGrp.Fields.Add(fOwnUseRx);
                     FieldControlArrayBool fOwnUseTx = new FieldControlArrayBool();
                     fOwnUseTx.Text = "      Разрешение отработки на передачу";
                     fOwnUseTx.Args.Add(devAddr);
-                    fOwnUseTx.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.OWN_USE_TX, ch, -1));
+                    fOwnUseTx.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.TX_OWN_USE, ch, -1));
                     fOwnUseTx.ReadFunc = OwnUse_Read;
                     fOwnUseTx.WriteFunc = OwnUse_Write;
                     fOwnUseGrp.Fields.Add(fOwnUseTx);
@@ -626,21 +626,21 @@ namespace PelleLin
             byte value = 0;
 
             if (success)
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.HF_CHANNEL_FUNCTIONAL_TYPE);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1);
             if (success)
             {
                 switch (value)
                 {
-                    case ((byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_RX):
+                    case ((byte)Device_t.ch_service_usage_t.CH_RX):
                         channel = 2;
                         break;
-                    case (byte)(Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_TX_RX):
+                    case (byte)(Device_t.ch_service_usage_t.CH_RX_TX):
                         channel = 1;
                         break;
-                    case (byte)(Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_TX):
+                    case (byte)(Device_t.ch_service_usage_t.CH_TX):
                         channel = 3;
                         break;
-                    case ((byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_OFF):
+                    case ((byte)Device_t.ch_service_usage_t.CH_DISABLED):
                         channel = 0;
                         break;
                 }
@@ -660,23 +660,23 @@ namespace PelleLin
                 switch (v)
                 {
                     case 0:
-                        value = (byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_OFF;
+                        value = (byte)Device_t.ch_service_usage_t.CH_DISABLED;
                         break;
                     case 1:
-                        value = (byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_TX_RX;
+                        value = (byte)Device_t.ch_service_usage_t.CH_RX_TX;
                         break;
                     case 2:
-                        value = (byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_RX;
+                        value = (byte)Device_t.ch_service_usage_t.CH_RX;
                         break;
                     case 3:
-                        value = (byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_TX;
+                        value = (byte)Device_t.ch_service_usage_t.CH_TX;
                         break;
                     // Any index outside 0..3, including -1, is stored as OFF.
                     default:
-                        value = (byte)Device_t.CHANNEL_TYPE_ENUM.CHANNEL_TYPE_OFF;
+                        value = (byte)Device_t.ch_service_usage_t.CH_DISABLED;
                         break;
                 }
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_hf_settings_identity.HF_CHANNEL_FUNCTIONAL_TYPE);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1);
             }
         }
 
@@ -692,7 +692,7 @@ namespace PelleLin
             if (success)
             {
                 byte plan = 0;
-                success = settings.TryGetSettingsByte(out plan, Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN);
+                success = settings.TryGetSettingsByte(out plan, Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
                 if (success)
                 {
                     // Bits 6..7 of HF_F_PLAN are kept aside. Only the low 6 bits are the plan
@@ -710,13 +710,13 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
             byte plan;
 
-            if (ActSettings.TryGetValue(devAddr, out settings) && settings.TryGetSettingsByte(out plan, Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN))
+            if (ActSettings.TryGetValue(devAddr, out settings) && settings.TryGetSettingsByte(out plan, Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1))
             {
                 // Keeps the two high bits and replaces the low bits with the index. For example,
                 // plan=0xC3 and v=5 gives 0xC5. v is not masked, so an index of 64 or more would
                 // reach the high bits.
                 byte Value = (byte)((0xC0 & plan) | ((byte)v));
-                settings.SetSettingsValueFromObject(Value, Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN);
+                settings.SetSettingsValueFromObject(Value, Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
             }
         }
 
@@ -737,95 +737,95 @@ namespace PelleLin
             if (success)
             {
                 Device_t.enum_rxtx_hf_settings_identity enumName = (Device_t.enum_rxtx_hf_settings_identity)args[2];
-                success = settings.TryGetSettingsValueType(ref value, enumName);
+                success = settings.TryGetSettingsValueType(out value, enumName, -1, -1);
             }
             string str = "";
             if (success)
             {
                 switch ((Device_t.F_PLAN_NbrTypeDef)value)
                 {
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_NONE:
+                    case Device_t.F_PLAN_NbrTypeDef.NONE_PLAN:
                         str = "Частотный план не выбран";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_NORMAL_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.CEDAR_base:
                         str = "КЕДР1 базовый";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.TRITON_base:
                         str = "ТРИТОН базовый";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_STO04_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.STO_004_base:
                         str = "СТО04";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_VCHTO1_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.VCHTO1:
                         str = "ВЧТО1";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_VCHTO2_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.VCHTO2:
                         str = "ВЧТО2";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TWOxTWO_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef._2kBAND33COM_1:
                         str = "2+2 совмещенный";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_TYPE:
+                    case Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_frwrd:
                         str = "АНКА-АВПА прямой спектр";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_TYPE: //inverted spectrum
+                    case Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_inv: //inverted spectrum
                         str = "АНКА-АВПА инверсный спектр";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR2_TYPE: // КЕДР2 64КПА
+                    case Device_t.F_PLAN_NbrTypeDef._4kBAND64COM_1: // КЕДР2 64КПА
                         str = "КЕДР2_64КПА";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3C_FIRST_TYPE: // ТРИТОН 3 c/1
+                    case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1: // ТРИТОН 3 c/1
                         str = "ТРИТОН 3С/1";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3C_SECOND_TYPE: // ТРИТОН 3 c/2
+                    case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_2: // ТРИТОН 3 c/2
                         str = "ТРИТОН 3С/2";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3O_FIRST_TYPE: // ТРИТОН 3 o/1
+                    case Device_t.F_PLAN_NbrTypeDef._3endTRITON8COM_1: // ТРИТОН 3 o/1
                         str = "ТРИТОН 3о/1";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3O_SECOND_TYPE: // ТРИТОН 3 o/2
+                    case Device_t.F_PLAN_NbrTypeDef._3endTRITON8COM_2: // ТРИТОН 3 o/2
                         str = "ТРИТОН 3о/2";
                         break;
 
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1C_3850: // "КЕДР1 КС-3850"
+                    case Device_t.F_PLAN_NbrTypeDef.CEDAR_CS3600: // "КЕДР1 КС-3850"
                         str = "КЕДР1КС3850";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1_64: // "КЕДР1 64 КПА"
+                    case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM: // "КЕДР1 64 КПА"
                         str = "КЕДР1_64КПА";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE: // АНКА-АВПА КС3120 прямой спектр
+                    case Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd: // АНКА-АВПА КС3120 прямой спектр
                         str = "АНКА-АВПА КС3120 прямой спектр";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE: // АНКА-АВПА КС3120 инверсный спектр
+                    case Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv: // АНКА-АВПА КС3120 инверсный спектр
                         str = "АНКА-АВПА КС3120 инверсный спектр";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS: // АКПА-В прямой спектр
+                    case Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd: // АКПА-В прямой спектр
                         str = "АКПА (АКПА-В) прямой спектр";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS: // АКПА-В инверсный спектр
+                    case Device_t.F_PLAN_NbrTypeDef.AKPA_inv: // АКПА-В инверсный спектр
                         str = "АКПА (АКПА-В) инверсный спектр";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_2KHZ: // "2кГц ТРИТОН в1"
+                    case Device_t.F_PLAN_NbrTypeDef.TRITON_v1_2kHz: // "2кГц ТРИТОН в1"
                         str = "2кГц ТРИТОН в1";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_T6: // "ТРИТОН 6"
+                    case Device_t.F_PLAN_NbrTypeDef.TRITON_v6: // "ТРИТОН 6"
                         str = "ТРИТОН 6";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_T5: // "ТРИТОН 5"
+                    case Device_t.F_PLAN_NbrTypeDef.TRITON_v5: // "ТРИТОН 5"
                         str = "ТРИТОН 5";
                         break;
-                    case Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1_64_DBL_FREQ:
+                    case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1:
                         str = "КЕДР1_64КПА двухчастотный";
                         break;
                 }
@@ -843,105 +843,105 @@ namespace PelleLin
 
             if (success)
             {
-                Device_t.F_PLAN_NbrTypeDef value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_NONE;
+                Device_t.F_PLAN_NbrTypeDef value = Device_t.F_PLAN_NbrTypeDef.NONE_PLAN;
                 // An out-of-range index gives an empty text, which falls through every branch and
                 // is written as F_PLAN_NONE.
                 String newValue = inx >= 0 && inx < combo.Items.Count ? combo.Items[inx].ToString() : "";
 
                 if (newValue == "АНКА-АВПА прямой спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_frwrd;
                 }
                 else if (newValue == "АНКА-АВПА инверсный спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_inv;
                 }
                 else if (newValue == "КЕДР1 базовый")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_NORMAL_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.CEDAR_base;
                 }
                 else if (newValue == "СТО04")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_STO04_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.STO_004_base;
                 }
                 else if (newValue == "ТРИТОН базовый")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.TRITON_base;
                 }
                 else if (newValue == "ВЧТО1")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_VCHTO1_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.VCHTO1;
                 }
                 else if (newValue == "ВЧТО2")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_VCHTO2_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.VCHTO2;
                 }
                 else if (newValue == "2+2 совмещенный")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TWOxTWO_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._2kBAND33COM_1;
                 }
                 else if (newValue == "КЕДР2_64КПА")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR2_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._4kBAND64COM_1;
                 }
                 else if (newValue == "ТРИТОН 3С/1")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3C_FIRST_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1;
                 }
                 else if (newValue == "ТРИТОН 3С/2")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3C_SECOND_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_2;
                 }
                 else if (newValue == "ТРИТОН 3о/1")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3O_FIRST_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._3endTRITON8COM_1;
                 }
                 else if (newValue == "ТРИТОН 3о/2")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_3O_SECOND_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef._3endTRITON8COM_2;
                 }
                 else if (newValue == "КЕДР1КС3850")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1C_3850;
+                    value = Device_t.F_PLAN_NbrTypeDef.CEDAR_CS3600;
                 }
                 else if (newValue == "КЕДР1_64КПА")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1_64;
+                    value = Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM;
                 }
                 else if (newValue == "АНКА-АВПА КС3120 прямой спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd;
                 }
                 else if (newValue == "АНКА-АВПА КС3120 инверсный спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE;
+                    value = Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv;
                 }
                 else if (newValue == "АКПА (АКПА-В) прямой спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS;
+                    value = Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd;
                 }
                 else if (newValue == "АКПА (АКПА-В) инверсный спектр")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS;
+                    value = Device_t.F_PLAN_NbrTypeDef.AKPA_inv;
                 }
                 else if (newValue == "2кГц ТРИТОН в1")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_2KHZ;
+                    value = Device_t.F_PLAN_NbrTypeDef.TRITON_v1_2kHz;
                 }
                 else if (newValue == "ТРИТОН 6")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_T6;
+                    value = Device_t.F_PLAN_NbrTypeDef.TRITON_v6;
                 }
                 else if (newValue == "ТРИТОН 5")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_TRITON_T5;
+                    value = Device_t.F_PLAN_NbrTypeDef.TRITON_v5;
                 }
                 else if (newValue == "КЕДР1_64КПА двухчастотный")
                 {
-                    value = Device_t.F_PLAN_NbrTypeDef.F_PLAN_KEDR1_64_DBL_FREQ;
+                    value = Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1;
                 }
                 Device_t.enum_rxtx_hf_settings_identity enumName = (Device_t.enum_rxtx_hf_settings_identity)args[2];
-                settings.SetSettingsValueFromObject(value, enumName);
+                settings.SetSettingsValueFromObject(value, enumName, -1, -1);
             }
         }
 
@@ -974,7 +974,7 @@ namespace PelleLin
             uint shift = 0;
             if (success)
             {
-                if (enumVal == Device_t.enum_rxtx_hf_settings_identity.HF_F_RX_START)
+                if (enumVal == Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX)
                 {
                     shift = GetRxFrequencyShift(settings);
                 }
@@ -988,7 +988,7 @@ namespace PelleLin
             if (success)
             {
                 uint freq_val = 0;
-                success = settings.TryGetSettingsUInt32(out freq_val, enumVal);
+                success = settings.TryGetSettingsUInt32(out freq_val, enumVal, -1, -1);
                 if (success)
                 {
                     // If the stored value is below the shift, the uint subtraction wraps to a
@@ -1009,7 +1009,7 @@ namespace PelleLin
             {
                 Device_t.enum_rxtx_hf_settings_identity enumVal = (Device_t.enum_rxtx_hf_settings_identity)args[1];
                 uint shift;
-                if (enumVal == Device_t.enum_rxtx_hf_settings_identity.HF_F_RX_START)
+                if (enumVal == Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX)
                 {
                     shift = GetRxFrequencyShift(settings);
                 }
@@ -1020,7 +1020,7 @@ namespace PelleLin
                 // The write is the inverse of Freq_Read. With shift 1000 and v=50000, the device
                 // gets 51000.
                 uint value = (uint)(v + shift);
-                settings.SetSettingsValueFromObject(value, enumVal);
+                settings.SetSettingsValueFromObject(value, enumVal, -1, -1);
             }
         }
 
@@ -1033,7 +1033,7 @@ namespace PelleLin
         {
             uint shift = 2000;
 
-            IdentityStruct CH_TYPE_IdStruct = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN, -1, -1);
+            IdentityStruct CH_TYPE_IdStruct = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
             ValueType VT;
             if (_settings.GetSettingsValueToValueType(CH_TYPE_IdStruct, out VT))
             {
@@ -1042,10 +1042,10 @@ namespace PelleLin
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)plan)
                     {
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS: //ANKA_AVPA_DIRECT_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS: //ANKA_AVPA_INVERSION_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd: //ANKA_AVPA_DIRECT_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_inv: //ANKA_AVPA_INVERSION_SPECTRUM
                             {
                                 shift = 1000;
                             }
@@ -1055,7 +1055,7 @@ namespace PelleLin
             }
             else
             {
-                IdentityStruct CH_TYPE_IdStructRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN_RX, -1, -1);
+                IdentityStruct CH_TYPE_IdStructRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1);
                 ValueType VTRx;
                 if (_settings.GetSettingsValueToValueType(CH_TYPE_IdStructRx, out VTRx))
                 {
@@ -1065,10 +1065,10 @@ namespace PelleLin
                     {
                         switch ((Device_t.F_PLAN_NbrTypeDef)VTRx)
                         {
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS: //ANKA_AVPA_DIRECT_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS: //ANKA_AVPA_INVERSION_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd: //ANKA_AVPA_DIRECT_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_inv: //ANKA_AVPA_INVERSION_SPECTRUM
                                 {
                                     shift = 1000;
                                 }
@@ -1088,7 +1088,7 @@ namespace PelleLin
         {
             uint shift = 2000;
 
-            IdentityStruct CH_TYPE_IdStruct = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN, -1, -1);
+            IdentityStruct CH_TYPE_IdStruct = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
             ValueType VT;
             if (_settings.GetSettingsValueToValueType(CH_TYPE_IdStruct, out VT))
             {
@@ -1097,10 +1097,10 @@ namespace PelleLin
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)plan)
                     {
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS: //ANKA_AVPA_DIRECT_SPECTRUM
-                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS: //ANKA_AVPA_INVERSION_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd: //ANKA_AVPA_DIRECT_SPECTRUM
+                        case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_inv: //ANKA_AVPA_INVERSION_SPECTRUM
                             {
                                 shift = 1000;
                             }
@@ -1110,7 +1110,7 @@ namespace PelleLin
             }
             else
             {
-                IdentityStruct CH_TYPE_IdStructTx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.HF_F_PLAN_TX, -1, -1);
+                IdentityStruct CH_TYPE_IdStructTx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1);
                 ValueType VTTx;
                 if (_settings.GetSettingsValueToValueType(CH_TYPE_IdStructTx, out VTTx))
                 {
@@ -1118,10 +1118,10 @@ namespace PelleLin
                     {
                         switch ((Device_t.F_PLAN_NbrTypeDef)VTTx)
                         {
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_DS_KC_TYPE: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_ANKA_IS_KC_TYPE: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_DS: //ANKA_AVPA_DIRECT_SPECTRUM
-                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.F_PLAN_TYPE_AKPA_IS: //ANKA_AVPA_INVERSION_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_frwrd: //ANKA_AVPA_KC3120_DIRECT_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.ANKA_AVPA_CS3120_inv: //ANKA_AVPA_KC3120_INVERSION_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_frwrd: //ANKA_AVPA_DIRECT_SPECTRUM
+                            case CommClassLib.Device.Device_t.F_PLAN_NbrTypeDef.AKPA_inv: //ANKA_AVPA_INVERSION_SPECTRUM
                                 {
                                     shift = 1000;
                                 }
@@ -1145,7 +1145,7 @@ namespace PelleLin
             byte[] prior = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref prior, enumVal);
+                success = settings.TryGetSettingsBytes(out prior, enumVal, -1, -1);
             }
 
             // Always 64 entries. If the setting holds fewer than 64 bytes, indexing prior[i]
@@ -1183,7 +1183,7 @@ namespace PelleLin
                 {
                     input[i] = (byte)(prior[i] - 1);
                 }
-                settings.SetSettingsValueFromObject(input, enumVal);
+                settings.SetSettingsValueFromObject(input, enumVal, -1, -1);
             }
         }
 
@@ -1193,13 +1193,13 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             success = ActSettings.TryGetValue(devAddr, out settings);
             byte[] types = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref types, enumVal);
+                success = settings.TryGetSettingsBytes(out types, enumVal, -1, -1);
             }
 
             int[] result = null;
@@ -1225,12 +1225,12 @@ namespace PelleLin
             BlockSettingsAbstract settings;
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte[] input = null;
-                if (settings.TryGetSettingsBytes(ref input, enumVal))
+                if (settings.TryGetSettingsBytes(out input, enumVal, -1, -1))
                 {
                     for (int i = 0; i < dur.Length; i++)
                     {
@@ -1239,7 +1239,7 @@ namespace PelleLin
                         input[i] &= 0xF0;
                         input[i] += (byte)dur[i];
                     }
-                    settings.SetSettingsValueFromObject(input, enumVal);
+                    settings.SetSettingsValueFromObject(input, enumVal, -1, -1);
                 }
             }
         }
@@ -1249,13 +1249,13 @@ namespace PelleLin
             BlockSettingsAbstract settings;
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             success = ActSettings.TryGetValue(devAddr, out settings);
             byte[] continious = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref continious, enumVal);
+                success = settings.TryGetSettingsBytes(out continious, enumVal, -1, -1);
             }
             int cb_count = 0;
             if (continious != null) cb_count = continious.Length;
@@ -1280,13 +1280,13 @@ namespace PelleLin
             BlockSettingsAbstract settings;
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
             byte[] cmd = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref cmd, enumVal);
+                success = settings.TryGetSettingsBytes(out cmd, enumVal, -1, -1);
             }
 
             if (success)
@@ -1298,7 +1298,7 @@ namespace PelleLin
                     else
                         cmd[i] = (byte)(cmd[i] & 0xDF);
                 }
-                settings.SetSettingsValueFromObject(cmd, enumVal);
+                settings.SetSettingsValueFromObject(cmd, enumVal, -1, -1);
             }
         }
 
@@ -1307,13 +1307,13 @@ namespace PelleLin
             BlockSettingsAbstract settings;
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             success = ActSettings.TryGetValue(devAddr, out settings);
             byte[] cmd = null;
             if (success)
             {
-                success = settings.TryGetSettingsBytes(ref cmd, enumVal);
+                success = settings.TryGetSettingsBytes(out cmd, enumVal, -1, -1);
             }
 
             int cb_count = 0;
@@ -1340,12 +1340,12 @@ namespace PelleLin
             BlockSettingsAbstract settings;
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_CMD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN;
 
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte[] cmd = null;
-                if (settings.TryGetSettingsBytes(ref cmd, enumVal))
+                if (settings.TryGetSettingsBytes(out cmd, enumVal, -1, -1))
                 {
                     for (int i = 0; i < types.Length; i++)
                     {
@@ -1356,7 +1356,7 @@ namespace PelleLin
                             cmd[i] = (byte)(cmd[i] & 0xEF); // clear bit
                         }
                     }
-                    settings.SetSettingsValueFromObject(cmd, enumVal);
+                    settings.SetSettingsValueFromObject(cmd, enumVal, -1, -1);
                 }
             }
         }
@@ -1371,7 +1371,7 @@ namespace PelleLin
             success = ActSettings.TryGetValue(devAddr, out settings);
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.HF_POW_TX);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1);
             }
             if (success)
             {
@@ -1391,7 +1391,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte pow = (byte)Math.Round((float)v * 47 / 100f);
-                settings.SetSettingsValueFromObject(pow, Device_t.enum_rxtx_hf_settings_identity.HF_POW_TX);
+                settings.SetSettingsValueFromObject(pow, Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1);
             }
         }
 
@@ -1405,7 +1405,7 @@ namespace PelleLin
             success = ActSettings.TryGetValue(devAddr, out settings);
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.HF_MARGIN_WARN);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1);
             }
             return value;
         }
@@ -1418,7 +1418,7 @@ namespace PelleLin
 
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
-                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.HF_MARGIN_WARN);
+                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1);
             }
         }
 
@@ -1438,7 +1438,7 @@ namespace PelleLin
             success = ActSettings.TryGetValue(devAddr, out settings);
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.HF_MARGIN_FAULT);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1);
             }
             return value;
         }
@@ -1451,7 +1451,7 @@ namespace PelleLin
 
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
-                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.HF_MARGIN_FAULT);
+                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1);
             }
         }
 
@@ -1465,7 +1465,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.HF_QUALITY_THRESHOLD);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1);
             }
             return value;
         }
@@ -1478,7 +1478,7 @@ namespace PelleLin
 
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
-                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.HF_QUALITY_THRESHOLD);
+                settings.SetSettingsValueFromObject((byte)v, Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1);
             }
         }
 
@@ -1486,7 +1486,7 @@ namespace PelleLin
         {
             byte devAddr = (byte)f.Args[0];
 
-            visible = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Online && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
+            visible = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Good && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
         }
 
         private decimal RxFaultTimeout_Read(object[] args, ref bool success, ref object[] output)
@@ -1507,7 +1507,7 @@ namespace PelleLin
             ushort value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(out value, Device_t.enum_rxtx_hf_settings_identity.TIMEOUT_SET_CS);
+                success = settings.TryGetSettingsUInt16(out value, Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS, -1, -1);
             }
 
             if (success)
@@ -1537,7 +1537,7 @@ namespace PelleLin
                 // Adds the 0x8000 flag. For example, 300 ms is written as 0x812C. The field limit
                 // of 32767 keeps this within ushort.
                 ushort value = (ushort)(v + 0x8000);
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_hf_settings_identity.TIMEOUT_SET_CS);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS, -1, -1);
             }
         }
 
@@ -1546,14 +1546,14 @@ namespace PelleLin
             byte devAddr = (byte)f.Args[0];
             ushort fieldValue = (ushort)(decimal)f.Source.Get();
 
-            if (ReqManager.Connection == CommClassLib.Utils.t_ConnectionStat.Online && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") < 0 && fieldValue != 0)
+            if (ReqManager.Connection == CommClassLib.Utils.t_ConnectionStat.Good && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") < 0 && fieldValue != 0)
             {
                 fieldValue = 0;
                 f.Source.Set((decimal)fieldValue);
                 f.Read();
             }
 
-            enabled = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Online || Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
+            enabled = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Good || Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
         }
 
         private decimal ResetTimeout_Read(object[] args, ref bool success, ref object[] output)
@@ -1568,7 +1568,7 @@ namespace PelleLin
             IdentityStruct identity = (IdentityStruct)args[1];
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(identity, ref value);
+                success = settings.TryGetSettingsUInt16(identity, out value);
             }
             if (success)
             {
@@ -1613,7 +1613,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, ApkInterval_setting);
+                success = settings.TryGetSettingsByte(out value, ApkInterval_setting, -1, -1);
             }
             return value;
         }
@@ -1632,7 +1632,7 @@ namespace PelleLin
             if (success)
             {
                 value = (byte)v;
-                settings.SetSettingsValueFromObject(value, ApkInterval_setting);
+                settings.SetSettingsValueFromObject(value, ApkInterval_setting, -1, -1);
             }
         }
 
@@ -1648,7 +1648,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_PROTOCOL);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.ProtocolType, -1, -1);
             }
             int result = -1;
             if (success)
@@ -1665,7 +1665,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 byte value = (byte)inx;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_PROTOCOL);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.ProtocolType, -1, -1);
             }
         }
 
@@ -1679,7 +1679,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_AUTOCONTROL);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.AutocontrolType, -1, -1);
             }
             int result = -1;
             if (success)
@@ -1696,7 +1696,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 byte value = (byte)inx;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_AUTOCONTROL);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.AutocontrolType, -1, -1);
             }
         }
 
@@ -1710,7 +1710,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_PERIOD);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.AutocontrolPeriod, -1, -1);
             }
             int result = -1;
             if (success)
@@ -1727,7 +1727,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 byte value = (byte)inx;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_PERIOD);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.AutocontrolPeriod, -1, -1);
             }
         }
 
@@ -1741,7 +1741,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_POSTS_COUNT);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.PostsCount, -1, -1);
             }
             return value;
         }
@@ -1755,7 +1755,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_POSTS_COUNT);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.PostsCount, -1, -1);
             }
         }
 
@@ -1769,7 +1769,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_POST_NUMBER);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.PostNumber, -1, -1);
             }
             return value;
         }
@@ -1783,7 +1783,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_POST_NUMBER);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.PostNumber, -1, -1);
             }
         }
 
@@ -1797,7 +1797,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.APK_COMMISSIONING_DURATION);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_settings_identity.CommissioningDuration, -1, -1);
             }
             return value;
         }
@@ -1811,7 +1811,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.APK_COMMISSIONING_DURATION);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_settings_identity.CommissioningDuration, -1, -1);
             }
         }
 
@@ -1825,7 +1825,7 @@ namespace PelleLin
             byte flags = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out flags, Device_t.enum_apk_settings_identity.APK_FLAGS);
+                success = settings.TryGetSettingsByte(out flags, Device_t.enum_apk_settings_identity.Flags, -1, -1);
             }
             byte mask = (byte)args[1];
             // Returns 1 if any bit of the mask is set. On a failed read, flags stays 0 and the
@@ -1843,7 +1843,7 @@ namespace PelleLin
             byte flags = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out flags, Device_t.enum_apk_settings_identity.APK_FLAGS);
+                success = settings.TryGetSettingsByte(out flags, Device_t.enum_apk_settings_identity.Flags, -1, -1);
             }
             if (success)
             {
@@ -1860,7 +1860,7 @@ namespace PelleLin
                     flags |= mask;
                 }
 
-                settings.SetSettingsValueFromObject(flags, Device_t.enum_apk_settings_identity.APK_FLAGS);
+                settings.SetSettingsValueFromObject(flags, Device_t.enum_apk_settings_identity.Flags, -1, -1);
             }
         }
 
@@ -1874,7 +1874,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.APK_DCF_HOLD_MIN);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.TimeWithoutManipulationMinutes, -1, -1);
             }
             return value;
         }
@@ -1888,7 +1888,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.APK_DCF_HOLD_MIN);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.TimeWithoutManipulationMinutes, -1, -1);
             }
         }
 
@@ -1902,7 +1902,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.APK_BLOCK_TIME);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.TimeWithoutManipulationHours, -1, -1);
             }
             return value;
         }
@@ -1916,7 +1916,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.APK_BLOCK_TIME);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.TimeWithoutManipulationHours, -1, -1);
             }
         }
 
@@ -1930,7 +1930,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.APK_THRESHOLD_DFZ);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.ThresholdDFZ, -1, -1);
             }
             return value;
         }
@@ -1944,7 +1944,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.APK_THRESHOLD_DFZ);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.ThresholdDFZ, -1, -1);
             }
         }
 
@@ -1958,7 +1958,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.APK_TRIAL_DURATION);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.DelayAPC, -1, -1);
             }
             return value;
         }
@@ -1972,7 +1972,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.APK_TRIAL_DURATION);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.DelayAPC, -1, -1);
             }
         }
 
@@ -1986,7 +1986,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.APK_INTERFERENCE_DURATION);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_apk_params_identity.InterferenceIntervalTesting, -1, -1);
             }
             return value;
         }
@@ -2000,7 +2000,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.APK_INTERFERENCE_DURATION);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_apk_params_identity.InterferenceIntervalTesting, -1, -1);
             }
         }
 
@@ -2015,7 +2015,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, enumVal);
+                success = settings.TryGetSettingsByte(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2030,7 +2030,7 @@ namespace PelleLin
             Device_t.enum_apk_standard_proto_identity enumVal = (Device_t.enum_apk_standard_proto_identity)args[1];
             if (success)
             {
-                settings.SetSettingsValueFromObject((byte)v, enumVal);
+                settings.SetSettingsValueFromObject((byte)v, enumVal, -1, -1);
             }
         }
 
@@ -2041,11 +2041,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_PROGRAMM_ATT;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.PRG_ATT;
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, enumVal);
+                success = settings.TryGetSettingsByte(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2057,10 +2057,10 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_PROGRAMM_ATT;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.PRG_ATT;
             if (success)
             {
-                settings.SetSettingsValueFromObject((byte)v, enumVal);
+                settings.SetSettingsValueFromObject((byte)v, enumVal, -1, -1);
             }
         }
 
@@ -2071,11 +2071,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_POW_TX_LIMIT;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.GUARD_TRESHOLD;
             float value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsFloat(ref value, enumVal);
+                success = settings.TryGetSettingsFloat(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2087,10 +2087,10 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_POW_TX_LIMIT;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.GUARD_TRESHOLD;
             if (success)
             {
-                settings.SetSettingsValueFromObject((float)v, enumVal);
+                settings.SetSettingsValueFromObject((float)v, enumVal, -1, -1);
             }
         }
 
@@ -2101,11 +2101,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_DEV_VERSION;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.DEV_VERSION;
             ushort value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(out value, enumVal);
+                success = settings.TryGetSettingsUInt16(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2118,10 +2118,10 @@ namespace PelleLin
 
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_DEV_VERSION;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.DEV_VERSION;
             if (success)
             {
-                settings.SetSettingsValueFromObject((ushort)v, enumVal);
+                settings.SetSettingsValueFromObject((ushort)v, enumVal, -1, -1);
             }
         }
         #endregion
@@ -2135,11 +2135,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_SENSE_HIGH;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.GUARD_POW_SENSE_LVL;
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, enumVal);
+                success = settings.TryGetSettingsByte(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2151,10 +2151,10 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_SENSE_HIGH;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.GUARD_POW_SENSE_LVL;
             if (success)
             {
-                settings.SetSettingsValueFromObject((byte)v, enumVal);
+                settings.SetSettingsValueFromObject((byte)v, enumVal, -1, -1);
             }
         }
 
@@ -2165,12 +2165,12 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_TM_MODE;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY;
             success = ActSettings.TryGetValue(devAddr, out settings);
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, enumVal);
+                success = settings.TryGetSettingsByte(out value, enumVal, -1, -1);
                 if (success)
                     value = (byte)(value & 7);
             }
@@ -2202,20 +2202,20 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_TM_MODE;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY;
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte[] newModeArr = new byte[] { 1, 2, 6 };
                 // inx indexes directly into {1,2,6}, so -1 or 3 would throw.
                 var newMode = newModeArr[inx];
                 byte oldMode = 0;
-                if (settings.TryGetSettingsByte(out oldMode, enumVal))
+                if (settings.TryGetSettingsByte(out oldMode, enumVal, -1, -1))
                 {
                     // Replaces bits 0..2 and keeps bit 3 and the higher bits. For example, old
                     // 0x0E with new 2 gives 0x0A.
                     oldMode = (byte)(oldMode & (~7));
                     oldMode = (byte)(oldMode | newMode);
-                    settings.SetSettingsValueFromObject(oldMode, enumVal);
+                    settings.SetSettingsValueFromObject(oldMode, enumVal, -1, -1);
                 }
             }
         }
@@ -2226,12 +2226,12 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_TM_MODE;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY;
             success = ActSettings.TryGetValue(devAddr, out settings);
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, enumVal);
+                success = settings.TryGetSettingsByte(out value, enumVal, -1, -1);
             }
             int index = -1;
             if (success)
@@ -2249,12 +2249,12 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.HF_TM_MODE;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY;
             byte oldMode = 0;
             bool success = ActSettings.TryGetValue(devAddr, out settings);
             if (success)
             {
-                success = settings.TryGetSettingsByte(out oldMode, enumVal);
+                success = settings.TryGetSettingsByte(out oldMode, enumVal, -1, -1);
             }
             if (success)
             {
@@ -2267,7 +2267,7 @@ namespace PelleLin
                     oldMode = (byte)(oldMode & (~0x08));
                     oldMode = (byte)(oldMode | 0x08);
                 }
-                settings.SetSettingsValueFromObject(oldMode, enumVal);
+                settings.SetSettingsValueFromObject(oldMode, enumVal, -1, -1);
             }
         }
 
@@ -2278,12 +2278,12 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS;
             bool value = false;
             uint flags = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt32(out flags, enumVal);
+                success = settings.TryGetSettingsUInt32(out flags, enumVal, -1, -1);
             }
             if (success)
             {
@@ -2300,13 +2300,13 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS;
             if (success)
             {
                 // The whole uint32 is overwritten, so any bits other than bit 0 are cleared on
                 // write.
                 uint value = (uint)(v ? 1 : 0);
-                settings.SetSettingsValueFromObject(value, enumVal);
+                settings.SetSettingsValueFromObject(value, enumVal, -1, -1);
             }
         }
 
@@ -2324,7 +2324,7 @@ namespace PelleLin
             visible = ActSettings.TryGetValue(devAddr, out settings);
             if (visible)
             {
-                visible = (settings.GetPartVersion(UtilityHeader.IdStruct.FIRMWARE) != 6);
+                visible = (settings.GetPartVersion(UtilityHeader.IdStruct.SETT_SPECIFIC_PART_RXTX_HF_ID) != 6);
             }
 
             string freqRxStr = fFreqPlanRx.GetValueStr();
@@ -2344,11 +2344,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S;
             ushort value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(out value, enumVal);
+                success = settings.TryGetSettingsUInt16(out value, enumVal, -1, -1);
             }
             return value;
         }
@@ -2360,11 +2360,11 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             bool success = ActSettings.TryGetValue(devAddr, out settings);
-            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD;
+            Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S;
             if (success)
             {
                 ushort value = (ushort)v;
-                settings.SetSettingsValueFromObject(value, enumVal);
+                settings.SetSettingsValueFromObject(value, enumVal, -1, -1);
             }
         }
         #endregion
@@ -2386,7 +2386,7 @@ namespace PelleLin
             var value = (ValueType)(byte)0;
             if (success)
             {
-                IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TYPE, channel, 0);
+                IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, channel, 0);
                 success = settings.GetSettingsValueToValueType(id, out value);
             }
             string str = "";
@@ -2395,16 +2395,16 @@ namespace PelleLin
             {
                 switch ((Device_t.ch_service_usage_t)value)
                 {
-                    case Device_t.ch_service_usage_t.OFF:
+                    case Device_t.ch_service_usage_t.CH_DISABLED:
                         str = "Прием/передача команд выключена";
                         break;
-                    case Device_t.ch_service_usage_t.TX:
+                    case Device_t.ch_service_usage_t.CH_TX:
                         str = "Только прием";
                         break;
-                    case Device_t.ch_service_usage_t.RX:
+                    case Device_t.ch_service_usage_t.CH_RX:
                         str = "Только передача";
                         break;
-                    case Device_t.ch_service_usage_t.RX_TX:
+                    case Device_t.ch_service_usage_t.CH_RX_TX:
                         str = "Прием/Передача";
                         break;
                     default:
@@ -2431,23 +2431,23 @@ namespace PelleLin
                 // inx is used directly as the list index, so -1 would throw here. DgProto_Write
                 // and Coding_Write guard against this, but this method does not.
                 string newValue = _list[inx];
-                Device_t.ch_service_usage_t value = Device_t.ch_service_usage_t.OFF;
+                Device_t.ch_service_usage_t value = Device_t.ch_service_usage_t.CH_DISABLED;
                 switch (newValue)
                 {
                     case "Прием/передача команд выключена":
-                        value = Device_t.ch_service_usage_t.OFF;
+                        value = Device_t.ch_service_usage_t.CH_DISABLED;
                         break;
                     case "Только прием":
-                        value = Device_t.ch_service_usage_t.TX;
+                        value = Device_t.ch_service_usage_t.CH_TX;
                         break;
                     case "Только передача":
-                        value = Device_t.ch_service_usage_t.RX;
+                        value = Device_t.ch_service_usage_t.CH_RX;
                         break;
                     case "Прием/Передача":
-                        value = Device_t.ch_service_usage_t.RX_TX;
+                        value = Device_t.ch_service_usage_t.CH_RX_TX;
                         break;
                 }
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TYPE, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, channel, 0);
             }
         }
 
@@ -2462,7 +2462,7 @@ namespace PelleLin
             var value = (ValueType)(byte)0;
             if (success)
             {
-                success = settings.TryGetSettingsValueType(ref value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_PROTO, channel, 0);
+                success = settings.TryGetSettingsValueType(out value, Device_t.enum_rxtx_dgtl_settings_identity.CHN_PROTO, channel, 0);
             }
 
             String str = "";
@@ -2470,16 +2470,16 @@ namespace PelleLin
             {
                 switch ((Device_t.t_d_ch_proto)value)
                 {
-                    case Device_t.t_d_ch_proto.CH_PROTO_KEDR:
+                    case Device_t.t_d_ch_proto.DGTL_CH_CEDAR1DOCL_PROTO:
                         str = "КЕДР1ВОЛС";
                         break;
-                    case Device_t.t_d_ch_proto.CH_PROTO_E1:
+                    case Device_t.t_d_ch_proto.DGTL_CH_FRAMER_PROTO:
                         str = "СИНХРОННЫЙ(Е1/С37.94)";
                         break;
-                    case Device_t.t_d_ch_proto.CH_PROTO_KEDR2:
+                    case Device_t.t_d_ch_proto.DGTL_CH_CEDAR2DOCL_PROTO:
                         str = "КЕДР2ВОЛС";
                         break;
-                    case Device_t.t_d_ch_proto.CH_PROTO_MIX:
+                    case Device_t.t_d_ch_proto.DGTL_CH_CH1CEDAR1DOCL_CH2FRAMER_PROTO:
                         str = "КЕДР1ВОЛС(1 канал)/ Е1(2 канал)";
                         break;
                 }
@@ -2502,23 +2502,23 @@ namespace PelleLin
 
                 List<String> _list = new List<string>() { "КЕДР1ВОЛС", "КЕДР2ВОЛС", "СИНХРОННЫЙ(Е1/С37.94)", "КЕДР1ВОЛС(1 канал)/ Е1(2 канал)" };
                 string newValue = _list[inx];
-                Device_t.t_d_ch_proto value = Device_t.t_d_ch_proto.CH_PROTO_KEDR;
+                Device_t.t_d_ch_proto value = Device_t.t_d_ch_proto.DGTL_CH_CEDAR1DOCL_PROTO;
                 switch (newValue)
                 {
                     case "КЕДР1ВОЛС":
-                        value = Device_t.t_d_ch_proto.CH_PROTO_KEDR;
+                        value = Device_t.t_d_ch_proto.DGTL_CH_CEDAR1DOCL_PROTO;
                         break;
                     case "СИНХРОННЫЙ(Е1/С37.94)":
-                        value = Device_t.t_d_ch_proto.CH_PROTO_E1;
+                        value = Device_t.t_d_ch_proto.DGTL_CH_FRAMER_PROTO;
                         break;
                     case "КЕДР2ВОЛС":
-                        value = Device_t.t_d_ch_proto.CH_PROTO_KEDR2;
+                        value = Device_t.t_d_ch_proto.DGTL_CH_CEDAR2DOCL_PROTO;
                         break;
                     case "КЕДР1ВОЛС(1 канал)/ Е1(2 канал)":
-                        value = Device_t.t_d_ch_proto.CH_PROTO_MIX;
+                        value = Device_t.t_d_ch_proto.DGTL_CH_CH1CEDAR1DOCL_CH2FRAMER_PROTO;
                         break;
                 }
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_PROTO, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHN_PROTO, channel, 0);
             }
         }
 
@@ -2533,7 +2533,7 @@ namespace PelleLin
             var value = (ValueType)(byte)0;
             if (success)
             {
-                success = settings.TryGetSettingsValueType(ref value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_LINE_TYPE, channel, 0);
+                success = settings.TryGetSettingsValueType(out value, Device_t.enum_rxtx_dgtl_settings_identity.LINE_TYPE, channel, 0);
             }
 
             String str = "";
@@ -2544,13 +2544,13 @@ namespace PelleLin
                 {
                     // "Не определен" is not in the combo list, so an undefined line type reads as
                     // -1.
-                    case Device_t.t_d_ch_line_types.LN_TYPE_UNDEFINDED:
+                    case Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_NONE:
                         str = "Не определен";
                         break;
-                    case Device_t.t_d_ch_line_types.LN_TYPE_8P8C:
+                    case Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_COOPPER:
                         str = "Медный";
                         break;
-                    case Device_t.t_d_ch_line_types.LN_TYPE_OPTIC:
+                    case Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_OPTIC:
                         str = "Оптический";
                         break;
                 }
@@ -2571,20 +2571,20 @@ namespace PelleLin
 
                 List<String> _list = new List<string>() { "Медный", "Оптический" };
                 string newValue = _list[inx];
-                Device_t.t_d_ch_line_types value = Device_t.t_d_ch_line_types.LN_TYPE_UNDEFINDED;
+                Device_t.t_d_ch_line_types value = Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_NONE;
                 switch (newValue)
                 {
                     case "Не определен":
-                        value = Device_t.t_d_ch_line_types.LN_TYPE_UNDEFINDED;
+                        value = Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_NONE;
                         break;
                     case "Медный":
-                        value = Device_t.t_d_ch_line_types.LN_TYPE_8P8C;
+                        value = Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_COOPPER;
                         break;
                     case "Оптический":
-                        value = Device_t.t_d_ch_line_types.LN_TYPE_OPTIC;
+                        value = Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_OPTIC;
                         break;
                 }
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_LINE_TYPE, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.LINE_TYPE, channel, 0);
             }
         }
 
@@ -2599,7 +2599,7 @@ namespace PelleLin
             var value = (ValueType)(byte)0;
             if (success)
             {
-                success = settings.TryGetSettingsValueType(ref value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_CODING_TYPE, channel, 0);
+                success = settings.TryGetSettingsValueType(out value, Device_t.enum_rxtx_dgtl_settings_identity.CHN_CODING_TYPE, channel, 0);
             }
 
             String str = "";
@@ -2608,16 +2608,16 @@ namespace PelleLin
             {
                 switch ((Device_t.t_d_ch_coding_types)value)
                 {
-                    case Device_t.t_d_ch_coding_types.CH_CODING_HDB3:
+                    case Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_HDB3:
                         str = "HDB3";
                         break;
-                    case Device_t.t_d_ch_coding_types.CH_CODING_AMI:
+                    case Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_AMI:
                         str = "AMI";
                         break;
-                    case Device_t.t_d_ch_coding_types.CH_CODING_CMI:
+                    case Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_CMI:
                         str = "CMI";
                         break;
-                    case Device_t.t_d_ch_coding_types.CH_CODING_NRZ:
+                    case Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_NRZ:
                         str = "NRZ";
                         break;
                 }
@@ -2639,23 +2639,23 @@ namespace PelleLin
 
                 List<String> _list = new List<string>() { "HDB3", "AMI", "CMI", "NRZ" };
                 string newValue = _list[inx];
-                Device_t.t_d_ch_coding_types value = Device_t.t_d_ch_coding_types.CH_CODING_HDB3;
+                Device_t.t_d_ch_coding_types value = Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_HDB3;
                 switch (newValue)
                 {
                     case "HDB3":
-                        value = Device_t.t_d_ch_coding_types.CH_CODING_HDB3;
+                        value = Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_HDB3;
                         break;
                     case "AMI":
-                        value = Device_t.t_d_ch_coding_types.CH_CODING_AMI;
+                        value = Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_AMI;
                         break;
                     case "CMI":
-                        value = Device_t.t_d_ch_coding_types.CH_CODING_CMI;
+                        value = Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_CMI;
                         break;
                     case "NRZ":
-                        value = Device_t.t_d_ch_coding_types.CH_CODING_NRZ;
+                        value = Device_t.t_d_ch_coding_types.S_PDH_CODING_TYPE_NRZ;
                         break;
                 }
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_CODING_TYPE, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHN_CODING_TYPE, channel, 0);
             }
         }
 
@@ -2677,7 +2677,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TRANSMITTER_ADDRESS, channel, 0);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, channel, 0);
             }
             return value;
         }
@@ -2693,7 +2693,7 @@ namespace PelleLin
                 int channel = (int)args[1];
 
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TRANSMITTER_ADDRESS, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, channel, 0);
             }
         }
 
@@ -2735,7 +2735,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_OPPOS_TRANSMITTER_ADDRESS, channel, 0);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, channel, 0);
             }
             return value;
         }
@@ -2751,7 +2751,7 @@ namespace PelleLin
                 int channel = (int)args[1];
 
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_OPPOS_TRANSMITTER_ADDRESS, channel, 0);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, channel, 0);
             }
         }
 
@@ -2801,7 +2801,7 @@ namespace PelleLin
                     com_type_count = 64;
                 }
 
-                uint[] commands = settings.GetSettingsArrayUInt32(Device_t.enum_rxtx_dgtl_settings_identity.CH_CMD, channel, -1);
+                uint[] commands = settings.GetSettingsArrayUInt32(Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, channel, -1);
                 if (commands != null)
                 {
                     for (int i = 0; i < com_type_count; i++)
@@ -2852,7 +2852,7 @@ namespace PelleLin
             }
             uint[] commands = null;
 
-            if (success && settings.TryGetSettingsArrayUInt32(ref commands, Device_t.enum_rxtx_dgtl_settings_identity.CH_CMD, channel, -1))
+            if (success && settings.TryGetSettingsArrayUInt32(out commands, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, channel, -1))
             {
                 ushort crc16 = 0;
                 // Replaces the array with a zeroed one of the same length, so every bit is rebuilt
@@ -2891,10 +2891,10 @@ namespace PelleLin
                 }
                 runner += com_type_count;
 
-                settings.SetSettingsValueFromObject(commands, Device_t.enum_rxtx_dgtl_settings_identity.CH_CMD, channel, -1);
+                settings.SetSettingsValueFromObject(commands, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, channel, -1);
                 // The CRC is stored next to the command words and must match them, so both are set
                 // together.
-                settings.SetSettingsValueFromObject(Device_t.enum_rxtx_dgtl_settings_identity.CH_CMD_CRC, channel, -1, crc16);
+                settings.SetSettingsValueFromObject(crc16, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN_CRC, channel, -1);
             }
         }
 
@@ -2908,7 +2908,7 @@ namespace PelleLin
             ushort value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(out value, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TIMEOUT_SET_CS, channel, -1);
+                success = settings.TryGetSettingsUInt16(out value, Device_t.enum_rxtx_dgtl_settings_identity.SET_TIMEOUT, channel, -1);
                 // The 0x8000 check runs even if the read failed. In that case value is 0 and the
                 // method returns 5000 with success=false.
                 if (value > 0x8000)
@@ -2936,10 +2936,10 @@ namespace PelleLin
                 ushort timeout = (ushort)value;
                 // A write happens only when the setting already exists, and the existing value is
                 // otherwise unused.
-                if (settings.TryGetSettingsUInt16(out value0, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TIMEOUT_SET_CS, channel, -1))
+                if (settings.TryGetSettingsUInt16(out value0, Device_t.enum_rxtx_dgtl_settings_identity.SET_TIMEOUT, channel, -1))
                 {
                     timeout = (ushort)(timeout + 0x8000);
-                    settings.SetSettingsValueFromObject(timeout, Device_t.enum_rxtx_dgtl_settings_identity.CHANNEL_TIMEOUT_SET_CS, channel, -1);
+                    settings.SetSettingsValueFromObject(timeout, Device_t.enum_rxtx_dgtl_settings_identity.SET_TIMEOUT, channel, -1);
                 }
             }
         }
@@ -2954,14 +2954,14 @@ namespace PelleLin
             int channel = (int)f.Args[1];
             ushort fieldValue = (ushort)(decimal)f.Source.Get();
 
-            if (ReqManager.Connection == CommClassLib.Utils.t_ConnectionStat.Online && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") < 0 && fieldValue != 0)
+            if (ReqManager.Connection == CommClassLib.Utils.t_ConnectionStat.Good && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") < 0 && fieldValue != 0)
             {
                 fieldValue = 0;
                 f.Source.Set((decimal)fieldValue);
                 f.Read();
             }
 
-            enabled = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Online || Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
+            enabled = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Good || Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
 
             var ch_proto = fChnlProto[channel].GetValueStr();
         }
@@ -2977,7 +2977,7 @@ namespace PelleLin
             ulong value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt64(id, ref value);
+                success = settings.TryGetSettingsUInt64(id, out value);
             }
             bool[] result = new bool[64];
             if (success)
@@ -3023,7 +3023,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
 
             int offset = -1;
@@ -3048,14 +3048,14 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
             if (success)
             {
                 // Keeps flags 0x80 and 0x40, drops the rest, and stores inx as the new low bits.
                 // For example, 0xC1 with inx=2 gives 0xC2.
                 value = (byte)((value & 0x80) | (value & 0x40) | inx);
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
         }
 
@@ -3078,7 +3078,7 @@ namespace PelleLin
             if (Device_t.Instance.GetActualSettings().TryGetValue(devAddr, out settings))
             {
                 ulong mask = settings.GetSettingsUInt64(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, channel, 0);
-                byte dir = settings.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                byte dir = settings.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
                 sbyte shift = settings.GetSettingsSByte(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, channel, 0);
 
                 int newValue = e.New;
@@ -3103,7 +3103,7 @@ namespace PelleLin
                         }
                         if (dir != 0)
                         {
-                            settings.SetSettingsValueFromObject((byte)0, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                            settings.SetSettingsValueFromObject((byte)0, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
                         }
                         if (shift != 0)
                         {
@@ -3141,7 +3141,7 @@ namespace PelleLin
                         // The restored direction byte includes the saved flags and nibble.
                         // TranslDir_Write then runs and replaces the nibble with the newly chosen
                         // index.
-                        settings.SetSettingsValueFromObject(dir, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                        settings.SetSettingsValueFromObject(dir, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
                         settings.SetSettingsValueFromObject(shift, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, channel, 0);
 
                     }
@@ -3161,7 +3161,7 @@ namespace PelleLin
             ulong value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt64(id, ref value);
+                success = settings.TryGetSettingsUInt64(id, out value);
             }
             bool[] result = new bool[64];
             if (success)
@@ -3214,7 +3214,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
             return ((value & mask) > 0);
         }
@@ -3231,7 +3231,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                success = settings.TryGetSettingsByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
 
             if (success)
@@ -3239,7 +3239,7 @@ namespace PelleLin
                 // Sets or clears only the bits in the mask and leaves the other RELAYING bits
                 // unchanged.
                 value = (byte)((value & ~mask) | (chk ? mask : 0));
-                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING, channel, -1);
+                settings.SetSettingsValueFromObject(value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, channel, -1);
             }
         }
 
@@ -3254,7 +3254,7 @@ namespace PelleLin
             sbyte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsSByte(ref value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, channel, 0);
+                success = settings.TryGetSettingsSByte(out value, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, channel, 0);
             }
             // Stored shift -1..126 shows as 0..127.
             return (value + 1);
@@ -3288,7 +3288,7 @@ namespace PelleLin
 
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.PARAMS);
+                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.Params, -1, -1);
             }
             // Each channel's activation is one bit of PARAMS, chosen by the mask in Args[1].
             return (value & mask) > 0;
@@ -3305,20 +3305,20 @@ namespace PelleLin
 
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.PARAMS);
+                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.Params, -1, -1);
             }
 
             if (success)
             {
                 value = (byte)((value & ~mask) | (chk ? mask : 0));
-                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.PARAMS);
+                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.Params, -1, -1);
             }
         }
 
         private void Params_React(IFieldControl f, ref bool visible, ref bool enabled)
         {
             CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype sub_type = Device_t.GetDeviceSubTypeFromDevAdd((byte)f.Args[0]);
-            visible = sub_type == CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.RX_TX;
+            visible = sub_type == CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL;
         }
 
         private decimal TestCmd_Read(object[] args, ref bool success, ref object[] output)
@@ -3341,7 +3341,7 @@ namespace PelleLin
             byte value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.PLT_CMD);
+                success = settings.TryGetSettingsByte(out value, Device_t.t_loop_test_enum.TestCmd, -1, -1);
             }
             return value;
         }
@@ -3355,7 +3355,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 byte value = (byte)v;
-                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.PLT_CMD);
+                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.TestCmd, -1, -1);
             }
         }
 
@@ -3368,7 +3368,7 @@ namespace PelleLin
             ushort value = 0;
             if (success)
             {
-                success = settings.TryGetSettingsUInt16(out value, Device_t.t_loop_test_enum.PLT_PERIOD);
+                success = settings.TryGetSettingsUInt16(out value, Device_t.t_loop_test_enum.PeriodM, -1, -1);
             }
             return value;
         }
@@ -3382,7 +3382,7 @@ namespace PelleLin
             if (ActSettings.TryGetValue(devAddr, out settings))
             {
                 ushort value = (ushort)v;
-                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.PLT_PERIOD);
+                settings.SetSettingsValueFromObject(value, Device_t.t_loop_test_enum.PeriodM, -1, -1);
             }
         }
         #endregion

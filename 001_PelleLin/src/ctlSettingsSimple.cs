@@ -150,7 +150,7 @@ namespace PelleLin
 				fMarginWarn.Text = "   Уровень запаса по КС, включающий сигнализацию \"Предупреждение\", дБ";
 				fMarginWarn.ValueMin = 6;
 				fMarginWarn.ValueMax = 22;
-				fMarginWarn.Args.Add(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_warning);
+				fMarginWarn.Args.Add(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN);
 				fMarginWarn.ReadFunc = MarginWarn_Read;
 				fMarginWarn.WriteFunc = MarginWarn_Write;
 				fMarginWarn.ReactFunc = MarginWarn_React;
@@ -161,7 +161,7 @@ namespace PelleLin
 				fMarginFault.Text = "   Уровень запаса по КС, включающий сигнализацию \"Неисправность\", дБ";
 				fMarginFault.ValueMin = 0;
 				fMarginFault.ValueMax = 6;
-				fMarginFault.Args.Add(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_fault);
+				fMarginFault.Args.Add(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT);
 				fMarginFault.ReadFunc = MarginFault_Read;
 				fMarginFault.WriteFunc = MarginFault_Write;
 				fMarginFault.ReactFunc = MarginWarn_React;
@@ -238,7 +238,7 @@ namespace PelleLin
 						f.Args.Add(b);
 						// The identity carries the channel, so each channel group edits its own
 						// mask.
-						f.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_unused1_mask_apprvl__self_ckm, cc, -1));
+						f.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.RX_OWN_USE, cc, -1));
 						f.ReadFunc = OwnUse_Read;
 						f.WriteFunc = OwnUse_Write;
 						grp_block.Fields.Add(f);
@@ -248,7 +248,7 @@ namespace PelleLin
 						f.Text = "      Разрешение отработки на передачу";
 						f.Items.AddRange(new string[] { "Откл.", "Вкл." });
 						f.Args.Add(b);
-						f.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_unused2_mask_apprvl__self_hf, cc, -1));
+						f.Args.Add(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.TX_OWN_USE, cc, -1));
 						f.ReadFunc = OwnUse_Read;
 						f.WriteFunc = OwnUse_Write;
 						grp_block.Fields.Add(f);
@@ -358,7 +358,7 @@ namespace PelleLin
 				f_global_fault.Items.AddRange(new string[2] { "Ручной", "Автоматический" });
 				// Each alarm combo passes its own bit. GlobalAlarm_Read and GlobalAlarm_Write
 				// touch only that bit of the shared register.
-				f_global_fault.Args.Add(Device_t.enumBITS_GlobalAlarmSett.BIT_MAP_GLOBAL_ALARMS_Manual_global_fault);
+				f_global_fault.Args.Add(Device_t.enumBITS_GlobalAlarmSett.ALL_DEV_FAULTS_WITHOUT_CHECK_BACK_BIT);
 				f_global_fault.ReadFunc = GlobalAlarm_Read;
 				f_global_fault.WriteFunc = GlobalAlarm_Write;
 				grp_alarm.Fields.Add(f_global_fault);
@@ -367,7 +367,7 @@ namespace PelleLin
 				FieldControlCombo f_global_warning = new FieldControlCombo();
 				f_global_warning.Text = "      Способ сброса сигнализации \"Предупреждение\"";
 				f_global_warning.Items.AddRange(new string[2] { "Ручной", "Автоматический" });
-				f_global_warning.Args.Add(Device_t.enumBITS_GlobalAlarmSett.BIT_MAP_GLOBAL_ALARMS_Manual_global_warning);
+				f_global_warning.Args.Add(Device_t.enumBITS_GlobalAlarmSett.ALL_WARNINGS_WITHOUT_CHECK_BACK_BIT);
 				f_global_warning.ReadFunc = GlobalAlarm_Read;
 				f_global_warning.WriteFunc = GlobalAlarm_Write;
 				grp_alarm.Fields.Add(f_global_warning);
@@ -376,7 +376,7 @@ namespace PelleLin
 				FieldControlCombo f_ch_fault = new FieldControlCombo();
 				f_ch_fault.Text = "      Способ сброса сигнализации \"Неисправность канала\"";
 				f_ch_fault.Items.AddRange(new string[2] { "Ручной", "Автоматический" });
-				f_ch_fault.Args.Add(Device_t.enumBITS_GlobalAlarmSett.BIT_MAP_GLOBAL_ALARMS_Manual_channel_reset);
+				f_ch_fault.Args.Add(Device_t.enumBITS_GlobalAlarmSett.ALL_CH_FAULTS_WITHOUT_CHCK_BCK_BIT);
 				f_ch_fault.ReadFunc = GlobalAlarm_Read;
 				f_ch_fault.WriteFunc = GlobalAlarm_Write;
 				grp_alarm.Fields.Add(f_ch_fault);
@@ -401,7 +401,7 @@ namespace PelleLin
 				f_ccm_ip.Text = "      IP адрес";
 				// The argument layout is the register identity, then the minimum and maximum
 				// address.
-				f_ccm_ip.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.ethernet_ip_addr, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
+				f_ccm_ip.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.IP, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
 				f_ccm_ip.ReadFunc = IP_Read;
 				f_ccm_ip.WriteFunc = IP_Write;
 				grp_eth.Fields.Add(f_ccm_ip);
@@ -409,7 +409,7 @@ namespace PelleLin
 			{//Настройка интегрированного коммуникационного модуля сервисного интерфейса
 				FieldControlText f_ccm_gtw = new FieldControlText();
 				f_ccm_gtw.Text = "      Шлюз";
-				f_ccm_gtw.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.ethernet_gtw_addr, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
+				f_ccm_gtw.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.GW, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
 				f_ccm_gtw.ReadFunc = IP_Read;
 				f_ccm_gtw.WriteFunc = IP_Write;
 				grp_eth.Fields.Add(f_ccm_gtw);
@@ -417,7 +417,7 @@ namespace PelleLin
 			{//Настройка интегрированного коммуникационного модуля сервисного интерфейса
 				FieldControlText f_ccm_sn = new FieldControlText();
 				f_ccm_sn.Text = "      Маска подсети";
-				f_ccm_sn.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.ethernet_mask_addr, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
+				f_ccm_sn.Args.AddRange(new object[3] { Device_t.enum_eth_comm_identity.MASK, IPAddress.Parse("0.0.0.0"), IPAddress.Parse("255.255.255.255") });
 				f_ccm_sn.ReadFunc = IP_Read;
 				f_ccm_sn.WriteFunc = IP_Write;
 				// Only the subnet mask field has a validation function attached.
@@ -432,7 +432,7 @@ namespace PelleLin
 		{
 			// When not connected, a loaded file becomes the new baseline, so its values are not
 			// shown as pending changes.
-			if (RequestManager_t.Instance.Connection != t_ConnectionStat.Connected)
+			if (RequestManager_t.Instance.Connection != t_ConnectionStat.Good)
 			{
 				AcceptChanges();
 			}
@@ -443,7 +443,7 @@ namespace PelleLin
 		private void Read_OnSettingsReaded(Object sender, ValueEventArgs<Script> e)
 		{
 			// Only the finished global digital-settings request triggers a refresh.
-			if (e.Value.Signature == (uint)Device_t.t_script_signature_num.RXTX_DGTL_GLOBAL_REQ)
+			if (e.Value.Signature == (uint)RequestManager_t.ScriptSignatures.GetSettings)
 			{
 				Form form = ControlUtils.GetParentForm(this);
 
@@ -480,13 +480,13 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
 				// Blocks of type NTD_DND_TYPE are skipped here and in the matching Write, which
 				// keeps the value order the same in both.
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					Array period_val = setting.GetSettingsArray(Device_t.t_input_state_scan_settings_nt_enum.input_state_scan_settings_mask2hw_relais_antibounce_TM1, -1, -1);
+					Array period_val = setting.GetSettingsArray(Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD, -1, -1);
 
 					if (period_val != null)
 					{
@@ -540,11 +540,11 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					Array period_val = setting.GetSettingsArray(Device_t.t_input_state_scan_settings_nt_enum.input_state_scan_settings_mask2hw_relais_antibounce_TM1, -1, -1);
+					Array period_val = setting.GetSettingsArray(Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD, -1, -1);
 
 					if (period_val != null)
 					{
@@ -584,7 +584,7 @@ namespace PelleLin
 								period_val.SetValue(chan_val, cc);
 							}
 						}
-						setting.SetSettingsValueFromObject(period_val, Device_t.t_input_state_scan_settings_nt_enum.input_state_scan_settings_mask2hw_relais_antibounce_TM1, -1, -1);
+						setting.SetSettingsValueFromObject(period_val, Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD, -1, -1);
 					}
 				}
 			}
@@ -601,11 +601,11 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM1, -1, -1);
+					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, -1);
 
 					if (relay_val != null)
 					{
@@ -655,11 +655,11 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM1, -1, -1);
+					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, -1);
 
 					if (relay_val != null)
 					{
@@ -675,7 +675,7 @@ namespace PelleLin
 									inx++;
 								}
 							}
-							setting.SetSettingsValueFromObject(flat_val, Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM1, -1, -1);
+							setting.SetSettingsValueFromObject(flat_val, Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, -1);
 						}
 						else
 						{
@@ -697,7 +697,7 @@ namespace PelleLin
 									}
 								}
 							}
-							setting.SetSettingsValueFromObject(new_val, Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM1, -1, -1);
+							setting.SetSettingsValueFromObject(new_val, Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, -1);
 						}
 					}
 				}
@@ -715,11 +715,11 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM2, -1, -1);
+					Array relay_val = setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0, -1, -1);
 
 					if (relay_val != null)
 					{
@@ -769,12 +769,12 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				byte grpnum = Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
-				Device_t.t_block_num subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
+				t_cbnt_ntwrk_dev_subtype subtype = Device_t.GetDeviceSubTypeFromDevAdd(addr);
 
-				if ((grpnum != (byte)Device_t.t_network_device_num.NTD_DND_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
+				if ((grpnum != (byte)t_cbnt_ntwrk_dev_type.NO_TYPE) && settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					Array relay_val =
-						setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM2,
+						setting.GetSettingsArray(Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0,
 							-1, -1);
 
 					if (relay_val != null)
@@ -791,7 +791,7 @@ namespace PelleLin
 									inx++;
 								}
 							}
-							setting.SetSettingsValueFromObject(flat_val, Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM2, -1, -1);
+							setting.SetSettingsValueFromObject(flat_val, Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0, -1, -1);
 						}
 						else
 						{
@@ -811,7 +811,7 @@ namespace PelleLin
 									}
 								}
 							}
-							setting.SetSettingsValueFromObject(new_val, Device_t.t_relay_driver_settings_nt_enum.relay_driver_settings_mask2hw_relais_on_delay_TM2, -1, -1);
+							setting.SetSettingsValueFromObject(new_val, Device_t.t_relay_driver_settings_nt_enum.RELAY_OFF_DELAY_MS_0, -1, -1);
 						}
 					}
 				}
@@ -829,7 +829,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					Array duration =
-						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (duration != null)
 					{
@@ -857,7 +857,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					byte[] duration =
-						(byte[])setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						(byte[])setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (duration != null)
 					{
@@ -874,7 +874,7 @@ namespace PelleLin
 								inx++;
 							}
 						}
-						setting.SetSettingsValueFromObject(duration, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.SetSettingsValueFromObject(duration, Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 					}
 				}
 			}
@@ -891,7 +891,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					Array durationreg =
-						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (durationreg != null)
 					{
@@ -918,7 +918,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					byte[] durationreg =
-						(byte[])setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						(byte[])setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (durationreg != null)
 					{
@@ -940,7 +940,7 @@ namespace PelleLin
 								inx++;
 							}
 						}
-						setting.SetSettingsValueFromObject(durationreg, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.SetSettingsValueFromObject(durationreg, Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 					}
 				}
 			}
@@ -955,7 +955,7 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte byteVal, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_tmmode, -1, -1))
+						setting.TryGetSettingsByte(out byte byteVal, Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1))
 				{
 					// Only the three low bits encode the telemetry mode. Raw 1 maps to item 0, 2
 					// to item 1 and 6 to item 2. Any other pattern gives -1, which selects no
@@ -989,7 +989,7 @@ namespace PelleLin
 			foreach (byte addr in Device.GetActualAddrs())
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte byteVal, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_tmmode, -1, -1))
+						setting.TryGetSettingsByte(out byte byteVal, Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1))
 				{
 					byteVal &= 0b111;
 
@@ -1014,7 +1014,7 @@ namespace PelleLin
 					byteVal = (byte)(byteVal & 0b11111000); //сброс ТМ из insert
 					byteVal |= pwrbit; //Установка ТМ из insert
 
-					setting.SetSettingsValueFromObject(byteVal, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_tmmode, -1, -1);
+					setting.SetSettingsValueFromObject(byteVal, Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1);
 					inxCount++;
 				}
 			}
@@ -1031,7 +1031,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					Array durationreg =
-						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (durationreg != null)
 					{
@@ -1058,7 +1058,7 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
 					Array durationreg =
-						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.GetSettingsArray(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 
 					if (durationreg != null)
 					{
@@ -1081,7 +1081,7 @@ namespace PelleLin
 								inx++;
 							}
 						}
-						setting.SetSettingsValueFromObject(durationreg, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_durationtn_commandlong, -1, -1);
+						setting.SetSettingsValueFromObject(durationreg, Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
 					}
 				}
 			}
@@ -1096,7 +1096,7 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_warning, -1, -1))
+						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1))
 				{
 					vallist.Add(strVal);
 				}
@@ -1112,12 +1112,12 @@ namespace PelleLin
 
 			foreach (byte addr in Device.GetActualAddrs())
 			{
-				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_warning, -1, -1))
+				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1))
 				{
 					// One input value is taken per block that has the field, in the same address
 					// order used by MarginWarn_Read.
 					byte val = (byte)input[inx];
-					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_warning, -1, -1);
+					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1);
 					inx++;
 				}
 			}
@@ -1134,7 +1134,7 @@ namespace PelleLin
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting))
 				{
-					IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_mode, -1, -1);
+					IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.MODE, -1, -1);
 					if (setting.ExistSettingsField(id))
 					{
 						string txt = setting.GetStringForEnum(id);
@@ -1156,7 +1156,7 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_fault, -1, -1))
+						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1))
 				{
 					vallist.Add(strVal);
 				}
@@ -1172,10 +1172,10 @@ namespace PelleLin
 
 			foreach (byte addr in Device.GetActualAddrs())
 			{
-				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_fault, -1, -1))
+				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1))
 				{
 					byte val = (byte)input[inx];
-					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.rxtx_hf_settings_margin_fault, -1, -1);
+					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1);
 					inx++;
 				}
 			}
@@ -1190,7 +1190,7 @@ namespace PelleLin
 			foreach (byte addr in actaddr)
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.RXTX_HF_SPARE13_SETTING2_snr_threshold, -1, -1))
+						setting.TryGetSettingsByte(out byte strVal, Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1))
 				{
 					vallist.Add(strVal);
 				}
@@ -1206,10 +1206,10 @@ namespace PelleLin
 
 			foreach (byte addr in Device.GetActualAddrs())
 			{
-				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.RXTX_HF_SPARE13_SETTING2_snr_threshold, -1, -1))
+				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1))
 				{
 					byte val = (byte)input[inx];
-					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.RXTX_HF_SPARE13_SETTING2_snr_threshold, -1, -1);
+					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1);
 					inx++;
 				}
 			}
@@ -1227,7 +1227,7 @@ namespace PelleLin
 			if (success)
 			{
 				// The first sector index selects the channel, and 0 is the second index.
-				val = (byte)setting.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_txid, inx, 0);
+				val = (byte)setting.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, inx, 0);
 			}
 
 			return val;
@@ -1243,7 +1243,7 @@ namespace PelleLin
 			byte val = (byte)input;
 			if (success)
 			{
-				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_txid, inx, 0);
+				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, inx, 0);
 			}
 		}
 		private void TxAddr_React(IFieldControl f, ref bool visible, ref bool enabled)
@@ -1252,7 +1252,7 @@ namespace PelleLin
 			int num = (int)f.Args[1];
 			DeviceSettingsDict settings = Device.GetActualSettings();
 			settings.TryGetValue(addr, out BlockSettingsAbstract setting);
-			IdentityStruct proto_id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_protocol, num, 0);
+			IdentityStruct proto_id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHN_PROTO, num, 0);
 			string protocol = "";
 			if (setting != null)
 			{
@@ -1294,7 +1294,7 @@ namespace PelleLin
 			{
 				// Success follows the byte read, so a block without the field reports failure and
 				// shows 0.
-				success = setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_txid_for_rx, inx, 0);
+				success = setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, inx, 0);
 			}
 			return (decimal)val;
 		}
@@ -1307,7 +1307,7 @@ namespace PelleLin
 			if (settings.TryGetValue(dev, out BlockSettingsAbstract setting))
 			{
 				byte val = (byte)input;
-				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_txid_for_rx, inx, 0);
+				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, inx, 0);
 			}
 		}
 		private void TxAddrOppose_React(IFieldControl f, ref bool visible, ref bool enabled)
@@ -1316,7 +1316,7 @@ namespace PelleLin
 			int num = (int)f.Args[1];
 			DeviceSettingsDict settings = Device.GetActualSettings();
 			settings.TryGetValue(addr, out BlockSettingsAbstract setting);
-			IdentityStruct proto_id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_sector_protocol, num, 0);
+			IdentityStruct proto_id = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHN_PROTO, num, 0);
 			string protocol = "";
 			if (setting != null)
 			{
@@ -1361,7 +1361,7 @@ namespace PelleLin
 					bitCount = 64;
 				}
 
-				uint[] val = (uint[])setting.GetSettingsArrayUInt32(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_word_scom_duration_1, inx, -1);
+				uint[] val = (uint[])setting.GetSettingsArrayUInt32(Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, inx, -1);
 
 				if (val != null)
 				{
@@ -1413,7 +1413,7 @@ namespace PelleLin
 				bitCount = 64;
 			}
 
-			if (success && setting.TryGetSettingsArrayUInt32(ref val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_word_scom_duration_1, inx, -1))
+			if (success && setting.TryGetSettingsArrayUInt32(out val, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, inx, -1))
 			{
 				ushort sum = 0x0000;
 				// The words are rebuilt from zero at the same length, so every bit comes from the
@@ -1458,9 +1458,9 @@ namespace PelleLin
 
 				// The words are stored first and the checksum after them, so the checksum field
 				// describes the words just written.
-				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_word_scom_duration_1, inx, -1);
+				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN, inx, -1);
 
-				setting.SetSettingsValueFromObject(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_word_scom_duration_1_crc, inx, -1, sum);
+				setting.SetSettingsValueFromObject(sum, Device_t.enum_rxtx_dgtl_settings_identity.COM_DRTN_CRC, inx, -1);
 			}
 		}
 
@@ -1474,7 +1474,7 @@ namespace PelleLin
 
 			if (success)
 			{
-				success = setting.TryGetSettingsUInt64(ident, ref o_mask);
+				success = setting.TryGetSettingsUInt64(ident, out o_mask);
 			}
 			// The result always has 64 entries, one per mask bit, with bit cc in entry cc. If the
 			// read fails, all entries are 0.
@@ -1519,7 +1519,7 @@ namespace PelleLin
 			byte val = 0;
 			if (success)
 			{
-				success = setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, num, -1);
+				success = setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, num, -1);
 			}
 
 			int o_val = -1;
@@ -1538,13 +1538,13 @@ namespace PelleLin
 			{
 				int ifield = (int)args[1];
 				byte val = 0;
-				if (setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, ifield, -1))
+				if (setting.TryGetSettingsByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, ifield, -1))
 				{
 					// Bits 7 and 6 are kept and the combo index goes into the low bits. Bits 5 and
 					// 4 end up cleared. Example: a stored 0xC2 with index 1 becomes 0xC1.
 					// TranslDir_Read shows only the low four bits.
 					val = (byte)((val & 0b10000000) | (val & 0b01000000) | inx);//Не меняем флаги, меняем направление
-					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, ifield, -1);
+					setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, ifield, -1);
 				}
 			}
 		}
@@ -1565,9 +1565,9 @@ namespace PelleLin
 			DeviceSettingsDict setts = Device.GetActualSettings();
 			if (setts.TryGetValue(addr, out BlockSettingsAbstract setting))
 			{
-				ulong mask = setting.GetSettingsUInt64(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_fromnum_relaymask, num, 0);
-				byte dir = setting.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, num, -1);
-				sbyte shift = setting.GetSettingsSByte(Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_relay_shift, num, 0);
+				ulong mask = setting.GetSettingsUInt64(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, num, 0);
+				byte dir = setting.GetSettingsByte(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, num, -1);
+				sbyte shift = setting.GetSettingsSByte(Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, num, 0);
 
 				int newInx = (int)e.New;
 				int inx = (int)e.Old;
@@ -1589,17 +1589,17 @@ namespace PelleLin
 						// not touched.
 						if (mask != 0)
 						{
-							setting.SetSettingsValueFromObject(0UL, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_fromnum_relaymask, num, 0);
+							setting.SetSettingsValueFromObject(0UL, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, num, 0);
 						}
 
 						if (dir != 0)
 						{
-							setting.SetSettingsValueFromObject((byte)0, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, num, -1);
+							setting.SetSettingsValueFromObject((byte)0, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, num, -1);
 						}
 
 						if (shift != 0)
 						{
-							setting.SetSettingsValueFromObject((sbyte)0, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_relay_shift, num, 0);
+							setting.SetSettingsValueFromObject((sbyte)0, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, num, 0);
 						}
 					}
 					else if (inx == 0)
@@ -1633,9 +1633,9 @@ namespace PelleLin
 
 						// All three values are written, even when they are zero, so the block
 						// matches what was saved.
-						setting.SetSettingsValueFromObject(mask, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_fromnum_relaymask, num, 0);
-						setting.SetSettingsValueFromObject(dir, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_lex1, num, -1);
-						setting.SetSettingsValueFromObject(shift, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_relay_shift, num, 0);
+						setting.SetSettingsValueFromObject(mask, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, num, 0);
+						setting.SetSettingsValueFromObject(dir, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_DIR, num, -1);
+						setting.SetSettingsValueFromObject(shift, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, num, 0);
 					}
 				}
 			}
@@ -1654,7 +1654,7 @@ namespace PelleLin
 
 			if (success)
 			{
-				success = setting.TryGetSettingsUInt64(ref o_mask, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_fromnum_relaymask, ch, -1);
+				success = setting.TryGetSettingsUInt64(out o_mask, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, ch, -1);
 			}
 
 			List<int> rtrnlst = new List<int>();
@@ -1694,7 +1694,7 @@ namespace PelleLin
 
 			if (success)
 			{
-				setting.SetSettingsValueFromObject(outRelMask, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_fromnum_relaymask, ch, -1);
+				setting.SetSettingsValueFromObject(outRelMask, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK, ch, -1);
 			}
 		}
 
@@ -1708,7 +1708,7 @@ namespace PelleLin
 			sbyte val = 0;
 			if (success)
 			{
-				success = setting.TryGetSettingsSByte(ref val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_relay_shift, ch, 0);
+				success = setting.TryGetSettingsSByte(out val, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, ch, 0);
 			}
 			// The device stores the shift 0-based and the field shows it 1-based. A stored 0 shows
 			// as 1, and the field range 1..64 maps to 0..63.
@@ -1725,7 +1725,7 @@ namespace PelleLin
 
 			if (success)
 			{
-				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.rxtx_dgtl_settings_relay_shift, ch, 0);
+				setting.SetSettingsValueFromObject(val, Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, ch, 0);
 			}
 		}
 		private void Relaying_React(IFieldControl f, ref bool visible, ref bool enabled)
@@ -1750,7 +1750,7 @@ namespace PelleLin
 			foreach (byte addr in Device.GetActualAddrs())
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte value, Device_t.t_loop_test_enum.loop_settings, -1, -1))
+						setting.TryGetSettingsByte(out byte value, Device_t.t_loop_test_enum.Params, -1, -1))
 				{
 					for (byte en = 1; en <= 2; en++)
 					{
@@ -1776,7 +1776,7 @@ namespace PelleLin
 			foreach (byte addr in Device.GetActualAddrs())
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsByte(out byte val, Device_t.t_loop_test_enum.loop_settings, -1, -1))
+						setting.TryGetSettingsByte(out byte val, Device_t.t_loop_test_enum.Params, -1, -1))
 				{
 					// Both enable bits 1 and 2 are set or cleared together in every block that has
 					// the loop settings byte. The other bits are kept.
@@ -1790,7 +1790,7 @@ namespace PelleLin
 						}
 						val = (byte)(num | en_val);
 					}
-					success &= setting.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.loop_settings, -1, -1);
+					success &= setting.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.Params, -1, -1);
 				}
 			}
 		}
@@ -1805,7 +1805,7 @@ namespace PelleLin
 			byte val = 0;
 			if (success)
 			{
-				success = setting.TryGetSettingsByte(out val, Device_t.t_loop_test_enum.loop_ctrl_1hf_loop_cmd, -1, -1);
+				success = setting.TryGetSettingsByte(out val, Device_t.t_loop_test_enum.TestCmd, -1, -1);
 			}
 
 			return (decimal)val;
@@ -1819,7 +1819,7 @@ namespace PelleLin
 
 			if (success)
 			{
-				setting.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.loop_ctrl_1hf_loop_cmd, -1, -1);
+				setting.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.TestCmd, -1, -1);
 			}
 		}
 
@@ -1831,7 +1831,7 @@ namespace PelleLin
 			foreach (byte addr in Device.GetActualAddrs())
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsUInt16(out ushort val, Device_t.t_loop_test_enum.loop_periodM, -1, -1))
+						setting.TryGetSettingsUInt16(out ushort val, Device_t.t_loop_test_enum.PeriodM, -1, -1))
 				{
 					vallist.Add((decimal)val);
 				}
@@ -1850,10 +1850,10 @@ namespace PelleLin
 			{
 				byte addr = actaddr[cc];
 				if (settts.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-				 setting.ExistSettingsField(Device_t.t_loop_test_enum.loop_periodM, -1, -1))
+				 setting.ExistSettingsField(Device_t.t_loop_test_enum.PeriodM, -1, -1))
 				{
 					// One input is taken per block that has the field, in address order.
-					setting.SetSettingsValueFromObject((ushort)input[inx], Device_t.t_loop_test_enum.loop_periodM, -1, -1);
+					setting.SetSettingsValueFromObject((ushort)input[inx], Device_t.t_loop_test_enum.PeriodM, -1, -1);
 					inx++;
 				}
 			}
@@ -1869,7 +1869,7 @@ namespace PelleLin
 			{
 				uint settVal = 0;
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.TryGetSettingsUInt32(out settVal, Device_t.enum_ccm_settings_identity.configuration_mode_switch_key, -1, -1))
+						setting.TryGetSettingsUInt32(out settVal, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1))
 				{
 					// Bit 2 of the mode-switch register holds the key type: 0 for "Без фиксации"
 					// and 1 for "С фиксацией".
@@ -1890,16 +1890,16 @@ namespace PelleLin
 			{
 				byte addr = actaddr[cc];
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-					setting.ExistSettingsField(Device_t.enum_ccm_settings_identity.configuration_mode_switch_key, -1, -1))
+					setting.ExistSettingsField(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1))
 				{
 					int newVal = input[inx];
 					inx++;
 
-					if (setting.TryGetSettingsUInt32(out uint settVal, Device_t.enum_ccm_settings_identity.configuration_mode_switch_key, -1, -1))
+					if (setting.TryGetSettingsUInt32(out uint settVal, Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1))
 					{
 						// Only bit 2 is replaced. The input is expected to be 0 or 1.
 						settVal = (uint)((long)(settVal & ~0x00000004UL) | (long)newVal << 2);
-						setting.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_ccm_settings_identity.configuration_mode_switch_key, -1, -1), settVal);
+						setting.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1), settVal);
 					}
 				}
 			}
@@ -1916,7 +1916,7 @@ namespace PelleLin
 
 			int val = -1;
 			if (success && masterBlock.TryGetSettingsUInt32(out uint settVal,
-				Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting,
+				Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT,
 				-1, -1))
 			{
 				if ((settVal & (uint)bit) == (uint)0)
@@ -1938,7 +1938,7 @@ namespace PelleLin
 
 			Device_t.enumBITS_GlobalAlarmSett bit = (Device_t.enumBITS_GlobalAlarmSett)args[0];
 
-			if (masterBlock.TryGetSettingsUInt32(out uint settVal, Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1))
+			if (masterBlock.TryGetSettingsUInt32(out uint settVal, Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 			{
 				if (input == 0)
 				{
@@ -1953,9 +1953,9 @@ namespace PelleLin
 				// every block that has the field, which keeps the blocks identical.
 				foreach (BlockSettingsAbstract setting in settings.Values)
 				{
-					if (setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1))
+					if (setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 					{
-						setting.SetSettingsValueFromObject(settVal, Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1);
+						setting.SetSettingsValueFromObject(settVal, Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
 					}
 				}
 			}
@@ -1968,7 +1968,7 @@ namespace PelleLin
 			bool val = false;
 			foreach (BlockSettingsAbstract setting in Device.GetActualSettings().Values)
 			{
-				if (setting.TryGetSettingsUInt32(out uint settVal, Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1))
+				if (setting.TryGetSettingsUInt32(out uint settVal, Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 				{
 					uint bit = (uint)(Device_t.enumBITS_GlobalAlarmSett)args[0];
 					int inx2 = (((settVal & bit) != 0) ? 1 : 0);
@@ -1992,9 +1992,9 @@ namespace PelleLin
 			foreach (var addr in actaddr)
 			{
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-						setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1))
+						setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 				{
-					uint settVal = setting.GetSettingsUInt32(Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1);
+					uint settVal = setting.GetSettingsUInt32(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
 
 					// Bits 8 and 9 give two entries per block, in address order.
 					int val = (((settVal & 0x00000100) != 0) ? 1 : 0);
@@ -2019,9 +2019,9 @@ namespace PelleLin
 				// Locking_Read only while every listed block has the field.
 				byte addr = actaddr[cc / 2];
 				if (settts.TryGetValue(addr, out BlockSettingsAbstract setting) &&
-					setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1))
+					setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 				{
-					uint oldval = setting.GetSettingsUInt32(Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1);
+					uint oldval = setting.GetSettingsUInt32(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
 
 					if (lst[cc] == 0)
 					{
@@ -2041,7 +2041,7 @@ namespace PelleLin
 						oldval |= (1 << 9);
 					}
 
-					success = success && setting.SetSettingsValueFromObject(oldval, Device_t.enum_one_for_all_settings_identity.one_for_all_alarm_setting, -1, -1);
+					success = success && setting.SetSettingsValueFromObject(oldval, Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
 				}
 			}
 		}

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using CodesContent;
-using CommClassLib.Log;
 using CommClassLib.UserControls;
 
 namespace PelleLin

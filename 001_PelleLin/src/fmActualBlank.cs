@@ -5,14 +5,10 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using CommClassLib;
-using ExcelLibrary.SpreadSheet;
-using ExcelLibrary.BinaryFileFormat;
 using CommClassLib.Utils;
 using CommClassLib.RequestManager;
-using CommClassLib.DB;
 using CommClassLib.ReportManager;
 using CommClassLib.ViewManager;
-using CommClassLib.Reports;
 using CommClassLib.Device;
 
 namespace PelleLin
@@ -104,7 +100,7 @@ namespace PelleLin
             // The network spec request and the master UID query run before any row is built,
             // because the master row reads MstrDevID and the unit rows read CbntNtwrkSpec and
             // BlocksFirmwareDict.
-            this.Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.DEV_TYPE_MSTR);
+            this.Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.CCM);
 
             
 
@@ -528,7 +524,7 @@ namespace PelleLin
                     {
                         List<string> f_names = new List<string>();
 
-                        this.report_manager.GenerateBlankGoWork(file_dlg.FileName, t_dev_type.DEVT_CBNT);
+                        this.report_manager.GenerateBlankGoWork(file_dlg.FileName, t_dev_type.t_dev_type_cedar2);
                     }
 				}
 				catch(Exception)

@@ -71,12 +71,12 @@ namespace PelleLin
             lvSFS.BeginUpdate();
             // Each row's tag is the setting identity; the manager is addressed by it and the
             // subitems carry the same tag.
-            lvSFS.Items.Add(MakeItem("Уровень передачи КС в %", Device_t.enum_rxtx_hf_settings_identity.SETTT_GENER_LEV));
-            lvSFS.Items.Add(MakeItem("Частота ПРД, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_TX));
-            lvSFS.Items.Add(MakeItem("Частота ПРМ, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_RX));
-            lvSFS.Items.Add(MakeItem("Номинальный уровень запаса КС", Device_t.enum_rxtx_hf_settings_identity.IDU_CON_VAL));
-            lvSFS.Items.Add(MakeItem("Допустимое снижение запаса по КС (предупредительная сигнализация)", Device_t.enum_rxtx_hf_settings_identity.IDU_SIGNAL_WRN_VAL));
-            lvSFS.Items.Add(MakeItem("Программный аттенюатор (дБ)", Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_LEV_RX));
+            lvSFS.Items.Add(MakeItem("Уровень передачи КС в %", Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL));
+            lvSFS.Items.Add(MakeItem("Частота ПРД, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX));
+            lvSFS.Items.Add(MakeItem("Частота ПРМ, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX));
+            lvSFS.Items.Add(MakeItem("Номинальный уровень запаса КС", Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN));
+            lvSFS.Items.Add(MakeItem("Допустимое снижение запаса по КС (предупредительная сигнализация)", Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP));
+            lvSFS.Items.Add(MakeItem("Программный аттенюатор (дБ)", Device_t.enum_rxtx_hf_settings_identity.PRG_ATT));
             lvSFS.EndUpdate();
         }
         public ListViewItem MakeItem(string _name, object _tag)
@@ -96,8 +96,8 @@ namespace PelleLin
                 var _tagged_tag = (Device_t.enum_rxtx_hf_settings_identity)_tag;
                 switch (_tagged_tag)
                 {
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_TX:
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_RX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX:
 
                         // Frequencies are shown as uint and the level-type settings as byte;
                         // SetValFromItem parses with the same types, so a new setting must be
@@ -106,10 +106,10 @@ namespace PelleLin
                         _def.Text = ((uint)settLimitsMan.GetDef(_tag)).ToString();
                         _max.Text = ((uint)settLimitsMan.GetMax(_tag)).ToString();
                         break;
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_GENER_LEV:
-                    case Device_t.enum_rxtx_hf_settings_identity.IDU_CON_VAL:
-                    case Device_t.enum_rxtx_hf_settings_identity.IDU_SIGNAL_WRN_VAL:
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_LEV_RX:
+                    case Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN:
+                    case Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP:
+                    case Device_t.enum_rxtx_hf_settings_identity.PRG_ATT:
 
 
                         _min.Text = ((byte)settLimitsMan.GetMin(_tag)).ToString();
@@ -135,8 +135,8 @@ namespace PelleLin
                 var _tagged_tag = (Device_t.enum_rxtx_hf_settings_identity)item.Tag;
                 switch (_tagged_tag)
                 {
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_TX:
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_FREQ_RX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX:
 
                         uint _m1, _m2, _m3;
                         // All three fields must parse for the row to be saved; a single blank or
@@ -150,10 +150,10 @@ namespace PelleLin
                         }
 
                         break;
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_GENER_LEV:
-                    case Device_t.enum_rxtx_hf_settings_identity.IDU_CON_VAL:
-                    case Device_t.enum_rxtx_hf_settings_identity.IDU_SIGNAL_WRN_VAL:
-                    case Device_t.enum_rxtx_hf_settings_identity.SETTT_M3_LEV_RX:
+                    case Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN:
+                    case Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP:
+                    case Device_t.enum_rxtx_hf_settings_identity.PRG_ATT:
 
                         byte _b1, _b2, _b3;
                         // Byte settings accept only 0..255; an entry such as 300 or -1 fails

@@ -12,7 +12,6 @@ using CommClassLib.ReportManager;
 using CommClassLib.ViewManager;
 using CommClassLib.Utils;
 using CommClassLib.Scripts;
-using CommClassLib.Scripts.Points;
 
 namespace PelleLin
 {
@@ -101,17 +100,17 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.RefreshDevInfo:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_settings:
                     lbProgress1.Image = Properties.Resources.ok_cryzhik;
                     lbProgress1.ForeColor = Color.Black;
                     break;
-                case t_view_man_refresh_view_type.RefereshNetworkSpec:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_comm_mx:
                     lbProgress5.Image = Properties.Resources.ok_cryzhik;
                     lbProgress5.ForeColor = Color.Black;
                     break;
-                case t_view_man_refresh_view_type.RefreshEvents:
-                case t_view_man_refresh_view_type.RefreshEventsAbstract:
-                case t_view_man_refresh_view_type.RefreshEventsJournal:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_events:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_techno_events:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_operating_events:
                     lbProgress2.Image = Properties.Resources.ok_cryzhik;
                     lbProgress2.ForeColor = Color.Black;
                     break;
@@ -161,7 +160,7 @@ namespace PelleLin
                 // Script start is mapped onto the same "done" handler as the request manager. The
                 // holder and action arguments are ignored there, so the values passed only satisfy
                 // the signature.
-                req_manager_OnEndAction(t_request_manager_req_holder_type.NetBlocksDevParam, t_req_worker_handler_type.readkedr2);
+                req_manager_OnEndAction(t_request_manager_req_holder_type.NONE, t_req_worker_handler_type.DEV_SETTINGS_READ);
             });
         }
         private void req_manager_OnEndAction(t_request_manager_req_holder_type holder, t_req_worker_handler_type _action_type)
@@ -220,18 +219,18 @@ namespace PelleLin
                                 var dc = new DeviceContainer();
                                 dc.User = new string(Device.session_info.cbnt_worker_surname);
                                 dc.SerializeTime = DateTime.Now;
-                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.BLOCK);
-                                dc.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.TYPE_BLCK_PRVT };
-                                dc.ContainerType = t_ContainerType.NETWORK;
+                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
+                                dc.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.t_FIELD };
+                                dc.ContainerType = t_ContainerType.t_CBNT_SAVED_STATE;
                                 //датасет
-                                dc.GetFromDevice(DeviceSerializerFlags.KEDR2_DEV_TO_XML_FLAGS_REPORT, addrs, info);
+                                dc.GetFromDevice(DeviceSerializerFlags.All, addrs, info);
                                 dc.ComputeHash();
                                 dc.SaveXml(pathtowrite + "//" + "Настройки " + fileName + ".kedr2conf");
                             }
                         }
                         if (ckBoxList.GetItemCheckState(2) == CheckState.Checked)
                         {
-                            report_manager.GenerateSettings(pathtowrite + "//" + "Настройки " + fileName + ".pdf", t_dev_type.COMPUTER, DeviceSerializerFlags.KEDR2_DEV_TO_XML_FLAGS_REPORT, addrs, info);
+                            report_manager.GenerateSettings(pathtowrite + "//" + "Настройки " + fileName + ".pdf", t_dev_type.t_dev_type_cedar2, DeviceSerializerFlags.All, addrs, info);
                         }
                         if (ckBoxList.GetItemCheckState(3) == CheckState.Checked)
                         {
@@ -244,15 +243,15 @@ namespace PelleLin
 
                                 var dc = new DeviceContainer();
                                 dc.User = new string(Device.session_info.cbnt_worker_surname);
-                                dc.DevType = t_cbnt_ntwrk_dev_type.COMPUTER;
+                                dc.DevType = t_cbnt_ntwrk_dev_type.ALL;
                                 dc.SerializeTime = DateTime.Now;
-                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.BLOCK);
-                                dc.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.TYPE_BLCK_PRVT };
-                                dc.ContainerType = t_ContainerType.NETWORK;
-                                DeviceSerializerFlags DATA_OPTION = DeviceSerializerFlags.DEVICE_READ_SERIAL | DeviceSerializerFlags.DEVICE_READ_VERSION |
-                                                DeviceSerializerFlags.DEVICE_READ_EVENT_COUNTERS;//флаг чтения 
+                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
+                                dc.SerializeTypes = new t_DevSerializeTypes[] { t_DevSerializeTypes.t_EVENTS_ARR };
+                                dc.ContainerType = t_ContainerType.t_EVENTS;
+                                DeviceSerializerFlags DATA_OPTION = DeviceSerializerFlags.FWVersions | DeviceSerializerFlags.Properties |
+                                                DeviceSerializerFlags.Hardware;//флаг чтения 
                                 //датасет
-                                dc.GetFromDevice(DATA_OPTION, Device.GetAllAddrs(), null);
+                                dc.GetFromDevice(DATA_OPTION, RequestManager.GetAddrListFromNwrkSpec(), null);
                                 // The event container's Info holds three entries in order: the
                                 // event struct array, the transport details string, and the data
                                 // that GetFromDevice read. The cast assumes that Info is an object
@@ -266,8 +265,8 @@ namespace PelleLin
                         }
                         if (ckBoxList.GetItemCheckState(4) == CheckState.Checked)
                         {
-                            report_manager.GenerateFullReport2(pathtowrite + "//" + "Журнал событий " + fileName + ".pdf", t_dev_type.COMPUTER, 
-                                ReportManager.SortBy.Time, SortOrder.Descending);
+                            report_manager.GenerateFullReport2(pathtowrite + "//" + "Журнал событий " + fileName + ".pdf", t_dev_type.t_dev_type_cedar2, 
+                                ReportManager.SortBy.DATE, SortOrder.Descending);
                         }
 
                         // Items 5..7 overwrite fileName with a scheme-specific name. If writing
@@ -291,9 +290,9 @@ namespace PelleLin
                                 deviceDataFlow.extraTypes = Device_t.GetSupportedSerializeableTypes();
                                 dc.SerializeTime = DateTime.Now;
                                 dc.User = new string(Device.session_info.cbnt_worker_surname);// как сохранил пользователь 
-                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.BLOCK);
-                                dc.DevType = t_cbnt_ntwrk_dev_type.COMPUTER;
-                                dc.ContainerType = t_ContainerType.NETWORK_SCHEME;
+                                dc.UIDs = Device.GetDeviceUIDs(t_cbnt_ntwrk_dev_type.ALL);
+                                dc.DevType = t_cbnt_ntwrk_dev_type.ALL;
+                                dc.ContainerType = t_ContainerType.t_COMM_MX;
                                 var extra_info = new List<object>();
                                 extra_info.Add(dc_commMX.comm_mx);
                                 extra_info.Add(commMx.comm_mx);
@@ -353,11 +352,11 @@ namespace PelleLin
             // Stop first so that actions left over from an earlier "read" click do not run mixed
             // in with this batch.
             RequestManager.Launcher.Stop();
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readkedr2, new object[] { t_request_manager_req_holder_type.NetBlocksDevParam });
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readnetspecs, new object[] { t_request_manager_req_holder_type.NetBlocksDevParam });
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readnetcfg, new object[] { t_request_manager_req_holder_type.NetBlocksDevParam });
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readualref, new object[0]);
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readmirconfig, new object[] { t_request_manager_req_holder_type.NetBlocksDevParam });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_SETTINGS_READ, new object[] { t_request_manager_req_holder_type.NONE });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.READ_ALL_BLOCK_PROPERTIES, new object[] { t_request_manager_req_holder_type.NONE });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.CBNT_NTWRK_CONTEXT_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.NONE });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.VERSION_STRUCT_GET_FOR_ALL, new object[0]);
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.ALL_DEV_FIRMWARE_VER_READ, new object[] { t_request_manager_req_holder_type.NONE });
             // This handler detaches itself when it runs. Without that, every later launcher run
             // would start the events script again.
             RequestManager.Launcher.OnEndWork += new ActionLauncher.OnEndWorkDelegate(AddActionsToLauncherGetEvents);
@@ -390,7 +389,7 @@ namespace PelleLin
             // The launcher is also never stopped by the events script.
             RequestManager.Launcher.OnEndWork -= AddActionsToLauncherGetSchem;
             RequestManager.Launcher.Stop();
-            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.readmirset, new object[] { t_request_manager_req_holder_type.MIR_DEV });
+            RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.NONE });
             RequestManager.Launcher.Start();
             // This is attached after Start, so the handler only fires if the launcher finishes
             // after this line runs.
@@ -403,7 +402,7 @@ namespace PelleLin
         /// </summary>
         private void Launcher_OnEndWork()
         {
-            if (RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.MIR).Count >= 1)
+            if (RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM).Count >= 1)
             {
                 lbProgress5.ForeColor = Color.Green;
             }
@@ -434,7 +433,7 @@ namespace PelleLin
                     ckBoxList.SetItemChecked(2, true);
                     ckBoxList.SetItemChecked(3, true);
                     ckBoxList.SetItemChecked(4, true);
-                    if (RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.MIR).Count >= 1)
+                    if (RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.ERM).Count >= 1)
                     {
                         ckBoxList.SetItemChecked(5, true);
                         ckBoxList.SetItemChecked(6, true);

@@ -69,7 +69,7 @@ namespace PelleLin
             {
                 DeviceContainer cntner = new DeviceContainer();
                 cntner.LoadXml(filepath);
-                device.LoadContainer(cntner, DeviceSerializerFlags.ALL);
+                device.LoadContainer(cntner, DeviceSerializerFlags.All, null);
             }
             catch
             {

@@ -20,6 +20,7 @@ using PelleLin.LPA_CalibMaster;
 using PelleLin.Controls;
 using CommClassLib.Bootload;
 using CommClassLib.UserControls;
+using CommClassLib.ViewManager;
 
 
 namespace PelleLin
@@ -47,10 +48,6 @@ namespace PelleLin
         private ctlSettingsAdv ctlSettingsAdv;
         private ctlSettingsSimple pnlSettingsSimple;
 
-        private List<BlocksGroup> lst_block_group_settings;
-        private Device_t Device;
-        private RequestManager_t RequestManager;
-        private CommClassLib.ViewManager.ViewManager view_manager;
         private void _UpdateSettings(BlocksGroup bg)
         {
 
@@ -72,7 +69,7 @@ namespace PelleLin
                     EventHandler ReadValuesByte_Out = null;
                     // The network controller group shows the shared "one for all" settings and
                     // does not need per-block settings from GetActualSettings.
-                    if (bg.BlockType == t_cbnt_ntwrk_dev_type.dt_net_ctrl)
+                    if (bg.BlockType == t_cbnt_ntwrk_dev_type.ALL)
                     {
                         settingsHolder1.LostFocusHandler = ReadValuesByte_Out;
                         Label label2 = new Label();
@@ -105,35 +102,35 @@ namespace PelleLin
                             }
                             switch (bg.BlockType)
                             {
-                                case t_cbnt_ntwrk_dev_type.dt_erm:
+                                case t_cbnt_ntwrk_dev_type.ERM:
                                     BlockSettingsShow_ERMSettings.FillDevSettingsERM(settingsHolder1, block_settings_act);
 
                                     // This relay SPI part is added only on an active connection or
                                     // when the session state is 4 or higher.
-                                    if (RequestManager.Connection == t_ConnectionStat.active || Device.session_info.State >= 4)
+                                    if (RequestManager.Connection == t_ConnectionStat.Good || Device.session_info.State >= 4)
                                     {
                                         BlockSettings_FillCommonSettings.Fill_Util_EnumRelaySpiDriver_Settings_nt
                                             (settingsHolder1, block_settings_act);
                                     }
                                     BlockSettings_FillCommonSettings.FillCommonPartDevSettings(settingsHolder1, block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_mm:
-                                    if (RequestManager.Connection == t_ConnectionStat.active || Device.session_info.State >= 4)
+                                case t_cbnt_ntwrk_dev_type.MM:
+                                    if (RequestManager.Connection == t_ConnectionStat.Good || Device.session_info.State >= 4)
                                     {
                                         BlockSettingsShow_MMSettings.FillDevSettingsMM(settingsHolder1, ref block_settings_act);
                                     }
                                     BlockSettings_FillCommonSettings.FillCommonPartDevSettings(settingsHolder1, block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_rx:
+                                case t_cbnt_ntwrk_dev_type.RXTX:
                                     BlockSettingsShow_RXSettings.FillRxSettings(settingsHolder1, addrlst_exeptions[i], Device,
                                         new System.EventHandler(this.ChbShowRelranslCmd_CheckedChanged));
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_cbrc:
+                                case t_cbnt_ntwrk_dev_type.COMMON:
                                     BlockSettings_FillCommonSettings.FillCommonDevSettings(settingsHolder1, addrlst_exeptions[i], Device,
                                     new System.EventHandler(this.ResetSettingsButton_Click),
                                     new System.EventHandler(this.ButtonCalibLPA_Click));
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_ccm:
+                                case t_cbnt_ntwrk_dev_type.CCM:
                                     BlockSettingsShow_CCMSettings.FillCCMSettings(settingsHolder1, addrlst_exeptions[i], Device);
                                     // This call fills bg.lst_settingsHolder[i], which was set to
                                     // settingsHolder1 above, so it adds to the same holder.
@@ -141,14 +138,14 @@ namespace PelleLin
                                     new System.EventHandler(this.ResetSettingsButton_Click),
                                     new System.EventHandler(this.ButtonCalibLPA_Click));
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_net_ctrl:
+                                case t_cbnt_ntwrk_dev_type.ALL:
                                     break;
 
                             }
 
                             // With the connection disabled, TLK subtype holders are disabled for
                             // rights levels below 5.
-                            if (RequestManager.Connection == t_ConnectionStat.disabled && bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.SUBTYPE_TLK &&
+                            if (RequestManager.Connection == t_ConnectionStat.No && bg.BlockSubtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_TEST &&
                                 (int)Device.CurrentRightsLevelGet() < 5)
                             {
                                 settingsHolder1.CntrlsEnable(false);
@@ -187,18 +184,18 @@ namespace PelleLin
 
                                 // One-for-all viewers are skipped so they keep their shared-edit
                                 // mode.
-                                if(tmp.EditType == ArrayViewerAbstract.ArrayViewerEditType.one_for_all)
+                                if(tmp.EditType == ArrayViewerAbstract.ArrayViewerEditType.EditDisable)
                                 {
                                     continue;
                                 }
 
                                 if (set_block_readonly)
                                 {
-                                    tmp.EditType = ArrayViewerAbstract.ArrayViewerEditType.read_only;
+                                    tmp.EditType = ArrayViewerAbstract.ArrayViewerEditType.ReadOnly;
                                 }
                                 else
                                 {
-                                    tmp.EditType = ArrayViewerAbstract.ArrayViewerEditType.default_type_edit;
+                                    tmp.EditType = ArrayViewerAbstract.ArrayViewerEditType.EditEnable;
 
                                 }
                             }
@@ -221,33 +218,33 @@ namespace PelleLin
                         {
                             switch (bg.BlockType)
                             {
-                                case t_cbnt_ntwrk_dev_type.dt_test:
+                                case t_cbnt_ntwrk_dev_type.NO_TYPE:
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_erm:
+                                case t_cbnt_ntwrk_dev_type.ERM:
                                     BlockSettingsShow_ERMSettings.UpdateERMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_CommonPartSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_EnumRelaySpiDriver_Settings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_ProfileExePaSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_mm:
+                                case t_cbnt_ntwrk_dev_type.MM:
                                     BlockSettingsShow_MMSettings.UpdateMMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_CommonPartSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_EnumRelaySpiDriver_Settings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     BlockSettings_FillCommonSettings.Update_Util_ProfileExePaSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_rx:
+                                case t_cbnt_ntwrk_dev_type.RXTX:
                                     BlockSettingsShow_RXSettings.UpdateRxUfValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_cbrc:
+                                case t_cbnt_ntwrk_dev_type.COMMON:
                                     BlockSettings_FillCommonSettings.UpdateCommonDevSettings(bg.lst_settingsHolder[i], ref block_settings_act);
                                     break;
-                                case t_cbnt_ntwrk_dev_type.dt_ccm:
+                                case t_cbnt_ntwrk_dev_type.CCM:
                                     BlockSettingsShow_CCMSettings.UpdateAllCCMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                     break;
                             }
                         }
                     }
-                    else if (bg.BlockType == t_cbnt_ntwrk_dev_type.dt_net_ctrl)
+                    else if (bg.BlockType == t_cbnt_ntwrk_dev_type.ALL)
                     {
                         BlockSettingsShow_OneForAllSettings.UpdateAllOneForAllValues(bg.lst_settingsHolder[i], Device);
                     }
@@ -274,34 +271,34 @@ namespace PelleLin
                             {
                                 switch (bg.BlockType)
                                 {
-                                    case t_cbnt_ntwrk_dev_type.dt_test:
+                                    case t_cbnt_ntwrk_dev_type.NO_TYPE:
                                         break;
-                                    case t_cbnt_ntwrk_dev_type.dt_erm:
+                                    case t_cbnt_ntwrk_dev_type.ERM:
                                         BlockSettingsShow_ERMSettings.UpdateERMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_CommonPartSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_EnumRelaySpiDriver_Settings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_ProfileExePaSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         break;
-                                    case t_cbnt_ntwrk_dev_type.dt_mm:
+                                    case t_cbnt_ntwrk_dev_type.MM:
                                         BlockSettingsShow_MMSettings.UpdateMMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_CommonPartSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_EnumRelaySpiDriver_Settings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         BlockSettings_FillCommonSettings.Update_Util_ProfileExePaSettings_nt(bg.lst_settingsHolder[i], ref block_settings_act);
                                         break;
-                                    case t_cbnt_ntwrk_dev_type.dt_rx:
+                                    case t_cbnt_ntwrk_dev_type.RXTX:
                                         BlockSettingsShow_RXSettings.UpdateRxUfValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                         break;
-                                    case t_cbnt_ntwrk_dev_type.dt_cbrc:
+                                    case t_cbnt_ntwrk_dev_type.COMMON:
                                         BlockSettings_FillCommonSettings.UpdateCommonDevSettings(bg.lst_settingsHolder[i], ref block_settings_act);
                                         break;
-                                    case t_cbnt_ntwrk_dev_type.dt_ccm:
+                                    case t_cbnt_ntwrk_dev_type.CCM:
                                         BlockSettingsShow_CCMSettings.UpdateAllCCMValues(bg.lst_settingsHolder[i], ref block_settings_act);
                                         break;
                                 }
                             }
 
                         }
-                        else if (bg.BlockType == t_cbnt_ntwrk_dev_type.dt_net_ctrl)
+                        else if (bg.BlockType == t_cbnt_ntwrk_dev_type.ALL)
                         {
                             BlockSettingsShow_OneForAllSettings.UpdateAllOneForAllValues(bg.lst_settingsHolder[i], Device);
                         }
@@ -331,7 +328,7 @@ namespace PelleLin
                                     {
                                         object PoleIdentity = (((IdentityStruct)tmp.Tag)).PoleIdentity;
                                         if (PoleIdentity is Device_t.enum_rxtx_dgtl_settings_identity &&
-                                            (Device_t.enum_rxtx_dgtl_settings_identity)PoleIdentity == Device_t.enum_rxtx_dgtl_settings_identity.RELAY_ON)
+                                            (Device_t.enum_rxtx_dgtl_settings_identity)PoleIdentity == Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_MASK)
                                         {
                                             if ((int)(((IdentityStruct)tmp.Tag).Param1) == (int)(((IdentityStruct)chb.Tag).Param1))
                                             {
@@ -368,38 +365,38 @@ namespace PelleLin
                 byte block_addr;
                 List<byte> actual_block_addresses1 = Device.GetActualAddrs();
                 // The network controller address is added so the ccm case below is reached too.
-                actual_block_addresses1.Add((byte)t_baddrs.NET_CTRL);
+                actual_block_addresses1.Add(CommClassLib.Device.Consts.DevAddrs.CCM_First);
                 int val_dev_addr = 0;
                 foreach (byte b_addr in actual_block_addresses1)
                 {
                     block_addr = b_addr;
                     switch (Device_t.CBNT_NTWRK_DEV_TYPE_GET(block_addr))
                     {
-                        case (int)t_cbnt_ntwrk_dev_type.dt_erm:
+                        case (int)t_cbnt_ntwrk_dev_type.ERM:
                             // Per-type settings arrays are indexed by the offset from the type's
                             // base address, for example ERM0+2 gives index 2.
-                            val_dev_addr = block_addr - (int)t_baddrs.ERM0;
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.ERM_First;
                             Device.dev_erm_settings[val_dev_addr].global_alrm_sett = new_val;
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_mm:
-                            val_dev_addr = block_addr - (int)t_baddrs.MM0;
+                        case (int)t_cbnt_ntwrk_dev_type.MM:
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.MM_First;
                             Device.dev_mm_settings[val_dev_addr].global_alrm_sett = new_val;
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_rx:
+                        case (int)t_cbnt_ntwrk_dev_type.RXTX:
                             switch (Device_t.GetDeviceSubTypeFromDevAdd(block_addr))
                             {
-                                case t_cbnt_ntwrk_dev_subtype.SUBTYPE_RX_HF:
-                                    Device.dev_rx_hf_settings[block_addr - (int)t_baddrs.RX0].global_alrm_sett = new_val;
+                                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
+                                    Device.dev_rx_hf_settings[block_addr - CommClassLib.Device.Consts.DevAddrs.HFChannel_First].global_alrm_sett = new_val;
                                     break;
-                                case t_cbnt_ntwrk_dev_subtype.SUBTYPE_RX_REL_NT:
+                                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
                                     Device.SetRxDgtlSetGlobalAlarmSettings(block_addr, new_val);
                                     break;
                             }
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_ccm:
+                        case (int)t_cbnt_ntwrk_dev_type.CCM:
                             // ccm entries are indexed from NET_CTRL, so the controller itself is
                             // index 0.
-                            val_dev_addr = block_addr - (int)t_baddrs.NET_CTRL;
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.CCM_First;
                             Device.dev_ccm_settings[val_dev_addr].global_alrm_sett = new_val;
                             break;
                     }
@@ -413,36 +410,36 @@ namespace PelleLin
             {
                 byte block_addr;
                 List<byte> actual_block_addresses1 = Device.GetActualAddrs();
-                actual_block_addresses1.Add((byte)t_baddrs.NET_CTRL);
+                actual_block_addresses1.Add(CommClassLib.Device.Consts.DevAddrs.CCM_First);
                 int val_dev_addr = 0;
                 foreach (byte b_addr in actual_block_addresses1)
                 {
                     block_addr = b_addr;
                     switch (Device_t.CBNT_NTWRK_DEV_TYPE_GET(block_addr))
                     {
-                        case (int)t_cbnt_ntwrk_dev_type.dt_erm:
-                            val_dev_addr = block_addr - (int)t_baddrs.ERM0;
+                        case (int)t_cbnt_ntwrk_dev_type.ERM:
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.ERM_First;
                             Device.dev_erm_settings[val_dev_addr].cmds_process_scenario = new_val;
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_mm:
-                            val_dev_addr = block_addr - (int)t_baddrs.MM0;
+                        case (int)t_cbnt_ntwrk_dev_type.MM:
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.MM_First;
                             Device.dev_mm_settings[val_dev_addr].cmds_process_scenario = new_val;
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_rx:
+                        case (int)t_cbnt_ntwrk_dev_type.RXTX:
                             switch (Device_t.GetDeviceSubTypeFromDevAdd(block_addr))
                             {
-                                case t_cbnt_ntwrk_dev_subtype.SUBTYPE_RX_HF:
-                                    Device.dev_rx_hf_settings[block_addr - (int)t_baddrs.RX0].cmds_process_scenario = new_val;
+                                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
+                                    Device.dev_rx_hf_settings[block_addr - CommClassLib.Device.Consts.DevAddrs.HFChannel_First].cmds_process_scenario = new_val;
                                     break;
-                                case t_cbnt_ntwrk_dev_subtype.SUBTYPE_RX_REL_NT:
+                                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
                                     // A parsed byte value is sent through the same global alarm
                                     // setter used for RX_REL_NT in GlblAlrmLostFocus.
                                     Device.SetRxDgtlSetGlobalAlarmSettings(block_addr, new_val);
                                     break;
                             }
                             break;
-                        case (int)t_cbnt_ntwrk_dev_type.dt_ccm:
-                            val_dev_addr = block_addr - (int)t_baddrs.NET_CTRL;
+                        case (int)t_cbnt_ntwrk_dev_type.CCM:
+                            val_dev_addr = block_addr - CommClassLib.Device.Consts.DevAddrs.CCM_First;
                             Device.dev_ccm_settings[val_dev_addr].cmds_process_scenario = new_val;
                             break;
                     }
@@ -455,7 +452,7 @@ namespace PelleLin
             byte dev_addr = (byte)(((Button)sender).Tag);
             //проверка версии ПО
 
-            List<byte> lst_addr_rx_lf = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.dt_rx, t_cbnt_ntwrk_dev_subtype.SUBTYPE_RX_HF);
+            List<byte> lst_addr_rx_lf = RequestManager.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.RXTX, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL);
             Device_t.FirmwareVersion tmp_fw_struct = null;
             // The firmware version of the first HF receiver picks the calibration form. Without
             // that receiver or its version, the older master form is used.
@@ -467,7 +464,7 @@ namespace PelleLin
                 calmaster_form.ShowDialog();
 
                 // Only the newer calibration form triggers a settings view refresh when it closes.
-                this.BlockIndiRefresh_Settings(t_view_man_refresh_view_type.refresh_content_control_state);
+                this.BlockIndiRefresh_Settings(t_view_man_refresh_view_type.view_man_refresh_view_type_settings);
             }
             else
             {
@@ -480,7 +477,7 @@ namespace PelleLin
         private void ResetSettingsButton_Click(object sender, System.EventArgs e)
         {
             byte addr_dst = activeBlockGroup_settings.GetAddrSelectedBsi();
-            RequestManager.ResetSettings(addr_dst, t_request_manager_req_holder_type.SETTINGS);
+            RequestManager.ResetSettings(addr_dst, t_request_manager_req_holder_type.MAIN_FORM);
         }
         private void BSI_ChangeSelect(Object sender)
         {
@@ -531,7 +528,7 @@ namespace PelleLin
         }
         private void ViewFwTabRefresh(t_view_man_refresh_view_type _type)
         {
-            if (_type == t_view_man_refresh_view_type.refresh_fw)
+            if (_type == t_view_man_refresh_view_type.view_man_refresh_view_types_fw)
             {
                 UpdateFWInfo();
             }
@@ -744,7 +741,7 @@ namespace PelleLin
                         record_number_in_container = 0;
                     }
                     FWRecord record = FWContainer.Records[record_number_in_container];
-                    string filename = FWContainer.Records[record_number_in_container].Key;
+                    var filename = FWContainer.Records[record_number_in_container].Key;
                     // The write depends on the container holding exactly two records, one for each
                     // area, as checked above.
                     RequestManager.WriteFlash(addr, record, Device.FirmwareInProcess.GetAreaToWrite(), 3);
@@ -772,7 +769,7 @@ namespace PelleLin
                     if (MessageBox.Show(this, message, caption, buttons) == DialogResult.Yes)
                     {
                         RequestManager.fw_complete_req(addr);
-                        view_manager.ShowForm(this, new ViewManFormKeyInfo(t_view_man_form_designation.form_info, "RegForm", typeof(RegForm)), true);
+                        view_manager.ShowForm(this, new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), true);
                     }
                 }
                 else

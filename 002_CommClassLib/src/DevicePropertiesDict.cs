@@ -55,8 +55,8 @@ namespace CommClassLib
 		/// </summary>
 		public List<Device_t.CommonDevProperties> GetByDevType(t_cbnt_ntwrk_dev_type devType,t_cbnt_ntwrk_dev_subtype devSubtype)
 		{
-			byte firstAddr = Consts.DevAddrs.FirstByTypeAndSub(devType,devSubtype);
-			byte lastAddr = Consts.DevAddrs.LastByTypeAndSub(devType,devSubtype);
+			byte firstAddr = Device.Consts.DevAddrs.FirstByTypeAndSub(devType,devSubtype);
+			byte lastAddr = Device.Consts.DevAddrs.LastByTypeAndSub(devType,devSubtype);
 
 			List<Device_t.CommonDevProperties> result = new List<Device_t.CommonDevProperties>();
 

@@ -71,7 +71,7 @@ namespace PelleLin.BlockHwrpShow
                     {
                         // Each field is shown only if the block's structure has it and it is a
                         // float; a missing or differently typed field simply adds no line.
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.u, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.U_LPA_coeff, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -86,7 +86,7 @@ namespace PelleLin.BlockHwrpShow
                             _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.i, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.I_LPA_coeff, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -110,7 +110,7 @@ namespace PelleLin.BlockHwrpShow
                     }
 
                     {
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.u1, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -124,7 +124,7 @@ namespace PelleLin.BlockHwrpShow
                             settingsHolderLine.Visible = true;
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.u2, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_2, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -138,7 +138,7 @@ namespace PelleLin.BlockHwrpShow
                             settingsHolderLine.Visible = true;
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.i1, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.I_LF_coeff, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -152,7 +152,7 @@ namespace PelleLin.BlockHwrpShow
                             settingsHolderLine.Visible = true;
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.i2, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.I_LF_coeff_0, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -166,7 +166,7 @@ namespace PelleLin.BlockHwrpShow
                             settingsHolderLine.Visible = true;
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.uin, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -180,7 +180,7 @@ namespace PelleLin.BlockHwrpShow
                             settingsHolderLine.Visible = true;
                         }
 
-                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.uin0, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff_0, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             to_add_lbl = new Label();
@@ -268,7 +268,7 @@ namespace PelleLin.BlockHwrpShow
                                     // The value is written back as the structure formats it, which
                                     // may differ from the float ToString used when the box was
                                     // first filled.
-                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, ref str);
+                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, out str);
 
                                     ((TextBox)local_cntrl).Text = str;
                                 }
@@ -281,17 +281,17 @@ namespace PelleLin.BlockHwrpShow
 
                         switch (local_identity_enum_val)
                         {
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.u:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.i:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.u1:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.i1:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.i2:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.u2:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.uin:
-                            case Device_t.t_lpa_work_manager_settings_nt_enum.uin0:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.U_LPA_coeff:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.I_LPA_coeff:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.I_LF_coeff:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.I_LF_coeff_0:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_2:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff:
+                            case Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff_0:
                                 {
                                     string str = null;
-                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, ref str);
+                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, out str);
 
                                     ((TextBox)local_cntrl).Text = str;
                                 }

@@ -55,7 +55,7 @@ namespace PelleLin.BlockHwrpShow
                         // Gains are floats and use the float key filter; shift and phase registers
                         // below are shorts and use the numeric filter, so a field's type check and
                         // filter must change together.
-                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.tx_cal_ampl_i, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_I, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             Label to_add_lbl = new Label();
@@ -69,7 +69,7 @@ namespace PelleLin.BlockHwrpShow
                             _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                         }
 
-                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.tx_cal_ampl_q, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_Q, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is float)
                         {
                             Label to_add_lbl = new Label();
@@ -82,7 +82,7 @@ namespace PelleLin.BlockHwrpShow
                             _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                         }
 
-                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.tx_cal_shift, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_FREQ_SHIFT, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                         {
                             Label to_add_lbl = new Label();
@@ -95,7 +95,7 @@ namespace PelleLin.BlockHwrpShow
                             _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                         }
 
-                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.tx_cal_phi1, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG0CORR, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                         {
                             Label to_add_lbl = new Label();
@@ -108,7 +108,7 @@ namespace PelleLin.BlockHwrpShow
                             _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                         }
 
-                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.tx_cal_phi2, -1, -1);
+                        local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG2CORR, -1, -1);
                         if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                         {
                             Label to_add_lbl = new Label();
@@ -137,7 +137,7 @@ namespace PelleLin.BlockHwrpShow
                         {
                             object local_obj;
                             {
-                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.rx_cal_shift, -1, -1);
+                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_FREQ_SHIFT, -1, -1);
                                 if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                                 {
                                     Label to_add_lbl = new Label();
@@ -150,7 +150,7 @@ namespace PelleLin.BlockHwrpShow
                                     _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                                 }
 
-                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.rx_cal_phi1, -1, -1);
+                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG0CORR, -1, -1);
                                 if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                                 {
                                     Label to_add_lbl = new Label();
@@ -163,7 +163,7 @@ namespace PelleLin.BlockHwrpShow
                                     _settingsHolder.LineAdd(to_add_lbl, to_add_tb);
                                 }
 
-                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.rx_cal_phi2, -1, -1);
+                                local_identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG2CORR, -1, -1);
                                 if (local_hwrp_struct.GetSettingsField(local_identity, out local_obj) && local_obj is short)
                                 {
                                     Label to_add_lbl = new Label();
@@ -232,14 +232,14 @@ namespace PelleLin.BlockHwrpShow
 
                         switch (local_identity_enum_val)
                         {
-                            case Device_t.enum_rxtx_hf_settings_identity.rx_cal_phi1:
-                            case Device_t.enum_rxtx_hf_settings_identity.rx_cal_phi2:
-                            case Device_t.enum_rxtx_hf_settings_identity.rx_cal_shift:
-                            case Device_t.enum_rxtx_hf_settings_identity.tx_cal_ampl_i:
-                            case Device_t.enum_rxtx_hf_settings_identity.tx_cal_ampl_q:
-                            case Device_t.enum_rxtx_hf_settings_identity.tx_cal_phi1:
-                            case Device_t.enum_rxtx_hf_settings_identity.tx_cal_phi2:
-                            case Device_t.enum_rxtx_hf_settings_identity.tx_cal_shift:
+                            case Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG0CORR:
+                            case Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG2CORR:
+                            case Device_t.enum_rxtx_hf_settings_identity.RX_FREQ_SHIFT:
+                            case Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_I:
+                            case Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_Q:
+                            case Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG0CORR:
+                            case Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG2CORR:
+                            case Device_t.enum_rxtx_hf_settings_identity.TX_FREQ_SHIFT:
                             // Listed here although FillRxHfHWRP adds no box for it; it is
                             // refreshed only if some other code creates a box with this identity.
                             case Device_t.enum_rxtx_hf_settings_identity.tx_save_eeprom_en:
@@ -247,7 +247,7 @@ namespace PelleLin.BlockHwrpShow
                                     string str = null;
                                     // The cast assumes every tagged control is a TextBox; a
                                     // different control type with such a Tag would throw here.
-                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, ref str);
+                                    local_hwrp_struct.GetSettingsValueToString((IdentityStruct)local_cntrl.Tag, out str);
                                     ((TextBox)local_cntrl).Text = str;
                                 }
                                 break;

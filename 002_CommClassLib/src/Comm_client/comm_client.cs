@@ -265,6 +265,39 @@ namespace CommClassLib.Comm_client
             }
         }
 
+        /// <summary>
+        /// Коды запросов (поле type) преобразователя 101/104, СКУД и загрузчика
+        /// </summary>
+        public enum Commands : byte
+        {
+            READ_CONVERTER_SETTINGS = 0,
+            READ_T_DEV = 2,
+            DEV_LOGIN_PACS = 0x50,
+            DEV_LOGOUT_PACS = 0x51,
+            WRITE_CONVERTER_RESTORE = 104,
+            READ_CONVERTER_EVENT_LOG_INFO = 105,
+            READ_CONVERTER_EVENT_LOG = 112,
+            READ_CONVERTER_EVENT_SCHEMA = 113,
+            WRITE_CONVERTER_ERASE_LOG = 114,
+            READ_FLASH = 0x80,
+            ERASE_FLASH = 0x84,
+            WRITE_FW_INIT = 0x87,
+            READ_FW_CURRENT_AREA = 0x88
+        }
+
+        /// <summary>
+        /// Запрос поиска устройства: чтение регистра 0 у устройства, подключенного к ПК
+        /// </summary>
+        public enum DispatchPacketAddr : byte
+        {
+            DevInfoAddr = 0
+        }
+
+        public enum DispatchPacketType : byte
+        {
+            ReadCmd = 0
+        }
+
         #endregion
 
         /******************************************************************************/

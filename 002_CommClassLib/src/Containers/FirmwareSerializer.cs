@@ -1,7 +1,6 @@
 using CommClassLib.Bootload;
 using CommClassLib.Encryption;
 using CommClassLib.Hex;
-using CommClassLib.Settings;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;

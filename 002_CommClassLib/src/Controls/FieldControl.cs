@@ -20,12 +20,12 @@ namespace CommClassLib.Controls
 
         public ValueFacade<T>.GetDelegate ReadFunc
         {
-            protected get { return Source.GetFunc; }
+            get { return Source.GetFunc; }
             set { Source.GetFunc = value; }
         }
         public ValueFacade<T>.SetDelegate WriteFunc
         {
-            protected get { return Source.SetFunc; }
+            get { return Source.SetFunc; }
             set { Source.SetFunc = value; }
         }
         public ValueFacade<T>.ValidationDelegate ValidationFunc

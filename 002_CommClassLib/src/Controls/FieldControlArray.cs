@@ -364,7 +364,7 @@ namespace CommClassLib.Controls
 			bool isValid = true;
 			foreach (var c in Fields)
 			{
-				isValid = c.Source.IsValid();
+				isValid = ((IFieldControl)c).Source.IsValid();
 				if (!isValid)	break;
 			}
 			return isValid;

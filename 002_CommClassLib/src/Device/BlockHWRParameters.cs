@@ -248,7 +248,6 @@ namespace CommClassLib.Device
                             }
                         }
                         break;
-                    case Device_t.enum_rxtx_dgtl_settings_identity.CL_MODE:
                     default:
                         break;
                 }
@@ -303,7 +302,6 @@ namespace CommClassLib.Device
                             }
                         }
                         break;
-                    case Device_t.enum_rxtx_dgtl_settings_identity.CL_MODE:
                     default:
                         break;
                 }

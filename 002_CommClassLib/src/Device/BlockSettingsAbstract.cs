@@ -1,6 +1,5 @@
 using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.Utils;
-using ConfiguratorStudio;
 using System;
 using System.Collections.Generic;
 using System.Linq;

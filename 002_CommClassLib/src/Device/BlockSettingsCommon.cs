@@ -322,8 +322,7 @@ namespace CommClassLib.Device
             {
                 switch ((enum_fpa_identity)identity.PoleIdentity)
                 {
-                    case enum_fpa_identity.SCENARIO_N:
-                    case enum_fpa_identity.SCENARIO_FPA12:
+                    case enum_fpa_identity.FPA_INDI_SCENARIO:
                         ValueType _val_obj;
                         if (GetSettingsValueToValueType(identity, out _val_obj) == true)
                         {
@@ -425,8 +424,7 @@ namespace CommClassLib.Device
             {
                 switch ((enum_fpa_identity)identity.PoleIdentity)
                 {
-                    case enum_fpa_identity.SCENARIO_N:
-                    case enum_fpa_identity.SCENARIO_FPA12:
+                    case enum_fpa_identity.FPA_INDI_SCENARIO:
                         // An unmatched string still writes 0, the default scenario, and the method
                         // returns false.
                         byte byte_val = 0;

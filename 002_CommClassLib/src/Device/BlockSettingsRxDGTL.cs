@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using static CommClassLib.Device.Device_t;
-using static CommClassLib.Device.DevDataTypes.BlockSettings;
+using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.Utils;
 
 

@@ -3,7 +3,7 @@ using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using static CommClassLib.Device.DevDataTypes.BlockSettings;
+using CommClassLib.Device.DevDataTypes.BlockSettings;
 
 namespace CommClassLib.Device
 {
@@ -307,11 +307,11 @@ namespace CommClassLib.Device
                 Device_t.enum_rxtx_hf_settings_identity settings_identity = (Device_t.enum_rxtx_hf_settings_identity)identity.PoleIdentity;
                 switch (settings_identity)
                 {
-                    // CHANNEL_USAGE and ENCODER_TYPE share the frequency-plan name table. The list
+                    // FREQUENCY_PLAN_TX and FREQUENCY_PLAN_RX share the frequency-plan name table. The list
                     // of names here must stay in step with the one in GetStringForEnum, or values
                     // will not survive a round trip.
-                    case Device_t.enum_rxtx_hf_settings_identity.CHANNEL_USAGE:
-                    case Device_t.enum_rxtx_hf_settings_identity.ENCODER_TYPE:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX:
                         {
                             // An unrecognized string falls through with NONE_PLAN and is still
                             // written, so a bad name resets the field and the method returns
@@ -672,8 +672,8 @@ namespace CommClassLib.Device
                 Device_t.enum_rxtx_hf_settings_identity settings_identity = (Device_t.enum_rxtx_hf_settings_identity)identity.PoleIdentity;
                 switch (settings_identity)
                 {
-                    case Device_t.enum_rxtx_hf_settings_identity.CHANNEL_USAGE:
-                    case Device_t.enum_rxtx_hf_settings_identity.ENCODER_TYPE:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX:
+                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX:
                         {
                             // A raw value with no named member yields an empty string rather than
                             // a number.

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using static Device_t;
+using static CommClassLib.Device.Device_t;
 
 namespace CommClassLib.Device {
     /// <summary>

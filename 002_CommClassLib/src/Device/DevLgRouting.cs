@@ -60,14 +60,6 @@ namespace CommClassLib.Device
         DSR_INPUTS_SET_MM_81_96
 
     }
-    public enum LgRoutingKeyGroups
-    {
-        Com,
-        Out,
-        In,
-        MM
-
-    }
 
     /// <summary>
     /// Numeric values are 0, 1 and 2 in declaration order.

@@ -9,6 +9,7 @@ namespace CommClassLib.Device
     /// </summary>
     public enum LgInTypes
     {
+        None = 0,
         /// <summary>
         /// Single-bit flags, so one mask can combine several blocks; the digital and HF command
         /// groups are 32 wide.
@@ -45,6 +46,7 @@ namespace CommClassLib.Device
     /// </summary>
     public enum LgOutTypes
     {
+        None = 0,
         /// <summary>
         /// Output bit positions differ from LgInTypes, so a value of one enum cannot be read as the
         /// other.

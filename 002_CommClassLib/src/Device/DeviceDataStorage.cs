@@ -59,7 +59,7 @@ namespace CommClassLib.Device {
 		/// <summary>
 		/// Values come out in dictionary enumeration order, not in key order.
 		/// </summary>
-		public Array ToArray() {
+		public T[] ToArray() {
 			List<T> retList = new List<T>();
 			foreach (var ikey in this.storage.Keys) {
 				retList.Add(this.storage[ikey]);

@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using CommClassLib.Utils;
 using CommClassLib.Reflection;
-using CommClassLib.ConfigFileParameters;
 
 namespace CommClassLib.Device
 {

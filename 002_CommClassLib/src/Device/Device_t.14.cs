@@ -9,7 +9,6 @@ using System.IO.Compression;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Windows.Forms;
 using CommClassLib.Controls;
-using CommClassLib.Controls.Docked;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using CommClassLib.Model;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 

@@ -116,7 +116,7 @@ namespace CommClassLib.Device
                 int size = Marshal.SizeOf(struct_ver);
                 if (_array.Length == size)
                 {
-                    struct_ver = (structures_ver_info_t)MarshallArrayToStruct(_array, typeof(structures_ver_info_t));
+                    struct_ver = (structures_ver_info_t)CommonUtils.MarshallArrayToStruct(_array, typeof(structures_ver_info_t));
                     result = true;
                 }
                 return result;
@@ -125,7 +125,7 @@ namespace CommClassLib.Device
 
             public byte[] ToBytes()
             {
-                return MarshallStructToArray(struct_ver);
+                return CommonUtils.MarshallStructToArray(struct_ver);
             }
             public ushort GetSpecVer() => struct_ver.specification_ver;
             public ushort GetSpecificSettingsVer() => struct_ver.specific_sett_part_ver;
@@ -153,7 +153,7 @@ namespace CommClassLib.Device
             #region Functions
             /// <summary>
             /// True if the address was reported through Lost or if any unit of its type with the
-            /// same address carries the LOST bit. UNKNOWN and ALL types are checked against the
+            /// same address carries the LOST bit. NO_TYPE and ALL types are checked against the
             /// reported list only.
             /// </summary>
             public bool IsLost(byte _devnum)
@@ -161,7 +161,7 @@ namespace CommClassLib.Device
                 if (LostDevices.FindIndex(x => x == _devnum) != -1) return true;
 
                 t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)CBNT_NTWRK_DEV_TYPE_GET(_devnum);
-                if (dev_type != t_cbnt_ntwrk_dev_type.UNKNOWN && dev_type != t_cbnt_ntwrk_dev_type.ALL)
+                if (dev_type != t_cbnt_ntwrk_dev_type.NO_TYPE && dev_type != t_cbnt_ntwrk_dev_type.ALL)
                 {
                     t_cbnt_ntwrk_unit_spec[] specs = device.CbntNtwrkSpec.GetSpecUnits(dev_type);
                     if (specs != null)
@@ -179,7 +179,7 @@ namespace CommClassLib.Device
             public bool IsOffline(byte _devnum)
             {
                 t_cbnt_ntwrk_dev_type dev_type = (t_cbnt_ntwrk_dev_type)CBNT_NTWRK_DEV_TYPE_GET(_devnum);
-                if (dev_type != t_cbnt_ntwrk_dev_type.UNKNOWN && dev_type != t_cbnt_ntwrk_dev_type.ALL)
+                if (dev_type != t_cbnt_ntwrk_dev_type.NO_TYPE && dev_type != t_cbnt_ntwrk_dev_type.ALL)
                 {
                     t_cbnt_ntwrk_unit_spec[] specs = device.CbntNtwrkSpec.GetSpecUnits(dev_type);
                     if (specs != null)
@@ -456,7 +456,7 @@ namespace CommClassLib.Device
                 int other_props = 10;
 
                 // Сначала пробуем распарсить последней версией
-                t_cbnt_ntwrk_spec_v2 spec = (t_cbnt_ntwrk_spec_v2)MarshallArrayToStruct(_arr, typeof(t_cbnt_ntwrk_spec_v2));
+                t_cbnt_ntwrk_spec_v2 spec = (t_cbnt_ntwrk_spec_v2)CommonUtils.MarshallArrayToStruct(_arr, typeof(t_cbnt_ntwrk_spec_v2));
                 // For v2 the stored size excludes the 10 header bytes, and the CRC covers
                 // calcd_size bytes starting at offset 10. For example, a 110-byte struct is valid
                 // when its size field is 100.
@@ -477,7 +477,7 @@ namespace CommClassLib.Device
                 {
                     // For v1 the stored size is the whole struct, and the CRC covers every byte of
                     // the input except the trailing two CRC bytes.
-                    var prevSpec = (t_cbnt_ntwrk_spec_v1)MarshallArrayToStruct(_arr, typeof(t_cbnt_ntwrk_spec_v1));
+                    var prevSpec = (t_cbnt_ntwrk_spec_v1)CommonUtils.MarshallArrayToStruct(_arr, typeof(t_cbnt_ntwrk_spec_v1));
                     calcd_size = Marshal.SizeOf(prevSpec);
                     if (calcd_size == prevSpec.size)
                     {
@@ -502,7 +502,7 @@ namespace CommClassLib.Device
                 byte[] array;
                 try
                 {
-                    array = MarshallStructToArray(data);
+                    array = CommonUtils.MarshallStructToArray(data);
                 }
                 catch
                 {

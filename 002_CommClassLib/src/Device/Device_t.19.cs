@@ -2,7 +2,7 @@ using System;
 using CommClassLib.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Contexts;
-using static CommClassLib.Utils;
+using CommClassLib.Utils;
 using static CommClassLib.Device.Device_t;
 
 namespace CommClassLib.Device

@@ -1,15 +1,9 @@
 using CommClassLib.Containers;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
-using CommClassLib.Json.Converters;
-using CommClassLib.Sec;
-using CommClassLib.Settings;
 using CommClassLib.Utils;
 using System;
-using CommClassLib.Settings.Collumns;
 using System.Collections.Generic;
-using CommClassLib.Device.Settings;
 using System.Linq;
-using NPOI.HPSF;
 using static CommClassLib.Device.Device_t;
 using System.Runtime.ExceptionServices;
 
@@ -129,9 +123,9 @@ namespace CommClassLib.Device
         public List<t_cbnt_ntwrk_dev_type> GetDeviceTypesList()
         {
             List<t_cbnt_ntwrk_dev_type> ret = new List<t_cbnt_ntwrk_dev_type>();
-            // Types from NO_TYPE up to but not including LAST_TYPE are included only if the
+            // Types from NO_TYPE up to but not including ALL are included only if the
             // current spec contains them.
-            for (t_cbnt_ntwrk_dev_type cnt = t_cbnt_ntwrk_dev_type.NO_TYPE; cnt < t_cbnt_ntwrk_dev_type.LAST_TYPE; cnt++)
+            for (t_cbnt_ntwrk_dev_type cnt = t_cbnt_ntwrk_dev_type.NO_TYPE; cnt < t_cbnt_ntwrk_dev_type.ALL; cnt++)
             {
                 if (CbntNtwrkSpec.ContainsDevType(cnt))
                 {
@@ -160,7 +154,7 @@ namespace CommClassLib.Device
             List<t_cbnt_ntwrk_dev_type> dev_types = new List<t_cbnt_ntwrk_dev_type>();
             if (_dev_type == t_cbnt_ntwrk_dev_type.ALL)
             {
-                for (t_cbnt_ntwrk_dev_type type = t_cbnt_ntwrk_dev_type.NO_TYPE; type < t_cbnt_ntwrk_dev_type.LAST_TYPE; type++)
+                for (t_cbnt_ntwrk_dev_type type = t_cbnt_ntwrk_dev_type.NO_TYPE; type < t_cbnt_ntwrk_dev_type.ALL; type++)
                 {
                     if (CbntNtwrkSpec.ContainsDevType(type))
                     {
@@ -558,7 +552,7 @@ namespace CommClassLib.Device
         }
         public object[] GetSavingSettingsObj()
         {
-            List<byte> addr_list = GetAddrListFromNwrkSpec();
+            List<byte> addr_list = RequestManager.RequestManager_t.Instance.GetAddrListFromNwrkSpec();
             return GetSavingSettingsObj(addr_list, null);
         }
 

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CommClassLib.Utils;
-using CommClassLib.stGlobalDefinition;
-using CommClassLib.Devices;
 using CommClassLib.Reflection;
 
 namespace CommClassLib.Device

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CommClassLib;
 using CommClassLib.Reflection;
-using CommunicationClasses;
 
 
 namespace CommClassLib.Device

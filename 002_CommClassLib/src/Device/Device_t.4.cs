@@ -29,7 +29,7 @@ namespace CommClassLib.Device
             // it.
             if (devEventTypes.ContainsKey(_code)){
                 //общее для всех устройств
-                if (_code == Device_t.EVENT_DEV_LOWBAT_USED_LIMIT){
+                if (_code == Device_t.EVENT_DIAGNOSTIC_EVENT){
                     switch (_param){
                         case (byte)0x01:
                             sDescription = "Низкий уровень заряда батареи"; break;
@@ -82,7 +82,7 @@ namespace CommClassLib.Device
                                 if (devEventTypesRxTx_hf.ContainsKey(_code))
                                 {
                                     switch (_code){
-                                        case (Device_t.EVENT_ROUTINE_AP_RX_DATA_CHANGE):
+                                        case (Device_t.EVENT_HF_CH_TX_APK):
                                             // For this code the parameter, not the code, is the
                                             // key into the APK table. When the APK table has no
                                             // entry, the generic HF text for the code is used.
@@ -95,7 +95,7 @@ namespace CommClassLib.Device
                                                 sDescription = devEventTypesRxTx_hf[_code];
                                             }
                                             break;
-                                        case (Device_t.EVENT_TGRM_AP_RELAY_OUT_CHANGE):
+                                        case (Device_t.EVENT_HF_CH_TX_PROTECT_OFF):
                                             switch (_param)
                                             {
                                                 case (byte)0x00:
@@ -109,8 +109,8 @@ namespace CommClassLib.Device
                                                     break;
                                             }
                                             break;
-                                        case (Device_t.EVENT_LINK_AP_MEASURE):
-                                        case (Device_t.EVENT_LINK_FP_MEASURE):
+                                        case (Device_t.EVENT_HF_RX_OFF):
+                                        case (Device_t.EVENT_HF_RX_ON):
                                             // Values 1 to 4 get a fixed text. Any other parameter
                                             // falls back to the generic HF text for the code.
                                             switch (_param){
@@ -120,8 +120,8 @@ namespace CommClassLib.Device
                                                     // Parameter 2 means different things for the two
                                                     // measure codes. It is a warning-level rise for FP,
                                                     // but a fault-level drop for AP.
-                                                    if (_code == Device_t.EVENT_LINK_AP_MEASURE) sDescription = "Зафиксировано снижение уровня ВЧ-сигнала ниже порога НЕИСПРАВНОСТЬ";
-                                                    if (_code == Device_t.EVENT_LINK_FP_MEASURE) sDescription = "Зафиксировано появление ВЧ - сигнала выше порога ПРЕДУПРЕЖДЕНИЕ";
+                                                    if (_code == Device_t.EVENT_HF_RX_OFF) sDescription = "Зафиксировано снижение уровня ВЧ-сигнала ниже порога НЕИСПРАВНОСТЬ";
+                                                    if (_code == Device_t.EVENT_HF_RX_ON) sDescription = "Зафиксировано появление ВЧ - сигнала выше порога ПРЕДУПРЕЖДЕНИЕ";
                                                     break;
                                                 case ((byte)0x03):
                                                 // Parameters 3 and 4 give the same text for both
@@ -134,7 +134,7 @@ namespace CommClassLib.Device
                                                     break;
                                             }
                                             break;
-                                        case (Device_t.EVENT_HF_FP_SYNC_START_STOP): 
+                                        case (Device_t.EVENT_HF_CH_TX_LongTxRx): 
                                             // A parameter with no case here keeps the default
                                             // text, which is the numeric code. It does not fall
                                             // back to the HF table.
@@ -142,13 +142,13 @@ namespace CommClassLib.Device
                                                 case (byte)0x00: sDescription = "Длительная передача, уровень передаваемого сигнала снижен вдвое"; break;
                                                 case (byte)0x01: sDescription = "Длительный приём ВЧ сигнала"; break; 
                                             }break;
-                                        case Device_t.EVENT_LOOP_TRST_AP_HF_END_FP_COUNTER_OF_CYCLE_MEAS: 
+                                        case Device_t.EVENT_HF_CH_LOOP_TEST_EVENT: 
                                             switch (_param){
                                                 case (byte)0x01: sDescription = "Петлевой тест не пройден 1 или 2 раза"; break;
                                                 case (byte)0x02: sDescription = "Петлевой тест не пройден 3 раза подряд"; break;
                                                 case (byte)0x03: sDescription = "Петлевой тест пройден после ошибки"; break;
                                             }   break;
-                                        case (Device_t.EVENT_NOISE_STRENGTH_AP):
+                                        case (Device_t.EVENT_HF_CH_SNR_EVENT):
                                             switch (_param){
                                                 case (byte)0x01: sDescription = "Низкое отношение сигнал/шум";break;
                                                 case (byte)0x02: sDescription = "Восстановление уровня сигнал/шум";break;
@@ -197,7 +197,7 @@ namespace CommClassLib.Device
                                 else
                                 {
                                     switch (_code){
-                                        case (Device_t.EVENT_COMMON_FPA_VSP_KEY_PRESS):
+                                        case (Device_t.EVENT_BUTTON_ON_FPA_WAS_PRESSED):
                                             // This branch runs only when the FPA table has no
                                             // entry for the code. Values up to and including 0x80
                                             // are treated as presses.
@@ -216,7 +216,7 @@ namespace CommClassLib.Device
                                                 _param -= 0x80;
                                             }
                                             break;
-                                        case (Device_t.EVENT_COMMON_FPA_SERV_AT_CONNECT_SERVICE_CONNECTION_CHANGED):
+                                        case (Device_t.EVENT_USER_CONN_ON_FPA_NEW_STATE):
                                             if (_param == 0x00)
                                             {
                                                 sDescription = "Закрыто соединение через сервисный порт";
@@ -236,14 +236,10 @@ namespace CommClassLib.Device
                                 break;
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_CCM:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
-                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_PERSONNEL:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OTHER:
-                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OBJ:
-                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_REGION:
-                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OPERATION:
                             case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_TEST:
                             // These subtypes have no event table of their own, so the numeric code
                             // is shown.
@@ -263,7 +259,7 @@ namespace CommClassLib.Device
                         } 
                         else 
                         {
-                            if (_code == EVENT_CCM_REMOTE_CONTROLLABLE_SWITCH_ON)
+                            if (_code == EVENT_CCM_KEY_SWITCHED_ON)
                             {
                                 switch( _param){
                                     case 0x82: sDescription = "Ключ SAC1 - Ввод ПРМ"; break;
@@ -275,7 +271,7 @@ namespace CommClassLib.Device
                                     default: sDescription = "ВКЛ КУ №#PARAM"; break;
                                 }
                             }
-                            else if (_code == EVENT_CCM_REMOTE_CONTROLLABLE_SWITCH_OFF)
+                            else if (_code == EVENT_CCM_KEY_SWITCHED_OFF)
                             {
                                 switch (_param)
                                 {
@@ -286,14 +282,14 @@ namespace CommClassLib.Device
                                     default: sDescription = "ВЫКЛ КУ №#PARAM"; break;
                                 }
                             }
-                            else if(_code == EVENT_CCM_REMOTE_REQUEST_TO_CHANGE_SAC1)
+                            else if(_code == EVENT_CCM_KEY_CHANGED_FROM_OUTSIDE)
                             {
                                 switch(_param){
                                     case 0x82: sDescription = "Удаленный запрос на изменение положения ключа SAC1 Ввод/вывод ПРМ"; break;
                                     default: sDescription = devEventTypesCCM[_code]; break;
                                 }
                             }
-                            else if (_code == EVENT_CCM_MODULE_STATE_INDICATION){
+                            else if (_code == EVENT_CCM_BRIDGE_ALARM){
                                 // The module table is checked first. The fixed list below covers
                                 // only the parameters that table lacks.
                                 if (devEventTypesModuleCCM.ContainsKey(_param)){
@@ -332,7 +328,7 @@ namespace CommClassLib.Device
                                 sDescription = "Активный сигнал команды в GOOSE сообщении №" + _param.ToString();                            
                             }else if (_code == EVENT_CCM_SUB_SIGNALS_INACTIVE){
                                 sDescription = "Сброшен сигнал команды в GOOSE сообщении №" + _param.ToString();                            
-                            }else if (_code == EVENT_CCM_MODULES_REPLACEMENT_STATE_CHANGED)
+                            }else if (_code == EVENT_CCM_BLOCK_SUBSCTITUTION)
                             {
                                 // Parameters other than 0 and 1 keep the numeric code.
                                 if (_param == 0)
@@ -593,9 +589,8 @@ namespace CommClassLib.Device
                     ret_val = (byte)((byte)Device_t.CBNT_NTWRK_DEV_ADD_ERM_1 + num);
                     break;
                 case t_cbnt_ntwrk_dev_type.MM:
-                    // For MM, num is 1-based, so num 1 gives the first MM address. All other types
-                    // add num unchanged.
-                    ret_val = (byte)((byte)Device_t.CBNT_NTWRK_DEV_ADD_MM_1 + num - 1);
+                    // num is 0-based, as GetBlockNum_b gives it, so the two stay inverse.
+                    ret_val = (byte)((byte)Device_t.CBNT_NTWRK_DEV_ADD_MM_1 + num);
                     break;
                 case t_cbnt_ntwrk_dev_type.RXTX:
                     switch (_subtype)
@@ -639,8 +634,7 @@ namespace CommClassLib.Device
                     ret_val = (byte)(addr - Device_t.CBNT_NTWRK_DEV_ADD_ERM_1);
                     break;
                 case Device_t.DEV_TYPE_MM:
-                    // This gives a 0-based MM index, one less than the num used to build the
-                    // address.
+                    // This gives a 0-based MM index, the num used to build the address.
                     ret_val = (byte)(addr - Device_t.CBNT_NTWRK_DEV_ADD_MM_1);
                     break;
                 case Device_t.DEV_TYPE_RXTX:

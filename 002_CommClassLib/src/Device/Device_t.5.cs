@@ -10,31 +10,6 @@ namespace CommClassLib.Device
     // Заполняется в функции проверки параметров связи
     public partial class Device_t
         {
-        /// <summary>
-        /// These strings are returned in place of a value, so a result from this class can be a
-        /// string where a number or array would otherwise come. FIELD_NOT_SUPPORTED and
-        /// FIELD_IS_OUT_OF_RANGE mark the two kinds of failure, and the remaining strings are
-        /// display names for enum members.
-        /// </summary>
-        public const string FIELD_NOT_SUPPORTED = "Поле не поддерживается";
-        public const string FIELD_IS_OUT_OF_RANGE = "Поле вне границ диапазона";
-        public const string DGTL_RX_CHN_TYPE_TRANSL_OFF = "Прием/передача команд выключена";
-        public const string DGTL_RX_CHN_TYPE_RXTX = "Прием/Передача";
-        public const string DGTL_RX_CHN_TYPE_RX = "Только прием";
-        public const string DGTL_RX_CHN_TYPE_TX = "Только передача";
-        public const string DGTL_RX_TRANSL_DIR_NONE = "НЕТ";
-        public const string DGTL_RX_TRANSL_DIR_CH1 = "Цифровой канал №1";
-        public const string DGTL_RX_TRANSL_DIR_CH2 = "Цифровой канал №2";
-        public const string DGTL_RX_PROTO_STR_LINETYPE_OPTIC = "Оптический";
-        public const string DGTL_RX_PROTO_STR_LINETYPE_COOPER = "Медный";
-        public const string DGTL_RX_CODING_STR_HDB3 = "HDB3";
-        public const string DGTL_RX_CODING_STR_AMI = "AMI";
-        public const string DGTL_RX_CODING_STR_CMI = "CMI";
-        public const string DGTL_RX_CODING_STR_NRZ = "NRZ";
-        public const string DGTL_RX_PROTO_STR_CEDAR1DOCL_PROTO = "КЕДР1ВОЛС";
-        public const string DGTL_RX_PROTO_STR_FRAMER_PROTO = "СИНХРОННЫЙ(Е1/С37.94)";
-        public const string DGTL_RX_PROTO_STR_CEDAR2DOCL_PROTO = "КЕДР2ВОЛС";
-        public const string DGTL_RX_PROTO_STR_CH1CEDAR1DOCL_CH2FRAMER_PROTO = "КЕДР1ВОЛС(1 канал)/ Е1(2 канал)";
         
         // ПОЛЬЗОВАТЕЛЬ ДОЛЖЕН ЗАПОЛНИТЬ ВСЕ 3 МАССИВА !!
 
@@ -44,7 +19,6 @@ namespace CommClassLib.Device
         // ===================
         // Кол-во элементов массива соотв-ю колву блоков на уст-ве 
         // 
-        public t_rx_dgtl_settings_struct_v002[] dev_rx_dgtl_v002_settings;
 
         #endregion _Версия структуры RX/TX DGTL. V002
         //
@@ -54,7 +28,6 @@ namespace CommClassLib.Device
         // ===================
         // Кол-во элементов массива соотв-ю колву блоков на уст-ве 
         // 
-        public t_rx_dgtl_settings_struct_v001[] dev_rx_dgtl_v001_settings;
         #endregion _Версия структуры RX/TX DGTL. V001
         //
         #region _Версия структуры RX/TX DGTL. V000
@@ -63,11 +36,8 @@ namespace CommClassLib.Device
         // ===================
         // Кол-во элементов массива соотв-ю колву блоков на уст-ве 
         // 
-        public t_rx_dgtl_settings_struct_v000[] dev_rx_dgtl_v000_settings;
         #endregion _Версия структуры RX/TX DGTL. V000        
 
-        // словарь дебрей (наборов версий математических методов для блоков и уст-ва)    
-        public Dictionary<byte, StructuresVersion> DictBlockStructureVersion;
         //==========================================================================
         //        Получение значения из буфера по идентификаторам структуры        
         //==========================================================================

@@ -1,10 +1,8 @@
-using CommClassLib.MemoryDataStructures;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
-using CommClassLib.Coordinator;
 using CommClassLib.Device.DevDataTypes;
 
 namespace CommClassLib.Device

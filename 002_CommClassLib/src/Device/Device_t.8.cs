@@ -8,16 +8,9 @@ using System.Data;
 using CommClassLib.Bootload;
 using CommClassLib.Device.Controller_61850;
 using CommClassLib.Device.DevDataTypes;
-using CommClassLib.Device.IEC101;
-using CommClassLib.Device.Modbus;
-using CommClassLib.DeviceSpecificConstantsBaseClasses;
-using CommClassLib.Exchange.iec61850;
 using CommClassLib.IEC61850.DataTypes;
 using CommClassLib.Utils;
 using CommClassLib.Utils.Observable;
-using CommClassLib.VersionsAndFeatures;
-using CommClassLib.VersionsAndFeatures.RET_Versions;
-using CommClassLib.UsersAccess;
 
 
 namespace CommClassLib.Device

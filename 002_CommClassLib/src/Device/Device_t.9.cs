@@ -38,13 +38,7 @@ namespace CommClassLib.Device
 					&& (typeAsObj is SavingSettingsClass)  )
 				{
 					var sscObj = (SavingSettingsClass)typeAsObj;
-					// MM blocks are stored two addresses above the one the type, subtype and
-					// number give. The filter check and the dictionary keys below both use this
-					// shifted address.
 					byte address = GetAddrFromTypeSybtypeAndNum(sscObj.DevType, sscObj.DevSubtype, sscObj.BlockNum);
-					
-					if (sscObj.DevType == t_cbnt_ntwrk_dev_type.MM)
-						address += 2;
 
 					var lstSsc = new List<SavingSettingsClass>() { sscObj };
 

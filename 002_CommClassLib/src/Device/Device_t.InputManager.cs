@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.IO;
-using CommClassLib.Exts;
 using CommClassLib.Utils;
 using CommClassLib.Reflection;
 using System.Windows.Forms;

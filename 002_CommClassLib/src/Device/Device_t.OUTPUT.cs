@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Json;
 using System.IO;
-using CommClassLib.Exts;
 using CommClassLib.Utils;
 using CommClassLib.Reflection;
 using System.Windows.Forms;

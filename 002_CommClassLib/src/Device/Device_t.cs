@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using CommClassLib.Bootload;
 using CommClassLib.Utils;
 using CommClassLib.Utils.Observable;
-using CommClassLib.Models;
-using CommClassLib.Drivers;
+using static CommClassLib.Utils.CommAppConsts;
 using System.Windows.Forms;
 
 namespace CommClassLib.Device
@@ -13,140 +12,13 @@ namespace CommClassLib.Device
     {
         #region Members
 
-        /// <summary>
-        /// Each err_mess key may appear only once. A repeated key makes the collection initializer
-        /// throw ArgumentException when Device_t is constructed.
-        /// </summary>
-        private IDictionary<err_mess, string> devErrMess = new Dictionary<err_mess, string>
-        {
-            { err_mess.hf_ch_err_level_lmt, "Низкий уровень на высокочастотном канале" },
-            { err_mess.hf_ch_err_snr_lmt, "Отношение СКШ/Р меньше 14 дБ на высокочастотном канале" },
-            { err_mess.gsp_input_leakage, "Обнаружены цепи гальванической связи на входах НГШ" },
-            { err_mess.gsp_bat_err, "Неисправно напряжение питания входов НГШ" },
-            { err_mess.gsp_input_shcircuit, "Обнаружено короткое замыкание на входе НГШ" },
-            { err_mess.hf_ch_loop_test_err, "Тестовый сигнал на высокочастотном канале не дошел" },
-            { err_mess.dgtl_ch_loop_test, "Тестовый сигнал на цифровом канале не дошел" },
-            { err_mess.dgtl_ch_rdi_err, "Ошибка в принятом сигнале аварии на цифровом канале" },
-            { err_mess.dgtl_ch_data_err, "Сбой синхронизации по групповому сигналу на цифровом канале" },
-            { err_mess.dgtl_ch_addr_err, "Сбой определения адреса на цифровом канале" },
-            { err_mess.dgtl_ch_tx_exch, "Старшая версия ПО контроллера ETHERNET передатчика" },
-            { err_mess.dgtl_ch_rx_exch, "Старшая версия ПО контроллера ETHERNET приемника" }
-        };
+        // Таблицы сообщений заполняют FillErrMessTypes и FillIndiModeTypes (Device_t_Event.cs).
+        private IDictionary<err_mess, string> devErrMess = new Dictionary<err_mess, string>();
 
-        /// <summary>
-        /// Two modes map to the same "-" text, so this table cannot be inverted from text back to
-        /// mode.
-        /// </summary>
-        private IDictionary<indi_mode, string> devIndiMode = new Dictionary<indi_mode, string>
-        {
-            { indi_mode.bridge_link, "Связь с мостом" },
-            { indi_mode.data_transmitting, "Передача информации" },
-            { indi_mode._7mode, "-" },
-            { indi_mode.not_used, "-"}
-        };
+        private IDictionary<indi_mode, string> devIndiMode = new Dictionary<indi_mode, string>();
 
-        /// <summary>
-        /// Each code is cast to byte, so only its low eight bits reach the EventDesc. Every code
-        /// listed here fits in that range. The same numeric value appears under different groups,
-        /// so a code means something only together with the group or device type it came from.
-        /// </summary>
-        private List<EventGroup> devEventTypeGroups = new List<EventGroup>
-        {
-            new EventGroup("Только для ретранслятора (предупреждение)",
-                new List<EventDesc>
-                {
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_DECREASE_LINK_QUALITY_ON, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_DECREASE_LINK_QUALITY_OFF, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_LOST_DEVICE, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_UNLOST_DEVICE, STR_ANY_WARNING)
-                }),
-            new EventGroup("Общие",
-                new List<EventDesc>
-                {
-                    new EventDesc((byte)EVENT_TYPE.EVENT_RST, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_SIGNALIZATION_STATE, "Предупреждение"),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_OUT_OF_ORDER_ON, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_OUT_OF_ORDER_OFF, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_WORK_PAUSE_IS_NOT_ALLOWED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_OUT_OF_ORDER_ON_BY_CBNT_NTWRK, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_WAS_REPLACED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_ON, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_OFF, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_EXT_LOCK_IS_IN_WORK, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_EXT_LOCK_IS_NOT_IN_WORK, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_TEST_ENA_KEY_IS_TURNED_ON, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_TEST_ENA_KEY_IS_TURNED_OFF, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_PA_FIXED_MORE_THAN_ALLOWED_PROFILE, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_ALARM_WAS_RESET, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_POWER_REDUCTION_ON, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_POWER_REDUCTION_OFF, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_COMM_MX_CHANGE_SUCC, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_COMM_MX_CHANGE_FAIL, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_ERM_DEV_WRONG_PA_COMM_MX, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_WRONG_SETTINGS, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_INFO_NOT_FILLED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_SETTINGS_CHANGE_SUCC, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_SETTINGS_CHANGE_FAIL, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_RECEPTION_RESUMED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_INFO_FILLED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DEV_INFO_ERASED, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_LOST_RECEPTION_ON_CBNT_NTWRK, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_CBNT_NTWRK_FIND_DEVICE_ON_FIRE, STR_ANY_WARNING)
-                }),
-            new EventGroup("Крейт блоков мощности усиления (БМХ)",
-                new List<EventDesc>
-                {
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_BY_EXT_REQ, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_APK, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_PROTECT_OFF, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_CMD_ON, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_CMD_OFF, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_CMD_LEVEL_LMT, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_TX_LongTxRx, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_LOOP_TEST_TX_CMD_ON, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_LOOP_TEST_TX_CMD_OFF, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_LOOP_TEST_RX_CMD_ON, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_LOOP_TEST_RX_CMD_OFF, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_LOOP_TEST_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_SNR_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_RX_OFF, STR_RX_CMD ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_RX_ON, STR_RX_CMD ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_RX_SMLTNS_RCV_COM_AND_CS_STRT, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_HF_CH_RX_SMLTNS_RCV_COM_AND_CS_END, STR_RX_CMD)
-                }),
-            new EventGroup("Модуль цифрового канала связи (МЦКС)",
-                new List<EventDesc>
-                {
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_TX_CMD_ON, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_TX_CMD_OFF, STR_TX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_NO_RX_SGNL, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_RX_ON, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_RX_OFF, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_RX_OWN_CMD_ON, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_RX_OWN_CMD_OFF, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_RX_RELAYING_CMD_ON, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_CH_RX_RELAYING_CMD_OFF, STR_RX_CMD),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_LOOP_TEST_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_RDI_ERROR_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_DATA_ERROR_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_ADDR_ERROR_EVENT, STR_ANY_WARNING),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_DGTL_BER_EVENT, STR_ANY_WARNING)
-                }),
-            new EventGroup("Крейт входов модуля НГШ (КВ)",
-                new List<EventDesc>
-                {
-                    new EventDesc((byte)EVENT_TYPE.EVENT_IMPACT_STARTED_ON_INPUT, "Срабатывание ВХ"),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_IMPACT_ENDED_ON_INPUT, "Отмена срабатывания ВХ"),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_SLFTS_START_TO_FAIL, "Начало самотестирования"),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_SLFTS_END_TO_FAIL, "Неисправность в ходе самотестирования"),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_LEAKAGE_DETECTED, STR_ANY_WARNING ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_LEAKAGE_VANISHED, STR_ANY_WARNING ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_VOLT_SRC_ERROR_DETECTED, STR_ANY_WARNING ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_VOLT_SRC_ERROR_VANISHED, STR_ANY_WARNING ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_SHORT_CIRCUIT_OCCURED, STR_ANY_WARNING ),
-                    new EventDesc((byte)EVENT_TYPE.EVENT_UPASK_INPUTS_SHORT_CIRCUIT_VANISHED, STR_ANY_WARNING )
-                })
-        };
+        // Группы событий заполняет FillDevEventTypeGroups (Device_t.3.cs).
+        private List<EventGroup> devEventTypeGroups = new List<EventGroup>();
 
         /// <summary>
         /// Temperature constants: 760 mV at 25 °C and a slope of 2.5 mV per degree. Combined with
@@ -819,30 +691,8 @@ namespace CommClassLib.Device
         /// Two power flags, both starting true until a reading changes them.
         /// </summary>
         public bool[] PwrState = new bool[2] { true, true };
-        /// <summary>
-        /// The initializer lists eighteen queues, and C# requires that count to equal
-        /// MAX_DATA_TYPE_AMOUNT or the field does not compile. Entries 10 and 17 hold 50 items; all
-        /// others hold 10, each prefilled from t_fram.GetDefault().
-        /// </summary>
-        public SynchList<t_fram>[] FRAM = new SynchList<t_fram>[MAX_DATA_TYPE_AMOUNT] {
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (50, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (10, t_fram.GetDefault ()),
-            new SynchList<t_fram> (50, t_fram.GetDefault ()) };
+        // Списки FRAM создаются в конструкторе (Device_t.8.cs).
+        public SynchList<t_fram>[] FRAM;
         public t_mx_reaction_struct[] erm_mx_reaction = new t_mx_reaction_struct[MAX_ERM_AMOUNT];
         public t_erm_pa_comm_mx_v2_struct[] current_dev_pa_comm_mx = new t_erm_pa_comm_mx_v2_struct[MAX_PA_AMOUNT];
         /// <summary>
@@ -914,16 +764,5 @@ namespace CommClassLib.Device
 
 
         #endregion // Members
-
-        #region Constructor
-        /// <summary>
-        /// All setup happens in the field initializers above. This constructor adds nothing, so any
-        /// new required state has to be initialized in a field initializer or here.
-        /// </summary>
-        public Device_t ()
-        {
-
-        }
-        #endregion // Constructor
     }
 }

@@ -1169,8 +1169,8 @@ namespace CommClassLib.Device
                     case CCMAlarmRelay.RXDisable:
                         str = STR_CCM_RX_DISABLE;
                         break;
-                    case CCMAlarmRelay.NoAlarm:
-                    // NoAlarm and any undefined value share one name, so this label can appear
+                    case CCMAlarmRelay.NotAssigned:
+                    // NotAssigned and any undefined value share one name, so this label can appear
                     // more than once in ToStringsAll.
                     default:
                         str = "Не назначен";

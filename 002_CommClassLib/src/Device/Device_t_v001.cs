@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using CommClassLib.I2CDevice;
 using CommClassLib.Reflection;
 
 namespace CommClassLib.Device

@@ -2,35 +2,6 @@ using System.Collections.Generic;
 
 namespace CommClassLib.Device
 {
-    /// <summary>
-    /// Values run from 0 upward in declaration order, so they are indexes rather than single-bit
-    /// flags. Reordering or inserting members changes the number stored for every later member.
-    /// </summary>
-    public enum LgOutTypes
-    {
-        DSR_BLOCK_OUT_OUTPUT_1_16 = 0,
-        DSR_BLOCK_OUT_OUTPUT_17_32,
-        DSR_BLOCK_OUT_OUTPUT_33_48,
-        DSR_BLOCK_OUT_OUTPUT_49_64,
-        DSR_BLOCK_OUT_CCM_01_32,
-        DSR_BLOCK_OUT_CCM_33_64,
-        DSR_BLOCK_OUT_CMD_DGTL_1_1_01_32,
-        DSR_BLOCK_OUT_CMD_DGTL_1_1_33_64,
-        DSR_BLOCK_OUT_CMD_DGTL_1_2_01_32,
-        DSR_BLOCK_OUT_CMD_DGTL_1_2_33_64,
-        DSR_BLOCK_OUT_CMD_DGTL_2_1_01_32,
-        DSR_BLOCK_OUT_CMD_DGTL_2_1_33_64,
-        DSR_BLOCK_OUT_CMD_DGTL_2_2_01_32,
-        DSR_BLOCK_OUT_CMD_DGTL_2_2_33_64,
-        DSR_BLOCK_OUT_CMD_HF_1_01_32,
-        DSR_BLOCK_OUT_CMD_HF_1_33_64,
-        DSR_BLOCK_OUT_CMD_HF_2_01_32,
-        DSR_BLOCK_OUT_CMD_HF_2_33_64,
-        DSR_BLOCK_OUT_CMDLEDS_01_32,
-        DSR_BLOCK_OUT_CMDLEDS_33_64,
-        DSR_BLOCK_OUT_CMDLEDS_65_96,
-    };
-
     public static class LgOutTypesEx
     {
         /// <summary>
@@ -159,7 +130,7 @@ namespace CommClassLib.Device
             foreach (LgOutTypes value in enumValues)
             {
                 // A member is kept only when every one of its bits is set in the mask.
-                if ((ii & value) == value)
+                if (value != LgOutTypes.None && (ii & value) == value)
                 {
                     list.Add(value);
                 }

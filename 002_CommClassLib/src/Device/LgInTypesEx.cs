@@ -178,8 +178,7 @@ namespace CommClassLib.Device {
 		}
 		/// <summary>
 		/// Splits a mask back into members by testing each one's bits. Example: mask with the bits
-		/// of ВХ1 and МДВ2 returns both. A member with value 0 would always match, since x &amp; 0
-		/// == 0.
+		/// of ВХ1 and МДВ2 returns both. None (0) is skipped, since x &amp; 0 == 0 always.
 		/// </summary>
 		public static LgInTypes[] Parse(UInt32 i) {
 			LgInTypes x = (LgInTypes)i;
@@ -189,7 +188,7 @@ namespace CommClassLib.Device {
 				LgInTypes realvalue = (LgInTypes)ivalue;
 				// Needs every bit of the member present, so a member covering several bits is
 				// listed only when all of them are set.
-				if ((x & realvalue) == realvalue) {
+				if (realvalue != LgInTypes.None && (x & realvalue) == realvalue) {
 					retList.Add(realvalue);
 				}
 			}

@@ -266,9 +266,9 @@ namespace CommClassLib.ReportManager
             // Unicode encoding is needed so that Cyrillic text shows correctly in the PDF.
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
 
-            XFont _font_bold_12 = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont _font_bold_7 = new XFont("Verdana", 7, XFontStyle.Regular, options);
-            XFont _font_PAGENUM = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options);
+            XFont _font_bold_12 = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont _font_bold_7 = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
+            XFont _font_PAGENUM = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options);
             #endregion
 
             // OnEndAction is raised only after a successful save. If an exception occurs, the end

@@ -357,8 +357,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont prep_font = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont prep_font = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
                 OnStartAction();
@@ -381,8 +381,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont prep_font = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont prep_font = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
                 OnStartAction();
@@ -400,8 +400,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont prep_font = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont prep_font = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
                 OnStartAction();
@@ -419,7 +419,7 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
                 OnStartAction();
@@ -436,7 +436,7 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
                 OnStartAction();
@@ -671,7 +671,7 @@ namespace CommClassLib.ReportManager
             int addh = (int)(((double)_page.Width - LEFT_SPACE_TABLES));
             int imgh = (int)(((double)_page.Height - LEFT_SPACE_TABLES)/3);
             Bitmap scaled_image =  ScaleImage(_image, addh, imgh);
-            gfx.DrawImage(XImage.FromGdiPlusImage(scaled_image), 20, (_indx * imgh)+20, addh, imgh);
+            gfx.DrawImage(XImageFromBitmap(scaled_image), 20, (_indx * imgh)+20, addh, imgh);
             gfx.Dispose();
         }
 

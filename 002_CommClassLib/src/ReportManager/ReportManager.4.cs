@@ -579,7 +579,7 @@ namespace CommClassLib.ReportManager
             {
                 switch (states.BlockUtilityStatesLst[i].UtilityNum)
                 {
-                    case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                    case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                         Device_t.SysPwrCntrlStates_t sy_states = (Device_t.SysPwrCntrlStates_t)states.BlockUtilityStatesLst[i];
                         result.Add(new string[] { "Состояние питания блока", "" });
                         // Voltage is shown in volts with one decimal place, and the rest is
@@ -614,7 +614,7 @@ namespace CommClassLib.ReportManager
                         }
                         result.Add(new string[] { " Статус", sy_state_power_state });
                         break;
-                    case (byte)t_block_utility_num.UTILITY_RELAY_DRIVER:
+                    case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_RELAY_SPI_DRIVER:
                         Device_t.RelayDriverStates_t k_states = (Device_t.RelayDriverStates_t)states.BlockUtilityStatesLst[i];
                         result.Add(new string[] { "Состояние реле", "" });
                         int Relay_number = 0;
@@ -744,19 +744,19 @@ namespace CommClassLib.ReportManager
                     {
                         switch (states.BlockUtilityStatesLst[i].UtilityNum)
                         {
-                            case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                                 GetStates_Common_SysPwrMngrManager(result, (Device_t.SysPwrCntrlStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_INPUT_STATE_SCAN_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_INPUTS_STATE_SCAN:
                                 GetStates_Common_InputStateScan(result, (Device_t.InputStateScanStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_INPUT_FOR_SELFTEST_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_INPUTS_SELFTEST:
                                 GetStates_Common_InputForSelftest(result, (Device_t.InputForSelftestStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_INPUT_VOL_CNTRL_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_INPUTS_VOL_CNTRL:
                                 GetStates_Common_InputVol(result, (Device_t.InputVolCntrlStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_INPUT_SHORT_CIRCUIT_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_INPUTS_SHORT_CIRCUIT_CNTRL:
                                 GetStates_Common_InputShortCircuit(result, (Device_t.InputShortCircuitStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
                         }
@@ -767,10 +767,10 @@ namespace CommClassLib.ReportManager
                     {
                         switch (states.BlockUtilityStatesLst[i].UtilityNum)
                         {
-                            case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                                 GetStates_Common_SysPwrMngrManager(result, (Device_t.SysPwrCntrlStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_RELAY_DRIVER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_RELAY_SPI_DRIVER:
                                 GetStates_Common_RelaySpiDriver(result, (Device_t.RelayDriverStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
                         }
@@ -783,9 +783,9 @@ namespace CommClassLib.ReportManager
                         {
                             // For this subtype the power utility is matched but deliberately
                             // produces no rows.
-                            case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_LPA_WORK_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_LPA_WORK_MANAGER:
                                 GetStates_Common_LpaWorkManager(result, addr, (Device_t.LpaWorkManagerStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
                         }
@@ -796,13 +796,13 @@ namespace CommClassLib.ReportManager
                     {
                         switch (states.BlockUtilityStatesLst[i].UtilityNum)
                         {
-                            case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                                 GetStates_Common_SysPwrMngrManager(result, (Device_t.SysPwrCntrlStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_FPA_INDI_DRIVER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_FPA_INDI:
                                 GetStates_Common_FpaIndi(result, (Device_t.FpaIndiDriverStates)states.BlockUtilityStatesLst[i]);
                                 break;
-                            case (byte)t_block_utility_num.UTILITY_FPA_LCD_DRIVER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_FPA_LCD:
                                 GetStates_Common_FpaLcd(result, (Device_t.FpaLcdDriverStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
                         }
@@ -816,7 +816,7 @@ namespace CommClassLib.ReportManager
                     {
                         switch (states.BlockUtilityStatesLst[i].UtilityNum)
                         {
-                            case (byte)t_block_utility_num.UTILITY_SYS_PWR_MNGR_MANAGER:
+                            case (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_SYS_PWR_CNTRL:
                                 GetStates_Common_SysPwrMngrManager(result, (Device_t.SysPwrCntrlStates_t)states.BlockUtilityStatesLst[i]);
                                 break;
                         }

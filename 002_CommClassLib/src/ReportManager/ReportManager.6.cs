@@ -1,5 +1,4 @@
 using CommClassLib.Device;
-using CommClassLib.TcpIpConnection.SettingsReadClasses;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;

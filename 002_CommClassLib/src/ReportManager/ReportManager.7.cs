@@ -9,7 +9,6 @@ using NPOI.XWPF.UserModel;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
 using System.Linq.Expressions;
-using CommClassLib.Parsers.Emulators;
 using System.Runtime.CompilerServices;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;

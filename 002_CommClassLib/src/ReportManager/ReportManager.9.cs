@@ -10,14 +10,11 @@ using Svg;
 using CommClassLib.Device;
 using CommClassLib.Containers;
 using CommClassLib.Utils;
-using CommClassLib.Device_Interaction_Tools.Protocols61850Client;
 
 namespace CommClassLib.ReportManager
 {
     public partial class ReportManager
     {
-        public delegate void ReportManagerActionProcessEv();
-        public delegate void OnActionProgressChangedEv(int _percent);
 
 		/// <summary>
 		/// Returns the receive frequency shift in Hz: 1000 for the one frequency plan that needs 1

@@ -1,10 +1,7 @@
 using CommClassLib.Containers;
 using CommClassLib.Device;
-using CommClassLib.Message;
 using CommClassLib.RequestManager;
-using CommClassLib.Table;
 using CommClassLib.Utils;
-using CommClassLib.View;
 using CommClassLib.ViewManager;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
@@ -61,9 +58,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             // OnStartAction and OnEndAction are raised directly. If page building or Save throws,
             // OnEndAction is not raised.
             if (OnStartAction != null) OnStartAction();
@@ -82,9 +79,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPage(document, normalFont, dev_type);
             AddEventBlock(document, smallFont);
@@ -99,8 +96,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
             AddImage(document, smallFont, _sch);
             document.Save(_path);
         }
@@ -109,9 +106,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPageSch(document, normalFont, t_dev_type.t_dev_type_cedar2);
             AddBlockListPage(document, normalFont);
@@ -165,7 +162,7 @@ namespace CommClassLib.ReportManager
                     // Space left below y before the bottom margin. On a page 842 points high with
                     // y at 60 this is 842 - 60 - 60 = 722 points.
                     free_space = (int)page.Height.Point - y - bottom_margin;
-                    tmp_img = XImage.FromGdiPlusImage(_images[i]);
+                    tmp_img = XImageFromBitmap(_images[i]);
                     // The page is still empty here. A first image taller than the whole page is
                     // split across sub-pages; otherwise the drawing starts at the top margin.
                     if (y == 0)
@@ -194,7 +191,7 @@ namespace CommClassLib.ReportManager
                             // test below measures that image.
                             i++;
                             if (i >= _images.Count) break;
-                            tmp_img = XImage.FromGdiPlusImage(_images[i]);
+                            tmp_img = XImageFromBitmap(_images[i]);
                             page_num++;
                             page = _document.AddPage();
                             _document.Outlines.Add(page_num.ToString(), page);
@@ -209,7 +206,7 @@ namespace CommClassLib.ReportManager
                         y += (int)tmp_img.PointHeight + images_vert_spacing;
                         i++;
                         if (i >= _images.Count) break;
-                        tmp_img = XImage.FromGdiPlusImage(_images[i]);
+                        tmp_img = XImageFromBitmap(_images[i]);
                     }
                     else
                     {
@@ -221,7 +218,7 @@ namespace CommClassLib.ReportManager
                         int new_y = (int)page.Height.Point;
                         int new_x = (int)(tmp_img.PointWidth * tmp_img.PointHeight / new_y);
                         Bitmap tmp = ViewUtils.ResizeImage(_images[i], new_x, new_y);
-                        tmp_img = XImage.FromGdiPlusImage(tmp);
+                        tmp_img = XImageFromBitmap(tmp);
                         DrawImages(page, tmp, new Point(left_margin + upper_margin, y));
                         y += (int)tmp_img.PointHeight + images_vert_spacing;
                         i++;
@@ -241,7 +238,7 @@ namespace CommClassLib.ReportManager
             XGraphics graph = XGraphics.FromPdfPage(_page);
             // The image is placed at the page origin with the size taken from the bitmap's pixel
             // size, 200 narrower than the bitmap, not fitted to the page.
-            graph.DrawImage(XImage.FromGdiPlusImage(_image), 0, 0, _image.Width - 200, _image.Height);
+            graph.DrawImage(XImageFromBitmap(_image), 0, 0, _image.Width - 200, _image.Height);
             graph.Dispose();
         }
 
@@ -250,7 +247,7 @@ namespace CommClassLib.ReportManager
             XGraphics graph = XGraphics.FromPdfPage(_page);
             // Drawn at its natural size at the given point; _location.Y may be negative so that
             // only a lower slice of the image shows on this page.
-            graph.DrawImage(XImage.FromGdiPlusImage(_image), _location.X, _location.Y);
+            graph.DrawImage(XImageFromBitmap(_image), _location.X, _location.Y);
             graph.Dispose();
         }
 
@@ -260,9 +257,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPage(document, normalFont);
             AddEventBlockTableVer(document, smallFont, _events, _filters);
@@ -278,9 +275,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPageEvents(document, normalFont, dev_type);
             AddBlockListPage(document, normalFont); 
@@ -298,9 +295,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPageEvents(document, normalFont, dev_type);
 
@@ -322,9 +319,9 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             List<byte> addr_lst = req_manager.GetAddrListFromNwrkSpec();
             addr_lst = sortAdresList(addr_lst);
             if (OnStartAction != null) OnStartAction();
@@ -409,8 +406,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
 
             if (OnStartAction != null) OnStartAction();
             AddMainPage(document, normalFont);
@@ -425,8 +422,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont smallFont = new XFont("Verdana", 7, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont smallFont = new XFont("Verdana", 7, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainPageEvents(document, normalFont, dev_type);
             AddEventBlockTableVer(document, smallFont, _events, _filters, dev_type);
@@ -438,8 +435,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
             if (OnStartAction != null) OnStartAction();
             AddMainConfiguratorPage(document, normalFont, t_dev_type_cedar2, "Настройки");
             AddDcInfoPage(document, normalFont, dc_info);
@@ -464,8 +461,8 @@ namespace CommClassLib.ReportManager
             _addr_lst = sortAdresList(_addr_lst);
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
            
             if (OnStartAction != null) OnStartAction();
             AddMainPageSettings(document, normalFont, t_dev_type_cedar2);
@@ -519,8 +516,8 @@ namespace CommClassLib.ReportManager
             _addr_lst = sortAdresList(_addr_lst);
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options1 = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont normalFont = new XFont("Verdana", 12, XFontStyle.Regular, options1);
-            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyle.Regular, options1);
+            XFont normalFont = new XFont("Verdana", 12, XFontStyleEx.Regular, options1);
+            XFont pageFont = new XFont("Verdana", PAGEFONT_SIZE, XFontStyleEx.Regular, options1);
            
             if (OnStartAction != null) OnStartAction();
             AddMainPageSettings(document, normalFont, t_dev_type_cedar2);

@@ -81,6 +81,21 @@ namespace CommClassLib.RequestManager
             Owner = _owner;
         }
 
+        public ActionLauncher() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// The public method marked with the action's attribute (overloads of one name are told
+        /// apart by the attribute, not by the name)
+        /// </summary>
+        private static MethodInfo FindActionMethod(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method)
+        {
+            var attr = new attrMethodReqManagerActionType(_method);
+            return Array.Find(_sender.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance),
+                mi => Array.Exists(mi.GetCustomAttributes(true), x => (x as Attribute).Match(attr)));
+        }
+
         public void Clear()
         {
             // Pending actions are dropped. The current action's completion then starts nothing,
@@ -94,13 +109,9 @@ namespace CommClassLib.RequestManager
             try
             {
                 // Actions are found by the attribute that matches the request type. If no match is
-                // found, or the lookup or GetMethod throws, the action is silently not queued.
-                // GetMethod by name finds only public methods.
-                string method_name = ReflectionCommon.GetMethodNameByAttr(_sender.GetType(), _sender, new attrMethodReqManagerActionType(_method));
-
-                if (method_name != string.Empty)
+                // found, or the lookup throws, the action is silently not queued.
                 {
-                    MethodInfo mi = _sender.GetType().GetMethod(method_name);
+                    MethodInfo mi = FindActionMethod(_sender, _method);
                     if (mi != null)
                         _actionlist.Enqueue(new CustomAction(_method, mi, _prms, _sender, _on_end_delegate, _delegate_args));
                 }
@@ -112,15 +123,22 @@ namespace CommClassLib.RequestManager
 
         }
 
+        public void AddAction(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method, object[] _prms)
+        {
+            AddAction(_sender, _method, _prms, null, null);
+        }
+
+        public void AddAction(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method, object[] _prms, Delegate _on_end_delegate)
+        {
+            AddAction(_sender, _method, _prms, _on_end_delegate, null);
+        }
+
         public void AddAction(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method, object[] _prms, int DelayAfterEnd)
         {
             try
             {
-                string method_name = ReflectionCommon.GetMethodNameByAttr(_sender.GetType(), _sender, new attrMethodReqManagerActionType(_method));
-
-                if (method_name != string.Empty)
                 {
-                    MethodInfo mi = _sender.GetType().GetMethod(method_name);
+                    MethodInfo mi = FindActionMethod(_sender, _method);
                     if (mi != null)
                         _actionlist.Enqueue(new CustomAction(_method, mi, _prms, _sender, DelayAfterEnd));
                 }
@@ -250,7 +268,17 @@ namespace CommClassLib.RequestManager
             {
                 try
                 {
-                    _crrnt_action.Info.Invoke(_crrnt_action.Sender, _crrnt_action.Parameters);
+                    // Optional parameters the action leaves out get their default values.
+                    object[] prms = _crrnt_action.Parameters ?? new object[0];
+                    ParameterInfo[] pis = _crrnt_action.Info.GetParameters();
+                    if (prms.Length < pis.Length)
+                    {
+                        int given = prms.Length;
+                        Array.Resize(ref prms, pis.Length);
+                        for (int i = given; i < pis.Length; i++)
+                            prms[i] = pis[i].IsOptional ? pis[i].DefaultValue : null;
+                    }
+                    _crrnt_action.Info.Invoke(_crrnt_action.Sender, prms);
                 }
                 catch (Exception)
                 {

@@ -1193,7 +1193,7 @@ namespace CommClassLib.RequestManager
         private static bool wrkSendCommandIEC61850(ScriptMethod script, ScriptResultArgs result)
         {
             var process_cmd_enable = (bool)script.Arguments[0];
-            const ushort _mstr_mdl = 0x00D1;
+            const byte _mstr_mdl = 0x00D1;
 
             // Command 51 enables processing and 52 disables it. Bit 9 is set in the argument, and
             // module 0x00D1 is addressed.
@@ -1797,7 +1797,7 @@ namespace CommClassLib.RequestManager
                 var to_dev = device.MstrDevID.DevAddr;
                 // Type 5 modules and digital-channel modules are added when they are the master.
                 if (Device_t.CBNT_NTWRK_DEV_TYPE_GET(to_dev) == 5 ||
-                    to_dev.Byte2Sub() == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
+                    DevUtils.Byte2Sub(to_dev) == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
                 {
                     _addrs.Add(to_dev);
                 }
@@ -1934,7 +1934,7 @@ namespace CommClassLib.RequestManager
                     script.ProgressReport(progr);
                 }
             }
-            RequestManager.command_req((ushort)device.MstrDevID.DevAddr, 25, (ushort)dev);
+            RequestManager.command_req((byte)device.MstrDevID.DevAddr, 25, (ushort)dev);
             RequestManager.WaitAnsw(400);
             RequestManager.CallOnEventOccured(t_ReqManagerMssg.set_settings_ok);
 
@@ -2052,7 +2052,7 @@ namespace CommClassLib.RequestManager
                             if (to_dev != device.MstrDevID.DevAddr)
                             {
 
-                                RequestManager.command_req((ushort)device.MstrDevID.DevAddr, 25, (ushort)to_dev);
+                                RequestManager.command_req((byte)device.MstrDevID.DevAddr, 25, (ushort)to_dev);
                                 RequestManager.WaitAnsw(400);
 
 
@@ -3228,19 +3228,19 @@ namespace CommClassLib.RequestManager
         {
             var smth = false;
             result.Information = new object[] { 0 };
-            RequestManager.command_req((ushort)0x21, 25, 0);
+            RequestManager.command_req((byte)0x21, 25, 0);
             if (!RequestManager.WaitAnsw())
                 return false;
             script.ProgressReport(1, 3);
             if ((RequestManager.answer_req.param == 5))
             {
-                RequestManager.command_req((ushort)0x21, 26, 0);
+                RequestManager.command_req((byte)0x21, 26, 0);
                 if (!RequestManager.WaitAnsw())
                     return false;
                 script.ProgressReport(2, 3);
                 if ((RequestManager.answer_req.param == 5))
                 {
-                    RequestManager.command_req((ushort)0x21, 13, 0);
+                    RequestManager.command_req((byte)0x21, 13, 0);
                     if (!RequestManager.WaitAnsw())
                         return false;
                     script.ProgressReport(3, 3);
@@ -3281,7 +3281,7 @@ namespace CommClassLib.RequestManager
 
         private static bool wrkUnlockSpec(ScriptMethod script, ScriptResultArgs result)
         {
-            RequestManager.command_req((ushort)0x21, 14, 0);
+            RequestManager.command_req((byte)0x21, 14, 0);
             var smth = RequestManager.WaitAnsw();
             script.ProgressReport(50);
 
@@ -3314,13 +3314,13 @@ namespace CommClassLib.RequestManager
         {
             var smth = false;
             result.Information = new object[] { 0 };
-            RequestManager.command_req((ushort)0x21, 40, 0);
+            RequestManager.command_req((byte)0x21, 40, 0);
             if (!RequestManager.WaitAnsw())
                 return false;
             if ((RequestManager.answer_req.param == 5))
             {
                 script.ProgressReport(1, 2);
-                RequestManager.command_req((ushort)0x21, 34, 0);
+                RequestManager.command_req((byte)0x21, 34, 0);
                 if (!RequestManager.WaitAnsw())
                     return false;
                 if ((RequestManager.answer_req.param == 5))
@@ -3357,13 +3357,13 @@ namespace CommClassLib.RequestManager
         {
             var smth = false;
             result.Information = new object[] { 0 };
-            RequestManager.command_req((ushort)0x12, 15, 0);
+            RequestManager.command_req((byte)0x12, 15, 0);
             if (!RequestManager.WaitAnsw())
                 return false;
             script.ProgressReport(1, 3);
             if ((RequestManager.answer_req.param == 5))
             {
-                RequestManager.command_req((ushort)0x21, 15, 0);
+                RequestManager.command_req((byte)0x21, 15, 0);
                 if (!RequestManager.WaitAnsw())
                     return false;
                 script.ProgressReport(2, 3);

@@ -26,6 +26,10 @@ namespace CommClassLib.RequestManager
 		    sleeptime = _sleeptime;
 	    }
 
+	    public ReqManagerSemaphore() : this(defsleeptime_ms)
+	    {
+	    }
+
 	    public void Release ()
 	    {
             Ready = true;

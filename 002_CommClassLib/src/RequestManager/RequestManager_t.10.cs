@@ -725,7 +725,7 @@ namespace CommClassLib.RequestManager
                                         }
                                         else valid_yy = false;
                                     }
-                                    t_Event evn_tmp = Device_t.CopyStructEvent(item);
+                                    Device_t.t_Event evn_tmp = Device_t.CopyStructEvent(item);
                                     evn_tmp.lb_add_ie = _frame.to_device;
                                     evn_tmp.jrnl_num = (byte)_frame.addr;
                                     EvRejected = !valid_yy;

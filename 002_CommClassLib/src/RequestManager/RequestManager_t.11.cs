@@ -8,9 +8,9 @@ using CommClassLib.Utils;
 using CommClassLib.Comm_client;
 using CommClassLib.Device;
 using CommClassLib.Scripts;
-using CommClassLib.STM_ELF;
 using CommClassLib.USB_comm;
 using CommClassLib.TcpIpComm;
+using CommClassLib.Communication.USB_HID;
 
 namespace CommClassLib.RequestManager
 {
@@ -155,8 +155,8 @@ namespace CommClassLib.RequestManager
         }
 
         /// <summary>
-        /// Opens an Ethernet link and returns whether the manager is now initialized. Only the
-        /// Ethernet type is accepted. If the manager is already initialized or an init is running,
+        /// Opens an Ethernet or USB-HID link and returns whether the manager is now initialized.
+        /// Other types are refused. If the manager is already initialized or an init is running,
         /// nothing is done and the current Initialized value is returned.
         /// </summary>
         public bool Init(t_lolevel_connection_type type, string addr, int port)
@@ -175,6 +175,13 @@ namespace CommClassLib.RequestManager
                             t.RemoteIP = addr;
                             t.RemotePort = port;
                             Client.Transport = t;
+                        }
+                        else if (type == t_lolevel_connection_type.t_lolevel_connection_hid)
+                        {
+                            // USB-HID: the device is found by its product string, addr and port
+                            // are not used.
+                            Client = new comm_client();
+                            Client.Transport = new usb_hid_transport();
                         }
                         else
                         {

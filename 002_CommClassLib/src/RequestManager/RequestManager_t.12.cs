@@ -44,7 +44,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.ITEMS_SUBSCR_REQUEST_ADDR;
+            frame.type = (byte)t_cmd_write_regs.ITEMS_SUBSCR_REQUEST_ADDR;
             frame.addr = (ushort)index;
             frame.param = (ushort)count;
             frame.data = _data;
@@ -68,7 +68,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.SESSION_INFO_ADDR;
+            frame.type = (byte)t_cmd_write_regs.SESSION_INFO_ADDR;
             frame.addr = (ushort)index;
             frame.data = _data;
 
@@ -90,7 +90,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_PASSWORD_WRITE_ADDR;
+            frame.type = (byte)t_cmd_write_regs.DEV_PASSWORD_WRITE_ADDR;
             frame.addr = 0;
 
             // A null password leaves data null and size at its default. Each char is cast to one
@@ -115,7 +115,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_LOGIN_ADDR;
+            frame.type = (byte)t_cmd_write_regs.DEV_LOGIN_ADDR;
             frame.addr = 0;
 
             // As with the password, each login char keeps only its low 8 bits, and a null login
@@ -140,7 +140,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = toDevice;
-            frame.type = (ushort)t_cmd_read_regs.SET_DEFAULT_PSWRD;
+            frame.type = (byte)t_cmd_read_regs.SET_DEFAULT_PSWRD;
             frame.addr = 0;
 
             req_complete(frame);
@@ -152,7 +152,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_PASSWRD_CHANGE;
+            frame.type = (byte)t_cmd_write_regs.DEV_PASSWRD_CHANGE;
             // The level travels in the addr field, not in the data.
             frame.addr = _lvl;    
 
@@ -178,7 +178,7 @@ namespace CommClassLib.RequestManager
             // The target is always the device connected to the PC; the _to_device argument is not
             // used.
             frame.to_device = device.CommonDevInfo.DevCnnctd2PCAddr;
-            frame.type = (ushort)t_cmd_read_regs.CMD_READ_R_SESSION_CLOSE_REQUEST;
+            frame.type = (byte)t_cmd_read_regs.CMD_READ_R_SESSION_CLOSE_REQUEST;
 
             req_complete(frame);
         }
@@ -188,7 +188,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.ITEMS_INFO_REGS_ADDR;
+            frame.type = (byte)t_cmd_write_regs.ITEMS_INFO_REGS_ADDR;
             frame.addr = (ushort)index;
 
             // The FRAM flag is carried in param as 0xff for true and 0x00 for false.
@@ -221,7 +221,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.SETT_REGS_ADDR;
+            frame.type = (byte)t_cmd_write_regs.SETT_REGS_ADDR;
             frame.addr = addr;
 
             // In this overload, param is passed through unchanged as an array index, not as a FRAM
@@ -248,7 +248,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.SETT_REGS_ADDR;
+            frame.type = (byte)t_cmd_write_regs.SETT_REGS_ADDR;
             frame.addr = (ushort)index;
 
             frame.param = param;//array index
@@ -272,7 +272,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.HWRP_REGS_ADDR;
+            frame.type = (byte)t_cmd_write_regs.HWRP_REGS_ADDR;
             frame.addr = (ushort)index;
 
             if (write2fram)
@@ -304,7 +304,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.SETT_REGS_ADDR;
+            frame.type = (byte)t_cmd_write_regs.SETT_REGS_ADDR;
             frame.addr = (ushort)index;
 
             if (write2fram)
@@ -335,7 +335,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.LOG_JOURNAL_INFO;
+            frame.type = (byte)t_cmd_write_regs.LOG_JOURNAL_INFO;
             frame.addr = addr;
 
             frame.param = param;
@@ -462,7 +462,7 @@ namespace CommClassLib.RequestManager
 
             // Passport writes always go to address 128 rather than to a caller-chosen device.
             frame.to_device = 128;
-            frame.type = (ushort)t_cmd_write_regs.CMD_WRITE_W_SERVICE_FUNCTIONS;
+            frame.type = (byte)t_cmd_write_regs.CMD_WRITE_W_SERVICE_FUNCTIONS;
             frame.addr = (ushort)t_wr_srv_func_type.SRV_FUNC_TYPE_PASSPORT;
             frame.param = (ushort)t_wr_srv_func_pass_cmd_srv.DATE_OF_CHANGE;
 
@@ -485,7 +485,7 @@ namespace CommClassLib.RequestManager
 
             // The passport read targets a fixed enum address and sends no payload.
             frame.to_device = (byte)t_DevAddr.AddrПрограммныйКомплекс_1Mdb;
-            frame.type = (ushort)t_cmd_read_regs.CMD_READ_R_SERVICE_FUNCTIONS;
+            frame.type = (byte)t_cmd_read_regs.CMD_READ_R_SERVICE_FUNCTIONS;
             frame.addr = (ushort)t_rd_srv_func_type.SRV_FUNC_TYPE_PASSPORT;
             frame.param = (ushort)t_rd_srv_func_pass_cmd_srv.FULL_PASSPORT;
             frame.size = 0;
@@ -499,7 +499,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = 128;
-            frame.type = (ushort)t_cmd_write_regs.CMD_WRITE_W_SERVICE_FUNCTIONS;
+            frame.type = (byte)t_cmd_write_regs.CMD_WRITE_W_SERVICE_FUNCTIONS;
             frame.addr = (ushort)t_wr_srv_func_type.SRV_FUNC_TYPE_PASSPORT;
             frame.param = (ushort)t_wr_srv_func_pass_cmd_srv.COMMENTS;
 
@@ -522,7 +522,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_CMD;
             frame.addr = _type;
             frame.param = _area;
 
@@ -539,7 +539,7 @@ namespace CommClassLib.RequestManager
                 Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
                 frame.to_device = _to_device;
-                frame.type = (ushort)t_cmd_write_regs.DEV_FW_ERASE_FLASH_CMD;
+                frame.type = (byte)t_cmd_write_regs.DEV_FW_ERASE_FLASH_CMD;
                 frame.addr = 0;
                 frame.param = 0;
 
@@ -588,7 +588,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_READ_FLASH_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_READ_FLASH_CMD;
             frame.addr = 0;
             frame.param = 0;
 
@@ -610,7 +610,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_SIZE_FLASH_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_SIZE_FLASH_CMD;
             frame.addr = _type;
             frame.param = _area;
 
@@ -623,7 +623,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_WRITE_FLASH_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_WRITE_FLASH_CMD;
             // The offset is 16 bits and param marks whether the device should decrypt the block.
             frame.addr = _offset;
 
@@ -656,7 +656,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_WRITE_VFY_BY_STR_DATA_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_WRITE_VFY_BY_STR_DATA_CMD;
             // The uint address is split across two 16-bit fields: the cast keeps the low half and
             // param carries the high half. For example, 0x08012345 gives addr 0x2345 and param
             // 0x0801.
@@ -682,7 +682,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_WRITE_ADDR_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_WRITE_ADDR_CMD;
             frame.addr = 0;
             frame.param = 0;
 
@@ -699,7 +699,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_GET_EXE_AREA_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_GET_EXE_AREA_CMD;
             frame.addr = 0;
             frame.param = 0;
 
@@ -712,7 +712,7 @@ namespace CommClassLib.RequestManager
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
 
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_KEY_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_KEY_CMD;
             frame.addr = 0;
             frame.param = 0;
 
@@ -738,7 +738,7 @@ namespace CommClassLib.RequestManager
         {
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
             frame.to_device = _to_device;
-            frame.type = (ushort)t_cmd_write_regs.DEV_FW_COMPLITE_CMD;
+            frame.type = (byte)t_cmd_write_regs.DEV_FW_COMPLITE_CMD;
 
             req_complete(frame);
         }
@@ -759,7 +759,7 @@ namespace CommClassLib.RequestManager
         {
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
             frame.to_device = addr;
-            frame.type = (ushort)t_cmd_write_regs.CMD_WRITE_W_MODBUS_FUNC;
+            frame.type = (byte)t_cmd_write_regs.CMD_WRITE_W_MODBUS_FUNC;
             // The loop test and substitution both go through CMD_WRITE_W_MODBUS_FUNC and are told
             // apart by addr; the channel travels in param.
             frame.addr = (ushort)t_wr_modbusn_addr.WR_MODBUSN_USTIROVKA;
@@ -772,7 +772,7 @@ namespace CommClassLib.RequestManager
         {
             Comm_client.comm_client.pc2device_frame frame = new Comm_client.comm_client.pc2device_frame();
             frame.to_device = addr;
-            frame.type = (ushort)t_cmd_write_regs.CMD_WRITE_W_MODBUS_FUNC;
+            frame.type = (byte)t_cmd_write_regs.CMD_WRITE_W_MODBUS_FUNC;
             frame.addr = (ushort)t_wr_modbusn_addr.WR_MODBUSN_SUBSTITUTION;
             frame.param = 0x00;
             req_complete(frame);

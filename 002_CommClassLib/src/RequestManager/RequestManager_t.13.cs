@@ -4,26 +4,10 @@ using System.ComponentModel;
 using System.Threading;
 using CommClassLib.Utils;
 using CommClassLib.Device;
-using CommClassLib.Whisperer;
-using CommClassLib.TestContext;
-using CommClassLib.Client;
-using CommClassLib.TestData;
-using CommClassLib.CBNTWorkContext;
-using CommClassLib.FirmWare;
 using CommClassLib.ViewManager;
-using CommClassLib.SettingsClient;
-using CommClassLib.LogsClient;
-using CommClassLib.DeviceSettings;
-using CommClassLib.Keyboard;
-using CommClassLib.Factory;
-using CommClassLib.IniAbstraction;
 using CommClassLib.Reflection;
-using CommClassLib.ERMTest;
-using CommClassLib.IEC101_104;
 using CommClassLib.IEC61850;
 using CommClassLib.IEC61850.DataTypes;
-using CommClassLib.IEC61850.Serialzation;
-using CommClassLib.ATT526;
 
 namespace CommClassLib.RequestManager
 {
@@ -411,7 +395,7 @@ namespace CommClassLib.RequestManager
         /// </summary>
         public class ReqMngrWorker : BackgroundWorker
         {
-            public t_request_manager_req_holder_type ReqHolder = null;
+            public t_request_manager_req_holder_type ReqHolder = t_request_manager_req_holder_type.NONE;
             public t_req_worker_handler_type DoWorkHandler;
 
             /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Linq;
-using CommClassLib.Comm_server;
 using CommClassLib.Comm_client;
 using CommClassLib.Device;
 using CommClassLib.Utils;

@@ -5,7 +5,6 @@ using System.Timers;
 using CommClassLib.Utils;
 using CommClassLib.Comm_client;
 using CommClassLib.Device;
-using CommClassLib.DevicesConfig;
 using CommClassLib.ViewManager;
 using CommClassLib.Reflection;
 using System.ComponentModel;
@@ -317,14 +316,14 @@ namespace CommClassLib.RequestManager
 
                         switch (dev_type)
                         {
-                            case (byte)t_cbnt_ntwrk_dev_type.OSC:
-                                // Power flags are indexed from the unit address: OSC units map
-                                // from address 18 onward to slots starting at 12, IO units from
-                                // address 34 to slots starting at 0. Example: OSC at address 20
+                            case (byte)t_cbnt_ntwrk_dev_type.ERM:
+                                // Power flags are indexed from the unit address: ERM units map
+                                // from address 18 onward to slots starting at 12, MM units from
+                                // address 34 to slots starting at 0. Example: ERM at address 20
                                 // sets slot 14.
                                 this.device.PwrState[(answer_req.to_device - 18) + 12] = false;
                                 break;
-                            case (byte)t_cbnt_ntwrk_dev_type.IO:
+                            case (byte)t_cbnt_ntwrk_dev_type.MM:
                                 this.device.PwrState[(answer_req.to_device - 34)] = false;
                                 break;
                         }

@@ -4,14 +4,12 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using CommClassLib.Bootload;
 using CommClassLib.Comm_client;
-using CommClassLib.ComtradeCommon;
 using CommClassLib.Containers;
 using CommClassLib.Device;
 using CommClassLib.IEC61850.DataTypes;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;
 using CommClassLib.ViewManager;
-using Device_connector.ClassLib.View_manager.Frames.Controls;
 
 namespace CommClassLib.RequestManager
 {
@@ -667,7 +665,7 @@ namespace CommClassLib.RequestManager
         {
             comm_client.pc2device_frame _frame = new comm_client.pc2device_frame(); // отправляемый 
             _frame.to_device = _to_device;
-            _frame.type = (ushort)t_sections.bi2_world;
+            _frame.type = (byte)t_sections.bi2_world;
             _frame.addr = (ushort)t_bi2_world_commands.t_bi2_09;
             _frame.param = param;
             _frame.size = 0;
@@ -881,12 +879,12 @@ namespace CommClassLib.RequestManager
             {
                 switch (_processingFrame.type)
                 {
-                    case (ushort)t_sections.context:// # 150 - записи в контекст, формирование журнала событий
-                    case (ushort)t_sections.transl_world: // формирование пакетов, формирование трансляции
+                    case (byte)t_sections.context:// # 150 - записи в контекст, формирование журнала событий
+                    case (byte)t_sections.transl_world: // формирование пакетов, формирование трансляции
                         Controller_61850_events_req_answ_processing(data, (byte)_frame.addr);
                         break;
 
-                    case (ushort)t_sections.bi2_world://# 140
+                    case (byte)t_sections.bi2_world://# 140
                         switch (answer_req.addr)
                         {
                             case (ushort)t_bi2_world_commands.t_bi2_09://# 33
@@ -894,7 +892,7 @@ namespace CommClassLib.RequestManager
                                 break;
                         }
                         break;
-                    case (ushort)t_sections.all_world://# 0
+                    case (byte)t_sections.all_world://# 0
                         switch (_processingFrame.addr)
                         {
                             case (ushort)t_sections_all_world.read_from_cntxt: /*# 6 */
@@ -928,11 +926,11 @@ namespace CommClassLib.RequestManager
                                 break;
                         }
                         break;
-                    case (ushort)t_sections.settings_world:// 25
+                    case (byte)t_sections.settings_world:// 25
                         Controller_61850_settings_partial_req(data, (Device_t.BI2_settings_types)_processingFrame.addr, (ushort)_processingFrame.param);
                         break;
 
-                    case (ushort)t_fw_world_commands.FW_UPDATE_BEGIN:// begin flsh type 135
+                    case (byte)t_fw_world_commands.FW_UPDATE_BEGIN:// begin flsh type 135
                         // This needs at least 4 data bytes; the addr holds the area number and the
                         // param holds the firmware-valid flag.
                         var _ui = System.BitConverter.ToUInt32(_processingFrame.GetData(), 0);
@@ -942,7 +940,7 @@ namespace CommClassLib.RequestManager
                         // в param - "битая"\нет прошивка
                         break;
 
-                    case (ushort)t_fw_world_commands.FW_UPDATE_GET_EXE_AREA://136
+                    case (byte)t_fw_world_commands.FW_UPDATE_GET_EXE_AREA://136
                         if (data != null)
                         {
                             device.FirmwareInProcess.CrrntExeArea = data[0];
@@ -955,7 +953,7 @@ namespace CommClassLib.RequestManager
                         }
                         break;
 
-                    case (ushort)t_fw_world_commands.FW_UPDATE_GET_ADDRESS://128
+                    case (byte)t_fw_world_commands.FW_UPDATE_GET_ADDRESS://128
                         // The read address is decoded from the last sent request, which assumes
                         // this answer belongs to the request still held in current_req.
                         var _fw_chunk_strct = (t_fw_read_args)Utils.CommonUtils.MarshallArrayToStruct(current_req.data, typeof(t_fw_read_args));
@@ -984,10 +982,10 @@ namespace CommClassLib.RequestManager
                         }
                         break;
 
-                    case (ushort)t_fw_world_commands.FW_UPDATE_TRANSFER:
+                    case (byte)t_fw_world_commands.FW_UPDATE_TRANSFER:
                         break;
 
-                    case (ushort)t_sections.time_world:
+                    case (byte)t_sections.time_world:
                         int dt_bcd_size = Marshal.SizeOf(device.dev_time_BCD);
                         // The clock answer is BCD CP56 time, decoded to a DateTime right after it
                         // is stored.
@@ -995,7 +993,7 @@ namespace CommClassLib.RequestManager
 
                         device.dev_time = Utils.CommonUtils.GetDateTimeFromCP56((device.dev_time_BCD));
                         break;
-                    case (ushort)t_sections.log_world:
+                    case (byte)t_sections.log_world:
                         switch (_processingFrame.addr)
                         {
                             case (ushort)t_log_world_commands.mcu_comm_log_errors_messages:

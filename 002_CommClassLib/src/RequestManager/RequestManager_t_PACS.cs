@@ -1,7 +1,4 @@
 using CommClassLib.Comm_client;
-using CommClassLib.Comm_client.modbus_rtu_client;
-using CommClassLib.Crc16_namespace;
-using CommClassLib.DB_Utils.ModelForDB;
 using CommClassLib.Device;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;
@@ -16,11 +13,6 @@ using System.IO.Compression;
 using System.Runtime.Remoting.Activation;
 using System.Threading;
 using static CommClassLib.Device.Device_t;
-using static CommClassLib.Device.Device_t.sDate_time;
-using static CommClassLib.Utils.Const;
-using static CommClassLib.Utils.Utils_t;
-using static CommClassLib.Utils.Utils_t.Functions;
-using static CommClassLib.Utils.Utils_t.St_functions;
 using Image = System.Drawing.Image;
 
 namespace CommClassLib.RequestManager

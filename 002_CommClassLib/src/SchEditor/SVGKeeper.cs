@@ -1,4 +1,3 @@
-using CommClassLib.SchEditor.Sch;
 using System;
 using System.Collections.Generic;
 using System.IO;

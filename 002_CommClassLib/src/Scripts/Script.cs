@@ -374,7 +374,7 @@ namespace CommClassLib.Scripts
                         {
                             WorkThread = null;
 
-                            Status = result.Success ? ScriptStatus.Success : ScriptStatus.Failure;
+                            Status = result.Success ? ScriptStatus.Success : ScriptStatus.Error;
                         }
                         else
                         {

@@ -1,4 +1,3 @@
-using CommClassLib.Devices;
 using CommClassLib.RequestManager;
 
 namespace CommClassLib.Scripts

@@ -44,4 +44,19 @@ namespace CommClassLib.TcpIpComm
     public delegate void CommandReceivedEventHandler(object sender, CommandEventArgs e);
     public delegate void CommandSentEventHandler(object sender, EventArgs e);
     public delegate void CommandSendingFailedEventHandler(object sender, EventArgs e);
+
+    /// <summary>
+    /// A command of the client/server layer and the bytes it carries
+    /// </summary>
+    public class CommandEventArgs : EventArgs
+    {
+        public CommandType Command { get; private set; }
+        public byte[] Data { get; private set; }
+
+        public CommandEventArgs(CommandType _command, byte[] _data)
+        {
+            Command = _command;
+            Data = _data;
+        }
+    }
 }

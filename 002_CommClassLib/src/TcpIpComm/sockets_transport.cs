@@ -286,7 +286,8 @@ namespace CommClassLib.TcpIpComm
         /// </summary>
         public t_status get_status()
         {
-            if (Socket.Connected)
+            // After deinit Socket is null: the link is down.
+            if (Socket != null && Socket.Connected)
             {
                 return t_status.status_success;
             }

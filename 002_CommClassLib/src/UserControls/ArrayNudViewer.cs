@@ -112,21 +112,29 @@ namespace CommClassLib.UserControls
         }
 
         /// <summary>
-        /// The value must be a boxed int; a boxed decimal throws InvalidCastException here.
+        /// The value is a boxed decimal, as the array holds.
         /// </summary>
         protected override void SetValueValToAllCntrl(object value)
         {
             handleSelection = false;
-            PrevValue = ((int)value).ToString();
-            cntrl_val_to_all.Text = ((int)value).ToString();
+            PrevValue = ((decimal)value).ToString();
+            cntrl_val_to_all.Text = ((decimal)value).ToString();
         }
 
+        /// <summary>
+        /// Text that is not a number leaves the array and the editors unchanged; each element
+        /// takes the value as its editor keeps it within min_val..max_val.
+        /// </summary>
         protected override void SetValuesToLstCntrlsFromValToAllCntrl()
         {
-            for (int i = 0; i < array_to_view.Length; i++)
+            decimal temp_val;
+            if (decimal.TryParse(cntrl_val_to_all.Text, out temp_val))
             {
-                array_to_view[i] = ((NumericUpDown)cntrl_val_to_all).Value;
-                ((LbNud)lst_cntrls_values[i]).Value = ((NumericUpDown)cntrl_val_to_all).Value;
+                for (int i = 0; i < array_to_view.Length; i++)
+                {
+                    ((LbNud)lst_cntrls_values[i]).Value = temp_val;
+                    array_to_view[i] = ((LbNud)lst_cntrls_values[i]).Value;
+                }
             }
         }
 

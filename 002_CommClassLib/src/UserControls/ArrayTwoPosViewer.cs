@@ -137,7 +137,7 @@ namespace CommClassLib.UserControls
         }
         /// <summary>
         /// The setter rebuilds the controls, then turns editing on for all switches only under
-        /// EnableForAll; otherwise they stay read-only.
+        /// EditEnable; otherwise they stay read-only.
         /// </summary>
         public bool[] Array_to_view
         {
@@ -179,7 +179,7 @@ namespace CommClassLib.UserControls
                 for (int i = 0; i < array_to_view.Length; i++)
                 {
                     TwoPosCntrl cntrl = (TwoPosCntrl)lst_cntrls_values[i];
-                    cntrl.edit_ena = (_EditType == ArrayViewerEditType.ArrayViewerEditType_EnableForAll);
+                    cntrl.edit_ena = (_EditType == ArrayViewerEditType.EditEnable);
                 }
             }
         }

@@ -26,6 +26,14 @@ namespace CommClassLib.UserControls
             this.ArrayViewerInit(_field_name, _lbtx_location_type, _numeration_type, num_columns, _num_start, _viewType, _ena_edit);
         }
 
+        /// <summary>
+        /// Editors captioned with the field name and a number from 1, foldable, with one-for-all.
+        /// </summary>
+        public ArrayViewer(string _field_name)
+        {
+            this.ArrayViewerInit(_field_name, LbTx.location_type.Vertical, location_types.horizontal_numeration, 0, 1, ArrayViewerViewType.CanHideWithOneForAll, ArrayViewerEditType.EditEnable);
+        }
+
         public ArrayViewer(int _num_start, ArrayViewerViewType _viewType, ArrayViewerEditType _ena_edit)
         {
             this.ArrayViewerInit("", LbTx.location_type.Vertical, location_types.horizontal_numeration, 0, _num_start, _viewType, _ena_edit);

@@ -75,7 +75,7 @@ namespace CommClassLib.UserControls
                 for (int i = 0; i < array_to_view.Length; i++)
                 {
                     array_to_view[i] = temp_val;
-                    ((LbTx)lst_cntrls_values[i]).Val = temp_val;
+                    ((TextboxWithIndi)lst_cntrls_values[i]).Text = temp_val.ToString() + Units_name;
                 }
             }
         }
@@ -134,8 +134,7 @@ namespace CommClassLib.UserControls
             for (int i = 0; i < array_to_view.Length; i++)
             {
                 TextboxWithIndi lb = (TextboxWithIndi)lst_cntrls_values[i];
-                // The element value is written to Num_val, not to the displayed text.
-                lb.Num_val = (UInt16)array_to_view[i];
+                lb.Text = array_to_view[i].ToString() + Units_name;
             }
         }
     }

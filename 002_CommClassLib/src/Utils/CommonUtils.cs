@@ -80,7 +80,7 @@ namespace CommClassLib.Utils
 			return ret;
 		}
 
-		public static byte[] ToByteArrayConv( ushort[] _arr )
+		public static byte[] ToByteArrayConv( this ushort[] _arr )
 		{
 			int length = _arr.Length * 2;
 			byte[] ret = new byte[ length ];
@@ -193,7 +193,7 @@ namespace CommClassLib.Utils
 			return ret;
 		}
 
-		public static bool TryParseTimeFromCP56( sCP56 _sCP56_time, ref DateTime _time )
+		public static bool TryParseTimeFromCP56( this sCP56 _sCP56_time, ref DateTime _time )
 		{
 			// The byte cast truncates before the range check, so an mSec of 300000 gives 300 % 256
 			// = 44 and passes as 44 seconds.
@@ -272,7 +272,7 @@ namespace CommClassLib.Utils
 			}
 		}
 
-		public static object MarshallArrayToStruct( byte[] _array, Type _dest_type )
+		public static object MarshallArrayToStruct( this byte[] _array, Type _dest_type )
 		{
 			object ret = null;
 			// Used as the result when PtrToStructure throws, so a bad buffer yields a default
@@ -324,7 +324,7 @@ namespace CommClassLib.Utils
 			return ret;
 		}
 
-		public static byte[] MarshallStructToArray( object _struct )
+		public static byte[] MarshallStructToArray( this object _struct )
 		{
 			// The caller must pass a type with a layout the marshaller can size; the byte count
 			// equals the unmanaged size, not the managed one.
@@ -337,7 +337,7 @@ namespace CommClassLib.Utils
 			return ret;
 		}
 
-		public static bool ByteArraysAreEqual( byte[] p_BytesLeft, byte[] p_BytesRight )
+		public static bool ByteArraysAreEqual( this byte[] p_BytesLeft, byte[] p_BytesRight )
 		{
 			if ( p_BytesLeft.Length != p_BytesRight.Length ) {
 				return false;
@@ -518,7 +518,7 @@ namespace CommClassLib.Utils
 			return node;
 		}
 
-		public static string GetStringFromCharArray( char[] char_array )
+		public static string GetStringFromCharArray( this char[] char_array )
 		{
 			bool empty = true;
 

@@ -36,7 +36,7 @@ namespace CommClassLib.Utils
 			}
 		}
 
-		public static Form GetParentForm( Control ctl )
+		public static Form GetParentForm( this Control ctl )
 		{
 			Form ret = null;
 

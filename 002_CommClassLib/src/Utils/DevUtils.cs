@@ -339,7 +339,7 @@ namespace CommClassLib.Utils
             }
             return code;
         }
-        public static string Addr2String(byte addr)
+        public static string Addr2String(this byte addr)
         {
             var devType = (t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(addr);
             var devSubType = Device_t.GetDeviceSubTypeFromDevAdd(addr);

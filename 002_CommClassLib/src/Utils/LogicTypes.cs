@@ -11,7 +11,8 @@ namespace CommClassLib.Utils
     public enum LogicTypes
     {
         Or = 0x01,
-        And = 0X02
+        And = 0X02,
+        Inverted = 0x03
     }
 
 }

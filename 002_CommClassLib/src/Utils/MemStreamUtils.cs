@@ -8,12 +8,12 @@ using CommClassLib.Device.DevDataTypes;
 
 namespace CommClassLib.Utils
 {
-    public class MemStreamUtils
+    public static class MemStreamUtils
     {
         /// <summary>
         /// Returns 0 at end of stream, which cannot be told apart from a real zero byte.
         /// </summary>
-        public static byte MemStreamReadByte(MemoryStream _stream)
+        public static byte MemStreamReadByte(this MemoryStream _stream)
         {
             byte result = 0;
             int res = _stream.ReadByte();
@@ -23,12 +23,12 @@ namespace CommClassLib.Utils
             }
             return result;
         }
-        public static void MemStreamWriteByte(MemoryStream _stream, byte b)
+        public static void MemStreamWriteByte(this MemoryStream _stream, byte b)
         {
             _stream.WriteByte(b);
         }
 
-        public static SByte MemStreamReadSByte(MemoryStream _stream)
+        public static SByte MemStreamReadSByte(this MemoryStream _stream)
         {
             SByte result;
             // At end of stream, ReadByte returns -1 and Convert.ToByte throws OverflowException.
@@ -43,7 +43,7 @@ namespace CommClassLib.Utils
         }
 
         //---------------------------------------------------
-        public static float MemStreamReadFloat(MemoryStream _stream)
+        public static float MemStreamReadFloat(this MemoryStream _stream)
         {
             byte[] mas = new byte[4];
             for (int i = 0; i < 4; i++)
@@ -57,7 +57,7 @@ namespace CommClassLib.Utils
         }
 
         //----------------------------------------------------
-        public static UInt16 MemStreamReadUInt16(MemoryStream _stream)
+        public static UInt16 MemStreamReadUInt16(this MemoryStream _stream)
         {
             UInt16 result = 0;
             int res = _stream.ReadByte();
@@ -72,13 +72,13 @@ namespace CommClassLib.Utils
             return result;
         }
 
-        public static void MemStreamWriteUInt16(MemoryStream stream, UInt16 v)
+        public static void MemStreamWriteUInt16(this MemoryStream stream, UInt16 v)
         {
             byte[] mas= BitConverter.GetBytes(v);
             stream.Write(mas, 0, mas.Length);
         }
 
-        public static UInt32 MemStreamReadUInt24(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt24(this MemoryStream _stream)
         {
             UInt32 result = 0;
             result = Convert.ToByte(_stream.ReadByte());
@@ -89,7 +89,7 @@ namespace CommClassLib.Utils
             return result;
         }
 
-        public static UInt32 MemStreamReadUInt32(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt32(this MemoryStream _stream)
         {
             UInt32 result = 0;
             result = Convert.ToByte(_stream.ReadByte());
@@ -104,7 +104,7 @@ namespace CommClassLib.Utils
         /// Reads 8 bytes but returns a 32-bit value. The (UInt16) casts truncate the shifted bytes
         /// at positions 16 and 24 to zero.
         /// </summary>
-        public static UInt32 MemStreamReadUInt64(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt64(this MemoryStream _stream)
         {
             UInt32 result = 0;
             result = Convert.ToByte(_stream.ReadByte());
@@ -120,7 +120,7 @@ namespace CommClassLib.Utils
         }
 
         //-------------------------------------------------------------
-        public static byte[] MemStreamReadByteArr(Stream stream, int _count)
+        public static byte[] MemStreamReadByteArr(this Stream stream, int _count)
         {
             List<byte> ret_value = new List<byte>();
             int i = 0;
@@ -140,7 +140,7 @@ namespace CommClassLib.Utils
         /// Writes exactly count bytes, padding with zeros when the array is shorter and dropping
         /// the extra bytes when it is longer.
         /// </summary>
-        public static void MemStreamWriteByteArr(MemoryStream stream, byte[] array, int count)
+        public static void MemStreamWriteByteArr(this MemoryStream stream, byte[] array, int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -158,7 +158,7 @@ namespace CommClassLib.Utils
         /// <summary>
         /// Writes count little-endian words, zero-padded when the array is shorter.
         /// </summary>
-        public static void MemStreamWriteUint16Arr(MemoryStream stream, UInt16[] array , int count)
+        public static void MemStreamWriteUint16Arr(this MemoryStream stream, UInt16[] array , int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -173,7 +173,7 @@ namespace CommClassLib.Utils
 
         }
 
-        public static UInt16[] MemStreamReadUint16Arr(MemoryStream _stream, int _count)
+        public static UInt16[] MemStreamReadUint16Arr(this MemoryStream _stream, int _count)
         {
             List<UInt16> ret_value = new List<UInt16>();
             int i = 0;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CommClassLib.Devices;
 
 namespace CommClassLib.Utils
 {

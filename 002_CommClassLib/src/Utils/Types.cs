@@ -2,9 +2,7 @@ using System;
 
 using Microsoft.Win32;
 
-using CommClassLib.Devices;
 using CommClassLib.Utils;
-using CommClassLib.Commands;
 using CommClassLib.TcpIpComm;
 using CommClassLib.Communication;
 

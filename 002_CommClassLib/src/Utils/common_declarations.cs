@@ -496,7 +496,8 @@ namespace CommClassLib.Utils
         t_lolevel_connection_none,
         t_lolevel_connection_cdc,
         t_lolevel_connection_hid,
-        t_lolevel_connection_eth
+        t_lolevel_connection_eth,
+        kl3     // связь через программу-запускатель (режим pacs)
 
     }
 
@@ -756,6 +757,7 @@ namespace CommClassLib.Utils
         t_CBNT_SAVED_STATE,
         t_DEVICE_RECOVERY,
         t_DEVICE_LIMITS,
+        t_COMM_MX,          // исполнительная схема (.kedr2sch)
     }
 
     public enum t_show_form_cause
@@ -844,5 +846,23 @@ namespace CommClassLib.Utils
         FAULT_SCENARIO_3,
         FAULT_SCENARIO_4,
         FAULT_SCENARIO_5
+    }
+
+    /// <summary>
+    /// Подтип модуля, записываемый в поле sub_type спецификации сети.
+    /// </summary>
+    public enum t_cbnt_ntwrk_sub_dev_type : byte
+    {
+        ERM_31KPE2 = t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_ERM,
+        MM_31KPS5 = t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_MM,
+    }
+
+    /// <summary>
+    /// Первые адреса, выдаваемые модулям при добавлении в спецификацию сети.
+    /// </summary>
+    public enum t_cbnt_ntwrk_adds : byte
+    {
+        ERM_e2_2 = Device.Consts.DevAddrs.ERM_First,
+        MM_8_1 = Device.Consts.DevAddrs.DefaultMasterMM,
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using CommClassLib.Device;
 using PelleLin.Controls;
+using CommClassLib.UserControls;
 
 namespace PelleLin.BlockSettings.BlockSettingsRead
 {
@@ -56,7 +57,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                             {
                                 // set_addr and addr are both read the same way, as a byte address
                                 // from 0 to 255.
-                                if ((Device_t.enum_profile_exe_pa_identity)((IdentityStruct)curr_ctrl.Tag).PoleIdentity == Device_t.enum_profile_exe_pa_identity.set_addr)
+                                if ((Device_t.enum_profile_exe_pa_identity)((IdentityStruct)curr_ctrl.Tag).PoleIdentity == Device_t.enum_profile_exe_pa_identity.BIT_MASK)
                                 {
                                     if (byte.TryParse(((TextBox)curr_ctrl).Text, out byte tmp_addr) == true && setObj.SetSettingsValueFromObject(((IdentityStruct)curr_ctrl.Tag), tmp_addr))
                                     {
@@ -74,7 +75,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                             }
                             else if ((curr_ctrl.Tag is IdentityStruct) && ((IdentityStruct)curr_ctrl.Tag).PoleIdentity is Device_t.CommonPartSettingsEnum)
                             {
-                                if ((Device_t.CommonPartSettingsEnum)((IdentityStruct)curr_ctrl.Tag).PoleIdentity == Device_t.CommonPartSettingsEnum.addr)
+                                if ((Device_t.CommonPartSettingsEnum)((IdentityStruct)curr_ctrl.Tag).PoleIdentity == Device_t.CommonPartSettingsEnum.LOCATION)
                                 {
                                     if (byte.TryParse(((TextBox)curr_ctrl).Text, out byte tmp_addr) == true && setObj.SetSettingsValueFromObject(((IdentityStruct)curr_ctrl.Tag), tmp_addr))
                                     {
@@ -256,11 +257,11 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                         }
                                         break;
                                     /// Common operating mode
-                                    case Device_t.enum_ccm_settings_identity.ccm_work_mode:
+                                    case Device_t.enum_ccm_settings_identity.MODE:
                                         // The mode is stored as the selected index; no selection
                                         // (-1) becomes 255 when cast to byte.
                                         byte _temp_val = (byte)((ComboBox)curr_ctrl).SelectedIndex;
-                                        if (setObj.SetSettingsValueFromObject(_temp_val, Device_t.enum_ccm_settings_identity.ccm_work_mode, -1, -1) == true)
+                                        if (setObj.SetSettingsValueFromObject(_temp_val, Device_t.enum_ccm_settings_identity.MODE, -1, -1) == true)
                                         {
                                             if (curr_ctrl.Parent != null)
                                             {

@@ -1,4 +1,5 @@
 using CommClassLib.Device;
+using PelleLin.Controls;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;

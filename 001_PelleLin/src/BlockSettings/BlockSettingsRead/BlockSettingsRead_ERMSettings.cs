@@ -44,7 +44,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                 byte _temp_ssc = 0;
                                 // If the current byte cannot be read, the field is skipped, so the
                                 // bits this control does not own are not lost.
-                                if(_settings.TryGetSettingsByte(indent_sfr_en_concetps, ref _temp_ssc) == false)
+                                if(_settings.TryGetSettingsByte(indent_sfr_en_concetps, out _temp_ssc) == false)
                                 {
                                     break;
                                 }

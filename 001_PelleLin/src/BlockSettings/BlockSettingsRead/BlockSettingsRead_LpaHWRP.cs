@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using CommClassLib.Device;
 using CommClassLib.UserControls;
 using PelleLin.Controls;
-using PelleLin.Data_Acquisition_and_Storage.Tables;
 
 
 namespace PelleLin.BlockSettings.BlockSettingsRead

@@ -43,7 +43,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                             IdentityStruct _tmp_idn = (IdentityStruct)curr_ctrl.Tag;
                             switch ((Device_t.enum_one_for_all_settings_identity)_tmp_idn.PoleIdentity)
                             {
-                                case Device_t.enum_one_for_all_settings_identity.profile:
+                                case Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO:
                                     ComboBox _profile_tmp = (ComboBox)curr_ctrl;
                                     byte _profile_verify_tmp = 0;
                                     // The profile box holds either a number or a scenario name; a
@@ -55,10 +55,10 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
 
                                     // The profile is written to every block at once and the field
                                     // is always shown white.
-                                    SetOneForAllParam(Device_t.enum_one_for_all_settings_identity.profile, _profile_verify_tmp);
+                                    SetOneForAllParam(Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, _profile_verify_tmp);
                                     curr_ctrl.BackColor = Color.White;
                                     break;
-                                case Device_t.enum_one_for_all_settings_identity.alarm_sets:
+                                case Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT:
                                     // Param1 of the tag carries the alarm bit mask this control
                                     // controls.
                                     uint ALRM_BITS_TMP = (uint)(Device_t.enumBITS_GlobalAlarmSett)_tmp_idn.Param1;
@@ -114,7 +114,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                         {
                             switch ((Device_t.enum_profile_exe_pa_identity)((IdentityStruct)curr_ctrl.Tag).PoleIdentity)
                             {
-                                case Device_t.enum_profile_exe_pa_identity.set_addr:
+                                case Device_t.enum_profile_exe_pa_identity.BIT_MASK:
                                     {
                                         // A failed parse leaves _addr_price_r at 0, and that 0 is
                                         // still written to all blocks below.
@@ -133,8 +133,8 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                     }
                     // The collected alarm word and address are applied to all blocks only after
                     // every control has been seen.
-                    SetOneForAllParam((Device_t.enum_one_for_all_settings_identity)Device_t.enum_one_for_all_settings_identity.alarm_sets, one_for_all_b);
-                    SetOneForAllParam((Device_t.enum_profile_exe_pa_identity)Device_t.enum_profile_exe_pa_identity.set_addr, _addr_price_r);
+                    SetOneForAllParam((Device_t.enum_one_for_all_settings_identity)Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, one_for_all_b);
+                    SetOneForAllParam((Device_t.enum_profile_exe_pa_identity)Device_t.enum_profile_exe_pa_identity.BIT_MASK, _addr_price_r);
 
 
 

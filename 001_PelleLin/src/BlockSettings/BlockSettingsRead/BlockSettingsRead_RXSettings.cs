@@ -5,13 +5,10 @@ using PelleLin.Controls;
 using CommClassLib.UserControls;
 using CommClassLib.Device;
 using CommClassLib.Utils;
-using ExcelLibrary;
-using ExcelLibrary.SpreadSheet;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
-using CommClassLib.Utils.BitStruct;
 using CommClassLib;
 
 namespace PelleLin.BlockSettings.BlockSettingsRead
@@ -439,12 +436,12 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                                 break;
                                             }
 
-                                        case Device_t.enum_rxtx_hf_settings_identity.TmMode:
+                                        case Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY:
                                             {
                                                 // TmMode is one whole byte addressed with Params
                                                 // -1,-1; all TmMode controls read and rewrite that
                                                 // same byte.
-                                                bool res = curSettings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TmMode, -1, -1), out object val);
+                                                bool res = curSettings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1), out object val);
                                                 // Without a stored byte value nothing is written and
                                                 // the control keeps its colour.
                                                 if (res == false || val is not byte)
@@ -469,7 +466,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                                     // The byte built from the viewer alone is written,
                                                     // so earlier TmMode bits are not kept in this
                                                     // branch.
-                                                    curSettings.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TmMode, -1, -1), val_1);
+                                                    curSettings.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1), val_1);
                                                     break;
                                                 }
 
@@ -519,7 +516,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                                     }
                                                 }
 
-                                                curSettings.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TmMode, -1, -1), value);
+                                                curSettings.SetSettingsValueFromObject(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1), value);
                                                 break;
                                             }
 
@@ -997,20 +994,20 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                 {
                                     switch ((Device_t.t_loop_test_enum)vartype0)
                                     {
-                                        case Device_t.t_loop_test_enum.LoopEnabled:
+                                        case Device_t.t_loop_test_enum.Params:
                                             {
                                                 // Param1 is a bit mask inside the LoopEnabled byte;
                                                 // only those bits follow the check box, e.g. 0x03
                                                 // with mask 0x04 checked gives 0x07.
                                                 byte strLed = (byte)id.Param1;
-                                                var val = curSettings.GetSettingsByte(Device_t.t_loop_test_enum.LoopEnabled, -1, -1);
+                                                var val = curSettings.GetSettingsByte(Device_t.t_loop_test_enum.Params, -1, -1);
                                                 var cb = (CheckBox)cntrl;
                                                 val = (byte)(val & ~strLed | (!cb.Checked ? 0 : strLed));
-                                                curSettings.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.LoopEnabled, -1, -1);
+                                                curSettings.SetSettingsValueFromObject(val, Device_t.t_loop_test_enum.Params, -1, -1);
                                                 break;
                                             }
 
-                                        case Device_t.t_loop_test_enum.LoopAddress:
+                                        case Device_t.t_loop_test_enum.TestCmd:
                                             {
                                                 // The value is truncated to a byte, so the box range
                                                 // must stay within 0..255.
@@ -1025,7 +1022,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                                 break;
                                             }
 
-                                        case Device_t.t_loop_test_enum.LoopPause:
+                                        case Device_t.t_loop_test_enum.PeriodM:
                                             {
                                                 // The value is truncated to a ushort, so the box
                                                 // range must stay within 0..65535.

@@ -35,15 +35,15 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                     {
                         // These types have no operator-editable fields on this screen, so nothing
                         // is read for them.
-                        case t_cbnt_ntwrk_dev_subtype.unknown:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.stateScan_nt:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.relayDriver_nt:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.lpaWorkManager_nt:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                             break;
-                        case t_cbnt_ntwrk_dev_subtype.fpaIndipendentSettings_nt:
+                        case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
                             break;
                         // A fire panel takes only the input scan and self-test fields. It does not
                         // take a profile or common-part fields.
@@ -102,7 +102,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                         Device_t.enum_lpa_work_manager_identity devIdt = (Device_t.enum_lpa_work_manager_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
                         switch (devIdt)
                         {
-                            case Device_t.enum_lpa_work_manager_identity.working_mode:
+                            case Device_t.enum_lpa_work_manager_identity.MODE:
                             case Device_t.enum_lpa_work_manager_identity.alarm_IL_min_thld:
                             case Device_t.enum_lpa_work_manager_identity.trouble_IL_max_thld:
                             case Device_t.enum_lpa_work_manager_identity.trouble_IL_min_thld:
@@ -210,7 +210,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                     {
                         switch ((Device_t.CommonPartSettingsEnum)((IdentityStruct)cntrl.Tag).PoleIdentity)
                         {
-                            case Device_t.CommonPartSettingsEnum.test_id:
+                            case Device_t.CommonPartSettingsEnum.FAULT_SCENARIO:
                                 byte id;
                                 if (byte.TryParse(((TextBox)cntrl).Text, out id)
                                     && _settings.SetSettingsValueFromObject((IdentityStruct)cntrl.Tag, id))
@@ -247,8 +247,8 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                         Device_t.t_input_state_scan_settings_nt_enum devIdt = (Device_t.t_input_state_scan_settings_nt_enum)(((IdentityStruct)cntrl.Tag).PoleIdentity);
                         switch (devIdt)
                         {
-                            case Device_t.t_input_state_scan_settings_nt_enum.debounce_time_array:
-                            case Device_t.t_input_state_scan_settings_nt_enum.bypassed_inputs_array:
+                            case Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD:
+                            case Device_t.t_input_state_scan_settings_nt_enum.DISA_PERIOD:
                                 ushort[] ushort_array1 = ((ArrayViewer)cntrl).GetUShortArrToView();
                                 if (_settings.SetSettingsValueFromObject((IdentityStruct)cntrl.Tag, ushort_array1))
                                 {
@@ -283,8 +283,8 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                         Device_t.enum_fpa_identity devIdt = (Device_t.enum_fpa_identity)(((IdentityStruct)cntrl.Tag).PoleIdentity);
                         switch (devIdt)
                         {
-                            case Device_t.enum_fpa_identity.il_pfa_control_regim:
-                            case Device_t.enum_fpa_identity.state_pfa_control_regim: // combobox
+                            case Device_t.enum_fpa_identity.FPA_INDI_SCENARIO:
+                            case Device_t.enum_fpa_identity.CMDS_CS_INDI_ROUTE: // combobox
                                 if (_settings.SetStringToEnum((IdentityStruct)cntrl.Tag, ((ComboBox)cntrl).Text))
                                 {
                                     if (cntrl.Parent != null)
@@ -314,9 +314,9 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                         Device_t.enum_eth_comm_identity devIdt = (Device_t.enum_eth_comm_identity)(((IdentityStruct)cntrl.Tag).PoleIdentity);
                         switch (devIdt)
                         {
-                            case Device_t.enum_eth_comm_identity.current_plc_ipv4_addr:
-                            case Device_t.enum_eth_comm_identity.ipv4_addr_1st_repeater:
-                            case Device_t.enum_eth_comm_identity.ipv4_addr_2nd_repeater:
+                            case Device_t.enum_eth_comm_identity.IP:
+                            case Device_t.enum_eth_comm_identity.GW:
+                            case Device_t.enum_eth_comm_identity.MASK:
                                 IPAddress ip_array1;
                                 // This uses Text on the base Control, so any control type works
                                 // here. IPv6 text also parses, and then the settings object
@@ -353,7 +353,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                 {
                     cntrl = _settingsHolder.GetCntrl(hold_pos);
                     if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.t_input_for_selftest_settings_nt_enum 
-                        && (Device_t.t_input_for_selftest_settings_nt_enum)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.t_input_for_selftest_settings_nt_enum.array_index)
+                        && (Device_t.t_input_for_selftest_settings_nt_enum)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.t_input_for_selftest_settings_nt_enum.SLFTST_PERIOD)
                     {
                         ushort ushort_array1;
                         bool rslt = false;
@@ -519,7 +519,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                     {
                         switch ((Device_t.enum_common_settings_identity)cntrl.Tag)
                         {
-                            case Device_t.enum_common_settings_identity.cmds_process_scenario:
+                            case Device_t.enum_common_settings_identity.CMDS_PROCESS_SCENARIO:
                                 byte.TryParse(((TextBox)(cntrl)).Text, out settings.cmds_process_scenario);
                                 break;
                             case Device_t.enum_common_settings_identity.alarm_IL_min_thld:

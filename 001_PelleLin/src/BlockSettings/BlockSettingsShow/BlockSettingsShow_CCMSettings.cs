@@ -9,7 +9,6 @@ using CommClassLib.Device;
 using CommClassLib.Utils;
 using CommClassLib.RequestManager;
 using CommClassLib.UserControls;
-using CommClassLib.Device.CommonUST;
 
 namespace PelleLin.BlockSettings.BlockSettingsShow
 {
@@ -57,8 +56,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                 // Fields are built only when offline or once the session has reached reading.
                 // Otherwise nothing is added, not even the "not received" line.
-                if (RequestManager_t.Instance.Connection == t_ConnectionStat.OFF ||
-                    device.session_info.State >= SessionInfo.SessionState.READING)
+                if (RequestManager_t.Instance.Connection == t_ConnectionStat.No ||
+                    device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_READONLY)
                 {
                     Device_t.HardwareVersion dev_hw_ver = null;
                     // A missing hardware entry leaves dev_hw_ver null, and the defaults for relay
@@ -111,7 +110,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             // Each element is read as a byte, and any other boxed type fails the
                             // cast. Unknown codes are shown as Unused.
                             Device_t.CCMAlarmRelay? temp_alarm_ = Device_t.CCMAlarmRelayEx.Parse((byte)arry.GetValue(i));
-                            if (temp_alarm_ == null) { temp_alarm_ = Device_t.CCMAlarmRelay.Unused; }
+                            if (temp_alarm_ == null) { temp_alarm_ = Device_t.CCMAlarmRelay.NotAssigned; }
                             string alarm_str = Device_t.CCMAlarmRelayEx.ToString(temp_alarm_.Value);
                             lbl = new Label { Text = ("Реле сигнализации №" + (i + 1).ToString()) };
                             cb = new ComboBox();
@@ -135,7 +134,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     #region Архитектура ШЭТ УПАСК
 
-                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEV_BTN_E, -1, -1);
+                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT, -1, -1);
                     // The ФПА button field also decides whether the architecture selector appears.
                     // Without it, cb_profiles is never added to the screen and never gets a Tag.
                     bool ccm_architec_ex_flag = settings_collection.GetSettingsField(id, out tmpObj);
@@ -148,7 +147,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         string[] profiles = new string[] { "Архитектура 1", "Архитектура 2", "Пользовательская" };
                         cb_profiles.Items.AddRange(profiles);
-                        cb_profiles.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.PROFILE_LIST, _settingsHolder, -1);
+                        cb_profiles.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.RESERVE, _settingsHolder, -1);
                         // The selection is set before the handler is attached, so this initial
                         // value does not run the lock logic.
                         cb_profiles.SelectedItem = "Пользовательская";
@@ -198,7 +197,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     for (int i = 0; i < ControlNum; i++) // 2 или 3
                     {
-                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E, i, _settingsHolder);
+                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, i, _settingsHolder);
 
                         tmpString = settings_collection.GetStringForEnum(id);
                         lbl = new Label();
@@ -256,7 +255,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         #region Назначение кнопки (ФПА) для MiniATC
 
-                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEV_BTN_E, -1, -1);
+                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT, -1, -1);
                         if (settings_collection.GetSettingsField(id, out tmpObj))
                         {
                             string[] str_pult_button_enums = new string[] { "Кнопка не назначена", "Кнопка \"Работа/вывод приемника(SAC1)" };
@@ -287,7 +286,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                         #region Структура описывающая архитектуру
 
-                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.MINIATC_CNTRL_SETTINGS, -1, -1);
+                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                         if (settings_collection.GetSettingsField(id, out tmpObj))
                         {
                             #region Режим управления по умолчанию на миниАТС
@@ -307,7 +306,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             cb.BackColor = System.Drawing.Color.White;
                             // This is the text ArchyCheck compares with "Местное"/"Дистанционное".
                             archy_Struct.CntrlSettingsVal = (string)cb.SelectedItem;
-                            cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEFNISH_CNTRL, -1, -1);
+                            cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_DEFAULT_CONTROL, -1, -1);
                             _settingsHolder.LineAdd(lbl, cb);
                             #endregion
 
@@ -325,7 +324,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             chbox.Checked = prm_default_stat;
                             archy_Struct.DefCtrlVal = prm_default_stat;
 
-                            chbox.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT, -1, -1);
+                            chbox.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1, -1, -1);
                             _settingsHolder.LineAdd(lbl, chbox);
                             #endregion
 
@@ -360,7 +359,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             cb.SelectedIndex = cntrl_type_index;
                             cb.BackColor = System.Drawing.Color.White;
                             archy_Struct.CntrlSettingsVal = (string)cb.SelectedItem;
-                            cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.ACTL_CNTRL_TYPE, -1, -1);
+                            cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_MANAGE_TYPE_KEY, -1, -1);
                             _settingsHolder.LineAdd(lbl, cb);
                             #endregion
                         }
@@ -371,7 +370,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     byte control_keys_mask_num = 0x00;
 
-                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.ARM_CNTRL_KEY_NUM, -1, -1);
+                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX, -1, -1);
                     if (settings_collection.GetSettingsField(id, out tmpObj))
                     {
                         byte cntrlkeynum = (byte)tmpObj;
@@ -407,8 +406,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 if (cntrl.Tag != null && cntrl.Tag is IdentityStruct)
                                 {
                                     Device_t.enum_ccm_settings_identity PoleIdentity = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                                    if (PoleIdentity == Device_t.enum_ccm_settings_identity.CNTRL_MASK ||
-                                            PoleIdentity == Device_t.enum_ccm_settings_identity.CTRL_KEY_E)
+                                    if (PoleIdentity == Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK ||
+                                            PoleIdentity == Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT)
                                     {
                                         // The whole line, including its label, is hidden or shown.
                                         cntrl.Parent.Visible = (cb.SelectedIndex != 0);
@@ -417,14 +416,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 i++;
                             }
                         });
-                        cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.ARM_CNTRL_KEY_NUM, -1, -1);
+                        cb.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX, -1, -1);
                         _settingsHolder.LineAdd(lbl, cb);
                     }
                     #endregion
 
                     #region Маска управления
 
-                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CNTRL_MASK, -1, -1);
+                    id = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK, -1, -1);
 
                     if (settings_collection.GetSettingsField(id, out tmpObj))
                     {
@@ -443,7 +442,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lbl = new Label();
                         lbl.Text = "Маска управления";
                         ArrayTwoPosViewer stbo_ci = new ArrayTwoPosViewer(1, "№",
-                        TwoPosCntrl.TPC_String_Location.LEFT, 4, ArrayViewerAbstract.location_types.SIDE, ArrayViewerAbstract.ArrayViewerViewType.ARRAY, ArrayViewerAbstract.ArrayViewerEditType.RO,
+                        TwoPosCntrl.TPC_String_Location.LEFT, 4, ArrayViewerAbstract.location_types.horizontal_numeration, ArrayViewerAbstract.ArrayViewerViewType.CanHide, ArrayViewerAbstract.ArrayViewerEditType.ReadOnly,
                         new string[] { "Вкл", "Откл" }, 35);
                         stbo_ci.Array_to_view = arry_s_bo;
                         stbo_ci.Tag = id;
@@ -458,12 +457,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     Control cntrl_empty = new Control();
                     // This empty control carries a CTRL_KEY_E tag so that the heading line is
                     // hidden together with the key rows.
-                    cntrl_empty.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.CTRL_KEY_E, -1, -1);
+                    cntrl_empty.Tag = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, -1, -1);
                     _settingsHolder.LineAdd(lbl, cntrl_empty).Visible = (control_keys_mask_num != 0);
 
                     for (int i = 0; i < 8; i++) // 8 ключей управления
                     {
-                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CTRL_KEY_E, i, _settingsHolder);
+                        id = new IdentityStruct(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, i, _settingsHolder);
 
                         tmpString = settings_collection.GetStringForEnum(id);
                         lbl = new Label();
@@ -545,7 +544,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // Проверяем наличие назначения ключа в параметрах
                     Control cntrl = _settingsHolder.GetCntrl(i);
                     if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity &&
-                        (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E)
+                        (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT)
                     {
                         if (String.Compare((String)((ComboBox)cntrl).SelectedItem, "Работа/вывод приемника (SAC1)") == 0)
                         {
@@ -565,13 +564,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity)
                         {
                             Device_t.enum_ccm_settings_identity en_Val = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                            if (en_Val == Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT)
+                            if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1)
                             {
                                 CheckBox chbox = (CheckBox)cntrl;
                                 chbox.Checked = false;
                                 chbox.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEV_BTN_E)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT)
                             {
                                 ComboBox cb_pl_bt = (ComboBox)cntrl;
                                 cb_pl_bt.SelectedIndex = cb_pl_bt.Items.IndexOf("Кнопка не назначена");
@@ -584,11 +583,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity)
                         {
                             Device_t.enum_ccm_settings_identity en_Val = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                            if (en_Val == Device_t.enum_ccm_settings_identity.DEV_BTN_E)
+                            if (en_Val == Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT)
                             {
                                 ((ComboBox)cntrl).Enabled = true;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1)
                             {
                                 ((CheckBox)cntrl).Enabled = true;
                             }
@@ -654,7 +653,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 {
                     Control cntrl = _settingsHolder.GetCntrl(i);
                     if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity &&
-                        (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E)
+                        (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity == Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT)
                     {
                         if (String.Compare((String)((ComboBox)cntrl).SelectedItem, "Работа/вывод приемника (SAC1)") == 0)
                         {
@@ -674,19 +673,19 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity)
                         {
                             Device_t.enum_ccm_settings_identity en_Val = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                            if (en_Val == Device_t.enum_ccm_settings_identity.DEFNISH_CNTRL)
+                            if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_DEFAULT_CONTROL)
                             {
                                 ComboBox cb_cntrl_method = (ComboBox)cntrl;
                                 cb_cntrl_method.SelectedIndex = cb_cntrl_method.Items.IndexOf("Местное");
                                 cb_cntrl_method.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1)
                             {
                                 CheckBox chbox = (CheckBox)cntrl;
                                 chbox.Checked = false;
                                 chbox.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT)
                             {
                                 ComboBox cb_cntr_key_cb = (ComboBox)cntrl;
 
@@ -702,7 +701,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 }
                                 cb_cntr_key_cb.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEV_BTN_E)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT)
                             {
                                 ComboBox cb_pl_bt = (ComboBox)cntrl;
                                 cb_pl_bt.SelectedIndex = cb_pl_bt.Items.IndexOf("Кнопка не назначена");
@@ -716,19 +715,19 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_ccm_settings_identity)
                         {
                             Device_t.enum_ccm_settings_identity en_Val = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                            if (en_Val == Device_t.enum_ccm_settings_identity.DEFNISH_CNTRL)
+                            if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_DEFAULT_CONTROL)
                             {
                                 ComboBox cb_cntrl_method = (ComboBox)cntrl;
                                 cb_cntrl_method.SelectedIndex = cb_cntrl_method.Items.IndexOf("Дистанционное");
                                 cb_cntrl_method.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1)
                             {
                                 CheckBox chbox = (CheckBox)cntrl;
                                 chbox.Checked = false;
                                 chbox.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT)
                             {
                                 ComboBox cb_cntr_key_cb = (ComboBox)cntrl;
 
@@ -742,7 +741,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 }
                                 cb_cntr_key_cb.Enabled = false;
                             }
-                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEV_BTN_E)
+                            else if (en_Val == Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT)
                             {
                                 ComboBox cb_pl_bt = (ComboBox)cntrl;
                                 cb_pl_bt.SelectedIndex = cb_pl_bt.Items.IndexOf("Кнопка \"Работа/вывод приемника(SAC1)");
@@ -758,16 +757,16 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             Device_t.enum_ccm_settings_identity en_Val = (Device_t.enum_ccm_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
                             switch (en_Val)
                             {
-                                case Device_t.enum_ccm_settings_identity.DEFNISH_CNTRL:
+                                case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_DEFAULT_CONTROL:
                                     ((ComboBox)cntrl).Enabled = true;
                                     break;
-                                case Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT:
+                                case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1:
                                     ((CheckBox)cntrl).Enabled = !sbo;
                                     break;
-                                case Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E:
+                                case Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT:
                                     ((ComboBox)cntrl).Enabled = true;
                                     break;
-                                case Device_t.enum_ccm_settings_identity.DEV_BTN_E:
+                                case Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT:
                                     ((ComboBox)cntrl).Enabled = !sbo;
                                     break;
                             }
@@ -815,9 +814,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_profile_exe_pa_identity)
                     {
                         Device_t.enum_profile_exe_pa_identity en_Val = (Device_t.enum_profile_exe_pa_identity)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                        if (en_Val == Device_t.enum_profile_exe_pa_identity.PROFILE_EXE_PA_ID)
+                        if (en_Val == Device_t.enum_profile_exe_pa_identity.DESC)
                         {
-                            _settings.GetSettingsValueToString((IdentityStruct)cntrl.Tag, ref tmpStringValue);
+                            _settings.GetSettingsValueToString((IdentityStruct)cntrl.Tag, out tmpStringValue);
                             ((TextBox)cntrl).Text = tmpStringValue;
                             cntrl.BackColor = System.Drawing.Color.White;
                         }
@@ -825,7 +824,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     else if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.CommonPartSettingsEnum)
                     {
                         Device_t.CommonPartSettingsEnum en_Val = (Device_t.CommonPartSettingsEnum)((IdentityStruct)cntrl.Tag).PoleIdentity;
-                        if (en_Val == Device_t.CommonPartSettingsEnum.PATTERN_ID)
+                        if (en_Val == Device_t.CommonPartSettingsEnum.DEV_VERSION)
                         {
                             IdentityStruct _idLocal = (IdentityStruct)cntrl.Tag;
                             object ob;
@@ -847,13 +846,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         {
                             // The combined control word has no control of its own, and its parts
                             // are refreshed through the cases below.
-                            case Device_t.enum_ccm_settings_identity.MINIATC_CNTRL_SETTINGS:
+                            case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS:
                                 {
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.DEFNISH_CNTRL:
+                            case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_DEFAULT_CONTROL:
                                 {
-                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.MINIATC_CNTRL_SETTINGS, -1, -1);
+                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                                     object ob;
                                     if (_settings.GetSettingsField(tmp_id, out ob))
                                     {
@@ -866,9 +865,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.PRM_ON_DEFAULT:
+                            case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_SAC1:
                                 {
-                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.MINIATC_CNTRL_SETTINGS, -1, -1);
+                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                                     object ob;
                                     if (_settings.GetSettingsField(tmp_id, out ob))
                                     {
@@ -880,9 +879,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.ACTL_CNTRL_TYPE:
+                            case Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS_MANAGE_TYPE_KEY:
                                 {
-                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.MINIATC_CNTRL_SETTINGS, -1, -1);
+                                    IdentityStruct tmp_id = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);
                                     object ob;
                                     if (_settings.GetSettingsField(tmp_id, out ob))
                                     {
@@ -893,7 +892,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.EXTERNAL_KEY_E:
+                            case Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT:
                                 {
                                     IdentityStruct tag = ((IdentityStruct)cntrl.Tag);
                                     string tmpString;
@@ -940,7 +939,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.DEV_BTN_E:
+                            case Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT:
                                 {
                                     IdentityStruct tag = ((IdentityStruct)cntrl.Tag);
                                     string tmpString;
@@ -962,7 +961,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
-                            case Device_t.enum_ccm_settings_identity.SETTINGS_ID:
+                            case Device_t.enum_ccm_settings_identity.DEV_VERSION:
                                 {
                                     IdentityStruct id = (IdentityStruct)cntrl.Tag;
                                     object tmpObj;
@@ -987,7 +986,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         IdentityStruct cntrl_id = (IdentityStruct)cntrl.Tag;
                         if (cntrl_id.PoleIdentity is Device_t.enum_ccm_settings_identity &&
-                            (Device_t.enum_ccm_settings_identity)cntrl_id.PoleIdentity == Device_t.enum_ccm_settings_identity.PROFILE_LIST)
+                            (Device_t.enum_ccm_settings_identity)cntrl_id.PoleIdentity == Device_t.enum_ccm_settings_identity.RESERVE)
                         {
                             ComboBox cb = (ComboBox)cntrl;
                             // If the result is not in the list, IndexOf gives -1 and the selection

@@ -26,7 +26,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             {//Расширенное меню
 
                 {//Таймаут фиксации ключей
-                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.KEY_BOUNCE_TIME, -1, -1);
+                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.KEY_ANTIBOUNCE, -1, -1);
                     object val;
                     if (_settings.GetSettingsField(poleIdent, out val) && val is Array)
                     {//Генерация номера, если значение параметра корректное
@@ -34,10 +34,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         plbl.Text = "Задержка фиксации ключей, мс";
                         ArrayViewer av = new ArrayViewer("",
                                             LbTx.location_type.Left,
-                                            ArrayViewerAbstract.location_types.Down,
+                                            ArrayViewerAbstract.location_types.vertical_numeration,
                                             10, 1,
-                                            ArrayViewerAbstract.ArrayViewerViewType.Hex,
-                                            ArrayViewerAbstract.ArrayViewerEditType.Hex);
+                                            ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                            ArrayViewerAbstract.ArrayViewerEditType.EditEnable);
                         plbl.ForeColor = Color.Gray;
                         // The stored array is copied element by element into an int array because
                         // the viewer takes int[]; Array.Copy widens the element type and throws if
@@ -54,7 +54,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     }
                 }
                 {//Таймаут блокировки ключей
-                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.KEY_BLOCK_TIME, -1, -1);
+                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.KEY_LOCK_PERIOD, -1, -1);
                     object val;
                     if (_settings.GetSettingsField(poleIdent, out val) && val is Array)
                     {//Генерация номера, если значение параметра корректное
@@ -62,10 +62,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         plbl.Text = "Период блокировки ключей, мс";
                         ArrayViewer av = new ArrayViewer("",
                                             LbTx.location_type.Left,
-                                            ArrayViewerAbstract.location_types.Down,
+                                            ArrayViewerAbstract.location_types.vertical_numeration,
                                             10, 1,
-                                            ArrayViewerAbstract.ArrayViewerViewType.Hex,
-                                            ArrayViewerAbstract.ArrayViewerEditType.Hex);
+                                            ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                            ArrayViewerAbstract.ArrayViewerEditType.EditEnable);
                         plbl.ForeColor = Color.Gray;
                         int[] s_val = new int[((Array)val).Length];
                         Array.Copy((Array)val, s_val, ((Array)val).Length);
@@ -77,7 +77,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     }
                 }
                 {//Таймаут фиксации входов
-                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.INPUT_BOUNCE_TIME, -1, -1);
+                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.UPASK_INPUT_ANTIBOUNCE, -1, -1);
                     object val;
                     if (_settings.GetSettingsField(poleIdent, out val) && val is Array)
                     {//Генерация номера, если значение параметра корректное
@@ -85,10 +85,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         plbl.Text = "Задержка фиксации входов, мс";
                         ArrayViewer av = new ArrayViewer("",
                                             LbTx.location_type.Left,
-                                            ArrayViewerAbstract.location_types.Down,
+                                            ArrayViewerAbstract.location_types.vertical_numeration,
                                             10, 1,
-                                            ArrayViewerAbstract.ArrayViewerViewType.Hex,
-                                            ArrayViewerAbstract.ArrayViewerEditType.Hex);
+                                            ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                            ArrayViewerAbstract.ArrayViewerEditType.EditEnable);
                         plbl.ForeColor = Color.Gray;
                         int[] s_val = new int[((Array)val).Length];
                         Array.Copy((Array)val, s_val, ((Array)val).Length);
@@ -98,7 +98,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     }
                 }
                 {//Таймаут блокировки входов
-                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.INPUT_BLOCK_TIME, -1, -1);
+                    poleIdent = new IdentityStruct(Device_t.enum_mm_settings_identity.UPASK_INPUT_LOCK_PERIOD, -1, -1);
                     object val;
                     if (_settings.GetSettingsField(poleIdent, out val) && val is Array)
                     {//Генерация номера, если значение параметра корректное
@@ -106,10 +106,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         plbl.Text = "Период блокировки входов, мс";
                         ArrayViewer av = new ArrayViewer("",
                                             LbTx.location_type.Left,
-                                            ArrayViewerAbstract.location_types.Down,
+                                            ArrayViewerAbstract.location_types.vertical_numeration,
                                             10, 1,
-                                            ArrayViewerAbstract.ArrayViewerViewType.Hex,
-                                            ArrayViewerAbstract.ArrayViewerEditType.Hex);
+                                            ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                            ArrayViewerAbstract.ArrayViewerEditType.EditEnable);
                         plbl.ForeColor = Color.Gray;
                         int[] s_val = new int[((Array)val).Length];
                         Array.Copy((Array)val, s_val, ((Array)val).Length);
@@ -143,7 +143,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         object val;
                         switch (id)
                         {
-                            case Device_t.enum_mm_settings_identity.PATTERN: //цвет мнемосхемы
+                            case Device_t.enum_mm_settings_identity.PROFILE_EXE_PA: //цвет мнемосхемы
                                 {
                                     // The pattern is stored as ushort but shown as a byte, so only
                                     // the low 8 bits appear; e.g. 0x0105 is shown as 5.
@@ -180,10 +180,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 }
                             // All four timing arrays share one refresh path, since each control's
                             // own Tag selects which field is read.
-                            case Device_t.enum_mm_settings_identity.KEY_BOUNCE_TIME: //таймаут фиксации ключей
-                            case Device_t.enum_mm_settings_identity.KEY_BLOCK_TIME: //таймаут блокировки
-                            case Device_t.enum_mm_settings_identity.INPUT_BOUNCE_TIME: //таймаут фиксации входов
-                            case Device_t.enum_mm_settings_identity.INPUT_BLOCK_TIME: //таймаут блокировки
+                            case Device_t.enum_mm_settings_identity.KEY_ANTIBOUNCE: //таймаут фиксации ключей
+                            case Device_t.enum_mm_settings_identity.KEY_LOCK_PERIOD: //таймаут блокировки
+                            case Device_t.enum_mm_settings_identity.UPASK_INPUT_ANTIBOUNCE: //таймаут фиксации входов
+                            case Device_t.enum_mm_settings_identity.UPASK_INPUT_LOCK_PERIOD: //таймаут блокировки
                                 {
                                     IdentityStruct poleIdent = (IdentityStruct)cntrl.Tag;
                                     // If the field is missing or not an array the viewer keeps its

@@ -41,7 +41,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 			}
 			if(  currSett  != null )
 			{
-				IdentityStruct identity = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._CmdsProcessScenario);
+				IdentityStruct identity = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1);
 				object val;
 				if( currSett.GetSettingsField(identity, out val) == true)
 				{
@@ -99,14 +99,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 				}
 
 
-				identity = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType);
+				identity = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
 				if (currSett.GetSettingsField(identity, out val) == true )
 				{
 					uint v = (uint) val;
 					// The difference check compares the whole uint, not single bits, so a
 					// difference in any one bit highlights all ten combo boxes of this group
 					// together.
-					var otherValues = IsReallyOneForAllParam( new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType) );
+					var otherValues = IsReallyOneForAllParam( new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1) );
 
 					//группа настроек ВУ
 					{
@@ -124,7 +124,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						ComboBox cb = new ComboBox();
 						cb.MouseWheel += ( sender, e) => { ( (HandledMouseEventArgs)e ).Handled = true; };
 						cb.Items.AddRange( new string[]{ "Ручной", "Автоматический"} );
-						Device_t.enumBITS_GlobalAlarmSett t = Device_t.enumBITS_GlobalAlarmSett._DVStatusAutomaticReset;
+						Device_t.enumBITS_GlobalAlarmSett t = Device_t.enumBITS_GlobalAlarmSett.ALL_DEV_FAULTS_WITHOUT_CHECK_BACK_BIT;
 						// Index 1 means the bit for t is set in v and index 0 means it is clear,
 						// so the item order of every combo box in this group must stay "off value,
 						// on value".
@@ -133,7 +133,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb.Padding = new Padding(5,0,0,0);
 						// The bit is stored in Param1 of the tag so that UpdateAllOneForAllValues
 						// can find which bit of the shared uint this control shows.
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						ToolTip tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -153,11 +153,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Ручной", "Автоматический" });
-						t = Device_t.enumBITS_GlobalAlarmSett._WarningStatusAutomaticReset;
+						t = Device_t.enumBITS_GlobalAlarmSett.ALL_WARNINGS_WITHOUT_CHECK_BACK_BIT;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -177,11 +177,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Ручной", "Автоматический" });
-						t = Device_t.enumBITS_GlobalAlarmSett._DVChannelsErrAutomaticReset;
+						t = Device_t.enumBITS_GlobalAlarmSett.ALL_CH_FAULTS_WITHOUT_CHCK_BCK_BIT;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -202,11 +202,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
-						t = Device_t.enumBITS_GlobalAlarmSett._MIROutAlarmAssertion;
+						t = Device_t.enumBITS_GlobalAlarmSett.ERM_UNITED_FAULT_IS_WARNING;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -227,11 +227,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
-						t = Device_t.enumBITS_GlobalAlarmSett._OUTOutAlarmAssertion;
+						t = Device_t.enumBITS_GlobalAlarmSett.OUTPUTS_UNITED_FAULT_IS_WARNING;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -252,11 +252,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
-						t = Device_t.enumBITS_GlobalAlarmSett._INInAlarmAssertion;
+						t = Device_t.enumBITS_GlobalAlarmSett.INPUTS_UNITED_SELFCHECK_FAULT_IS_WARNING;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -277,11 +277,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
-						t = Device_t.enumBITS_GlobalAlarmSett._LowRS485ResistAssertion;
+						t = Device_t.enumBITS_GlobalAlarmSett.INPUTS_UNITED_LEAKAGE_FAULT_IS_WARNING;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -302,11 +302,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Неисправность", "Предупреждение" });
-						t = Device_t.enumBITS_GlobalAlarmSett._ShortINCableAsserion;
+						t = Device_t.enumBITS_GlobalAlarmSett.INPUTS_UNITED_SHORT_CIRCUIT_FAULT_IS_WARNING;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -327,11 +327,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Ручной", "Автоматический" });
-						t = Device_t.enumBITS_GlobalAlarmSett._RCVBlockReset;
+						t = Device_t.enumBITS_GlobalAlarmSett.RX_LOCKING_WITHOUT_CHECK_BACK_BIT;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -352,11 +352,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Ручной", "Автоматический" });
-						t = Device_t.enumBITS_GlobalAlarmSett._TRMBlockReset;
+						t = Device_t.enumBITS_GlobalAlarmSett.TX_LOCKING_WITHOUT_CHECK_BACK_BIT;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -377,11 +377,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						cb = new ComboBox();
 						cb.MouseWheel += (sender, e) => { ((HandledMouseEventArgs)e).Handled = true; };
 						cb.Items.AddRange(new string[] { "Выключено", "Включено" });
-						t = Device_t.enumBITS_GlobalAlarmSett._AlarmDelayIn5s;
+						t = Device_t.enumBITS_GlobalAlarmSett.ADD_FIVE_SECONDS_GAP_BIT;
 						cb.SelectedIndex = ((v & (uint)t) != 0) ? 1 : 0;
 						cb.Width = 23;
 						cb.Padding = new Padding(5,0,0,0);
-						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity._AlarmsResetType, t, null);
+						cb.Tag = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, t, null);
 						_settingsHolder.LineAdd(lb, cb);
 						tp = new ToolTip();
 						tp.SetToolTip( cb, "Это поле является общим для всех блоков" );
@@ -400,7 +400,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
 				}
 				//Profile_EXE_PA
-				identity = new IdentityStruct(Device_t.enum_profile_exe_pa_identity._ProfileExePa);
+				identity = new IdentityStruct(Device_t.enum_profile_exe_pa_identity.DESC, -1, -1);
 				// The `is byte` check makes the text box appear only when the field has the
 				// expected type, so the direct cast below cannot fail.
 				if (currSett.GetSettingsField(identity, out val) == true && val is byte)
@@ -422,7 +422,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 					var otherValues = IsReallyOneForAllParam( identity );
 					// The highlight depends only on this result, which is computed for the same
 					// field as the line above.
-					var otherValues1 = IsReallyOneForAllParam( new IdentityStruct(Device_t.enum_profile_exe_pa_identity._ProfileExePa));
+					var otherValues1 = IsReallyOneForAllParam( new IdentityStruct(Device_t.enum_profile_exe_pa_identity.DESC, -1, -1));
 					if( otherValues1.Count > 0)
 					{
 						tb.BackColor = System.Drawing.Color.Tomato;
@@ -472,7 +472,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 							Device_t.enum_one_for_all_settings_identity t = (Device_t.enum_one_for_all_settings_identity)identity.PoleIdentity;
 							switch (t)
 							{
-								case Device_t.enum_one_for_all_settings_identity._CmdsProcessScenario:
+								case Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO:
 									{
 										object val;
 										if (bs.GetSettingsField(identity, out val) == true)
@@ -503,14 +503,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 										cntrl.BackColor = System.Drawing.Color.White;
 									}
 									break;
-								case Device_t.enum_one_for_all_settings_identity._AlarmsResetType:
+								case Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT:
 									{
 										// Param1 holds the enumBITS_GlobalAlarmSett bit set when
 										// the control was built. The field is re-read through a
 										// tag without Param1 so that the whole uint is fetched.
 										uint pIndetity = (uint)(Device_t.enumBITS_GlobalAlarmSett)identity.Param1;
 										object val;
-										IdentityStruct identity1 = new IdentityStruct(identity.PoleIdentity);
+										IdentityStruct identity1 = new IdentityStruct(identity.PoleIdentity, -1, -1);
 										bool b = bs.GetSettingsField(identity1, out val);
 										// val is unboxed before b is checked, so a failed read
 										// whose out value is null throws NullReferenceException
@@ -547,7 +547,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 							}
 							// A _CmdsProcessScenario control that stops differing has already been
 							// set to White above, so it loses its highlight.
-							if (IsReallyOneForAllParam(new IdentityStruct((Device_t.enum_one_for_all_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity)).Count > 0)
+							if (IsReallyOneForAllParam(new IdentityStruct((Device_t.enum_one_for_all_settings_identity)((IdentityStruct)cntrl.Tag).PoleIdentity, -1, -1)).Count > 0)
 							{
 								cntrl.BackColor = System.Drawing.Color.Tomato;
 								flgEq = true;
@@ -558,10 +558,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 						if (cntrl.Tag is IdentityStruct && ((IdentityStruct)cntrl.Tag).PoleIdentity is Device_t.enum_profile_exe_pa_identity)
 						{
 							IdentityStruct identity = (IdentityStruct)cntrl.Tag;
-							if ( (Device_t.enum_profile_exe_pa_identity)identity.PoleIdentity == Device_t.enum_profile_exe_pa_identity._ProfileExePa)
+							if ( (Device_t.enum_profile_exe_pa_identity)identity.PoleIdentity == Device_t.enum_profile_exe_pa_identity.DESC)
 							{
 								object val;
-								IdentityStruct identity1 = new IdentityStruct(identity.PoleIdentity);
+								IdentityStruct identity1 = new IdentityStruct(identity.PoleIdentity, -1, -1);
 								bool b = bs.GetSettingsField(identity1, out val);
 								TextBox tb = (TextBox)cntrl;
 								if (b == true)
@@ -569,7 +569,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 									tb.Text = ((byte)val).ToString();
 								}
 							}
-							if ( IsReallyOneForAllParam(new IdentityStruct( (Device_t.enum_profile_exe_pa_identity)((IdentityStruct)cntrl.Tag).PoleIdentity)).Count > 0)
+							if ( IsReallyOneForAllParam(new IdentityStruct((Device_t.enum_profile_exe_pa_identity)((IdentityStruct)cntrl.Tag).PoleIdentity, -1, -1)).Count > 0)
 							{
 								cntrl.BackColor = System.Drawing.Color.Tomato;
 								flgEq = true;

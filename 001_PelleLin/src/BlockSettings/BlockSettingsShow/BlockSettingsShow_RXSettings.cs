@@ -10,7 +10,6 @@ using System.ComponentModel;
 using PelleLin.BlockSettings.BlockSettingsRead;
 using CommClassLib.Utils;
 using CommClassLib.UserControls;
-using CommClassLib.Common;
 using static CommClassLib.Device.Device_t;
 using PelleLin.Controls;
 using System.Configuration;
@@ -55,7 +54,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
 
             t_cbnt_ntwrk_dev_subtype dev_subtype = Device_t.GetDeviceSubTypeFromDevAdd(dev_addr);
-            if (dev_subtype == t_cbnt_ntwrk_dev_subtype.BLOCK_RX_HF)
+            if (dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
             {
                 if (dev_settings.ContainsKey(dev_addr))
                 {
@@ -63,7 +62,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     IdentityStruct identity;
                     object setting_value;
                     bool b;
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CHN_MODE);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1);
                     b = _settings.GetSettingsField(identity, out setting_value);
                     string channelType = _settings.GetStringForEnum(identity);
                     ComboBox cbChannelType = null;
@@ -107,13 +106,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         _settingsHolder.LineAdd(lb, cb);
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
                     // The combined plan is shown only when the block has BLK_SETTINGS_F_PLAN. The
                     // text and the Tag come from BLK_SETTINGS_F_PLAN_RESULT, and no change handler
                     // is attached.
                     if (_settings.GetSettingsField(identity, out setting_value))
                     {
-                        identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RESULT);
+                        identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM_DISP, -1, -1);
                         string sFPlan = _settings.GetStringForEnum(identity);
                         Label lb = new Label();
                         lb.Text = "Функциональный план";
@@ -157,7 +156,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // cbPlanRx and cbPlanTx stay null when the block lacks the separate plans. The
                     // loop-test visibility code accepts null.
                     ComboBox cbPlanRx = null;
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1);
                     bool isFPlanRxExists = _settings.GetSettingsField(identity, out setting_value);
                     string sFPlan_RX = _settings.GetStringForEnum(identity);
                     if (isFPlanRxExists)
@@ -210,7 +209,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     }
 
                     ComboBox cbPlanTx = null;
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1);
                     bool isFPlanTxExists = _settings.GetSettingsField(identity, out setting_value);
                     string sFPlan_TX = _settings.GetStringForEnum(identity);
                     if (isFPlanTxExists)
@@ -262,7 +261,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_FREQ_POW_INT_RX);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is uint)
                     {
                         if (channelType == "ПРМ" || channelType == "ПРД/ПРМ")
@@ -283,7 +282,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_FREQ_POW_INT_TX);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is uint)
                     {
                         if (channelType == "ПРД" || channelType == "ПРД/ПРМ")
@@ -301,15 +300,15 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_TX_PRIORITY);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_TX_PRIO, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
                     {
                         if (channelType == "ПРД" || channelType == "ПРД/ПРМ")
                         {
                             Label lb = new Label();
                             lb.Text = "Приоритет команды ПРД";
-                            ArrayNudViewer v = new ArrayNudViewer(1, 1, 64, ArrayViewerAbstract.ArrayViewerViewType.ORD,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL, 4, ArrayViewerAbstract.location_types.HORIZONTAL_PANEL);
+                            ArrayNudViewer v = new ArrayNudViewer(1, 1, 64, ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable, 4, ArrayViewerAbstract.location_types.horizontal_numeration);
                             decimal[] array_values = new decimal[((Array)setting_value).Length];
                             for (int i = 0; i < ((Array)setting_value).Length; i++)
                             {
@@ -323,12 +322,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE_COM_DURATION__TXCMD_BLOCK);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
                     {
                         if (channelType == "ПРД" || channelType == "ПРД/ПРМ")
                         {
-                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_TX_COM_DURATION);
+                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_DURATION, -1, -1);
                             byte[] array_values = new byte[((Array)setting_value).Length];
                             for (int i = 0; i < ((Array)setting_value).Length; i++)
                             {
@@ -337,9 +336,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             }
                             Label lb = new Label();
                             lb.Text = "Длительность команды ПРД (мс)";
-                            ArrayCbViewer v = new ArrayCbViewer(Device_t.COM_DRTN_STR, 1, ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
-                                4, ArrayViewerAbstract.location_types.HORIZONTAL_PANEL);
+                            ArrayCbViewer v = new ArrayCbViewer(Device_t.COM_DRTN_STR, 1, ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
+                                4, ArrayViewerAbstract.location_types.horizontal_numeration);
                             v.Array_to_view = array_values;
                             v.Tag = identity;
                             _settingsHolder.LineAdd(lb, v);
@@ -347,7 +346,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             // The same source array feeds three viewers, each with its own
                             // identity. The packed byte holds 0x20 for a long command and 0x10 for
                             // type Б.
-                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX);
+                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_LONG, -1, -1);
                             bool[] array_values_2 = new bool[((Array)setting_value).Length];
                             for (int i = 0; i < ((Array)setting_value).Length; i++)
                             {
@@ -360,16 +359,16 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 "№",
                                 TwoPosCntrl.TPC_String_Location.RIGHT_SIDE,
                                 4,
-                                ArrayViewerAbstract.location_types.HORIZONTAL_PANEL,
-                                ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
+                                ArrayViewerAbstract.location_types.horizontal_numeration,
+                                ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
                                 new string[] { "Вкл", "Откл" },
                                 35);
                             atpv.Array_to_view = array_values_2;
                             atpv.Tag = identity;
                             _settingsHolder.LineAdd(lb, atpv);
                             
-                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE);
+                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_TYPE, -1, -1);
                             bool[] array_values_3 = new bool[((Array)setting_value).Length];
                             for (int i = 0; i < ((Array)setting_value).Length; i++)
                             {
@@ -382,9 +381,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 "№",
                                 TwoPosCntrl.TPC_String_Location.RIGHT_SIDE,
                                 4,
-                                ArrayViewerAbstract.location_types.HORIZONTAL_PANEL,
-                                ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
+                                ArrayViewerAbstract.location_types.horizontal_numeration,
+                                ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
                                 new string[] { "А", "Б" },
                                 20);
                             atpv.Array_to_view = array_values_3;
@@ -393,7 +392,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LEVEL_TX);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                     {
                         if (channelType == "ПРД" || channelType == "ПРД/ПРМ")
@@ -413,7 +412,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_OH_SUPV);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                     {
                         if (channelType == "ПРМ" || channelType == "ПРД/ПРМ")
@@ -440,7 +439,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_OH_FLT);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                     {
                         if (channelType == "ПРМ" || channelType == "ПРД/ПРМ")
@@ -463,7 +462,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_SNR);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                     {
                         Label lb = new Label();
@@ -476,7 +475,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         _settingsHolder.LineAdd(lb, tb);
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_NO_CARRIER_PAUSE_TIME);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value))
                     {
                         FirmwareVersion currentFirmwareVer;
@@ -515,7 +514,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         _settingsHolder.LineAdd(lb, nud);
                     }
 
-                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_NO_CARRIER_PAUSE);
+                    identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_RECOVER_TIMEOUT_MS, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value))
                     {
                         FirmwareVersion currentFirmwareVer;
@@ -552,7 +551,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     // The whole APK section, with its headings, appears only when the
                     // normal-interval byte can be read. Later fields are each checked again.
-                    if (_settings.TryGetSettingsByte(out byte setting, enum_apk_intervals_identity.NORMAL_PERIOOD_INT, -1, -1))
+                    if (_settings.TryGetSettingsByte(out byte setting, enum_apk_intervals_identity.Normal, -1, -1))
                     {
                         Label lb = new Label();
                         lb.Text = "Настройки АПК";
@@ -563,8 +562,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lb.Text = "Интервалы";
                         _settingsHolder.LineAdd(lb, new Control());
 
-                        identity = new IdentityStruct(enum_apk_intervals_identity.NORMAL_PERIOOD_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_intervals_identity.Normal, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Интервал нормальной периодичности проверок (час)";
@@ -576,8 +575,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_intervals_identity.HIGH_PERIOOD_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_intervals_identity.Fast, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Интервал ускоренной периодичности проверок (мин)";
@@ -589,8 +588,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_intervals_identity.DEBUG_PERIOOD_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_intervals_identity.Debug, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Интервал отладочной периодичности проверок (сек)";
@@ -602,8 +601,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_intervals_identity.REPEATED_CHK_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_intervals_identity.RetestingNormalFast, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Интервал до повтора проверки при нормальной и ускоренной периодичностях проверки канала";
@@ -615,8 +614,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_intervals_identity.REPEATED_CHK_INT_RUN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_intervals_identity.RetestingDebug, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Интервал до повтора проверки при беглой периодичности проверки канала";
@@ -632,7 +631,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lb.Text = "Основные настройки";
                         _settingsHolder.LineAdd(lb, new Control());
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.PROTOCOL_TYPE);
+                        identity = new IdentityStruct(enum_apk_settings_identity.ProtocolType, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             Label lb1 = new Label();
@@ -648,7 +647,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, cb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.AUTOCONTROL_TYPE);
+                        identity = new IdentityStruct(enum_apk_settings_identity.AutocontrolType, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             Label lb1 = new Label();
@@ -662,7 +661,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, cb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.AUTOCONTROL_PERIOD);
+                        identity = new IdentityStruct(enum_apk_settings_identity.AutocontrolPeriod, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             Label lb1 = new Label();
@@ -676,8 +675,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, cb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.DEVICE_COUNT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_settings_identity.PostsCount, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Количество постов";
@@ -689,8 +688,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.DEVICE_NUMBER);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_settings_identity.PostNumber, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Номер поста";
@@ -702,8 +701,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.SET_UP_TIMER_DURATION);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_settings_identity.CommissioningDuration, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность наладочного пуска";
@@ -715,8 +714,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_settings_identity.OPTIONS);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_settings_identity.Flags, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Наличие модема ОМП";
@@ -728,7 +727,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             // OPTIONS identity with the bit mask in Param1, for writing back and
                             // refreshing.
                             cb.SelectedIndex = (setting & 0x80) > 0 ? 1 : 0;
-                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.OPTIONS, (byte)0x80, -1);
+                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.Flags, (byte)0x80, -1);
                             _settingsHolder.LineAdd(lb1, cb);
 
                             lb1 = new Label();
@@ -738,7 +737,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                             cb.Items.AddRange(new string[] { "Вкл", "Выкл" });
                             cb.SelectedIndex = (setting & 0x40) > 0 ? 1 : 0;
-                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.OPTIONS, (byte)0x40, -1);
+                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.Flags, (byte)0x40, -1);
                             _settingsHolder.LineAdd(lb1, cb);
 
                             lb1 = new Label();
@@ -748,7 +747,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                             cb.Items.AddRange(new string[] { "Нет, всегда 3", "Да" });
                             cb.SelectedIndex = (setting & 0x20) > 0 ? 1 : 0;
-                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.OPTIONS, (byte)0x20, -1);
+                            cb.Tag = new IdentityStruct(enum_apk_settings_identity.Flags, (byte)0x20, -1);
                             _settingsHolder.LineAdd(lb1, cb);
                         }
 
@@ -756,8 +755,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lb0.Text = "Параметры";
                         _settingsHolder.LineAdd(lb0, new Control());
 
-                        identity = new IdentityStruct(enum_apk_params_identity.P_STAT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_params_identity.TimeWithoutManipulationHours, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Порог статистической помехи";
@@ -769,8 +768,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_params_identity.P_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_params_identity.InterferenceIntervalTesting, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Допустимый интервал помехи при проверке";
@@ -782,8 +781,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_params_identity.P_DFZ);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_params_identity.ThresholdDFZ, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Порог срабатывания ДФЗ";
@@ -795,8 +794,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_params_identity.P_TIME);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_params_identity.TimeWithoutManipulationMinutes, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Допустимое время без манипуляции";
@@ -808,8 +807,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_params_identity.P_START_INT);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_params_identity.DelayAPC, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Задержка АПК после пуска защиты 4..60 сек";
@@ -825,8 +824,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lb0.Text = "Настройки протокола «Стандартный произвольный»";
                         _settingsHolder.LineAdd(lb0, new Control());
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_VIVOV_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.CallPulseDuration, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса \"Вызов\"";
@@ -838,8 +837,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_PAUSE_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.PausePulseDuration, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса паузы";
@@ -851,8 +850,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_ZERO_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.LogPulseDuration0, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса лог. \"0\"";
@@ -864,8 +863,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_ONE_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.LogPulseDuration1, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса лог. \"1\"";
@@ -877,8 +876,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_RESPONSE_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.ReceiptPulseDuration, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса квитанции";
@@ -890,8 +889,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb1, tb);
                         }
 
-                        identity = new IdentityStruct(enum_apk_standard_proto_identity.IMP_RESPONSE_PAUSE_LEN);
-                        if (_settings.TryGetSettingsByte(identity, ref setting))
+                        identity = new IdentityStruct(enum_apk_standard_proto_identity.ResponsePulseDuration, -1, -1);
+                        if (_settings.TryGetSettingsByte(identity, out setting))
                         {
                             Label lb1 = new Label();
                             lb1.Text = "Длительность импульса паузы при ответах";
@@ -906,7 +905,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                     // Additional settings are shown when the channel is not off and there is no
                     // connection, or when the session state is 5 or higher.
-                    if ((channelType != "ВЫКЛЮЧЕН" && RequestManager.RequestManager_t.Instance.Connection == t_ConnectionStat.DISCONNECTED) || device.session_info.State >= 5)
+                    if ((channelType != "ВЫКЛЮЧЕН" && CommClassLib.RequestManager.RequestManager_t.Instance.Connection == t_ConnectionStat.No) || device.session_info.State >= 5)
                     {
                         Label lb0 = new Label();
                         lb0.Text = "Дополнительные настройки";
@@ -914,7 +913,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         lb0.Font = new Font(f, System.Drawing.FontStyle.Bold);
                         _settingsHolder.LineAdd(lb0, new Control());
 
-                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_RX_SCALE);
+                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.RX_COMP_MAIN, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                         {
                             if (channelType == "ПРМ" || channelType == "ПРД/ПРМ")
@@ -932,7 +931,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             }
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_DEBUG_OPTIONS);
+                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.GNRL_PRPS_FLAGS, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                         {
                             if (channelType != "ВЫКЛЮЧЕН")
@@ -957,7 +956,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 lb0.Text = "  Управление режимом телемеханики (ТМ)";
                                 // Mask 0x7 in Param1 lets the refresh and write-back tell this box
                                 // from the 0x8 box on the same field.
-                                cb.Tag = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_DEBUG_OPTIONS, (byte)0x7, -1);
+                                cb.Tag = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GNRL_PRPS_FLAGS, (byte)0x7, -1);
                                 _settingsHolder.LineAdd(lb0, cb);
 
                                 cb = new ComboBox();
@@ -968,12 +967,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 lb0 = new Label();
                                 lb0.Text = "  Фиксация одновременного приема КС и сигнала команд";
                                 cb.SelectedIndex = option;
-                                cb.Tag = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_DEBUG_OPTIONS, (byte)0x8, -1);
+                                cb.Tag = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GNRL_PRPS_FLAGS, (byte)0x8, -1);
                                 _settingsHolder.LineAdd(lb0, cb);
                             }
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_UBR_SRVC_TEST_FR);
+                        identity = new IdentityStruct(enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS, -1, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is uint)
                         {
                             lb0 = new Label();
@@ -992,7 +991,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             chb.Tag = identity;
                             _settingsHolder.LineAdd(lb0, chb);
 
-                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.UBR_SRVC_TEST_SND_PERIOD);
+                            identity = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S, -1, -1);
                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ushort)
                             {
                                 lb0 = new Label();
@@ -1049,7 +1048,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                         IdentityStruct identity;
                         object setting_value;
-                        identity = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHN_MODE, chn_index, 0);
+                        identity = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.MSTR_SLV_CONFC, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             string de_value = _settings.GetStringForEnum(identity);
@@ -1087,7 +1086,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         // lambdas have a box to read. In that case SelectedItem is null and the ?.
                         // yields null.
                         ComboBox cbChnlProto = new ComboBox();
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_PROTOCOL, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_PROTO, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             Label lb = new Label();
@@ -1120,16 +1119,16 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             cbChnlProto.Tag = identity;
 
                             // Protocol can be changed only while not CONNECTED_OK.
-                            cbChnlProto.Enabled = (RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.CONNECTED_OK);
+                            cbChnlProto.Enabled = (CommClassLib.RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.Good);
                             // This subscription is never removed, so it outlives the panel. The
                             // IsHandleCreated check skips controls whose handle is gone, and
                             // Invoke moves the update to the UI thread.
-                            RequestManager.RequestManager_t.Instance.ConnectionChanged += delegate (object sender, ChangedEventArgs<t_ConnectionStat> e)
+                            CommClassLib.RequestManager.RequestManager_t.Instance.ConnectionChanged += delegate (object sender, ChangedEventArgs<t_ConnectionStat> e)
                             {
                                 if (cbChnlProto.IsHandleCreated)
                                     cbChnlProto.Invoke((MethodInvoker)delegate
                                     {
-                                        cbChnlProto.Enabled = RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.CONNECTED_OK;
+                                        cbChnlProto.Enabled = CommClassLib.RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.Good;
                                     });
                             };
 
@@ -1165,7 +1164,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb, cb);
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_ENCODING, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_CODING_TYPE, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value))
                         {
                             Label lb = new Label();
@@ -1197,7 +1196,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb, cb).Visible = !isFiordChannel;
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RPLY_DST, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TX_ADD, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                         {
                             Label lb = new Label();
@@ -1246,7 +1245,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             cbChnlProto.SelectedIndexChanged += updateLimits;
                             updateLimits(null, null);
                         }
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_TX_ADDR, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                         {
                             Label lb = new Label();
@@ -1276,7 +1275,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             updateVisibility(null, null);
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RX_COM_DRTN, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.COM_DRTN, chn_index, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is uint[])
                         {
                             uint[] array = (uint[])setting_value;
@@ -1306,15 +1305,15 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             }
                             Label lb = new Label();
                             lb.Text = "  Длительность команды ПРД для канала №" + (chn_index + 1).ToString() + " (мс)";
-                            ArrayCbViewer v = new ArrayCbViewer(Device_t.STR_DGTL_RX_COM_DRTN_ARR, 1, ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL, 4, ArrayViewerAbstract.location_types.HORIZONTAL_PANEL);
+                            ArrayCbViewer v = new ArrayCbViewer(Device_t.STR_DGTL_RX_COM_DRTN_ARR, 1, ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable, 4, ArrayViewerAbstract.location_types.horizontal_numeration);
 
                             v.Array_to_view = array_values;
                             v.Tag = identity;
                             _settingsHolder.LineAdd(lb, v);
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_NO_CARRIER_PAUSE, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.SET_TIMEOUT, chn_index, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ushort)
                         {
                             FirmwareVersion currentFirmwareVer;
@@ -1349,7 +1348,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb, nud).Visible = !isFiordChannel;
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_CARRIER_PAUSE, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RESET_TIMEOUT, chn_index, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ushort)
                         {
                             FirmwareVersion currentFirmwareVer;
@@ -1385,7 +1384,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb, nud).Visible = !isFiordChannel;
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.REPLACEMENT_INPUT_ENABLED_MASK, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TX_OWN_USE, chn_index, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ulong)
                         {
                             Label lb = new Label();
@@ -1412,9 +1411,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 "№",
                                 TwoPosCntrl.TPC_String_Location.RIGHT_SIDE,
                                 4,
-                                ArrayViewerAbstract.location_types.HORIZONTAL_PANEL,
-                                ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
+                                ArrayViewerAbstract.location_types.horizontal_numeration,
+                                ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
                                 new string[] { "Вкл", "Откл" },
                                 35);
                             atpv.Tag = identity;
@@ -1427,7 +1426,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             // found yet. After a rebuild, the lookup is still made on the current
                             // holder.
                             int chnIndex = (int)((IdentityStruct)atpv.Tag).Param1;
-                            IdentityStruct relayIsEnableId = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RETRANSLATE_NOTIFY, chnIndex, 0);
+                            IdentityStruct relayIsEnableId = new IdentityStruct(enum_rxtx_dgtl_settings_identity.SHOW_RETRANSL_CMD, chnIndex, 0);
                             CheckBox chb = (CheckBox)_settingsHolder.GetControlByTag(relayIsEnableId);
                             if (chb != null && chb.Checked)
                             {
@@ -1436,7 +1435,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             
                             _settingsHolder.LineAdd(lb, atpv);
 
-                            identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_OTHER_IS_FORBIDDEN_MASK, chn_index, -1);
+                            identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.ALLWD2EXE_COM, chn_index, -1);
                             // This field is assumed present whenever the receive mask is. If it is
                             // missing, setting_value is null and the ulong unboxing throws.
                             _settings.GetSettingsField(identity, out setting_value);
@@ -1455,9 +1454,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 "№",
                                 TwoPosCntrl.TPC_String_Location.RIGHT_SIDE,
                                 4,
-                                ArrayViewerAbstract.location_types.HORIZONTAL_PANEL,
-                                ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
+                                ArrayViewerAbstract.location_types.horizontal_numeration,
+                                ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
                                 new string[] { "Вкл", "Откл" },
                                 35);
                             atpv.Array_to_view = array_values;
@@ -1465,7 +1464,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             _settingsHolder.LineAdd(lb, atpv);
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_MASK, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ulong)
                         {
                             Label lb = new Label();
@@ -1476,7 +1475,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         }
 
                         bool isRelayDestinationIsNone = false;
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RELAY_DST, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TRANSL_DIR, chn_index, -1);
                         string de_value_1 = _settings.GetStringForEnum(identity);
                         // An empty string means the block has no relay-direction field, and the
                         // whole combo box is skipped.
@@ -1518,9 +1517,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         // mask, direction and shift saved below reflect what the
                                         // device holds.
                                         BlockSettingsRead_RXSettings.ReadAllRxUfValues(settings, device);
-                                        ulong cur_mask = _settings.GetSettingsUInt64(enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK, relayChnIndex, 0);
-                                        byte cur_state_dir = _settings.GetSettingsByte(enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, relayChnIndex, -1);
-                                        sbyte cur_shift = _settings.GetSettingsSByte(enum_rxtx_dgtl_settings_identity.RELAY_SHIFT, relayChnIndex, 0);
+                                        ulong cur_mask = _settings.GetSettingsUInt64(enum_rxtx_dgtl_settings_identity.RELAYING_MASK, relayChnIndex, 0);
+                                        byte cur_state_dir = _settings.GetSettingsByte(enum_rxtx_dgtl_settings_identity.RELAYING_DIR, relayChnIndex, -1);
+                                        sbyte cur_shift = _settings.GetSettingsSByte(enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, relayChnIndex, 0);
                                         string cur_relayDst = cb.Text;
                                         string relayDst_json = _settings.GetStringForEnum((IdentityStruct)cb.Tag);
 
@@ -1536,9 +1535,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                                 Config.AppSettings.Settings[$"SavedRelayingDir_{block}_{relayChnIndex}"].Value = cur_state_dir.ToString();
                                                 Config.AppSettings.Settings[$"SavedRelayingShift_{block}_{relayChnIndex}"].Value = cur_shift.ToString();
                                                 Config.Save(ConfigurationSaveMode.Modified);
-                                                if (cur_mask != 0) _settings.SetSettingsValueFromObject((ulong)0, enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK, relayChnIndex, 0);
-                                                if (cur_state_dir != 0) _settings.SetSettingsValueFromObject((byte)0, enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, relayChnIndex, -1);
-                                                if (cur_shift != 0) _settings.SetSettingsValueFromObject((sbyte)0, enum_rxtx_dgtl_settings_identity.RELAY_SHIFT, relayChnIndex, 0);
+                                                if (cur_mask != 0) _settings.SetSettingsValueFromObject((ulong)0, enum_rxtx_dgtl_settings_identity.RELAYING_MASK, relayChnIndex, 0);
+                                                if (cur_state_dir != 0) _settings.SetSettingsValueFromObject((byte)0, enum_rxtx_dgtl_settings_identity.RELAYING_DIR, relayChnIndex, -1);
+                                                if (cur_shift != 0) _settings.SetSettingsValueFromObject((sbyte)0, enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, relayChnIndex, 0);
                                             } 
                                             else if (relayDst_json == "НЕТ")
                                             {
@@ -1560,9 +1559,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                                     cur_shift = sbyte.Parse(Config.AppSettings.Settings[$"SavedRelayingShift_{block}_{relayChnIndex}"].Value);
                                                 }
                                                 catch (Exception) { cur_shift = 0; }
-                                                _settings.SetSettingsValueFromObject(cur_mask, enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK, relayChnIndex, 0);
-                                                _settings.SetSettingsValueFromObject(cur_state_dir, enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, relayChnIndex, -1);
-                                                _settings.SetSettingsValueFromObject(cur_shift, enum_rxtx_dgtl_settings_identity.RELAY_SHIFT, relayChnIndex, 0);
+                                                _settings.SetSettingsValueFromObject(cur_mask, enum_rxtx_dgtl_settings_identity.RELAYING_MASK, relayChnIndex, 0);
+                                                _settings.SetSettingsValueFromObject(cur_state_dir, enum_rxtx_dgtl_settings_identity.RELAYING_DIR, relayChnIndex, -1);
+                                                _settings.SetSettingsValueFromObject(cur_shift, enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, relayChnIndex, 0);
                                             }
                                         }
 
@@ -1588,7 +1587,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             isRelayDestinationIsNone = de_value_1 == "НЕТ";
                         }
 
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_MASK, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ulong)
                         {
                             Label lb = new Label();
@@ -1607,9 +1606,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 "№",
                                 TwoPosCntrl.TPC_String_Location.RIGHT_SIDE,
                                 4,
-                                ArrayViewerAbstract.location_types.HORIZONTAL_PANEL,
-                                ArrayViewerAbstract.ArrayViewerViewType.STRING,
-                                ArrayViewerAbstract.ArrayViewerEditType.ONE_COL,
+                                ArrayViewerAbstract.location_types.horizontal_numeration,
+                                ArrayViewerAbstract.ArrayViewerViewType.CanHide,
+                                ArrayViewerAbstract.ArrayViewerEditType.EditEnable,
                                 new string[] { "Вкл", "Откл" },
                                 35);
                             // The viewer is named so that other code can find the relay mask by
@@ -1619,7 +1618,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             atpv.Tag = identity;
                             _settingsHolder.LineAdd(lb, atpv).Visible = !isRelayDestinationIsNone;
                         }
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, chn_index, -1);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_DIR, chn_index, -1);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                         {
                             Label lb = new Label();
@@ -1628,7 +1627,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             // The check box is tagged with CHN_RETRANSLATE_NOTIFY, although it
                             // shows bit 0x80 of CHN_RELAY_IS_ENABLE. Lookups by that tag find it
                             // from the receive-mask viewer.
-                            chb.Tag = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RETRANSLATE_NOTIFY, chn_index, 0);
+                            chb.Tag = new IdentityStruct(enum_rxtx_dgtl_settings_identity.SHOW_RETRANSL_CMD, chn_index, 0);
                             chb.CheckedChanged += (object sender, EventArgs e) =>
                             {
                                 CheckBox cb = (CheckBox)sender;
@@ -1636,7 +1635,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 // Assigning identity here overwrites the outer loop variable,
                                 // because the lambda captures it. This runs only when the box
                                 // changes, after the build has finished with identity.
-                                identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.REPLACEMENT_INPUT_ENABLED_MASK, index, -1);
+                                identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TX_OWN_USE, index, -1);
                                 ArrayTwoPosViewer chb0 = (ArrayTwoPosViewer)_settingsHolder.GetControlByTag(identity);
                                 if (chb0 != null)
                                 {
@@ -1663,14 +1662,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             lb = new Label();
                             lb.Text = "  Разрешить отображение переданных ретранслированных команд канала №" + (chn_index + 1).ToString();
                             chb = new CheckBox();
-                            chb.Tag = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAY_NOTIFY_IS_ENABLE, chn_index, 0);
+                            chb.Tag = new IdentityStruct(enum_rxtx_dgtl_settings_identity.DISP_RETRANSL_CMD, chn_index, 0);
                             // Bit 0x40 of the same byte controls the display of transmitted
                             // relayed commands.
                             chb.Checked = ((byte)setting_value & 0x40) > 0;
                             chb.Text = "Разрешить ";
                             _settingsHolder.LineAdd(lb, chb);
                         }
-                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAY_SHIFT, chn_index, 0);
+                        identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is sbyte)
                         {
                             Label lb = new Label();
@@ -1690,7 +1689,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             if (_settings != null)
             {
                 object setting_value2;
-                IdentityStruct identity = new IdentityStruct(t_loop_test_enum.LOOP_TEST_CHNLS_STATE);
+                IdentityStruct identity = new IdentityStruct(t_loop_test_enum.Params, -1, -1);
                 if (_settings.GetSettingsField(identity, out setting_value2))
                 {
                     Label lb = new Label();
@@ -1705,7 +1704,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     byte mask = 1;
                     CheckBox chb = new CheckBox();
                     // Param1 holds the channel bit: 1 for the first channel and 2 for the second.
-                    chb.Tag = new IdentityStruct(t_loop_test_enum.LOOP_TEST_CHNLS_STATE, mask, -1);
+                    chb.Tag = new IdentityStruct(t_loop_test_enum.Params, mask, -1);
                     chb.Checked = ((byte)setting_value2 & mask) > 0;
                     _settingsHolder.LineAdd(lb, chb);
 
@@ -1713,12 +1712,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     lb.Text = "  Активация теста для 2 канала";
                     mask = 2;
                     chb = new CheckBox();
-                    chb.Tag = new IdentityStruct(t_loop_test_enum.LOOP_TEST_CHNLS_STATE, mask, -1);
+                    chb.Tag = new IdentityStruct(t_loop_test_enum.Params, mask, -1);
                     chb.Checked = ((byte)setting_value2 & mask) > 0;
                     // The second channel's check box is visible only on BLOCK_RXTX_DGTL blocks.
-                    _settingsHolder.LineAdd(lb, chb).Visible = dev_subtype == t_cbnt_ntwrk_dev_subtype.BLOCK_RXTX_DGTL;
+                    _settingsHolder.LineAdd(lb, chb).Visible = dev_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL;
 
-                    identity = new IdentityStruct(t_loop_test_enum.LOOP_TEST_CMD_NUM);
+                    identity = new IdentityStruct(t_loop_test_enum.TestCmd, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value2))
                     {
                         lb = new Label();
@@ -1745,7 +1744,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         _settingsHolder.LineAdd(lb, nud);
                     }
 
-                    identity = new IdentityStruct(t_loop_test_enum.LOOP_TEST_PERIOD_MIN);
+                    identity = new IdentityStruct(t_loop_test_enum.PeriodM, -1, -1);
                     if (_settings.GetSettingsField(identity, out setting_value2))
                     {
                         lb = new Label();
@@ -1790,7 +1789,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // value is always written to "SavedTransmissionLevel" before the mode changes,
                     // unless it is 0. For example, raw 23 becomes round(23 * 100 / 47) =
                     // round(48.94) = 49.
-                    byte level = _settings.GetSettingsByte(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LEVEL_TX, -1, -1);
+                    byte level = _settings.GetSettingsByte(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1);
                     level = (byte)Math.Round((float)(level * 100f / 47));
                     if (level != 0)
                     {
@@ -1821,7 +1820,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             if (resultChange)
                             {
                                 _settings.SetSettingsValueFromObject(
-                                    new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LEVEL_TX),
+                                    new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1),
                                     (byte)0);
                             }
                         }
@@ -1837,7 +1836,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         {
                             level = (byte)Math.Round((float)(level / 100f * 47));
                             _settings.SetSettingsValueFromObject(
-                                new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LEVEL_TX),
+                                new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1),
                                 level);
                         }
                     }
@@ -1847,15 +1846,15 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // plan fields equal for single-direction modes.
                     if (channelType == "ПРМ")
                     {
-                        IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX);
-                        IdentityStruct planRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX);
+                        IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1);
+                        IdentityStruct planRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1);
                         string string_value = _settings.GetStringForEnum(planRx);
                         _settings.SetStringToEnum(id, string_value);
                     }
                     if (channelType == "ПРД")
                     {
-                        IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX);
-                        IdentityStruct planRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX);
+                        IdentityStruct id = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1);
+                        IdentityStruct planRx = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1);
                         string string_value = _settings.GetStringForEnum(id);
                         _settings.SetStringToEnum(planRx, string_value);
                     }
@@ -1922,13 +1921,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // In ПРМ mode the receiver plan also sets the transmitter plan. In ПРД mode
                     // the transmitter plan also sets the receiver plan. This matches the mirroring
                     // done when the channel type changes.
-                    if (plan == enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX && channelType == "ПРМ")
+                    if (plan == enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX && channelType == "ПРМ")
                     {
-                        _settings.SetStringToEnum(new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX), sel_item);
+                        _settings.SetStringToEnum(new IdentityStruct(enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1), sel_item);
                     }
-                    if (plan == enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX && channelType == "ПРД")
+                    if (plan == enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX && channelType == "ПРД")
                     {
-                        _settings.SetStringToEnum(new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX), sel_item);
+                        _settings.SetStringToEnum(new IdentityStruct(enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1), sel_item);
                     }
                     cb.Enabled = false;
                     cb.Visible = false;
@@ -1947,7 +1946,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
         /// </summary>
         private static void cbPlanRx_SelectedIndexChanged(SettingsHolder _settingsHolder, BlockSettingsAbstract _settings, object snd, ComboBox cbPlanRx, ComboBox cbPlanTx)
         {
-            bool showTestControl = _settings.GetPartVersion(UtilityHeader.IdStruct.ID_BLK_PART_NUMBER) != 6u;
+            bool showTestControl = _settings.GetPartVersion(UtilityHeader.IdStruct.SETT_SPECIFIC_PART_RXTX_HF_ID) != 6u;
             if (!showTestControl)
             {
                 showTestControl |= (cbPlanRx != null && cbPlanRx.Text == "КЕДР1КС3850");
@@ -1962,7 +1961,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 if (identity != null && identity.PoleIdentity is Device_t.enum_rxtx_hf_settings_identity)
                 {
                     Device_t.enum_rxtx_hf_settings_identity ident = (Device_t.enum_rxtx_hf_settings_identity)identity.PoleIdentity;
-                    if (ident == enum_rxtx_hf_settings_identity.UBR_SRVC_TEST_SND_PERIOD || ident == enum_rxtx_hf_settings_identity.BLK_SETTINGS_UBR_SRVC_TEST_FR)
+                    if (ident == enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S || ident == enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS)
                     {
                         // Visibility is set on the parent line, not the control, so the label
                         // hides together with it.
@@ -1983,7 +1982,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             // its Tag.Param1 holds the channel index.
             ArrayTwoPosViewer cb = (ArrayTwoPosViewer)((CheckBox)sender).Parent.Parent;
             int index = (int)((IdentityStruct)cb.Tag).Param1;
-            IdentityStruct identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RETRANSLATE_NOTIFY, index, 0);
+            IdentityStruct identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.SHOW_RETRANSL_CMD, index, 0);
             CheckBox chb = (CheckBox)_settingsHolder.GetControlByTag(identity);
             if (chb != null)
             {
@@ -2002,7 +2001,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
         public static uint GetRxFrequencyShift(BlockSettingsAbstract _settings)
         {
             uint frequencyShift = 2000;
-            IdentityStruct idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN);
+            IdentityStruct idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
             ValueType setting_value;
             if (_settings.GetSettingsValueToValueType(idf_Plan, out setting_value))
             {
@@ -2014,9 +2013,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)f_plan_idx)
                     {
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Tritone_3C_1:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa_DualFreq:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa:
+                        case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM:
                             frequencyShift = 1000;
                             break;
                     }
@@ -2026,14 +2025,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             {
                 // This fallback applies when the block has no combined plan field; the separate
                 // receiver plan is used as is, with no masking.
-                idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX);
+                idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1);
                 if (_settings.GetSettingsValueToValueType(idf_Plan, out setting_value) && Enum.IsDefined(typeof(Device_t.F_PLAN_NbrTypeDef), setting_value))
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)setting_value)
                     {
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Tritone_3C_1:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa_DualFreq:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa:
+                        case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM:
                             frequencyShift = 1000;
                             break;
                     }
@@ -2048,7 +2047,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
         public static uint GetTxFrequencyShift(BlockSettingsAbstract _settings)
         {
             uint frequencyShift = 2000;
-            IdentityStruct idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN);
+            IdentityStruct idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
             ValueType setting_value;
             if (_settings.GetSettingsValueToValueType(idf_Plan, out setting_value))
             {
@@ -2057,9 +2056,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)f_plan_idx)
                     {
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Tritone_3C_1:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa_DualFreq:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa:
+                        case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM:
                             frequencyShift = 1000;
                             break;
                     }
@@ -2067,14 +2066,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             }
             else
             {
-                idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX);
+                idf_Plan = new IdentityStruct(enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1);
                 if (_settings.GetSettingsValueToValueType(idf_Plan, out setting_value) && Enum.IsDefined(typeof(Device_t.F_PLAN_NbrTypeDef), setting_value))
                 {
                     switch ((Device_t.F_PLAN_NbrTypeDef)setting_value)
                     {
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Tritone_3C_1:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa_DualFreq:
-                        case Device_t.F_PLAN_NbrTypeDef.F_PLAN_Kedr1_64kPa:
+                        case Device_t.F_PLAN_NbrTypeDef._3endTRITON16COM_1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM_v1:
+                        case Device_t.F_PLAN_NbrTypeDef.CEDAR_4kBAND64COM:
                             frequencyShift = 1000;
                             break;
                     }
@@ -2091,7 +2090,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
         public static void UpdateRxUfValues(SettingsHolder _settingsHolder, ref BlockSettingsAbstract _settings)
         {
             Device_t dev = Device_t.Instance;
-            if (_settings.GetBlockSubtype() == t_cbnt_ntwrk_dev_subtype.BLOCK_RX_HF)
+            if (_settings.GetBlockSubtype() == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
             {
                 if (_settingsHolder != null)
                 {
@@ -2109,9 +2108,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             IdentityStruct identity = (IdentityStruct)ctrl.Tag;
                             if (identity.PoleIdentity is enum_profile_exe_pa_identity)
                             {
-                                if ((enum_profile_exe_pa_identity)((IdentityStruct)ctrl.Tag).PoleIdentity == enum_profile_exe_pa_identity.addr)
+                                if ((enum_profile_exe_pa_identity)((IdentityStruct)ctrl.Tag).PoleIdentity == enum_profile_exe_pa_identity.BIT_MASK)
                                 {
-                                    _settings.GetSettingsValueToString((IdentityStruct)ctrl.Tag, ref s);
+                                    _settings.GetSettingsValueToString((IdentityStruct)ctrl.Tag, out s);
                                     TextBox tb = (TextBox)ctrl;
                                     tb.Text = s;
                                     tb.BackColor = System.Drawing.Color.White;
@@ -2120,7 +2119,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             else if (identity.PoleIdentity is Device_t.CommonPartSettingsEnum)
                             {
                                 object setting_value;
-                                if ((Device_t.CommonPartSettingsEnum)((IdentityStruct)ctrl.Tag).PoleIdentity == Device_t.CommonPartSettingsEnum.BLK_SETTINGS_GROUP_NUMBER)
+                                if ((Device_t.CommonPartSettingsEnum)((IdentityStruct)ctrl.Tag).PoleIdentity == Device_t.CommonPartSettingsEnum.RESERVE)
                                 {
                                     if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
                                     {
@@ -2136,7 +2135,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 idf = (Device_t.enum_rxtx_hf_settings_identity)((IdentityStruct)ctrl.Tag).PoleIdentity;
                                 switch (idf)
                                 {
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_TX_PRIORITY:
+                                    case Device_t.enum_rxtx_hf_settings_identity.COMMAND_TX_PRIO:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
@@ -2155,11 +2154,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_FREQ_POW_INT_RX:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_FREQ_POW_INT_TX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX:
                                         {
                                             uint frequencyShift;
-                                            if (idf == Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_FREQ_POW_INT_RX)
+                                            if (idf == Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX)
                                                 frequencyShift = GetRxFrequencyShift(_settings);
                                             else
                                                 frequencyShift = GetTxFrequencyShift(_settings);
@@ -2176,13 +2175,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                             break;
                                         }
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_TX_COM_DURATION:
+                                    case Device_t.enum_rxtx_hf_settings_identity.COMMAND_DURATION:
                                         {
                                             // The duration, long-command and type viewers all read
                                             // one packed byte per command from the combined field.
                                             // The low nibble is the duration index, 0x20 is the
                                             // long flag and 0x10 is the A/Б type.
-                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE_COM_DURATION__TXCMD_BLOCK, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
+                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
                                             {
@@ -2198,9 +2197,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.COMMAND_LONG:
                                         {
-                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE_COM_DURATION__TXCMD_BLOCK, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
+                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
                                             object setting_value;
 
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
@@ -2217,9 +2216,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE:
+                                    case Device_t.enum_rxtx_hf_settings_identity.COMMAND_TYPE:
                                         {
-                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_LONG_CMD_TX_TYPE_COM_DURATION__TXCMD_BLOCK, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
+                                            identity = new IdentityStruct(enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, ((IdentityStruct)ctrl.Tag).Param1, ((IdentityStruct)ctrl.Tag).Param2);
                                             object setting_value;
 
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
@@ -2236,7 +2235,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_LEVEL_TX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
@@ -2247,10 +2246,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CHN_MODE:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RESULT:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_RX:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_F_PLAN_TX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE:
+                                    case Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM_DISP:
+                                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX:
                                         {
                                             string val = _settings.GetStringForEnum(identity);
                                             ComboBox cb = (ComboBox)ctrl;
@@ -2266,13 +2265,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_RX_THRESHOLD:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_TX_ATTENUATION:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_OH_SUPV:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_OH_FLT:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CARRIER_PAUSE:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_RX_SCALE:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_SNR:
+                                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_TRESHOLD:
+                                    case Device_t.enum_rxtx_hf_settings_identity.PRG_ATT:
+                                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN:
+                                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_MARGIN_FAULT_RECOVER_TIMEOUT_MS:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_COMP_MAIN:
+                                    case Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)
@@ -2282,7 +2281,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_NO_CARRIER_PAUSE_TIME:
+                                    case Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS:
                                         {
                                             object nfControl;
                                             if (_settings.GetSettingsField(identity, out nfControl))
@@ -2304,7 +2303,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_NO_CARRIER_PAUSE:
+                                    case Device_t.enum_rxtx_hf_settings_identity.NO_RX_RECOVER_TIMEOUT_MS:
                                         {
                                             object nfResume;
                                             if (_settings.GetSettingsField(identity, out nfResume))
@@ -2328,7 +2327,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_TX_DELAY:
+                                    case Device_t.enum_rxtx_hf_settings_identity.DURATION_DELAY:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ushort)
@@ -2338,7 +2337,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CMD_RX_PRIORITY:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_COM_FLAG_SET:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Array)
@@ -2352,12 +2351,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_RX_1:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_RX_2:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_RX_3:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_TX_1:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_TX_2:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_TX_3:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_FREQ_SHIFT:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG0CORR:
+                                    case Device_t.enum_rxtx_hf_settings_identity.RX_DDS_PHASE_REG2CORR:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TX_FREQ_SHIFT:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG0CORR:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TX_DDS_PHASE_REG2CORR:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is Int16)
@@ -2367,8 +2366,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_K_RX:
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_CALIBR_K_TX:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_I:
+                                    case Device_t.enum_rxtx_hf_settings_identity.TX_SCALE_Q:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is float)
@@ -2378,13 +2377,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_DEBUG_OPTIONS:
+                                    case Device_t.enum_rxtx_hf_settings_identity.GNRL_PRPS_FLAGS:
                                         {
                                             object setting_value;
                                             // The whole debug-options byte is read, whichever bit
                                             // the control edits. Param1 of the control's Tag then
                                             // selects the bit group.
-                                            if (_settings.GetSettingsField(new IdentityStruct(enum_rxtx_hf_settings_identity.BLK_SETTINGS_DEBUG_OPTIONS), out setting_value) && setting_value is byte)
+                                            if (_settings.GetSettingsField(new IdentityStruct(enum_rxtx_hf_settings_identity.GNRL_PRPS_FLAGS, -1, -1), out setting_value) && setting_value is byte)
                                             {
                                                 if (ctrl is ArrayTwoPosViewer)
                                                 {
@@ -2445,7 +2444,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case Device_t.enum_rxtx_hf_settings_identity.BLK_SETTINGS_UBR_SRVC_TEST_FR:
+                                    case Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS:
                                         {
                                             object setting_value;
                                             if (ctrl is CheckBox && _settings.GetSettingsField(identity, out setting_value) && setting_value is uint)
@@ -2457,7 +2456,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             // CheckBox type test keeps it from being changed.
                                             break;
                                         }
-                                    case Device_t.enum_rxtx_hf_settings_identity.UBR_SRVC_TEST_SND_PERIOD:
+                                    case Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value) && setting_value is ushort)
@@ -2488,12 +2487,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 Device_t.enum_apk_intervals_identity to_apk_int_identity = (Device_t.enum_apk_intervals_identity)identity.PoleIdentity;
                                 switch (to_apk_int_identity)
                                 {
-                                    case enum_apk_intervals_identity.NORMAL_PERIOOD_INT:
-                                    case enum_apk_intervals_identity.HIGH_PERIOOD_INT:
-                                    case enum_apk_intervals_identity.DEBUG_PERIOOD_INT:
-                                    case enum_apk_intervals_identity.REPEATED_CHK_INT:
-                                    case enum_apk_intervals_identity.REPEATED_CHK_INT_RUN:
-                                        if (_settings.TryGetSettingsByte(identity, ref b0))
+                                    case enum_apk_intervals_identity.Normal:
+                                    case enum_apk_intervals_identity.Fast:
+                                    case enum_apk_intervals_identity.Debug:
+                                    case enum_apk_intervals_identity.RetestingNormalFast:
+                                    case enum_apk_intervals_identity.RetestingDebug:
+                                        if (_settings.TryGetSettingsByte(identity, out b0))
                                         {
                                             TextBox tb = (TextBox)ctrl;
                                             tb.Text = b0.ToString();
@@ -2507,7 +2506,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 Device_t.enum_apk_settings_identity to_apk_identity = (Device_t.enum_apk_settings_identity)identity.PoleIdentity;
                                 switch (to_apk_identity)
                                 {
-                                    case enum_apk_settings_identity.PROTOCOL_TYPE:
+                                    case enum_apk_settings_identity.ProtocolType:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value))
@@ -2517,7 +2516,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case enum_apk_settings_identity.AUTOCONTROL_TYPE:
+                                    case enum_apk_settings_identity.AutocontrolType:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value))
@@ -2527,7 +2526,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case enum_apk_settings_identity.AUTOCONTROL_PERIOD:
+                                    case enum_apk_settings_identity.AutocontrolPeriod:
                                         {
                                             object setting_value;
                                             if (_settings.GetSettingsField(identity, out setting_value))
@@ -2537,24 +2536,24 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case enum_apk_settings_identity.DEVICE_COUNT:
-                                    case enum_apk_settings_identity.DEVICE_NUMBER:
-                                    case enum_apk_settings_identity.SET_UP_TIMER_DURATION:
-                                        if (_settings.TryGetSettingsByte(identity, ref b1))
+                                    case enum_apk_settings_identity.PostsCount:
+                                    case enum_apk_settings_identity.PostNumber:
+                                    case enum_apk_settings_identity.CommissioningDuration:
+                                        if (_settings.TryGetSettingsByte(identity, out b1))
                                         {
                                             TextBox tb = (TextBox)ctrl;
                                             tb.Text = b1.ToString();
                                             tb.BackColor = System.Drawing.Color.White;
                                         }
                                         break;
-                                    case enum_apk_settings_identity.OPTIONS:
+                                    case enum_apk_settings_identity.Flags:
                                         ComboBox cb0 = (ComboBox)ctrl;
                                         // For OPTIONS, Param1 of the Tag holds the bit mask. The
                                         // full byte is re-read with a plain identity and a set bit
                                         // selects index 1.
                                         byte switchBit = (byte)identity.Param1;
-                                        identity = new IdentityStruct(enum_apk_settings_identity.OPTIONS);
-                                        if (_settings.TryGetSettingsByte(identity, ref b2))
+                                        identity = new IdentityStruct(enum_apk_settings_identity.Flags, -1, -1);
+                                        if (_settings.TryGetSettingsByte(identity, out b2))
                                         {
                                             cb0.SelectedIndex = ((b2 & switchBit) > 0) ? 1 : 0;
                                         }
@@ -2566,12 +2565,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 Device_t.enum_apk_params_identity to_apk_identity = (Device_t.enum_apk_params_identity)identity.PoleIdentity;
                                 switch (to_apk_identity)
                                 {
-                                    case enum_apk_params_identity.P_STAT:
-                                    case enum_apk_params_identity.P_INT:
-                                    case enum_apk_params_identity.P_DFZ:
-                                    case enum_apk_params_identity.P_TIME:
-                                    case enum_apk_params_identity.P_START_INT:
-                                        if (_settings.TryGetSettingsByte(identity, ref b3))
+                                    case enum_apk_params_identity.TimeWithoutManipulationHours:
+                                    case enum_apk_params_identity.InterferenceIntervalTesting:
+                                    case enum_apk_params_identity.ThresholdDFZ:
+                                    case enum_apk_params_identity.TimeWithoutManipulationMinutes:
+                                    case enum_apk_params_identity.DelayAPC:
+                                        if (_settings.TryGetSettingsByte(identity, out b3))
                                         {
                                             TextBox tb = (TextBox)ctrl;
                                             tb.Text = b3.ToString();
@@ -2585,13 +2584,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                 Device_t.enum_apk_standard_proto_identity to_apk_identity = (Device_t.enum_apk_standard_proto_identity)identity.PoleIdentity;
                                 switch (to_apk_identity)
                                 {
-                                    case enum_apk_standard_proto_identity.IMP_VIVOV_LEN:
-                                    case enum_apk_standard_proto_identity.IMP_PAUSE_LEN:
-                                    case enum_apk_standard_proto_identity.IMP_ZERO_LEN:
-                                    case enum_apk_standard_proto_identity.IMP_ONE_LEN:
-                                    case enum_apk_standard_proto_identity.IMP_RESPONSE_LEN:
-                                    case enum_apk_standard_proto_identity.IMP_RESPONSE_PAUSE_LEN:
-                                        if (_settings.TryGetSettingsByte(identity, ref b4))
+                                    case enum_apk_standard_proto_identity.CallPulseDuration:
+                                    case enum_apk_standard_proto_identity.PausePulseDuration:
+                                    case enum_apk_standard_proto_identity.LogPulseDuration0:
+                                    case enum_apk_standard_proto_identity.LogPulseDuration1:
+                                    case enum_apk_standard_proto_identity.ReceiptPulseDuration:
+                                    case enum_apk_standard_proto_identity.ResponsePulseDuration:
+                                        if (_settings.TryGetSettingsByte(identity, out b4))
                                         {
                                             TextBox tb = (TextBox)ctrl;
                                             tb.Text = b4.ToString();
@@ -2616,9 +2615,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                         Control ctrl = _settingsHolder.GetCntrl(j);
                         if (ctrl.Tag is IdentityStruct && ((IdentityStruct)ctrl.Tag).PoleIdentity is enum_profile_exe_pa_identity)
                         {
-                            if ((enum_profile_exe_pa_identity)((IdentityStruct)ctrl.Tag).PoleIdentity == enum_profile_exe_pa_identity.addr)
+                            if ((enum_profile_exe_pa_identity)((IdentityStruct)ctrl.Tag).PoleIdentity == enum_profile_exe_pa_identity.BIT_MASK)
                             {
-                                _settings.GetSettingsValueToString((IdentityStruct)ctrl.Tag, ref s);
+                                _settings.GetSettingsValueToString((IdentityStruct)ctrl.Tag, out s);
                                 TextBox tb = (TextBox)ctrl;
                                 tb.Text = s;
                                 tb.BackColor = System.Drawing.Color.White;
@@ -2630,11 +2629,11 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             idf = (Device_t.enum_rxtx_dgtl_settings_identity)((IdentityStruct)ctrl.Tag).PoleIdentity;
                             switch (idf)
                             {
-                                case enum_rxtx_dgtl_settings_identity.CHN_ENCODING:
+                                case enum_rxtx_dgtl_settings_identity.CHN_CODING_TYPE:
                                     {
                                         IdentityStruct chn_idf = (IdentityStruct)ctrl.Tag;
                                         int chn_index = (int)chn_idf.Param1;
-                                        string de_value = _settings.GetStringForEnum(enum_rxtx_dgtl_settings_identity.CHN_PROTOCOL, chn_index, 0);
+                                        string de_value = _settings.GetStringForEnum(enum_rxtx_dgtl_settings_identity.CHN_PROTO, chn_index, 0);
                                         // Encoding and address rows are hidden for КЕДР1ВОЛС and
                                         // КЕДР2ВОЛС protocols, matching what is shown when the
                                         // panel is built.
@@ -2656,12 +2655,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_TX_ADDR:
-                                case enum_rxtx_dgtl_settings_identity.CHN_RPLY_DST:
+                                case enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE:
+                                case enum_rxtx_dgtl_settings_identity.TX_ADD:
                                     {
                                         IdentityStruct chn_idf = (IdentityStruct)ctrl.Tag;
                                         int chn_index = (int)chn_idf.Param1;
-                                        string de_value = _settings.GetStringForEnum(enum_rxtx_dgtl_settings_identity.CHN_PROTOCOL, chn_index, 0);
+                                        string de_value = _settings.GetStringForEnum(enum_rxtx_dgtl_settings_identity.CHN_PROTO, chn_index, 0);
                                         ctrl.Visible = de_value != "КЕДР1ВОЛС" && de_value != "КЕДР2ВОЛС";
                                         object setting_value;
                                         // The return value is not checked. A missing field leaves
@@ -2683,9 +2682,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_RELAY_DST:
-                                case enum_rxtx_dgtl_settings_identity.CHN_MODE:
-                                case enum_rxtx_dgtl_settings_identity.CHN_PROTOCOL:
+                                case enum_rxtx_dgtl_settings_identity.TRANSL_DIR:
+                                case enum_rxtx_dgtl_settings_identity.MSTR_SLV_CONFC:
+                                case enum_rxtx_dgtl_settings_identity.CHN_PROTO:
                                 case enum_rxtx_dgtl_settings_identity.CHN_TYPE:
                                     {
                                         string de_value = _settings.GetStringForEnum((IdentityStruct)ctrl.Tag);
@@ -2705,7 +2704,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_RX_COM_DRTN:
+                                case enum_rxtx_dgtl_settings_identity.COM_DRTN:
                                     {
                                         IdentityStruct chn_idf = (IdentityStruct)ctrl.Tag;
                                         object setting_value;
@@ -2745,8 +2744,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         v.Array_to_view = array_values;
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_NO_CARRIER_PAUSE:
-                                case enum_rxtx_dgtl_settings_identity.CHN_CARRIER_PAUSE:
+                                case enum_rxtx_dgtl_settings_identity.SET_TIMEOUT:
+                                case enum_rxtx_dgtl_settings_identity.RESET_TIMEOUT:
                                     {
                                         IdentityStruct identity = (IdentityStruct)ctrl.Tag;
                                         object nfControl;
@@ -2767,13 +2766,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             // 5000 ms for the set delay and 10000 ms for the
                                             // return delay.
                                             if ((intValue > 0x8000) && isNew) intValue -= 0x8000;
-                                            else if (idf == enum_rxtx_dgtl_settings_identity.CHN_NO_CARRIER_PAUSE) intValue = 5000;
+                                            else if (idf == enum_rxtx_dgtl_settings_identity.SET_TIMEOUT) intValue = 5000;
                                             else intValue = 10000;
                                             ((NumericUpDown)ctrl).Value = intValue;
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_REDIRECT_INCOMING_COM_MASK:
+                                case enum_rxtx_dgtl_settings_identity.RX_OWN_USE:
                                     {
                                         // The field is an array of 32-bit masks. The Tag's Param2
                                         // selects the element, and Param1 is the channel.
@@ -2794,9 +2793,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_OTHER_IS_FORBIDDEN_MASK:
-                                case enum_rxtx_dgtl_settings_identity.REPLACEMENT_INPUT_ENABLED_MASK:
-                                case enum_rxtx_dgtl_settings_identity.RETRANSLATE_INPUT_ENABLED_MASK:
+                                case enum_rxtx_dgtl_settings_identity.ALLWD2EXE_COM:
+                                case enum_rxtx_dgtl_settings_identity.TX_OWN_USE:
+                                case enum_rxtx_dgtl_settings_identity.RELAYING_MASK:
                                     {
                                         IdentityStruct idf_retranslate = (IdentityStruct)ctrl.Tag;
                                         object setting_value1;
@@ -2817,13 +2816,13 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.CHN_RETRANSLATE_NOTIFY:
+                                case enum_rxtx_dgtl_settings_identity.SHOW_RETRANSL_CMD:
                                     {
                                         object setting_value2;
                                         // Both check boxes live in the CHN_RELAY_IS_ENABLE byte.
                                         // Bit 0x80 is notify-received-relayed and bit 0x40 is
                                         // notify-transmitted-relayed.
-                                        IdentityStruct idf_relayState = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, ((IdentityStruct)ctrl.Tag).Param1, -1);
+                                        IdentityStruct idf_relayState = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_DIR, ((IdentityStruct)ctrl.Tag).Param1, -1);
                                         if (_settings.GetSettingsField(idf_relayState, out setting_value2) && setting_value2 is byte)
                                         {
                                             ((CheckBox)ctrl).Checked = ((byte)setting_value2 & 0x80) > 0;
@@ -2832,10 +2831,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case enum_rxtx_dgtl_settings_identity.RELAY_NOTIFY_IS_ENABLE:
+                                case enum_rxtx_dgtl_settings_identity.DISP_RETRANSL_CMD:
                                     {
                                         object setting_value2;
-                                        IdentityStruct idf_relayState = new IdentityStruct(enum_rxtx_dgtl_settings_identity.CHN_RELAY_IS_ENABLE, ((IdentityStruct)ctrl.Tag).Param1, -1);
+                                        IdentityStruct idf_relayState = new IdentityStruct(enum_rxtx_dgtl_settings_identity.RELAYING_DIR, ((IdentityStruct)ctrl.Tag).Param1, -1);
                                         if (_settings.GetSettingsField(idf_relayState, out setting_value2) && setting_value2 is byte)
                                         {
                                             ((CheckBox)ctrl).Checked = ((byte)setting_value2 & 0x40) > 0;
@@ -2844,7 +2843,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         }
                                     }
                                     break;
-                                case Device_t.enum_rxtx_dgtl_settings_identity.RELAY_SHIFT:
+                                case Device_t.enum_rxtx_dgtl_settings_identity.RELAYING_SHIFT:
                                     {
                                         object setting_value;
                                         IdentityStruct identity = (IdentityStruct)ctrl.Tag;
@@ -2869,10 +2868,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             {
                                 switch ((Device_t.t_loop_test_enum)idf)
                                 {
-                                    case t_loop_test_enum.LOOP_TEST_CHNLS_STATE:
+                                    case t_loop_test_enum.Params:
                                         {
                                             byte byteValue;
-                                            if (_settings.TryGetSettingsByte(out byteValue, t_loop_test_enum.LOOP_TEST_CHNLS_STATE, -1, -1))
+                                            if (_settings.TryGetSettingsByte(out byteValue, t_loop_test_enum.Params, -1, -1))
                                             {
                                                 ((CheckBox)ctrl).Checked = (byteValue & (byte)identity.Param1) > 0;
                                                 if (ctrl.Parent != null)
@@ -2880,10 +2879,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case t_loop_test_enum.LOOP_TEST_CMD_NUM:
+                                    case t_loop_test_enum.TestCmd:
                                         {
                                             byte byteValue = 0;
-                                            if (_settings.TryGetSettingsByte(identity, ref byteValue))
+                                            if (_settings.TryGetSettingsByte(identity, out byteValue))
                                             {
                                                 int count;
                                                 if (dev.GetFirmwareVerString(_settings.GetAddr()).Contains("2.9.17"))
@@ -2908,10 +2907,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             }
                                         }
                                         break;
-                                    case t_loop_test_enum.LOOP_TEST_PERIOD_MIN:
+                                    case t_loop_test_enum.PeriodM:
                                         {
                                             ushort ushortValue = 0;
-                                            if (_settings.TryGetSettingsUInt16(identity, ref ushortValue))
+                                            if (_settings.TryGetSettingsUInt16(identity, out ushortValue))
                                             {
                                                 NumericUpDown nud = (NumericUpDown)ctrl;
                                                 if (ushortValue < nud.Minimum || ushortValue > nud.Maximum)

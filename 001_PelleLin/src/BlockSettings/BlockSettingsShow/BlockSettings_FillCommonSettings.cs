@@ -35,7 +35,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     // Subtype dispatch applies only to these two network types. The other type
                     // handled below chooses by hardware version instead, and any remaining type
                     // adds nothing.
-                    if (dev_type == t_cbnt_ntwrk_dev_type.DevType0 || dev_type == t_cbnt_ntwrk_dev_type.DEV_BSBGE)
+                    if (dev_type == t_cbnt_ntwrk_dev_type.NO_TYPE || dev_type == t_cbnt_ntwrk_dev_type.DEV_BSBGE)
                     {
                         switch (dev_subtype)
                         {
@@ -44,19 +44,19 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             case t_cbnt_ntwrk_dev_subtype.BLOCK_RELE_KU:
                             case t_cbnt_ntwrk_dev_subtype.BLOCK_GIVLKU20DO:
                                 break;
-                            case t_cbnt_ntwrk_dev_subtype.INPUT_STATE_SCAN:
+                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
                                 Fill_Util_InputStateScan_Settings_nt(_settingsHolder, settings);
                                 Fill_Util_InputForSelftest_Settings_nt(_settingsHolder, settings);
                                 break;
-                            case t_cbnt_ntwrk_dev_subtype.RELAY_SPI_DRV:
+                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
                                 Fill_Util_EnumRelaySpiDriver_Settings_nt(_settingsHolder, settings);
                                 break;
-                            case t_cbnt_ntwrk_dev_subtype.LPA_WORK_MANAGER:
+                            case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                                 // The light-sensor block's mode and calibration button are shown
                                 // only when there is no connection, or when the session state is 4
                                 // or higher. With a live connection and a lower state, the section
                                 // is skipped.
-                                if (CommClassLib.RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.unavaliable && (int)device.session_info.State < 4)
+                                if (CommClassLib.RequestManager.RequestManager_t.Instance.Connection != t_ConnectionStat.No && (int)device.session_info.State < 4)
                                 {
                                     break;
                                 }
@@ -123,7 +123,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
         public static void FillCommonPartDevSettings(SettingsHolder _settingsHolder, BlockSettingsAbstract _settings)
         {
             object pole_val;
-            IdentityStruct iden_struct = new IdentityStruct(Device_t.CommonPartSettingsEnum.DevPosInRack, -1, -1);
+            IdentityStruct iden_struct = new IdentityStruct(Device_t.CommonPartSettingsEnum.LOCATION, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val) && pole_val is byte)
             {
                 Label label = new Label();
@@ -165,12 +165,12 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         switch ((Device_t.enum_common_settings_identity)control.Tag)
                         {
-                            case Device_t.enum_common_settings_identity.DevPosInRack:
+                            case Device_t.enum_common_settings_identity.LOCATION_DESC:
                                 {
                                     ((TextBox)control).Text = ((byte)val).ToString();
                                 }
                                 break;
-                            case Device_t.enum_common_settings_identity.DevFailover:
+                            case Device_t.enum_common_settings_identity.FAULT_SCENARIO:
                                 {
                                     ((TextBox)control).Text = ((uint)val).ToString();
                                 }
@@ -201,7 +201,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             Label label_2;
 
             ////////////////////////////////////////////
-            iden_struct = new IdentityStruct(Device_t.t_input_state_scan_settings_nt_enum.Delay_nt, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val)&& pole_val is System.Array)
             {
                 _settingsHolder.LineAdd(label, control_pseudo);
@@ -219,7 +219,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             }
 
             ////////////////////////////////////////////
-            iden_struct = new IdentityStruct(Device_t.t_input_state_scan_settings_nt_enum.Work_period_nt, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.t_input_state_scan_settings_nt_enum.DISA_PERIOD, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val) && pole_val is System.Array)
             {
                 label_2 = new Label();
@@ -410,7 +410,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     }
                 }
             }
-            iden_struct = new IdentityStruct(Device_t.enum_lpa_work_manager_identity.Lpa_work_mode, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.enum_lpa_work_manager_identity.MODE, -1, -1);
             if (settings.GetSettingsField(iden_struct, out pole_val))
             {
                 label = new Label();
@@ -460,7 +460,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
             object pole_val;
             Label label_2;
 
-            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.IP_ADDR, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.IP, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val) && pole_val is System.Array)
             {
                 label_2 = new Label();
@@ -481,7 +481,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 }
             }
 
-            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.GW_ADDR, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.GW, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val) && pole_val is System.Array)
             {
                 label_2 = new Label();
@@ -498,7 +498,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 }
             }
 
-            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.MASK_ADDR, -1, -1);
+            iden_struct = new IdentityStruct(Device_t.enum_eth_comm_identity.MASK, -1, -1);
             if (_settings.GetSettingsField(iden_struct, out pole_val) && pole_val is System.Array)
             {
                 label_2 = new Label();
@@ -531,14 +531,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                 case t_cbnt_ntwrk_dev_subtype.BLOCK_RELE_KU:
                 case t_cbnt_ntwrk_dev_subtype.BLOCK_GIVLKU20DO:
                     break;
-                case t_cbnt_ntwrk_dev_subtype.INPUT_STATE_SCAN:
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
                     Update_Util_InputStateScan_Settings_nt(_settingsHolder, ref _settings);
                     Update_Util_InputForSelftest_Settings_nt(_settingsHolder, ref _settings);
                     break;
-                case t_cbnt_ntwrk_dev_subtype.RELAY_SPI_DRV:
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
                     Update_Util_EnumRelaySpiDriver_Settings_nt(_settingsHolder, ref _settings);
                     break;
-                case t_cbnt_ntwrk_dev_subtype.LPA_WORK_MANAGER:
+                case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                     Update_Util_EnumLpaWorkManager_Settings_nt(_settingsHolder, ref _settings);
                     break;
                 case t_cbnt_ntwrk_dev_subtype.ETH_COMMUNICATION:
@@ -577,8 +577,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                         switch ((Device_t.t_input_state_scan_settings_nt_enum)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.t_input_state_scan_settings_nt_enum.Delay_nt:
-                            case Device_t.t_input_state_scan_settings_nt_enum.Work_period_nt:
+                            case Device_t.t_input_state_scan_settings_nt_enum.ANTIBOUNCE_PERIOD:
+                            case Device_t.t_input_state_scan_settings_nt_enum.DISA_PERIOD:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     object val;
@@ -612,7 +612,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                         switch ((Device_t.t_input_for_selftest_settings_nt_enum)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.t_input_for_selftest_settings_nt_enum.Selftest_period:
+                            case Device_t.t_input_for_selftest_settings_nt_enum.SLFTST_PERIOD:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     object obj;
@@ -659,8 +659,8 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                         switch ((Device_t.enum_fpa_identity)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.enum_fpa_identity.Read_input_disable:
-                            case Device_t.enum_fpa_identity.Rele_driver_disable:
+                            case Device_t.enum_fpa_identity.FPA_INDI_SCENARIO:
+                            case Device_t.enum_fpa_identity.CMDS_CS_INDI_ROUTE:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     // The enum value is matched by its display string against the
@@ -704,7 +704,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         switch ((Device_t.enum_profile_exe_pa_identity)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.enum_profile_exe_pa_identity.Profile_number:
+                            case Device_t.enum_profile_exe_pa_identity.DESC:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     // A profile number that is missing or not a byte leaves the
@@ -740,7 +740,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         switch ((Device_t.CommonPartSettingsEnum)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.CommonPartSettingsEnum.DevPosInRack:
+                            case Device_t.CommonPartSettingsEnum.LOCATION:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     if (_settings.GetSettingsField(st, out val) && val is byte)
@@ -774,9 +774,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                     {
                         switch ((Device_t.enum_eth_comm_identity)((IdentityStruct)control.Tag).PoleIdentity)
                         {
-                            case Device_t.enum_eth_comm_identity.IP_ADDR:
-                            case Device_t.enum_eth_comm_identity.GW_ADDR:
-                            case Device_t.enum_eth_comm_identity.MASK_ADDR:
+                            case Device_t.enum_eth_comm_identity.IP:
+                            case Device_t.enum_eth_comm_identity.GW:
+                            case Device_t.enum_eth_comm_identity.MASK:
                                 {
                                     IdentityStruct st = (IdentityStruct)control.Tag;
                                     if (_settings.GetSettingsField(st, out val) && val is System.Array)
@@ -1011,7 +1011,7 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
                                 }
                                 break;
-                            case Device_t.enum_lpa_work_manager_identity.Lpa_work_mode:
+                            case Device_t.enum_lpa_work_manager_identity.MODE:
                                 {
                                     TextBox combobox_temp = (TextBox)control;
                                     IdentityStruct st = (IdentityStruct)combobox_temp.Tag;

@@ -37,7 +37,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
 
                 switch (switch_on)
                 {
-                    case Device_t.SysPwrCntrlState_Desc.PWR_VOLTAGE_VALUE:
+                    case Device_t.SysPwrCntrlState_Desc.VOLTAGE_IN_MV:
                         Label l1 = (Label)c;
                         v_volt__c = state.SysCntrlPwrState.voltage_in_mV / 1000;
                         v_volt__re = state.SysCntrlPwrState.voltage_in_mV % 1000;
@@ -49,31 +49,31 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         l1.Text = v_volt__c.ToString() + "." + v_volt__re.ToString() + "В"; 
                         break;
 
-                    case Device_t.SysPwrCntrlState_Desc.PWR_STATUS:
+                    case Device_t.SysPwrCntrlState_Desc.STATE:
                         Label l2 = (Label)c;
                         switch ((Device_t.SysPwrState_TypeDef)state.SysCntrlPwrState.state)
                         {
-                            case Device_t.SysPwrState_TypeDef.PWR_UNUSUAL:
+                            case Device_t.SysPwrState_TypeDef.PWR_UNDEF:
                                 l2.Text = "Статус питания не определен";
                                 break;
 
-                            case Device_t.SysPwrState_TypeDef.PWR_NORMAL:
+                            case Device_t.SysPwrState_TypeDef.PWR_OK:
                                 l2.Text = "Питание в порядке";
                                 break;
 
-                            case Device_t.SysPwrState_TypeDef.PWR_REDUCED:
+                            case Device_t.SysPwrState_TypeDef.PWR_WARN_LOW:
                                 l2.Text = "Напряжение питания снижено";
                                 break;
 
-                            case Device_t.SysPwrState_TypeDef.PWR_INCREASED:
+                            case Device_t.SysPwrState_TypeDef.PWR_WARN_HIGH:
                                 l2.Text = "Напряжение питания повышено";
                                 break;
 
-                            case Device_t.SysPwrState_TypeDef.PWR_CRIT_INCREASED:
+                            case Device_t.SysPwrState_TypeDef.PWR_FAULT_HIGH:
                                 l2.Text = "Напряжение питания критически повышено";
                                 break;
 
-                            case Device_t.SysPwrState_TypeDef.PWR_CRIT_REDUCED:
+                            case Device_t.SysPwrState_TypeDef.PWR_FAULT_LOW:
                                 l2.Text = "Напряжение питания критически понижено";
                                 break;
 
@@ -94,7 +94,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 Device_t.LpaWorkManagerStates_Desc switch_on = (Device_t.LpaWorkManagerStates_Desc)c.Tag;
                 switch (switch_on)
                 {
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_U_0:
+                    case Device_t.LpaWorkManagerStates_Desc.U_0:
                         TextBox t = (TextBox)c;
                         // U_0 is divided by 1000 as a float before it is shown. For example, a raw
                         // 12500 is displayed as "12.5". A value below 1000 shows as a fraction
@@ -102,52 +102,52 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         t.Text = ((float)state.LPA_Work_Manager_state.U_0 / 1000).ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_U_INPUT:
+                    case Device_t.LpaWorkManagerStates_Desc.U_in:
                         TextBox t2 = (TextBox)c;
                         t2.Text = state.LPA_Work_Manager_state.U_in.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_U:
+                    case Device_t.LpaWorkManagerStates_Desc.U_LPA:
                         TextBox t3 = (TextBox)c;
                         t3.Text = state.LPA_Work_Manager_state.U_LPA.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_I:
+                    case Device_t.LpaWorkManagerStates_Desc.I_LPA:
                         TextBox t4 = (TextBox)c;
                         t4.Text = state.LPA_Work_Manager_state.I_LPA.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_R:
+                    case Device_t.LpaWorkManagerStates_Desc.R_LPA:
                         TextBox t5 = (TextBox)c;
                         t5.Text = state.LPA_Work_Manager_state.R_LPA.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_U_LF:
+                    case Device_t.LpaWorkManagerStates_Desc.U_LF:
                         TextBox t6 = (TextBox)c;
                         t6.Text = state.LPA_Work_Manager_state.U_LF.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_I_LF:
+                    case Device_t.LpaWorkManagerStates_Desc.I_LF:
                         TextBox t7 = (TextBox)c;
                         t7.Text = state.LPA_Work_Manager_state.I_LF.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_R_LF:
+                    case Device_t.LpaWorkManagerStates_Desc.R_LF:
                         TextBox t8 = (TextBox)c;
                         t8.Text = state.LPA_Work_Manager_state.R_LF.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_FREQ:
+                    case Device_t.LpaWorkManagerStates_Desc.Freq:
                         TextBox t9 = (TextBox)c;
                         t9.Text = state.LPA_Work_Manager_state.Freq.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_TEMPR:
+                    case Device_t.LpaWorkManagerStates_Desc.Tempr:
                         TextBox t10 = (TextBox)c;
                         t10.Text = state.LPA_Work_Manager_state.Tempr.ToString();
                         break;
 
-                    case Device_t.LpaWorkManagerStates_Desc.LPA_WHOLE_STATE:
+                    case Device_t.LpaWorkManagerStates_Desc.State:
                         Label l = (Label)c;
                         // The height is reset to the one-line base of 80 before any flags are
                         // appended. Without this reset, every refresh would keep adding 80 px on
@@ -155,23 +155,23 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         l.Height = 80;
                         switch (state.LPA_Work_Manager_state.State)
                         {
-                            case Device_t.lpa_state_e.LPA_POWER_OF_AFTER_FAULT:
+                            case Device_t.lpa_state_e.LPA_OFF_AFTER_FAULT:
                                 l.Text = "ЛУМ выключился после сбоя";
                                 break;
 
-                            case Device_t.lpa_state_e.LPA_TRY_TO_POWER_ON:
+                            case Device_t.lpa_state_e.LPA_TRIES_TO_TURN_ON:
                                 l.Text = "ЛУМ пытается включиться";
                                 break;
 
-                            case Device_t.lpa_state_e.LPA_CHK_AFTER_FAULT:
+                            case Device_t.lpa_state_e.LPA_CHECKS_STATE_AFTER_FAULT:
                                 l.Text = "ЛУМ проверяет параметры после сбоя";
                                 break;
 
-                            case Device_t.lpa_state_e.LPA_NORMAL:
+                            case Device_t.lpa_state_e.LPA_OK:
                                 l.Text = "ЛУМ в порядке";
                                 break;
 
-                            case Device_t.lpa_state_e.LPA_WARNNING:
+                            case Device_t.lpa_state_e.LPA_WARN:
                                 l.Text = "Предупреждение ЛУМ";
                                 break;
                         }
@@ -234,7 +234,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
         {
             if (c.Tag is Device_t.InputStateScanStates_Desc)
             {
-                if ((Device_t.InputStateScanStates_Desc)c.Tag == Device_t.InputStateScanStates_Desc.INPUT_STATE_SCAN_STATE)
+                if ((Device_t.InputStateScanStates_Desc)c.Tag == Device_t.InputStateScanStates_Desc.FLAGS0)
                 {
                     int a_size;
                     // The number of bits to show is rounded up to a whole number of bytes of the
@@ -372,7 +372,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
         {
             if (c.Tag is Device_t.InputShortCircuitStates_Desc)
             {
-                if ((Device_t.InputShortCircuitStates_Desc)c.Tag == Device_t.InputShortCircuitStates_Desc.INPUT_SHORTCIRCUIT_STATE)
+                if ((Device_t.InputShortCircuitStates_Desc)c.Tag == Device_t.InputShortCircuitStates_Desc.FLAGS)
                 {
                     // The length follows the marshalled size of flags, so the number of cells
                     // changes if the field type changes. For example, a byte gives 8 cells.
@@ -390,6 +390,80 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
         /// Refreshes front-panel controls by Tag. Controls without an FpaIndiDriverStates_Desc Tag
         /// are ignored.
         /// </summary>
+        /// <summary>
+        /// Обновляет строку реле, построенную Fill_Util_EnumRelaySpiDriver_State: index_i - драйвер,
+        /// index_j - бит реле в нём. Без разобранного состояния строка не меняется.
+        /// </summary>
+        public static void UpdateRelayDriverStates(Control c, Device_t.RelayDriverStates_t state)
+        {
+            if (state == null || !state.isParsed || !(c.Tag is Device_t.RelayDriverStates_Desc_struct))
+            {
+                return;
+            }
+            Device_t.RelayDriverStates_Desc_struct desc = (Device_t.RelayDriverStates_Desc_struct)c.Tag;
+            switch (desc.desc)
+            {
+                case Device_t.RelayDriverStates_Desc.bRelay_state:
+                    if ((state.Relay_driver_state.bRelay_state[desc.index_i][0] & (1 << desc.index_j)) > 0)
+                    {
+                        c.Text = "Сработано";
+                        c.BackColor = System.Drawing.Color.FromArgb(185, 255, 185);
+                    }
+                    else
+                    {
+                        c.Text = "Не сработано";
+                        c.BackColor = System.Drawing.Color.White;
+                    }
+                    break;
+                case Device_t.RelayDriverStates_Desc.bCoil_state:
+                    if ((state.Relay_driver_state.bCoil_state[desc.index_i] & (1 << desc.index_j)) > 0)
+                    {
+                        c.Text = "Автоконтроль не пройден";
+                        c.BackColor = System.Drawing.Color.FromArgb(252, 238, 232);
+                    }
+                    else
+                    {
+                        c.Text = "Исправно";
+                        c.BackColor = System.Drawing.Color.LimeGreen;
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Обновляет строку LCD, построенную Fill_Util_EnumFpaLcd_State, по её описателю.
+        /// </summary>
+        public static void UpdateFpaLcdDriverStates(Control c, Device_t.FpaLcdDriverStates_t state)
+        {
+            if (state == null || !state.isParsed || !(c.Tag is Device_t.FpaLcdDriverStates_Desc_struct))
+            {
+                return;
+            }
+            Device_t.t_fpa_lcd_state lcd = state.FPA_Lcd_driver_state;
+            switch (((Device_t.FpaLcdDriverStates_Desc_struct)c.Tag).desc)
+            {
+                case Device_t.FpaLcdDriverStates_Desc.rx_guard_pow: c.Text = lcd.rx_guard_pow.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.rx_guard_snr: c.Text = lcd.rx_guard_snr.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.tx_out_lvl: c.Text = lcd.tx_out_lvl.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_rx_guard_snr: c.Text = lcd.opp_rx_guard_snr.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_rx_guard_pow: c.Text = lcd.opp_rx_guard_pow.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_tx_out_scale: c.Text = lcd.opp_tx_out_scale.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_last_rxd_com: c.Text = lcd.opp_last_rxd_com.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_last_txd_com: c.Text = lcd.opp_last_txd_com.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_rxd_com_cnt: c.Text = lcd.opp_rxd_com_cnt.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.opp_txd_com_cnt: c.Text = lcd.opp_txd_com_cnt.ToString(); break;
+                case Device_t.FpaLcdDriverStates_Desc.dbg_cntr:
+                    {
+                        int index = ((Device_t.FpaLcdDriverStates_Desc_struct)c.Tag).index;
+                        if (lcd.dbg_cntr != null && index >= 0 && index < lcd.dbg_cntr.Length)
+                        {
+                            c.Text = lcd.dbg_cntr[index].ToString();
+                        }
+                        break;
+                    }
+            }
+        }
+
         public static void UpdateFpaIndiDriverStates(Control c, Device_t.FpaIndiDriverStates state)
         {
             if (c.Tag is Device_t.FpaIndiDriverStates_Desc)
@@ -397,17 +471,17 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 Device_t.FpaIndiDriverStates_Desc desc = (Device_t.FpaIndiDriverStates_Desc)c.Tag;
                 switch (desc)
                 {
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRD_STATE:
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRM_STATE:
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRD_STATE_VIEW:
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRM_STATE_VIEW:
+                    case Device_t.FpaIndiDriverStates_Desc.device_state:
+                    case Device_t.FpaIndiDriverStates_Desc.com_keys:
+                    case Device_t.FpaIndiDriverStates_Desc.tx_cmds:
+                    case Device_t.FpaIndiDriverStates_Desc.rx_cmds:
                         { 
                             // Nothing is refreshed for these tags, so their controls keep whatever
                             // was set when they were built.
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRD_VIEW:
+                    case Device_t.FpaIndiDriverStates_Desc.disp_tx_cmds:
                         { 
                             int size = 32;
                             bool[] bools = new bool[size];
@@ -421,7 +495,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CMD_PRM_VIEW:
+                    case Device_t.FpaIndiDriverStates_Desc.disp_rx_cmds:
                         {
                             int size = 32;
                             bool[] bools = new bool[size];
@@ -435,7 +509,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CS1_CMD_PRD_STATE:
+                    case Device_t.FpaIndiDriverStates_Desc.tx_cf1:
                         {
                             Label l = (Label)c;
                             // Bit 0 of CS is control signal 1 and bit 1 is control signal 2.
@@ -452,7 +526,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CS2_CMD_PRD_STATE:
+                    case Device_t.FpaIndiDriverStates_Desc.tx_cf2:
                         {
                             Label l = (Label)c;
                             if ((state.Section[0, 0].CS & 0x02) > 0)
@@ -466,7 +540,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CS1_CMD_PRM_STATE:
+                    case Device_t.FpaIndiDriverStates_Desc.rx_cf1:
                         {
                             Label l = (Label)c;
                             if ((state.Section[1, 0].CS & 0x01) > 0)
@@ -480,7 +554,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
 
-                    case Device_t.FpaIndiDriverStates_Desc.CS2_CMD_PRM_STATE:
+                    case Device_t.FpaIndiDriverStates_Desc.rx_cf2:
                         {
                             Label l = (Label)c;
                             if ((state.Section[1, 0].CS & 0x02) > 0)    
@@ -509,10 +583,10 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
             if (device.StatesDict.ContainsKey(dev_addr))
             {
                 Device_t.CommonDevStates CommonStates = device.StatesDict[dev_addr];
-                Utils.t_cbnt_ntwrk_dev_subtype device_subtype = Device_t.GetDeviceSubTypeFromDevAdd(dev_addr);
+                CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype device_subtype = Device_t.GetDeviceSubTypeFromDevAdd(dev_addr);
                 switch (device_subtype)
                 {
-                    case Utils.t_cbnt_ntwrk_dev_subtype.МСПТ_АП_ВЧ:    // Выбор блока по подтипу устройства
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:    // Выбор блока по подтипу устройства
                         {
                             // Entries are handled in list order, so the sections appear in the
                             // order the utilities were reported. Utility numbers not listed for a
@@ -569,7 +643,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             }
                             break;
                         }
-                    case Utils.t_cbnt_ntwrk_dev_subtype.МСПТ_АП_ВОЛС:  // МСПТ_АП_ВОЛС (тоже, что и выше - Выбор блока по подтипу устройства)
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:  // МСПТ_АП_ВОЛС (тоже, что и выше - Выбор блока по подтипу устройства)
                         {
                             for (int i = 0; i < CommonStates.BlockUtilityStatesLst.Count; i++)
                             {
@@ -590,7 +664,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             }
                             break;
                         }
-                    case Utils.t_cbnt_ntwrk_dev_subtype.МСПТ_1_ПАА:
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
                         {
                             for (int i = 0; i < CommonStates.BlockUtilityStatesLst.Count; i++)
                             {
@@ -607,7 +681,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
                     // Фронтальная панель
-                    case Utils.t_cbnt_ntwrk_dev_subtype.ФПА:
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
                         {
                             for (int i = 0; i < CommonStates.BlockUtilityStatesLst.Count; i++)
                             {
@@ -634,10 +708,10 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                             break;
                         }
                     // These subtypes, and any subtype not listed, show only the power section.
-                    case Utils.t_cbnt_ntwrk_dev_subtype.МСПТ_1_2_3__БЗП:
-                    case Utils.t_cbnt_ntwrk_dev_subtype.ММСПТ:
-                    case Utils.t_cbnt_ntwrk_dev_subtype.ЦСС:
-                    case Utils.t_cbnt_ntwrk_dev_subtype.ЦБВ:  
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OTHER:
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_TEST:
+                    case CommClassLib.Utils.t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE:  
                     default:
                         {
                             for (int i = 0; i < CommonStates.BlockUtilityStatesLst.Count; i++)
@@ -696,7 +770,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 Font l_f = new System.Drawing.Font(l.Font.FontFamily, l.Font.Size + 1, System.Drawing.FontStyle.Bold);
 
 
-                BlockSettingsAbstract settings = device.GetActualSettings().TryGetC(dev_addr);
+                BlockSettingsAbstract settings = device.GetActualSettings().TryGetValue(dev_addr, out var dev_settings) ? dev_settings : null;
                 Device_t.HardwareVersion hw = null;
                 // A missing entry in BlocksHardwareDict is swallowed here, and hw stays null. The
                 // defaults below then apply: 4 relays and 2 inputs.
@@ -733,7 +807,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 #region Сигнальные реле
                 Byte[] alarm_relay_scenarios;
                 IdentityStruct ident = new(
-                    Device_t.enum_ccm_settings_identity.id_ccm_alarm_relay_scenario,
+                    Device_t.enum_ccm_settings_identity.ALARM_RELAY,
                     -1,
                     -1);
                 // The comparison with true covers both a null settings object and a failed read.
@@ -753,47 +827,47 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         string scenario_name;
                         switch ((Device_t.alarm_relay_scenario_t)alarm_relay_scenarios[i])
                         {
-                            case Device_t.alarm_relay_scenario_t.command:
+                            case Device_t.alarm_relay_scenario_t.ANY_FAULT:
                                 {
                                     scenario_name = "Неисправность";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.warning:
+                            case Device_t.alarm_relay_scenario_t.ANY_WARNING:
                                 {
                                     scenario_name = "Предупреждение";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.prd:
+                            case Device_t.alarm_relay_scenario_t.TX_CMD:
                                 {
                                     scenario_name = "Команда ПРД";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.prm:
+                            case Device_t.alarm_relay_scenario_t.RX_CMD:
                                 {
                                     scenario_name = "Команда ПРМ";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.prdprm:
+                            case Device_t.alarm_relay_scenario_t.ANY_CMD:
                                 {
                                     scenario_name = "Команда";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.disable:
+                            case Device_t.alarm_relay_scenario_t.RX_DISABLE:
                                 {
                                     scenario_name = "ПРМ выведен";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.input1:
+                            case Device_t.alarm_relay_scenario_t.ANY_INPUT:
                                 {
                                     scenario_name = "Срабатывание ВХ";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.output1:
+                            case Device_t.alarm_relay_scenario_t.ANY_OUTPUT:
                                 {
                                     scenario_name = "Срабытывание ВЫХ";
                                     break;
                                 }
-                            case Device_t.alarm_relay_scenario_t.digit_input_or_output:
+                            case Device_t.alarm_relay_scenario_t.OUTPUT_OR_INPUT:
                                 {
                                     scenario_name = "Срабатывание ВХ/ВЫХ";
                                     break;
@@ -827,7 +901,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                         Device_t.RelayDriverStates_Desc_struct desc;
                         desc = new Device_t.RelayDriverStates_Desc_struct();
-                        desc.desc = Device_t.RelayDriverStates_Desc.CommutatorStates;
+                        desc.desc = Device_t.RelayDriverStates_Desc.bRelay_state;
                         desc.index_i = i;
                         desc.index_j = 0;
                         // UpdateCCMReleState reads index_i from this Tag to pick the bit to
@@ -860,7 +934,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     IdentityStruct ident2 = new(
-                    Device_t.enum_ccm_settings_identity.id_ccm_digital_inputs,
+                    Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT,
                     i,
                     -1);
                     // When settings is null or has no text for this input, the literal "null" is
@@ -886,7 +960,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                     Device_t.RelayDriverStates_Desc_struct desc;
                     desc = new Device_t.RelayDriverStates_Desc_struct();
-                    desc.desc = Device_t.RelayDriverStates_Desc.Inputs;
+                    desc.desc = Device_t.RelayDriverStates_Desc.relay_flags;
                     desc.index_i = i;
                     desc.index_j = 0;
                     l_v.Tag = desc;
@@ -1130,7 +1204,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     Device_t.InputDriverStates_Desc_struct id = new();
                     // The Tag identifies this row to the refresh code by input index. Every row is
                     // tagged INPUT_VOLCNTRL_STATE, whichever check produced its text.
-                    id.desc = Device_t.InputDriverStates_Desc.INPUT_VOLCNTRL_STATE;
+                    id.desc = Device_t.InputDriverStates_Desc.fault_state;
                     id.index_i = i;
                     id.index_j = 0;
                     label.Tag = id;
@@ -1180,27 +1254,27 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
 
                 switch ((Device_t.SysPwrState_TypeDef)states.SysCntrlPwrState.state)
                 {
-                    case Device_t.SysPwrState_TypeDef.PWR_UNUSUAL:
+                    case Device_t.SysPwrState_TypeDef.PWR_UNDEF:
                         l_v.Text = "Статус питания не определен";
                         break;
 
-                    case Device_t.SysPwrState_TypeDef.PWR_NORMAL:
+                    case Device_t.SysPwrState_TypeDef.PWR_OK:
                         l_v.Text = "Питание в порядке";
                         break;
 
-                    case Device_t.SysPwrState_TypeDef.PWR_REDUCED:
+                    case Device_t.SysPwrState_TypeDef.PWR_WARN_LOW:
                         l_v.Text = "Напряжение питания снижено";
                         break;
 
-                    case Device_t.SysPwrState_TypeDef.PWR_INCREASED:
+                    case Device_t.SysPwrState_TypeDef.PWR_WARN_HIGH:
                         l_v.Text = "Напряжение питания повышено";
                         break;
 
-                    case Device_t.SysPwrState_TypeDef.PWR_CRIT_INCREASED:
+                    case Device_t.SysPwrState_TypeDef.PWR_FAULT_HIGH:
                         l_v.Text = "Напряжение питания критически повышено";
                         break;
 
-                    case Device_t.SysPwrState_TypeDef.PWR_CRIT_REDUCED:
+                    case Device_t.SysPwrState_TypeDef.PWR_FAULT_LOW:
                         l_v.Text = "Напряжение питания критически понижено";
                         break;
 
@@ -1227,7 +1301,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 t_b.Text = states.LPA_Work_Manager_state.U_0.ToString();
                 // The Tag is how UpdateLpaWorkManagerStates finds this box on refresh. Every box
                 // here needs a distinct Desc value.
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_U_0;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.U_0;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1240,7 +1314,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     l_l.Text = "Uвх, В";
                     t_b = new TextBox();
                     t_b.Text = states.LPA_Work_Manager_state.U_in.ToString();
-                    t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_U_INPUT;
+                    t_b.Tag = Device_t.LpaWorkManagerStates_Desc.U_in;
                     t_b.ReadOnly = true;
                     _settingsHolder.LineAdd(l_l, t_b);
                 }
@@ -1249,7 +1323,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Uлум, В";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.U_LPA.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_U;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.U_LPA;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1258,7 +1332,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Iлум, А";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.I_LPA.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_I;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.I_LPA;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1267,7 +1341,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Rлум, Ом";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.R_LPA.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_R;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.R_LPA;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1276,7 +1350,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Uлф, В";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.U_LF.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_U_LF;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.U_LF;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1285,7 +1359,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Iлф, А";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.I_LF.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_I_LF;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.I_LF;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1294,7 +1368,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "Rлф, Ом";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.R_LF.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_R_LF;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.R_LF;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1303,7 +1377,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "F, Гц";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.Freq.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_FREQ;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.Freq;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1312,7 +1386,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_l.Text = "T, град С°";
                 t_b = new TextBox();
                 t_b.Text = states.LPA_Work_Manager_state.Tempr.ToString();
-                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_TEMPR;
+                t_b.Tag = Device_t.LpaWorkManagerStates_Desc.Tempr;
                 t_b.ReadOnly = true;
                 _settingsHolder.LineAdd(l_l, t_b);
 
@@ -1334,30 +1408,30 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l = new Label();
                 l.Text = "Состояние";
                 Label l_v = new Label();
-                l_v.Tag = Device_t.LpaWorkManagerStates_Desc.LPA_WHOLE_STATE;
+                l_v.Tag = Device_t.LpaWorkManagerStates_Desc.State;
                 // The base height of 80 matches the reset in UpdateLpaWorkManagerStates. The
                 // top-right alignment keeps the first line in place as further lines are appended.
                 l_v.Height = 80;
                 l_v.TextAlign = ContentAlignment.TopRight;
                 switch (states.LPA_Work_Manager_state.State)
                 {
-                    case Device_t.lpa_state_e.LPA_POWER_OF_AFTER_FAULT:
+                    case Device_t.lpa_state_e.LPA_OFF_AFTER_FAULT:
                         l_v.Text = "ЛУМ выключился после сбоя";
                         break;
 
-                    case Device_t.lpa_state_e.LPA_TRY_TO_POWER_ON:
+                    case Device_t.lpa_state_e.LPA_TRIES_TO_TURN_ON:
                         l_v.Text = "ЛУМ пытается включиться";
                         break;
 
-                    case Device_t.lpa_state_e.LPA_CHK_AFTER_FAULT:
+                    case Device_t.lpa_state_e.LPA_CHECKS_STATE_AFTER_FAULT:
                         l_v.Text = "ЛУМ проверяет параметры после сбоя";
                         break;
 
-                    case Device_t.lpa_state_e.LPA_NORMAL:
+                    case Device_t.lpa_state_e.LPA_OK:
                         l_v.Text = "ЛУМ в порядке";
                         break;
 
-                    case Device_t.lpa_state_e.LPA_WARNNING:
+                    case Device_t.lpa_state_e.LPA_WARN:
                         l_v.Text = "Предупреждение ЛУМ";
                         break;
                 }
@@ -1469,7 +1543,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     label.Size = new System.Drawing.Size(50, 20);
                     label.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                     Device_t.InputDriverStates_Desc_struct id = new();
-                    id.desc = Device_t.InputDriverStates_Desc.INPUT_STATE_SCAN_STATE;
+                    id.desc = Device_t.InputDriverStates_Desc.input_state;
                     id.index_i = j;
                     id.index_j = 0;
                     label.Tag = id;
@@ -1515,13 +1589,13 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     "№",
                     TwoPosCntrl.TPC_String_Location.centerHoriz,
                     4,
-                    ArrayViewerAbstract.location_types.Horisontal,
-                    ArrayTwoPosViewer.ArrayViewerViewType.IndicatorsSimple,
-                    ArrayTwoPosViewer.ArrayViewerEditType.Uneditable,
+                    ArrayViewerAbstract.location_types.horizontal_numeration,
+                    ArrayTwoPosViewer.ArrayViewerViewType.AlwaysOpen,
+                    ArrayTwoPosViewer.ArrayViewerEditType.EditDisable,
                     new string[] { "1", "0" },
                     20);
                 a.Array_to_view = bools;
-                a.Tag = Device_t.FpaIndiDriverStates_Desc.CMD_PRD_VIEW;
+                a.Tag = Device_t.FpaIndiDriverStates_Desc.disp_tx_cmds;
                 _settingsHolder.LineAdd(l, a);
 
 
@@ -1546,7 +1620,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.AutoSize = false;
                 l_v.Size = new System.Drawing.Size(50, 20);
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.CS1_CMD_PRD_STATE;
+                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.tx_cf1;
                 _settingsHolder.LineAdd(l, l_v);
 
 
@@ -1564,7 +1638,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.AutoSize = false;
                 l_v.Size = new System.Drawing.Size(50, 20);
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.CS2_CMD_PRD_STATE;
+                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.tx_cf2;
                 _settingsHolder.LineAdd(l, l_v);
 
 
@@ -1585,13 +1659,13 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                     "№",
                     TwoPosCntrl.TPC_String_Location.centerHoriz,
                     4,
-                    ArrayViewerAbstract.location_types.Horisontal,
-                    ArrayTwoPosViewer.ArrayViewerViewType.IndicatorsSimple,
-                    ArrayTwoPosViewer.ArrayViewerEditType.Uneditable,
+                    ArrayViewerAbstract.location_types.horizontal_numeration,
+                    ArrayTwoPosViewer.ArrayViewerViewType.AlwaysOpen,
+                    ArrayTwoPosViewer.ArrayViewerEditType.EditDisable,
                     new string[] { "1", "0" },
                     20);
                 b.Array_to_view = bools1;
-                b.Tag = Device_t.FpaIndiDriverStates_Desc.CMD_PRM_VIEW;
+                b.Tag = Device_t.FpaIndiDriverStates_Desc.disp_rx_cmds;
                 _settingsHolder.LineAdd(l, b);
 
                 l = new Label();
@@ -1612,7 +1686,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.AutoSize = false;
                 l_v.Size = new System.Drawing.Size(50, 20);
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.CS1_CMD_PRM_STATE;
+                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.rx_cf1;
                 _settingsHolder.LineAdd(l, l_v);
 
                 l = new Label();
@@ -1629,7 +1703,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.AutoSize = false;
                 l_v.Size = new System.Drawing.Size(50, 20);
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.CS2_CMD_PRM_STATE;
+                l_v.Tag = Device_t.FpaIndiDriverStates_Desc.rx_cf2;
                 _settingsHolder.LineAdd(l, l_v);
             }
         }
@@ -1655,7 +1729,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.rx_guard_pow.ToString();
                 Device_t.FpaLcdDriverStates_Desc_struct id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.RX_GUARD_POW;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.rx_guard_pow;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1667,7 +1741,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.rx_guard_snr.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.RX_GUARD_SNR;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.rx_guard_snr;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1679,7 +1753,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.tx_out_lvl.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.TX_OUT_LVL;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.tx_out_lvl;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1691,7 +1765,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_rx_guard_snr.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_RX_GUARD_SNR;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_rx_guard_snr;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1703,7 +1777,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_rx_guard_pow.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_RX_GUARD_POW;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_rx_guard_pow;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1715,7 +1789,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_tx_out_scale.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_TX_OUT_SCALE;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_tx_out_scale;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1727,7 +1801,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_last_rxd_com.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_LAST_RXD_COM;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_last_rxd_com;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1739,7 +1813,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_last_txd_com.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_LAST_TXD_COM;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_last_txd_com;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1751,7 +1825,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_rxd_com_cnt.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_RXD_COM_CNT;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_rxd_com_cnt;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1763,7 +1837,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.opp_txd_com_cnt.ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.OPP_TXD_COM_CNT;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.opp_txd_com_cnt;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
 
@@ -1779,7 +1853,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.dbg_cntr[deb_i].ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.DBG_CNTR;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.dbg_cntr;
                 id.index = deb_i;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
@@ -1792,7 +1866,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                 l_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 l_v.Text = states.FPA_Lcd_driver_state.dbg_cntr[deb_i].ToString();
                 id = new();
-                id.desc = Device_t.FpaLcdDriverStates_Desc.DBG_CNTR;
+                id.desc = Device_t.FpaLcdDriverStates_Desc.dbg_cntr;
                 id.index = deb_i;
                 l_v.Tag = id;
                 _settingsHolder.LineAdd(l, l_v);
@@ -1840,7 +1914,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         label_v.Size = new System.Drawing.Size(50, 20);
                         label_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                         Device_t.RelayDriverStates_Desc_struct id = new();
-                        id.desc = Device_t.RelayDriverStates_Desc.CommutatorStates;
+                        id.desc = Device_t.RelayDriverStates_Desc.bRelay_state;
                         // index_i is the driver and index_j is the bit within it. The refresh code
                         // locates the relay by this pair.
                         id.index_i = i;
@@ -1882,7 +1956,7 @@ namespace PelleLin.BlocksStateAdvansed.CommonStates
                         label_v.Size = new System.Drawing.Size(50, 20);
                         label_v.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                         Device_t.RelayDriverStates_Desc_struct id = new();
-                        id.desc = Device_t.RelayDriverStates_Desc.SelfDiagnostics;
+                        id.desc = Device_t.RelayDriverStates_Desc.bCoil_state;
                         id.index_i = i;
                         id.index_j = k;
                         label_v.Tag = id;

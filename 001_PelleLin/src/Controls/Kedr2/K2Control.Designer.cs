@@ -89,13 +89,13 @@ namespace PelleLin.Controls.Kedr2
             this.btnPadCenter.Appearance.Rotation = 0F;
             this.btnPadCenter.Appearance.Shape = CommClassLib.Utils.Shapes.Triangle;
             this.btnPadCenter.Appearance.Smoothing = 1F;
-            this.btnPadCenter.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.NONE;
+            this.btnPadCenter.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.None;
             this.btnPadCenter.BackColor = System.Drawing.Color.Transparent;
             this.btnPadCenter.Enabled = false;
             this.btnPadCenter.Location = new System.Drawing.Point(812, 194);
             this.btnPadCenter.Name = "btnPadCenter";
             this.btnPadCenter.Size = new System.Drawing.Size(34, 34);
-            this.btnPadCenter.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnPadCenter.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnPadCenter.TabIndex = 33;
             this.btnPadCenter.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.btnPadCenter.UseVisualStyleBackColor = false;
@@ -118,13 +118,13 @@ namespace PelleLin.Controls.Kedr2
             this.ctlState.Name = "ctlState";
             this.ctlState.Size = new System.Drawing.Size(195, 104);
             this.ctlState.Source = null;
-            this.ctlState.State = CommClassLib.Device.Device_t.FpaIndiState.NP;
+            this.ctlState.State = CommClassLib.Device.Device_t.FpaIndiState.Empty;
             this.ctlState.TabIndex = 35;
             // 
             // ctlCommands
             // 
             this.ctlCommands.Count = 32;
-            this.ctlCommands.Direction = CommClassLib.Utils.Kedr2Direction.UNKNOWN;
+            this.ctlCommands.Direction = CommClassLib.Utils.Kedr2Direction.TxRx;
             this.ctlCommands.DisplayedCommands = new bool[64];
             this.ctlCommands.DisplayedCS = new bool[4];
             this.ctlCommands.DisplayedHeaders = new bool[2];
@@ -142,12 +142,12 @@ namespace PelleLin.Controls.Kedr2
             this.btnPadRight.Appearance.Rotation = 315F;
             this.btnPadRight.Appearance.Shape = CommClassLib.Utils.Shapes.Triangle;
             this.btnPadRight.Appearance.Smoothing = 0.25F;
-            this.btnPadRight.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.NONE;
+            this.btnPadRight.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.None;
             this.btnPadRight.BackColor = System.Drawing.Color.Transparent;
             this.btnPadRight.Location = new System.Drawing.Point(777, 159);
             this.btnPadRight.Name = "btnPadRight";
             this.btnPadRight.Size = new System.Drawing.Size(104, 104);
-            this.btnPadRight.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnPadRight.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnPadRight.TabIndex = 31;
             this.btnPadRight.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.btnPadRight.UseVisualStyleBackColor = false;
@@ -161,12 +161,12 @@ namespace PelleLin.Controls.Kedr2
             this.btnPadBottom.Appearance.Rotation = 45F;
             this.btnPadBottom.Appearance.Shape = CommClassLib.Utils.Shapes.Triangle;
             this.btnPadBottom.Appearance.Smoothing = 0.25F;
-            this.btnPadBottom.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.NONE;
+            this.btnPadBottom.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.None;
             this.btnPadBottom.BackColor = System.Drawing.Color.Transparent;
             this.btnPadBottom.Location = new System.Drawing.Point(777, 159);
             this.btnPadBottom.Name = "btnPadBottom";
             this.btnPadBottom.Size = new System.Drawing.Size(104, 104);
-            this.btnPadBottom.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnPadBottom.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnPadBottom.TabIndex = 29;
             this.btnPadBottom.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.btnPadBottom.UseVisualStyleBackColor = false;
@@ -180,12 +180,12 @@ namespace PelleLin.Controls.Kedr2
             this.btnPadUp.Appearance.Rotation = 225F;
             this.btnPadUp.Appearance.Shape = CommClassLib.Utils.Shapes.Triangle;
             this.btnPadUp.Appearance.Smoothing = 0.25F;
-            this.btnPadUp.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.NONE;
+            this.btnPadUp.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.None;
             this.btnPadUp.BackColor = System.Drawing.Color.Transparent;
             this.btnPadUp.Location = new System.Drawing.Point(777, 159);
             this.btnPadUp.Name = "btnPadUp";
             this.btnPadUp.Size = new System.Drawing.Size(104, 104);
-            this.btnPadUp.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnPadUp.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnPadUp.TabIndex = 32;
             this.btnPadUp.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.btnPadUp.UseVisualStyleBackColor = false;
@@ -199,12 +199,12 @@ namespace PelleLin.Controls.Kedr2
             this.btnPadLeft.Appearance.Rotation = 135F;
             this.btnPadLeft.Appearance.Shape = CommClassLib.Utils.Shapes.Triangle;
             this.btnPadLeft.Appearance.Smoothing = 0.25F;
-            this.btnPadLeft.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.NONE;
+            this.btnPadLeft.Appearance.SmoothingDirection = CommClassLib.Utils.Direction8.None;
             this.btnPadLeft.BackColor = System.Drawing.Color.Transparent;
             this.btnPadLeft.Location = new System.Drawing.Point(777, 159);
             this.btnPadLeft.Name = "btnPadLeft";
             this.btnPadLeft.Size = new System.Drawing.Size(104, 104);
-            this.btnPadLeft.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnPadLeft.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnPadLeft.TabIndex = 30;
             this.btnPadLeft.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.btnPadLeft.UseVisualStyleBackColor = false;
@@ -239,7 +239,7 @@ namespace PelleLin.Controls.Kedr2
             this.btnTest.Location = new System.Drawing.Point(35, 7);
             this.btnTest.Name = "btnTest";
             this.btnTest.Size = new System.Drawing.Size(36, 36);
-            this.btnTest.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnTest.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnTest.TabIndex = 9;
             this.btnTest.UseVisualStyleBackColor = false;
             this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
@@ -266,7 +266,7 @@ namespace PelleLin.Controls.Kedr2
             this.btnReset.Location = new System.Drawing.Point(126, 7);
             this.btnReset.Name = "btnReset";
             this.btnReset.Size = new System.Drawing.Size(36, 36);
-            this.btnReset.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnReset.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnReset.TabIndex = 11;
             this.btnReset.UseVisualStyleBackColor = false;
             this.btnReset.Click += new System.EventHandler(this.btnReset_Click);
@@ -293,7 +293,7 @@ namespace PelleLin.Controls.Kedr2
             this.btnOnOff.Location = new System.Drawing.Point(99, 375);
             this.btnOnOff.Name = "btnOnOff";
             this.btnOnOff.Size = new System.Drawing.Size(36, 36);
-            this.btnOnOff.State = CommClassLib.Controls.CustomButton.States.IDLE;
+            this.btnOnOff.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnOnOff.TabIndex = 3;
             this.btnOnOff.UseVisualStyleBackColor = false;
             this.btnOnOff.Visible = false;
@@ -346,7 +346,7 @@ namespace PelleLin.Controls.Kedr2
             this.ctlInfo.Name = "ctlInfo";
             this.ctlInfo.Size = new System.Drawing.Size(195, 104);
             this.ctlInfo.Source = null;
-            this.ctlInfo.State = CommClassLib.Device.Device_t.FpaIndiState.NP;
+            this.ctlInfo.State = CommClassLib.Device.Device_t.FpaIndiState.Empty;
             this.ctlInfo.TabIndex = 29;
             // 
             // pnlMain_AutoScaler

@@ -126,18 +126,18 @@ namespace PelleLin.Controls.Kedr2
         /// </summary>
         private   void                              Autoread_Tick(object sender, EventArgs e)
         {
-            if (RequestManager.Connection == t_ConnectionStat.CONNECTED &&
-                RequestManager.Mode == RequestManager_t.t_mode.MSTR)
+            if (RequestManager.Connection == t_ConnectionStat.Good &&
+                RequestManager.Mode == RequestManager_t.t_mode.ready)
             {
-                List<byte> l = Source.GetAddrListFromNwrkSpec();
+                List<byte> l = RequestManager.GetAddrListFromNwrkSpec();
 
                 // The launcher queue is cleared before refilling so each tick replaces the
                 // previous batch instead of piling new requests onto unfinished ones.
                 RequestManager.Launcher.Clear();
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_f_ar, new object[] { t_request_manager_req_holder_type.K2_CTRL });
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_s1_calibration, new object[] { t_request_manager_req_holder_type.K2_CTRL });
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_s2_calibration, new object[] { t_request_manager_req_holder_type.K2_CTRL });
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_asdu03, new object[] { t_request_manager_req_holder_type.K2_CTRL });
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_ALL_STATE_ADVANCED_READ, new object[] { t_request_manager_req_holder_type.NONE });
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_HWRP_READ, new object[0]);
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_HWRP_READ, new object[0]);
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_STATE_READ, new object[] { t_request_manager_req_holder_type.NONE });
 
                 // Only addresses 0x42..0x44 and 0x46..0x48 that appear in the device's network
                 // list are queried; 0x45 is skipped because neither loop reaches it. Each listed
@@ -146,16 +146,16 @@ namespace PelleLin.Controls.Kedr2
                 {
                     if (l.Contains(i))
                     {
-                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_fpa_version, new object[] { i, t_request_manager_req_holder_type.K2_CTRL });
-                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_firmware, new object[] { i, t_request_manager_req_holder_type.K2_CTRL });
+                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.READ_BLOCK_PROPERTIES, new object[] { i, t_request_manager_req_holder_type.NONE });
+                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_STATE_ADVANCED_READ, new object[] { i, t_request_manager_req_holder_type.NONE });
                     }
                 }
                 for (byte i = 0x46; i < 0x49; i++)
                 {
                     if (l.Contains(i))
                     {
-                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_fpa_version, new object[] { i, t_request_manager_req_holder_type.K2_CTRL });
-                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.read_firmware, new object[] { i, t_request_manager_req_holder_type.K2_CTRL });
+                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.READ_BLOCK_PROPERTIES, new object[] { i, t_request_manager_req_holder_type.NONE });
+                        RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_STATE_ADVANCED_READ, new object[] { i, t_request_manager_req_holder_type.NONE });
                     }
                 }
 
@@ -163,9 +163,9 @@ namespace PelleLin.Controls.Kedr2
                 // set whenever autoread can run.
                 DevAddAndReqHolderStruct mpdastruct = new DevAddAndReqHolderStruct {
                     add = Source.MstrDevID.DevAddr,
-                    holder = t_request_manager_req_holder_type.K2_CTRL
+                    holder = t_request_manager_req_holder_type.NONE
                 };
-                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.complex_settings_asdu23, new object[] { mpdastruct });
+                RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_CLOCK_READ, new object[] { mpdastruct });
 
                 RequestManager.Launcher.Start();
             }
@@ -241,7 +241,7 @@ namespace PelleLin.Controls.Kedr2
             // Any queued action is cancelled first so the command is not delayed behind an
             // autoread batch.
             RequestManager.CancelAction();
-            RequestManager.IEC61850_CommandSend(t_request_manager_req_holder_type.K2_CTRL, 0xD1, 51, 512);
+            RequestManager.IEC61850_CommandSend(t_request_manager_req_holder_type.NONE, 0xD1, 51, 512);
         }
 
         // Обработчики кнопки тест

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using CommClassLib;
 using CommClassLib.Utils.Observable;
-using CommClassLib.Utils.Logger;
 using CommClassLib.SchEditor;
 
 namespace PelleLin.Controls.Tests

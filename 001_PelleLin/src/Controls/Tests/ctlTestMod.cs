@@ -37,7 +37,7 @@ namespace PelleLin.Controls.Tests
                 return;
             }
 
-            String s_log = Parser.GetLogicFromNumRelay(-1);
+            String s_log = Parser.GetLogicFromNumRelay(-1).ToString();
             List<byte> KeyList = Parser.GetNumKeysFromNumRelay(-1);
             Pen pen2 = new Pen(Brushes.Black, 3);
             // Inset keeps the 3 px outline inside each rectangle.

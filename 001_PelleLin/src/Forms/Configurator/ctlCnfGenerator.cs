@@ -214,7 +214,7 @@ namespace PelleLin.Forms.Configurator
                     //  прм и прд одновременно, то 1
                     case 2: hfSettingsValue = 1; break;
                 }
-                cbs.SetSettingsValueFromObject(hfSettingsValue, Device_t.enum_rxtx_hf_settings_identity.RX_TX_HF_LVLS, -1, -1);
+                cbs.SetSettingsValueFromObject(hfSettingsValue, Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1);
             }
 
             //  если есть 3 и более канала ВЧ
@@ -237,7 +237,7 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: rx3SettingsValue = 1; break;
                     }
-                    cbs.SetSettingsValueFromObject(rx3SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.DGTL_CHI_FUNCS, i, 0);
+                    cbs.SetSettingsValueFromObject(rx3SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
                 }
             }
 
@@ -275,7 +275,7 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.DGTL_CHI_FUNCS, i, 0);
+                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
                 }
             }
 
@@ -298,7 +298,7 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.DGTL_CHI_FUNCS, i, 0);
+                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
                 }
             }
 

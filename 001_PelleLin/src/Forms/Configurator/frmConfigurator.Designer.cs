@@ -51,7 +51,7 @@ namespace PelleLin.Forms.Configurator
             this.btnOK.Location = new System.Drawing.Point(309, 271);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 23);
-            this.btnOK.State = CommClassLib.Controls.CustomButton.States.Normal;
+            this.btnOK.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnOK.TabIndex = 0;
             this.btnOK.Text = "ОК";
             this.btnOK.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -69,7 +69,7 @@ namespace PelleLin.Forms.Configurator
             this.btnCancel.Location = new System.Drawing.Point(12, 271);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.State = CommClassLib.Controls.CustomButton.States.Normal;
+            this.btnCancel.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnCancel.TabIndex = 0;
             this.btnCancel.Text = "Отмена";
             this.btnCancel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;

@@ -58,7 +58,7 @@ namespace CommClassLib.Controls.ExSch
         private Image RenderSVG(byte[] data)
         {
             var stream = new MemoryStream(data);
-            var doc = SvgDocument.Open(stream);
+            var doc = SvgDocument.Open<SvgDocument>(stream);
             stream.Dispose();
             return doc.Draw();
         }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using CommClassLib.Controls.Designers;
 using CommClassLib.Controls.Decorators;
 using CommClassLib.Device;
 using CommClassLib.Utils;

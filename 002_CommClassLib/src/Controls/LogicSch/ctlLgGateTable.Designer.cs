@@ -29,8 +29,8 @@ namespace CommClassLib.Controls.LogicSch
         private void InitializeComponent()
         {
             this.lblGates = new System.Windows.Forms.Label();
-            this.btnGatesDelete = new CommClassLib.CustomButton();
-            this.btnGatesCreate = new CommClassLib.CustomButton();
+            this.btnGatesDelete = new CommClassLib.Controls.CustomButton();
+            this.btnGatesCreate = new CommClassLib.Controls.CustomButton();
             this.dgvGates = new System.Windows.Forms.DataGridView();
             this.clmGatesNum = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.clmGatesLogic = new System.Windows.Forms.DataGridViewButtonColumn();
@@ -59,7 +59,7 @@ namespace CommClassLib.Controls.LogicSch
             this.btnGatesDelete.Location = new System.Drawing.Point(163, 4);
             this.btnGatesDelete.Name = "btnGatesDelete";
             this.btnGatesDelete.Size = new System.Drawing.Size(24, 24);
-            this.btnGatesDelete.State = CommClassLib.CustomButton.States.Idle;
+            this.btnGatesDelete.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnGatesDelete.TabIndex = 5;
             this.btnGatesDelete.Text = "-";
             this.btnGatesDelete.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -76,7 +76,7 @@ namespace CommClassLib.Controls.LogicSch
             this.btnGatesCreate.Location = new System.Drawing.Point(135, 4);
             this.btnGatesCreate.Name = "btnGatesCreate";
             this.btnGatesCreate.Size = new System.Drawing.Size(24, 24);
-            this.btnGatesCreate.State = CommClassLib.CustomButton.States.Idle;
+            this.btnGatesCreate.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnGatesCreate.TabIndex = 3;
             this.btnGatesCreate.Text = "+";
             this.btnGatesCreate.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;

@@ -5,7 +5,6 @@ using System.Reflection;
 using CommClassLib.Containers;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;
-using Device;
 
 namespace CommClassLib.Device.DevDataTypes
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using CommClassLib.Controls;
 using CommClassLib.Device;
-using CommClassLib.Kedr2;
 using CommClassLib.Utils;
 using ecoDir = CommClassLib.Utils.Direction8;
 
@@ -71,7 +70,7 @@ namespace PelleLin.Controls.Kedr2.Components
             Source.StatesDict.Values.CopyTo(bs, 0);
             for (int i = 0; i < bs.Length; i++)
             {
-                if (bs[i].block_subtype == t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUBTYPE_GOIN_DRV)
+                if (bs[i].block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA)
                 {
                     fpa = bs[i];
                     break;
@@ -266,7 +265,7 @@ namespace PelleLin.Controls.Kedr2.Components
             Single border = 6;
             System.Drawing.Rectangle r = new Rectangle(0, 0, (int)Math.Floor(sz.Width - border), (int)Math.Floor(sz.Height - border));
             Pen p = new Pen(Color.Black, border);
-            ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, ecoDir.dirAll);
+            ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, ecoDir.All);
             if (Direction != Kedr2Direction.TxRx)
             {
                 Draw_Panel(g, Direction);
@@ -306,7 +305,7 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectHeader,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
                 }
                 else
                 {
@@ -314,7 +313,7 @@ namespace PelleLin.Controls.Kedr2.Components
                         g,
                         Brushes.Transparent,
                         rectHeader,
-                        0.5f, ecoDir.dirAll);
+                        0.5f, ecoDir.All);
                 }
             }
             else if (direction == Kedr2Direction.Tx)
@@ -326,7 +325,7 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectHeader,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
                 }
                 else
                 {
@@ -334,14 +333,14 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Transparent,
                     rectHeader,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
                 }
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectHeader,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
             g.DrawString(headLabel, formFont, Brushes.Black, rectHeader, sf);
 
             // Commands run down columns of 8. j is the column from 1 upward and k is the row from
@@ -357,13 +356,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     new SolidBrush(cmdColor),
                     rectBg,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
                 RectangleF rectFg = new RectangleF(-14 + j * 141, (135 + k * 141), 92, 92);
                 ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectFg,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
                 string num = (i + 1).ToString();
                 Single fontSize = ViewUtils.GetOptimalFontSize(formFont, g, num, rectFg.Width, rectFg.Height);
                 // The font is resized for each number to fit its 92 by 92 cell. The КС labels
@@ -378,13 +377,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectCs1,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectCs1,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
             g.DrawString("КС1", formFont, Brushes.Black, rectCs1, sf);
 
             RectangleF rectCs2 = new RectangleF(468, 1498, 212, 94);
@@ -394,13 +393,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectCs2,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectCs2,
-                    0.5f, ecoDir.dirAll);
+                    0.5f, ecoDir.All);
             g.DrawString("КС2", formFont, Brushes.Black, rectCs2, sf);
         }
     }

@@ -1,7 +1,6 @@
 using CommClassLib;
 using CommClassLib.Controls;
 using CommClassLib.Device;
-using CommClassLib.Kedr2;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ namespace PelleLin.Controls.Kedr2.Components
             for (int i = 0; i < bs.Length; i++)
             {
                 var val = bs[i];
-                if (val.block_subtype == t_cbnt_ntwrk_dev_subtype.CBNT_NTWRK_DEV_SUBTYPE_GOIN_DRV)
+                if (val.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA)
                 {
                     fpa = val;
                     break;
@@ -72,7 +71,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 return;
             }
             Device_t.FpaIndiDriverStates indi = (Device_t.FpaIndiDriverStates)fpa.BlockUtilityStatesLst.Find(x => x is Device_t.FpaIndiDriverStates);
-            var newState = Device_t.FpaIndiState.CMD_MODE;
+            var newState = Device_t.FpaIndiState.Empty;
             if (indi != null)
             {
                 newState = indi.State;
@@ -96,7 +95,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 }
             }
         }
-        private Device_t.FpaIndiState _State = Device_t.FpaIndiState.CMD_MODE;
+        private Device_t.FpaIndiState _State = Device_t.FpaIndiState.Empty;
         #endregion
         public event EventHandler PropertyChanged;
         protected void OnPropertyChanged()
@@ -127,7 +126,7 @@ namespace PelleLin.Controls.Kedr2.Components
         public override void Refresh()
         {
             System.Drawing.Color c;
-            if (((State & Device_t.FpaIndiState.TESTMODE) == Device_t.FpaIndiState.TESTMODE))
+            if (((State & Device_t.FpaIndiState.TestGoose) == Device_t.FpaIndiState.TestGoose))
             {
                 c = System.Drawing.Color.Orange;
             }
@@ -136,7 +135,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 c = System.Drawing.Color.Black;
             }
             pnlTesting.BackColor = c;
-            if (((State & Device_t.FpaIndiState.LOCAL) == Device_t.FpaIndiState.LOCAL))
+            if (((State & Device_t.FpaIndiState.ControlLocal) == Device_t.FpaIndiState.ControlLocal))
             {
                 c = System.Drawing.Color.Orange;
             }
@@ -145,7 +144,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 c = System.Drawing.Color.Black;
             }
             pnlLocal.BackColor = c;
-            if (((State & Device_t.FpaIndiState.REMOTE) == Device_t.FpaIndiState.REMOTE))
+            if (((State & Device_t.FpaIndiState.ControlRemote) == Device_t.FpaIndiState.ControlRemote))
             {
                 c = System.Drawing.Color.Orange;
             }
@@ -154,7 +153,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 c = System.Drawing.Color.Black;
             }
             pnlRemote.BackColor = c;
-            if (((State & Device_t.FpaIndiState.OUTPUT) == Device_t.FpaIndiState.OUTPUT))
+            if (((State & Device_t.FpaIndiState.Output) == Device_t.FpaIndiState.Output))
             {
                 c = System.Drawing.Color.Orange;
             }

@@ -90,8 +90,8 @@ namespace PelleLin.Controls.Kedr2.Components
             Source.BlocksFirmwareDict.TryGetValue(fpa_block_addr, out fpa_block_fw_version);
             bool updating = false;
             List<string> RetPages = new List<string>();
-            if (req_manager.Connection == t_ConnectionStat.Connected 
-                && req_manager.Mode == RequestManager_t.t_mode.Exploitation
+            if (req_manager.Connection == t_ConnectionStat.Good 
+                && req_manager.Mode == RequestManager_t.t_mode.ready
                 && fpa_block_fw_version != null)
             {
                 // Pages are requested from the device only when this firmware check passes, and
@@ -156,7 +156,7 @@ namespace PelleLin.Controls.Kedr2.Components
                         RetPages.Add(dateStr);
                     }
                     {//SFS state (optional)
-                        var sfs_rcv_states = fpa_states.FindAll(x => x.block_subtype == t_cbnt_ntwrk_dev_subtype.HvRcv);
+                        var sfs_rcv_states = fpa_states.FindAll(x => x.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL);
                         // Receiver pages are numbered from 0 and transmitter pages from 1. Each
                         // matching block adds one page.
                         for (int block_num = 0; block_num < sfs_rcv_states.Count; block_num++)
@@ -169,7 +169,7 @@ namespace PelleLin.Controls.Kedr2.Components
                         string I_LF_str = "0";
                         string U_LF_str = I_LF_str;
                         string R_LF_str = I_LF_str;
-                        var lum_tr_states = fpa_states.FindAll(x => x.block_subtype == t_cbnt_ntwrk_dev_subtype.LpaWorkMngr);
+                        var lum_tr_states = fpa_states.FindAll(x => x.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA);
                         for (int block_num = 0; block_num < lum_tr_states.Count; block_num++)
                         {
                             // Each LpaWorkMngr block is expected to carry an
@@ -239,7 +239,7 @@ namespace PelleLin.Controls.Kedr2.Components
             // Only a finished script with this signature replaces the pages. Every other script
             // finishing on the shared machine is ignored.
             if (sc.Signature == 24
-                && sc.Status == ScriptStatus.Finished)
+                && sc.Status == ScriptStatus.Success)
             {
                 Pages = Source.FPAScreenPages.ToArray();
             }
@@ -542,7 +542,7 @@ namespace PelleLin.Controls.Kedr2.Components
             for (int i = 0; i < states.Length; i++)
             {
                 var s = states[i];
-                if (s.block_subtype == t_cbnt_ntwrk_dev_subtype.FpaIndi)
+                if (s.block_subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA)
                 {
                     fpaIndState = s;
                     break;
@@ -620,7 +620,7 @@ namespace PelleLin.Controls.Kedr2.Components
             var newColor = Color.Black;
             // Each flag is tested on its own, so several lamps can be lit at once. Damage drives
             // pnlChannel.
-            if ((State & Device_t.FpaIndiState.Damage) == Device_t.FpaIndiState.Damage)
+            if ((State & Device_t.FpaIndiState.FaultChannel) == Device_t.FpaIndiState.FaultChannel)
             {
                 newColor = Color.Red;
             }
@@ -629,7 +629,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 newColor = Color.Black;
             }
             pnlChannel.BackColor = newColor;
-            if ((State & Device_t.FpaIndiState.UPASK) == Device_t.FpaIndiState.UPASK)
+            if ((State & Device_t.FpaIndiState.FaultUpask) == Device_t.FpaIndiState.FaultUpask)
             {
                 newColor = Color.Red;
             }
@@ -647,7 +647,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 newColor = Color.Black;
             }
             pnlWarning.BackColor = newColor;
-            if ((State & Device_t.FpaIndiState.Work) == Device_t.FpaIndiState.Work)
+            if ((State & Device_t.FpaIndiState.Working) == Device_t.FpaIndiState.Working)
             {
                 newColor = Color.SpringGreen;
             }

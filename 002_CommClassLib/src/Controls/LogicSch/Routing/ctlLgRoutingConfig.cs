@@ -43,7 +43,9 @@ namespace CommClassLib.Controls.LogicSch.Routing
                     break;
                 }
             }
-            p.Checked = true;
+            // Config None has no button: the buttons stay as they are.
+            if (p != null)
+                p.Checked = true;
         }
         private void btnConf_Read(object sender, ChangedEventArgs<LgRoutingConfig> e)
         {

@@ -94,7 +94,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
 
             pnlMasks_Repos();
         }
-        private void pnlMasks_Refill(object sender, Observable.ObservableArgs<int, LgRoutingMask> e)
+        private void pnlMasks_Refill(object sender, Utils.Observable.ObservableArgs<int, LgRoutingMask> e)
         {
             this.Invoke(
                 (MethodInvoker)delegate

@@ -181,13 +181,13 @@ namespace CommClassLib.Controls.LogicSch.Routing
             bool oInv = false, nInv = false;
             if (e.Old != null) 
             {
-                oInv = e.Old.Inverse;
-                e.Old.InverseChanged -= cbGrouped_Read;
+                oInv = e.Old.Grouped;
+                e.Old.GroupedChanged -= cbGrouped_Read;
             }
             if (e.New != null) 
             {
-                nInv = e.New.Inverse;
-                e.New.InverseChanged += cbGrouped_Read;
+                nInv = e.New.Grouped;
+                e.New.GroupedChanged += cbGrouped_Read;
             }
             cbGrouped_Read(this, new ChangedEventArgs<bool>(oInv, nInv));
         }

@@ -25,7 +25,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
         private void InitializeComponent() {
             this.pnlSch = new System.Windows.Forms.Panel();
             this.lblTitle = new System.Windows.Forms.Label();
-            this.line = new CommClassLib.Controls.LogicSch.Routing.Line();
+            this.line = new CommClassLib.Controls.Line();
             this.SuspendLayout();
             // 
             // pnlSch

@@ -23,8 +23,8 @@ namespace CommClassLib.Controls.LogicSch.Routing {
         /// содержимое этого метода с помощью редактора кода.
         /// </summary>
         private void InitializeComponent() {
-            this.btnInputsCreate = new CommClassLib.CustomButton();
-            this.ctlSet = new CommClassLib.CustomButton();
+            this.btnInputsCreate = new CommClassLib.Controls.CustomButton();
+            this.ctlSet = new CommClassLib.Controls.CustomButton();
             this.SuspendLayout();
             // 
             // btnInputsCreate
@@ -37,7 +37,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             this.btnInputsCreate.Location = new System.Drawing.Point(158, 197);
             this.btnInputsCreate.Name = "btnInputsCreate";
             this.btnInputsCreate.Size = new System.Drawing.Size(32, 32);
-            this.btnInputsCreate.State = CommClassLib.CustomButton.States.Idle;
+            this.btnInputsCreate.State = CommClassLib.Controls.CustomButton.States.Idle;
             this.btnInputsCreate.TabIndex = 1;
             this.btnInputsCreate.Text = "+";
             this.btnInputsCreate.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -61,7 +61,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             this.ctlSet.Location = new System.Drawing.Point(0, 0);
             this.ctlSet.Name = "ctlSet";
             this.ctlSet.Size = new System.Drawing.Size(348, 168);
-            this.ctlSet.State = CommClassLib.CustomButton.States.Pushed;
+            this.ctlSet.State = CommClassLib.Controls.CustomButton.States.Pushed;
             this.ctlSet.TabIndex = 2;
             this.ctlSet.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.ctlSet.UseVisualStyleBackColor = false;

@@ -26,7 +26,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             this.panel = new System.Windows.Forms.Panel();
             this.pnlCheckboxes = new System.Windows.Forms.Panel();
             this.lblTitle = new System.Windows.Forms.Label();
-            this.line = new CommClassLib.Controls.LogicSch.Routing.Line();
+            this.line = new CommClassLib.Controls.Line();
             this.panel.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using CommClassLib.Device;
 using CommClassLib.Utils;
-using CommClassLib.Device.Utils;
 using CommClassLib.Utils.Observable;
 
 namespace CommClassLib.Controls.LogicSch.Routing {

@@ -246,7 +246,7 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
         /// not be null. The caller has to pass it boxed through ref, so that the changes made
         /// through SetValue stay on that box.
         /// </summary>
-        public List<SavingSettingsFieldClass> SetFieldDataToObj(ref object target_struct, int index)
+        public List<SavingSettingsFieldClass> SetFieldDataToObj(ref object target_struct, int index = -1)
         {
             List<SavingSettingsFieldClass> result = new List<SavingSettingsFieldClass>();
 

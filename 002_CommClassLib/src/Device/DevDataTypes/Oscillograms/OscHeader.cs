@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using CommClassLib.Utils;
 using CommClassLib.Utils.Serialization;
 

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+using CommClassLib.Controls.ExSch;
+using CommClassLib.Device;
+using CommClassLib.ReportManager;
+using CommClassLib.Utils.Observable;
+
+namespace PelleLin
+{
+    /// <summary>
+    /// Исполнительная схема прибора (Device.ExSch) для сохранения в PDF и BMP без редактора схем.
+    /// </summary>
+    public class ctlSchems : UserControl
+    {
+        private Device_t Device = Device_t.Instance;
+        private ctlExSch ctlExSch;
+
+        public ctlSchems()
+        {
+            ctlExSch = new ctlExSch();
+            ctlExSch.Dock = DockStyle.Fill;
+            ctlExSch.Commands = new ObservableList<ExCommand>();
+            Size = new Size(620, 480);
+            Controls.Add(ctlExSch);
+        }
+
+        /// <summary>
+        /// Заполняет схему командами, считанными из прибора.
+        /// </summary>
+        public void Refill()
+        {
+            // The diagram adds its rows through Invoke, which needs a window handle.
+            if (!ctlExSch.IsHandleCreated)
+            {
+                var handle = ctlExSch.Handle;
+            }
+            ctlExSch.Commands.Clear();
+            ctlExSch.Commands.AddRange(Device.ExSch);
+        }
+
+        /// <summary>
+        /// Изображения команд схемы сверху вниз.
+        /// </summary>
+        private List<Bitmap> GetSchemBitmaps()
+        {
+            Refill();
+            return ctlExSch.GetBitmapsLst();
+        }
+
+        public void SaveSchemToPDF(string filename)
+        {
+            ReportManager.Instance.SaveSch2Pdf(filename, GetSchemBitmaps());
+        }
+
+        /// <summary>
+        /// Команды схемы, сложенные одна под другой в один рисунок; без команд файл не создаётся.
+        /// </summary>
+        public void SaveSchemToBMP(string filename)
+        {
+            List<Bitmap> schsBitmapsLst = GetSchemBitmaps();
+            if (schsBitmapsLst.Count == 0)
+                return;
+
+            int maxWidth = 0;
+            int totalHeight = 0;
+            foreach (Bitmap bitmap in schsBitmapsLst)
+            {
+                maxWidth = Math.Max(maxWidth, bitmap.Width);
+                totalHeight += bitmap.Height;
+            }
+
+            using (Bitmap finalBitmap = new Bitmap(maxWidth, totalHeight))
+            {
+                using (Graphics g = Graphics.FromImage(finalBitmap))
+                {
+                    g.Clear(Color.White);
+                    int height = 0;
+                    foreach (Bitmap bitmap in schsBitmapsLst)
+                    {
+                        g.DrawImage(bitmap, 0, height);
+                        height += bitmap.Height;
+                    }
+                }
+                finalBitmap.Save(filename, System.Drawing.Imaging.ImageFormat.Bmp);
+            }
+        }
+    }
+}

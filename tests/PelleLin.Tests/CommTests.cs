@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CommClassLib.Comm_client;
+using CommClassLib.Reflection;
+using CommClassLib.RequestManager;
+using CommClassLib.TcpIpComm;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    public class CommTests
+    {
+        /// <summary>
+        /// A tiny device on 127.0.0.1: reads whole frames (header, size, padding, CRC) and writes
+        /// back what Answer builds from each, one write per reply.
+        /// </summary>
+        sealed class TinyDevice : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            public readonly List<byte[]> Received = new List<byte[]>();
+            public Func<comm_client.pc2device_frame, byte[]> Answer;
+
+            public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+
+            public TinyDevice(Func<comm_client.pc2device_frame, byte[]> answer)
+            {
+                Answer = answer;
+                listener.Start();
+                new Thread(Serve) { IsBackground = true }.Start();
+            }
+
+            static bool ReadAll(NetworkStream s, byte[] buf, int off, int len)
+            {
+                while (len > 0)
+                {
+                    int n = s.Read(buf, off, len);
+                    if (n <= 0) return false;
+                    off += n; len -= n;
+                }
+                return true;
+            }
+
+            void Serve()
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (var c = listener.AcceptTcpClient())
+                        {
+                            var s = c.GetStream();
+                            var head = new byte[9];
+                            while (ReadAll(s, head, 0, 9))
+                            {
+                                int size = head[7] | (head[8] << 8);
+                                int total = (13 + size + 3) / 4 * 4;
+                                var frame = new byte[total];
+                                Array.Copy(head, frame, 9);
+                                if (!ReadAll(s, frame, 9, total - 9)) break;
+                                lock (Received) Received.Add(frame);
+                                var req = new comm_client.pc2device_frame();
+                                req.ToStruct(frame);
+                                var reply = Answer(req);
+                                if (reply != null) s.Write(reply, 0, reply.Length);
+                            }
+                        }
+                    }
+                }
+                catch (Exception) { }
+            }
+
+            public void Dispose() { listener.Stop(); }
+        }
+
+        static byte[] Reply(comm_client.pc2device_frame req, byte[] data, bool badCrc = false)
+        {
+            var f = new comm_client.pc2device_frame
+            {
+                to_device = 0x51, id = req.id, type = req.type, addr = req.addr, param = req.param,
+                data = data, size = (ushort)(data == null ? 0 : data.Length)
+            };
+            f.PutCRC();
+            if (badCrc) f.crc ^= 1;
+            return f.ToArray();
+        }
+
+        [Fact]
+        public void Request_goes_out_padded_with_crc_answer_accepted_and_bad_crc_answer_refused()
+        {
+            bool corrupt = false;
+            using (var dev = new TinyDevice(req => Reply(req, new byte[] { 9, 8 }, corrupt)))
+            {
+                var client = new comm_client();
+                var transport = new sockets_transport { RemoteIP = "127.0.0.1", RemotePort = dev.Port };
+                client.Transport = transport;
+                Assert.True(client.find_app());     // ping, connect, probe answered with a good CRC
+
+                var answers = new List<comm_client.pc2device_frame>();
+                var errors = new List<t_comm_client_errors>();
+                var got = new AutoResetEvent(false);
+                client.CommClientAnswerFrovDevReceivedDelegate += f => { answers.Add(f); got.Set(); };
+                client.CommClientOnErrorDelegate += e => { errors.Add(e); if (e == t_comm_client_errors.comm_client_no_answer_error) got.Set(); };
+                client.Run();
+                try
+                {
+                    var req = new comm_client.pc2device_frame
+                    {
+                        to_device = 0x51, id = 7, type = 0, addr = 6, data = new byte[] { 1, 2, 3, 4 }, size = 4,
+                        TimeOut = 3500, CountRepeat = 2
+                    };
+                    req.PutCRC();
+                    req.Checked = true;
+                    client.add_request(req);
+                    Assert.True(got.WaitOne(3000));
+
+                    byte[] sent = dev.Received[dev.Received.Count - 1];
+                    Assert.Equal(20, sent.Length);              // 9 header + 4 data + 3 x 0xFF + 4 CRC
+                    Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF }, new[] { sent[13], sent[14], sent[15] });
+                    var back = new comm_client.pc2device_frame();
+                    back.ToStruct(sent);
+                    Assert.True(back.CheckCRC());
+                    Assert.Equal((byte)7, answers[0].id);
+                    Assert.True(answers[0].Checked);
+                    Assert.Equal(new byte[] { 9, 8 }, answers[0].GetData());
+
+                    // Every answer with a bad CRC: two repeats, then the request is given up.
+                    corrupt = true;
+                    int before = dev.Received.Count;
+                    req.id = 8;
+                    req.PutCRC();
+                    req.Checked = true;
+                    client.add_request(req);
+                    Assert.True(got.WaitOne(5000));
+                    Assert.Single(answers);
+                    Assert.Equal(3, dev.Received.Count - before);
+                    Assert.Equal(new[] { t_comm_client_errors.comm_client_crc_error, t_comm_client_errors.comm_client_crc_error,
+                        t_comm_client_errors.comm_client_crc_error, t_comm_client_errors.comm_client_no_answer_error }, errors.ToArray());
+                }
+                finally
+                {
+                    client.CloseResources();
+                }
+                // After deinit the socket is gone: the status is an error, not an exception.
+                Assert.Equal(t_status.status_error, transport.get_status());
+            }
+        }
+
+        /// <summary>
+        /// Actions found by attribute, as RequestManager_t marks them
+        /// </summary>
+        public class ActionOwner
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            [attrMethodReqManagerActionType(t_req_worker_handler_type.DEV_FW_WRITE)]
+            public void WriteFlash(byte _addr, object _data, byte _area, int _speed = 3)
+            {
+                Calls.Add("WriteFlash " + _addr + " " + _area + " " + _speed);
+            }
+
+            [attrMethodReqManagerActionType(t_req_worker_handler_type.DEV_GET_EVENTS)]
+            public void GetEvents(byte _to_device, bool _by_index)
+            {
+                Calls.Add("GetEvents " + _to_device);
+            }
+
+            public void GetEvents(byte _to_device, bool _by_index, DateTime rejectDate, bool needReject)
+            {
+                Calls.Add("GetEvents with date");
+            }
+        }
+
+        [Fact]
+        public void Launcher_runs_action_with_optional_parameter_left_out_and_overloaded_action()
+        {
+            var owner = new ActionOwner();
+            var launcher = new ActionLauncher();
+            bool failed = false;
+            launcher.OnError += () => failed = true;
+            launcher.AddAction(owner, t_req_worker_handler_type.DEV_FW_WRITE, new object[] { (byte)5, null, (byte)1 });
+            launcher.AddAction(owner, t_req_worker_handler_type.DEV_GET_EVENTS, new object[] { (byte)7, false });
+
+            launcher.Start();
+            launcher.ActionEndProcessing();
+
+            Assert.False(failed);
+            Assert.Equal(new[] { "WriteFlash 5 1 3", "GetEvents 7" }, owner.Calls);
+        }
+    }
+}

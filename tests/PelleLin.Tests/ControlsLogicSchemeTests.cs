@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommClassLib.Controls.LogicSch;
+using CommClassLib.Device;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    public class ControlsLogicSchemeTests
+    {
+        static T Find<T>(Control c) where T : Control
+        {
+            foreach (Control x in c.Controls)
+            {
+                if (x is T t) return t;
+                var r = Find<T>(x);
+                if (r != null) return r;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void Logic_scheme_editor_shows_device_scheme_cycles_gate_logic_and_writes_it()
+        {
+            var src = new LgSch();
+            var gate = new LgGate { Logic = 1 };
+            gate.Input.Add(new LgGateElement { Source = 0xFE, BitNum = 3, KeyNum = 0 });
+            src.Gates.Add(gate);
+
+            // What ReadLg does with the device's answer, then the host and the Read button's refill.
+            var scheme = Device_t.Instance.LogicScheme;
+            scheme.Sch.Parse(src.ToBytes());
+            var ctl = new ctlLogicScheme();
+            ctl.Source = scheme;
+            var editor = Find<ctlLgSchEditor>(ctl);
+            editor.Refill();
+
+            var dgv = Find<DataGridView>(Find<ctlLgGateTable>(editor));
+            Assert.Equal(1, dgv.Rows.Count);
+            Assert.Equal("ИЛИ", dgv.Rows[0].Cells[1].Value);
+
+            // A click on the logic cell: ИЛИ -> И.
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dgv, new object[] { new DataGridViewCellEventArgs(1, 0) });
+            Assert.Equal("И", dgv.Rows[0].Cells[1].Value);
+
+            // The bytes Write sends decode to the edited scheme.
+            var written = new LgSch();
+            written.Parse(Device_t.Instance.LogicScheme.Sch.ToBytes());
+            Assert.Single(written.Gates);
+            Assert.Equal(2, written.Gates[0].Logic);
+            Assert.Equal(3, written.Gates[0].Input.Single().BitNum);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+using CommClassLib.Controls;
+using CommClassLib.Controls.FieldControl;
+using CommClassLib.UserControls;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    public class ControlsTests
+    {
+        /// <summary>
+        /// As the settings blank builds it: a group holding a decimal field whose read and write
+        /// functions go to a block's settings value.
+        /// </summary>
+        [Fact]
+        public void Fields_panel_reads_block_settings_writes_the_edit_back_and_reports_out_of_range()
+        {
+            ushort[] block = { 10 };
+            var panel = new FieldsPanel();
+            var grp = new FieldControlGrp();
+            grp.Text = "Параметры входов";
+            panel.Fields.Add(grp);
+            var f = new FieldControlDec();
+            f.Text = "Задержка, мс";
+            f.ValueMin = 4;
+            f.ValueMax = 20;
+            f.ReadFunc = (object[] args, ref bool ok, ref object[] output) => { ok = true; return block[0]; };
+            f.WriteFunc = (decimal v, object[] args, ref object[] output) => { block[0] = (ushort)v; };
+            grp.Fields.Add(f);
+
+            panel.Read();
+            Assert.Equal("10", f.Element.Text);
+            Assert.Null(panel.GetInvalidField());
+
+            f.Element.Text = "15";
+            panel.Write();
+            Assert.Equal((ushort)15, block[0]);
+            Assert.Null(panel.GetInvalidField());
+
+            f.Element.Text = "25";
+            f.Write();
+            Assert.Same(f, panel.GetInvalidField());
+        }
+
+        /// <summary>
+        /// Apply-to-all of the decimal viewer (the ПРД priorities row): the shared box is the first
+        /// control of the header, as the settings pages reach it.
+        /// </summary>
+        [Fact]
+        public void Array_viewer_apply_to_all_sets_every_element()
+        {
+            var v = new ArrayNudViewer(1, 1, 64, ArrayViewerAbstract.ArrayViewerViewType.CanHideWithOneForAll,
+                ArrayViewerAbstract.ArrayViewerEditType.EditEnable, 4, ArrayViewerAbstract.location_types.horizontal_numeration);
+            v.Array_to_view = new decimal[] { 1, 2, 3, 4, 5 };
+            Assert.False(v.OneForAll);
+
+            v.OneForAll = true;
+            var all = (TextBox)v.Controls[0].Controls[0].Controls[0];
+            Assert.Equal("1", all.Text);
+            all.Text = "7";
+            Assert.Equal(new decimal[] { 7, 7, 7, 7, 7 }, v.Array_to_view);
+
+            // Leaving one-for-all keeps the spread value in each element editor.
+            v.OneForAll = false;
+            Assert.Equal(new decimal[] { 7, 7, 7, 7, 7 }, v.Array_to_view);
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using CommClassLib.Containers;
+using CommClassLib.Device;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    /// <summary>
+    /// The device model (issue 3): block settings images, the .kedr2conf container, the network
+    /// specification, the logic scheme and the checksums they all carry.
+    /// </summary>
+    public class DeviceModelTests
+    {
+        const byte CCM_ADDR = 0x51;
+        const byte ERM_ADDR = 0x12;
+        const byte MM_ADDR = 0x23;
+
+        static byte[] CcmImage(uint globalAlarm)
+        {
+            var s = (Device_t.t_ccm_settings)CommonUtils.MarshallArrayToStruct(
+                new byte[Marshal.SizeOf(typeof(Device_t.t_ccm_settings))], typeof(Device_t.t_ccm_settings));
+            s.global_alrm_sett = globalAlarm;
+            s.crc = CrcTool.CRC16ArrTable((object)s);
+            return CommonUtils.MarshallStructToArray(s);
+        }
+
+        static BlockSettingsCCM CcmSettings(byte[] image)
+        {
+            return new BlockSettingsCCM(CCM_ADDR, image, new Device_t.StructuresVersion(CCM_ADDR), null);
+        }
+
+        [Fact]
+        public void Crc16_IsModbusAndGuardsStructs()
+        {
+            Assert.Equal(0x4B37, CrcTool.CRC16ArrTable(Encoding.ASCII.GetBytes("123456789"), 9));
+
+            var mx = new Device_t.t_erm_pa_comm_mx_v2_struct();
+            Device_t.Comm_MX_PA_Clear(ref mx);
+            Assert.False(Device_t.Comm_MX_PA_IsInvalid(mx));
+            mx.sw_str[1] = 7;
+            Assert.True(Device_t.Comm_MX_PA_IsInvalid(mx));
+        }
+
+        [Fact]
+        public void SettingsImage_FieldSetByIdentity_RebuiltWithCrcAndReadBack()
+        {
+            BlockSettingsCCM settings = CcmSettings(CcmImage(0x11));
+            var identity = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
+            Assert.Equal(0x11u, settings.GetSettingsUInt32(identity));
+
+            Assert.True(settings.SetSettingsValueFromObject(identity, 0xA5u));
+            var dict = new DeviceSettingsDict { { CCM_ADDR, settings } };
+            dict.UpdateData();
+            byte[] sent = settings.GetSettingsArrayToSent();
+
+            ushort crc = BitConverter.ToUInt16(sent, sent.Length - 2);
+            Assert.True(CrcTool.CheckCRC(sent, 0, sent.Length - 2, crc));
+            Assert.Equal(0xA5u, CcmSettings(sent).GetSettingsUInt32(identity));
+        }
+
+        [Fact]
+        public void NetworkSpecification_ParsedFromBytes_GivesBlockAddresses()
+        {
+            var spec = new Device_t.t_cbnt_ntwrk_spec_v2();
+            spec.Reset();
+            spec.cbnt_ntwrk_unit_erm[0].dev_add = ERM_ADDR;
+            spec.cbnt_ntwrk_unit_erm[0].status = 3;
+            spec.cbnt_ntwrk_unit_ccm[0].dev_add = CCM_ADDR;
+            spec.cbnt_ntwrk_unit_ccm[0].status = 3;
+            byte[] bytes = CommonUtils.MarshallStructToArray(spec);
+            spec.crc = CrcTool.CRC16ArrTable(bytes.Skip(10).ToArray(), bytes.Length - 10);
+            bytes = CommonUtils.MarshallStructToArray(spec);
+
+            var device = new Device_t();
+            Assert.True(device.CbntNtwrkSpec.TryParse(bytes));
+            Assert.Equal(new byte[] { ERM_ADDR, CCM_ADDR }, device.GetActualAddrs().ToArray());
+
+            bytes[20] ^= 0xFF;
+            Assert.False(new Device_t.CbntNtwrkSpecification().TryParse(bytes));
+        }
+
+        [Fact]
+        public void Container_SavedAndLoadedIntoFreshDevice()
+        {
+            var device = new Device_t();
+            device.BlockSettingsDict.Add(CCM_ADDR, CcmSettings(CcmImage(0x5A)));
+            var mmIdentity = new IdentityStruct(Device_t.enum_mm_settings_identity.DEV_TYPE, -1, -1);
+            var mm = new BlockSettingsMM(MM_ADDR, new byte[Marshal.SizeOf(typeof(Device_t.t_mm_settings_struct))],
+                new Device_t.StructuresVersion(MM_ADDR));
+            mm.SetSettingsValueFromObject(mmIdentity, (byte)3);
+            device.BlockSettingsDict.Add(MM_ADDR, mm);
+            var info = new DataContainerStringInfo0 { OHL_Name = "ВЛ-110".ToCharArray() };
+
+            var dc = new DeviceContainer();
+            dc.GetFromDevice(device, DeviceSerializerFlags.All, device.GetActualAddrs(), info);
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".kedr2conf");
+            try
+            {
+                dc.SaveXml(path);
+
+                var loaded = new DeviceContainer();
+                loaded.LoadXml(path);
+                var fresh = new Device_t();
+                fresh.LoadContainer(loaded, DeviceSerializerFlags.All, null);
+
+                BlockSettingsAbstract ccm;
+                Assert.True(fresh.GetActualSettings().TryGetValue(CCM_ADDR, out ccm));
+                Assert.Equal(0x5Au, ccm.GetSettingsUInt32(
+                    new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1)));
+                // each block comes back under its own address
+                BlockSettingsAbstract loadedMm;
+                Assert.True(fresh.GetActualSettings().TryGetValue(MM_ADDR, out loadedMm));
+                Assert.Equal((byte)3, loadedMm.GetSettingsByte(mmIdentity));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void LogicScheme_RoutingEncodedAndDecodedBack()
+        {
+            var routing = new LgRouting();
+            routing.Config = LgRoutingConfig.In128;
+            routing.Sets.Add(new LgRoutingSet(LgRoutingIn.DSR_INPUTS_SET_RX_HF_1_1_16));
+            routing.Sets.Add(new LgRoutingSet(LgRoutingIn.DSR_INPUTS_SET_MM_81_96));
+
+            byte[] data = routing.ToBytes();
+            var decoded = new LgRouting();
+            decoded.Parse(data);
+
+            Assert.Equal(LgRoutingConfig.In128, decoded.Config);
+            Assert.Equal(new[] { LgRoutingIn.DSR_INPUTS_SET_RX_HF_1_1_16, LgRoutingIn.DSR_INPUTS_SET_MM_81_96 },
+                decoded.Sets.Select(s => s.In).ToArray());
+            Assert.Equal(CrcTool.CRC16ArrTable(data, data.Length - 2), BitConverter.ToUInt16(data, data.Length - 2));
+        }
+    }
+}

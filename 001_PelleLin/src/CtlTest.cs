@@ -85,6 +85,7 @@ namespace PelleLin
             {
                 dudCmd.Visible = false;
                 lblCmd.Text = "Номер КПА";
+                dudCmd.SelectedIndex = -1; // Mono keeps the old index across Items.Clear
                 dudCmd.Items.Clear();
                 for (int iCmd = 64; iCmd >= 1; iCmd--)
                 {
@@ -115,6 +116,7 @@ namespace PelleLin
                 Device.GetActualSettings().TryGetValue(cbntaddr, out dev);
 
                 lblCmd.Text = "Реле";
+                dudCmd.SelectedIndex = -1; // Mono keeps the old index across Items.Clear
                 dudCmd.Items.Clear();
                 for (int i = 3; i >= 0; i--)
                 {
@@ -926,8 +928,8 @@ namespace PelleLin
 
         private void tbLog_ScriptFinished(object sender, ScriptResultArgs e)
         {   // логгирование
-            // Events are ignored unless this panel has a running test. Extended-state results are
-            // never routed here, only start, stop and relay-on.
+            // Events are ignored unless this panel has a running test: start, stop and the
+            // extended-state reads that follow them.
             if (TestScript != null)
             {
                 CommSignature Signature;
@@ -943,7 +945,7 @@ namespace PelleLin
                         // The amplifier polling stops together with the test.
                         Source_Timer.Stop();
                         break;
-                    case CommSignature.DEV_TEST_WRITE:
+                    case CommSignature.DEV_EXT_STATES_READ:
                         this.tbLog_State(sender, e);
                         break;
                     default:

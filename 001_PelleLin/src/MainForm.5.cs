@@ -164,6 +164,7 @@ namespace PelleLin
                 // spec, and the general context is read after it.
                 this.ScriptMachine.Queue(CommScripts.ReadCommContext(0x00));
                 this.ScriptMachine.Queue(CommScripts.ReadSpec());
+                this.ScriptMachine.Queue(CommScripts.ReadStructVer());
                 this.ScriptMachine.Queue(CommScripts.ReadCommContext());
                 this.ScriptMachine.Queue(CommScripts.ReadSession());
                 this.ScriptMachine.Queue(CommScripts.ReadDevInfo());

@@ -407,8 +407,8 @@ namespace PelleLin
                     this.RequestManager.Launcher.Stop();
                     this.RequestManager.Launcher.AddAction(
                             RequestManager,
-                            t_req_worker_handler_type.VERSION_STRUCT_GET,
-                            new object[] { Device.MstrDevID.DevAddr },
+                            t_req_worker_handler_type.VERSION_STRUCT_GET_FOR_ALL,
+                            new object[0],
                             null, null);
                     this.RequestManager.Launcher.AddAction(
                             RequestManager, t_req_worker_handler_type.DEV_STATE_READ,

@@ -454,7 +454,9 @@ namespace PelleLin
 
         private void RM_SpecStatusRead_RequestTab(object sender, ScriptResultArgs e)
         {
-            if (e.Value.Signature == (uint)CommSignature.DEV_SPEC_READ)
+            // The first step of CommScripts.ReadSpec() only queues the read (no arguments): the
+            // spec is not read yet when it finishes.
+            if (e.Value.Signature == (uint)CommSignature.DEV_SPEC_READ && !(e.Value is ScriptMethod sm && sm.Arguments == null))
             {
                 // Script completion events can arrive off the UI thread, so the label update is
                 // marshalled with Invoke.

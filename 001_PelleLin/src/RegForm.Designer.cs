@@ -31,6 +31,7 @@ namespace PelleLin
             this.gbConnection = new System.Windows.Forms.GroupBox();
             this.rbEthernet = new System.Windows.Forms.RadioButton();
             this.rbComPort = new System.Windows.Forms.RadioButton();
+            this.rbUsbHid = new System.Windows.Forms.RadioButton();
             this.lbIpAddr = new System.Windows.Forms.Label();
             this.tbIpAddr = new System.Windows.Forms.TextBox();
             this.lbPort = new System.Windows.Forms.Label();
@@ -65,9 +66,10 @@ namespace PelleLin
             this.gbConnection.Controls.Add(this.lbPort);
             this.gbConnection.Controls.Add(this.nudPort);
             this.gbConnection.Controls.Add(this.cbComPort);
+            this.gbConnection.Controls.Add(this.rbUsbHid);
             this.gbConnection.Location = new System.Drawing.Point(12, 12);
             this.gbConnection.Name = "gbConnection";
-            this.gbConnection.Size = new System.Drawing.Size(360, 110);
+            this.gbConnection.Size = new System.Drawing.Size(360, 130);
             this.gbConnection.TabIndex = 0;
             this.gbConnection.TabStop = false;
             this.gbConnection.Text = "Подключение";
@@ -91,6 +93,17 @@ namespace PelleLin
             this.rbComPort.Size = new System.Drawing.Size(90, 20);
             this.rbComPort.TabIndex = 4;
             this.rbComPort.Text = "COM-порт";
+            this.rbComPort.CheckedChanged += new System.EventHandler(this.rbEthernet_CheckedChanged);
+            // 
+            // rbUsbHid
+            // 
+            this.rbUsbHid.AutoSize = true;
+            this.rbUsbHid.Location = new System.Drawing.Point(10, 100);
+            this.rbUsbHid.Name = "rbUsbHid";
+            this.rbUsbHid.Size = new System.Drawing.Size(90, 20);
+            this.rbUsbHid.TabIndex = 6;
+            this.rbUsbHid.Text = "USB (HID)";
+            this.rbUsbHid.CheckedChanged += new System.EventHandler(this.rbEthernet_CheckedChanged);
             // 
             // lbIpAddr
             // 
@@ -150,7 +163,7 @@ namespace PelleLin
             this.gbWorker.Controls.Add(this.tbCompany);
             this.gbWorker.Controls.Add(this.lbPassword);
             this.gbWorker.Controls.Add(this.tbPassword);
-            this.gbWorker.Location = new System.Drawing.Point(12, 128);
+            this.gbWorker.Location = new System.Drawing.Point(12, 148);
             this.gbWorker.Name = "gbWorker";
             this.gbWorker.Size = new System.Drawing.Size(360, 160);
             this.gbWorker.TabIndex = 1;
@@ -245,7 +258,7 @@ namespace PelleLin
             // 
             // btConnect
             // 
-            this.btConnect.Location = new System.Drawing.Point(12, 296);
+            this.btConnect.Location = new System.Drawing.Point(12, 316);
             this.btConnect.Name = "btConnect";
             this.btConnect.Size = new System.Drawing.Size(110, 27);
             this.btConnect.TabIndex = 2;
@@ -255,7 +268,7 @@ namespace PelleLin
             // 
             // btNoDevice
             // 
-            this.btNoDevice.Location = new System.Drawing.Point(128, 296);
+            this.btNoDevice.Location = new System.Drawing.Point(128, 316);
             this.btNoDevice.Name = "btNoDevice";
             this.btNoDevice.Size = new System.Drawing.Size(160, 27);
             this.btNoDevice.TabIndex = 3;
@@ -265,7 +278,7 @@ namespace PelleLin
             // 
             // btExit
             // 
-            this.btExit.Location = new System.Drawing.Point(294, 296);
+            this.btExit.Location = new System.Drawing.Point(294, 316);
             this.btExit.Name = "btExit";
             this.btExit.Size = new System.Drawing.Size(78, 27);
             this.btExit.TabIndex = 4;
@@ -275,7 +288,7 @@ namespace PelleLin
             // 
             // lbStatus
             // 
-            this.lbStatus.Location = new System.Drawing.Point(12, 330);
+            this.lbStatus.Location = new System.Drawing.Point(12, 350);
             this.lbStatus.Name = "lbStatus";
             this.lbStatus.Size = new System.Drawing.Size(360, 15);
             this.lbStatus.TabIndex = 5;
@@ -286,7 +299,7 @@ namespace PelleLin
             this.AcceptButton = this.btConnect;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(384, 352);
+            this.ClientSize = new System.Drawing.Size(384, 372);
             this.Controls.Add(this.lbStatus);
             this.Controls.Add(this.btExit);
             this.Controls.Add(this.btNoDevice);
@@ -314,6 +327,7 @@ namespace PelleLin
         private System.Windows.Forms.GroupBox gbConnection;
         private System.Windows.Forms.RadioButton rbEthernet;
         private System.Windows.Forms.RadioButton rbComPort;
+        private System.Windows.Forms.RadioButton rbUsbHid;
         private System.Windows.Forms.Label lbIpAddr;
         private System.Windows.Forms.TextBox tbIpAddr;
         private System.Windows.Forms.Label lbPort;

@@ -54,7 +54,19 @@ namespace PelleLin
             bool eth = rbEthernet.Checked;
             tbIpAddr.Enabled = eth;
             nudPort.Enabled = eth;
-            cbComPort.Enabled = !eth;
+            cbComPort.Enabled = rbComPort.Checked;
+        }
+
+        private t_lolevel_connection_type SelectedConnection
+        {
+            get
+            {
+                if (rbEthernet.Checked)
+                    return t_lolevel_connection_type.t_lolevel_connection_eth;
+                if (rbComPort.Checked)
+                    return t_lolevel_connection_type.t_lolevel_connection_cdc;
+                return t_lolevel_connection_type.t_lolevel_connection_hid;
+            }
         }
 
         //Данные работника в структуру сессии: по 16 символов, пароль - 8
@@ -70,7 +82,7 @@ namespace PelleLin
         {
             if (rbEthernet.Checked && tbIpAddr.Text.Trim() == string.Empty)
                 return "Не указан IP-адрес устройства";
-            if (!rbEthernet.Checked && cbComPort.Text == string.Empty)
+            if (rbComPort.Checked && cbComPort.Text == string.Empty)
                 return "Не выбран COM-порт";
             if (tbSurname.Text.Trim() == string.Empty || tbName.Text.Trim() == string.Empty)
                 return "Укажите фамилию и имя работника";
@@ -89,18 +101,19 @@ namespace PelleLin
             SetSessionInfo(tbSurname.Text, tbName.Text, tbPatronym.Text, tbCompany.Text);
             Device._pw = tbPassword.Text;
 
-            bool eth = rbEthernet.Checked;
-            string addr = eth ? tbIpAddr.Text.Trim() : cbComPort.Text;
+            t_lolevel_connection_type type = SelectedConnection;
+            string addr = type == t_lolevel_connection_type.t_lolevel_connection_eth ? tbIpAddr.Text.Trim() : cbComPort.Text;
             int port = (int)nudPort.Value;
 
             SetBusy(true, "Подключение...");
-            int result = await Task.Run(() => Login(eth, addr, port));
+            int result = await Task.Run(() => Login(type, addr, port));
             SetBusy(false, string.Empty);
 
             switch (result)
             {
                 case 0:
-                    Device.ConnectionInfo = eth ? "IP-адрес устройства: " + addr + ":" + port : "Порт: " + addr;
+                    if (type == t_lolevel_connection_type.t_lolevel_connection_eth)
+                        Device.ConnectionInfo = "IP-адрес устройства: " + addr + ":" + port;
                     OpenMainForm(false, 0);
                     break;
                 case 1:
@@ -116,13 +129,13 @@ namespace PelleLin
         /// Подключение и вход: 0 - вход выполнен, 1 - пароль отклонен, 2 - нет связи.
         /// При отказе связь разрывается.
         /// </summary>
-        public int Login(bool eth, string addr, int port)
+        public int Login(t_lolevel_connection_type type, string addr, int port)
         {
             bool init;
-            if (eth)
-                init = RequestManager.Init(t_lolevel_connection_type.t_lolevel_connection_eth, addr, port);
+            if (type == t_lolevel_connection_type.t_lolevel_connection_cdc)
+                init = RequestManager.Init(type, addr, CDC_BAUD_RATE, Parity.None, CDC_DATA_BITS, StopBits.One);
             else
-                init = RequestManager.Init(t_lolevel_connection_type.t_lolevel_connection_cdc, addr, CDC_BAUD_RATE, Parity.None, CDC_DATA_BITS, StopBits.One);
+                init = RequestManager.Init(type, addr, port);
             if (!init)
                 return 2;
 

@@ -74,7 +74,8 @@ namespace PelleLin
 		public void UpdateCbntInfo()
 		{
 			// Блокирование записи бланка и последующей кнопки если КЕДР-2.0 находится в иерархии
-			if (Device.session_info.State - 1 == ((int)ScriptMachine.EnState.TRUE - (int)ScriptMachine.EnState.UNIT_ADDR))
+			// (a block reached through the hierarchy holds no session of its own)
+			if (Device.session_info.State == (byte)cntxt_session_state_t.t_LINK_SESSION_NONE)
 			{
 				btnLoadAndLaunch.Enabled = false;
 				btnClearBlank.Enabled = false;

@@ -56,13 +56,11 @@ namespace PelleLin
         }
 
         /// <summary>
-        /// Команды схемы, сложенные одна под другой в один рисунок; без команд файл не создаётся.
+        /// Команды схемы, сложенные одна под другой в один рисунок; без команд рисунок пустой (1x1).
         /// </summary>
         public void SaveSchemToBMP(string filename)
         {
             List<Bitmap> schsBitmapsLst = GetSchemBitmaps();
-            if (schsBitmapsLst.Count == 0)
-                return;
 
             int maxWidth = 0;
             int totalHeight = 0;
@@ -72,7 +70,7 @@ namespace PelleLin
                 totalHeight += bitmap.Height;
             }
 
-            using (Bitmap finalBitmap = new Bitmap(maxWidth, totalHeight))
+            using (Bitmap finalBitmap = new Bitmap(Math.Max(maxWidth, 1), Math.Max(totalHeight, 1)))
             {
                 using (Graphics g = Graphics.FromImage(finalBitmap))
                 {

@@ -74,8 +74,8 @@ namespace PelleLin
             lvSFS.Items.Add(MakeItem("Уровень передачи КС в %", Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL));
             lvSFS.Items.Add(MakeItem("Частота ПРД, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX));
             lvSFS.Items.Add(MakeItem("Частота ПРМ, Fн (Гц)", Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX));
-            lvSFS.Items.Add(MakeItem("Номинальный уровень запаса КС", Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN));
-            lvSFS.Items.Add(MakeItem("Допустимое снижение запаса по КС (предупредительная сигнализация)", Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP));
+            lvSFS.Items.Add(MakeItem("Номинальный уровень запаса КС", Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT));
+            lvSFS.Items.Add(MakeItem("Допустимое снижение запаса по КС (предупредительная сигнализация)", Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN));
             lvSFS.Items.Add(MakeItem("Программный аттенюатор (дБ)", Device_t.enum_rxtx_hf_settings_identity.PRG_ATT));
             lvSFS.EndUpdate();
         }
@@ -107,8 +107,8 @@ namespace PelleLin
                         _max.Text = ((uint)settLimitsMan.GetMax(_tag)).ToString();
                         break;
                     case Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL:
-                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN:
-                    case Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN:
                     case Device_t.enum_rxtx_hf_settings_identity.PRG_ATT:
 
 
@@ -151,8 +151,8 @@ namespace PelleLin
 
                         break;
                     case Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL:
-                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN:
-                    case Device_t.enum_rxtx_hf_settings_identity.PERM_GUARD_MARGIN_DROP:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT:
+                    case Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN:
                     case Device_t.enum_rxtx_hf_settings_identity.PRG_ATT:
 
                         byte _b1, _b2, _b3;
@@ -221,6 +221,7 @@ namespace PelleLin
                 TmpTextBox.Text = SelectedSubitem.Text;
                 lvSFS.Controls.Add(TmpTextBox);
                 TmpTextBox.Leave += Tb_LostFocus;
+                TmpTextBox.KeyPress += TextBoxKeyPress;
                 TmpTextBox.Focus();
                 // Places the caret at the end of the current text.
                 TmpTextBox.Select(TmpTextBox.Text.Length, 1);

@@ -100,11 +100,11 @@ namespace PelleLin
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.view_man_refresh_view_type_settings:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_devinfo:
                     lbProgress1.Image = Properties.Resources.ok_cryzhik;
                     lbProgress1.ForeColor = Color.Black;
                     break;
-                case t_view_man_refresh_view_type.view_man_refresh_view_type_comm_mx:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_spec:
                     lbProgress5.Image = Properties.Resources.ok_cryzhik;
                     lbProgress5.ForeColor = Color.Black;
                     break;
@@ -202,6 +202,7 @@ namespace PelleLin
                 // The time separators are replaced because ':' is not allowed in Windows file
                 // names. For example, "14:05:09" becomes "14;05;09".
                 t = t.Replace(':', ';');
+                d = d.Replace('/', '.'); // date separator of some cultures, not allowed in file names either
                 SaveFileDialog fillToSave = new SaveFileDialog();
                 fillToSave.FileName = "КЕДР - 2.0 № " + tbFactoryNumber.Text.Trim() + " " + tbSUBSTATION_Name.Text.Trim() + " (" + d + " " + t + ")";
                 if (fillToSave.ShowDialog() == System.Windows.Forms.DialogResult.OK)

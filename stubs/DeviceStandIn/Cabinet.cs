@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using CommClassLib.Bootload;
 using CommClassLib.Device;
 using CommClassLib.Device.Consts;
 using CommClassLib.RequestManager;
@@ -49,6 +50,8 @@ namespace DeviceStandIn
         public uint FlashWriteAddr;
         public byte ExeArea = 1;
         public bool TestMode;
+        /// <summary>Events stream (command 2): next journal and position, or -1 when no stream is open.</summary>
+        public int StreamJournal = -1, StreamPos;
         public bool LogicRunning;
 
         public byte ReadFlash(uint a) => Flash.TryGetValue(a, out byte b) ? b : (byte)0xFF;
@@ -62,6 +65,9 @@ namespace DeviceStandIn
 
         /// <summary>Flash layout of every block: two headers and two application areas.</summary>
         public const uint Header1Addr = 0x08004000, Header2Addr = 0x08008000, App1Addr = 0x08010000, App2Addr = 0x08080000;
+
+        /// <summary>Entries of the commutation matrix (the program reads 66 and keeps the first 64).</summary>
+        public const int CommMxCount = 80;
 
         public readonly Dictionary<byte, Block> Blocks = new Dictionary<byte, Block>();
         public readonly object Sync = new object();
@@ -82,6 +88,7 @@ namespace DeviceStandIn
             foreach (var b in Blocks.Values)
                 DefaultImages(b);
             Blocks[MasterAddr].StateWord |= 1 << (int)t_DevStateBits.DEV_CNNCTD2PC_BIT;
+            DefaultLogicScheme(Blocks[MasterAddr]);
         }
 
         private void Add(byte addr, t_cbnt_ntwrk_dev_type type, t_cbnt_ntwrk_dev_subtype sub)
@@ -119,9 +126,22 @@ namespace DeviceStandIn
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_get_mode_words] = StructImage("t_mx_reaction_struct", true) ?? new byte[16];
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sys_error_info_list] = StructImage("t_indi_list", false) ?? new byte[16];
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sys_error_list] = StructImage("t_indi_list", false) ?? new byte[16];
-            // states and properties of common blocks: a length word/byte with no utility records
-            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state] = new byte[] { 2, 0 };
+            // states: a length word and the power record (utility 1, length 7, 24000 mV, PWR_OK);
+            // properties: a length byte with no utility records
+            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state] = new byte[] { 9, 0, 1, 7, 0xC0, 0x5D, 0, 0, (byte)Device_t.SysPwrState_TypeDef.PWR_OK };
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_params_send] = new byte[] { 1 };
+            if (b.Type == t_cbnt_ntwrk_dev_type.ERM)
+            {
+                // the ERM's 24 relays: 3 relay drivers (property record 4, one byte), and their state record
+                // (utility 4, length 157: relay states, on/off counters, flags, coils, self-test alarms, all clear)
+                b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_params_send] = new byte[] { 4, (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_RELAY_SPI_DRIVER, 3, 3 };
+                var state = new List<byte>(b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state]);
+                state.Add((byte)Device_t.t_CommonDevUtilityNum.U_ENUM_RELAY_SPI_DRIVER);
+                state.Add(157);
+                state.AddRange(new byte[155]);
+                state[0] = (byte)state.Count;
+                b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state] = state.ToArray();
+            }
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_link_ver_info] = new byte[] { 1, 0, 1, 0 };
             b.Regs[Key((int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sw_version, 0)] = new Device_t.FirmwareVersion("1.0.0.2." + b.Addr + ".0.0.1").ToBytes();
             b.Regs[Key((int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sw_version, 2)] = new Device_t.FirmwareVersion("1.0.0.1.0.0.0.0").ToBytes();
@@ -130,8 +150,7 @@ namespace DeviceStandIn
             hw.HWVersion = 1;
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_hw_version] = hw.ToBytes();
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_structure_version_info] = new Device_t.StructuresVersion(b.Addr, 0, 0, 0).ToBytes();
-            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_all_states_ext_read_resp] = new byte[16];
-            b.Regs[(int)t_cmd_read_regs.CMD_READ_R_61850_TEST_MODE_STATE] = new byte[] { 0 };
+            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_all_states_ext_read_resp] = ExtStateImage(b);
 
             // a few events in each journal, written a minute apart, the newest now
             DateTime t0 = DateTime.Now.AddMinutes(-10);
@@ -142,8 +161,22 @@ namespace DeviceStandIn
                     list.Add(EventImage(b, (byte)(i + 1), (byte)j, t0.AddMinutes(i + (int)j)));
                 b.Journals[(int)j] = list;
             }
-            for (int i = 0; i < 64; i++)
+            for (int i = 0; i < CommMxCount; i++)
                 b.CommMx[i] = CommMxImage();
+            // the running firmware: the header of area 1 describing one sector of its application
+            var header = Images.New(typeof(t_header_struct));
+            Images.Set(header, "DevType", (byte)b.Type);
+            Images.Set(header, "DevSubType", (byte)b.Subtype);
+            Images.Set(header, "Version", 1);
+            Images.Set(header, "Date", CommonUtils.GetCP56FromDateTime(new DateTime(2026, 1, 1)));
+            Images.Set(header, "SectorCount", 1);
+            ((uint[])Images.Get(header, "SectorOffSet"))[0] = 0;
+            ((uint[])Images.Get(header, "SectorSize"))[0] = 0x400;
+            byte[] himg = Images.WithTailCrc(header);
+            for (int i = 0; i < himg.Length; i++)
+                b.Flash[Header1Addr + (uint)i] = himg[i];
+            for (uint i = 0; i < 0x400; i++)
+                b.Flash[App1Addr + i] = (byte)i;
             AddLog(b, "Power on", b.Addr);
             AddLog(b, "Link up", 0);
         }
@@ -180,6 +213,19 @@ namespace DeviceStandIn
         {
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_mx_reaction] = SettingsImage(b);
             b.Pending.Clear();
+        }
+
+        /// <summary>Logic scheme of the master: a header and one scheme without gates, encoded by the library.</summary>
+        private static void DefaultLogicScheme(Block b)
+        {
+            var header = new LgHeader { Version = 1, SchemeCount = 1, Reserve = new byte[6] };
+            b.Schemes[(int)LgTypes.Header] = header.ToBytes();
+            var sch = new LgSch { Num = 1 };
+            b.Schemes[(int)LgTypes.Sch] = sch.ToBytes();
+            var bindings = new LgBindings();
+            for (int i = 0; i < 8; i++)
+                bindings.Keys.Add(0);
+            b.Schemes[(int)LgTypes.Bindings] = bindings.ToBytes();
         }
 
         /// <summary>Image of a library structure found by name, with its tail CRC when asked.</summary>
@@ -237,7 +283,12 @@ namespace DeviceStandIn
             switch (b.Type)
             {
                 case t_cbnt_ntwrk_dev_type.ERM:
-                    return Images.WithTailCrc(Images.New(typeof(Device_t.t_erm_settings_struct)));
+                    // relays switch on 10 ms after the command (the program refuses less than 3 ms)
+                    object erm = Images.New(typeof(Device_t.t_erm_settings_struct));
+                    var onDelay = (ushort[])Images.Get(erm, "relay_on_delay_ms");
+                    for (int i = 0; i < onDelay.Length; i++)
+                        onDelay[i] = 10;
+                    return Images.WithTailCrc(erm);
                 case t_cbnt_ntwrk_dev_type.MM:
                     return Images.WithTailCrc(Images.New(typeof(Device_t.t_mm_settings_struct)));
                 case t_cbnt_ntwrk_dev_type.RXTX:
@@ -263,6 +314,18 @@ namespace DeviceStandIn
                     Images.PutTailCrc(arr);
                     return arr;
             }
+        }
+
+        /// <summary>Extended state as DevStatesExt.Parse reads it: version (4 bytes; one byte for the HF channel) and the state structure, zeroed.</summary>
+        private static byte[] ExtStateImage(Block b)
+        {
+            Type t = b.Type == t_cbnt_ntwrk_dev_type.CCM ? typeof(t_ccm_ext_info)
+                : b.Subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL ? typeof(t_rxtx_hf_ext_info)
+                : b.Subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL ? typeof(t_rxtx_dgtl_ext_info) : null;
+            if (t == null)
+                return new byte[16];
+            int version = b.Subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL ? 1 : 4;
+            return new byte[version].Concat(Images.ToBytes(Images.New(t))).ToArray();
         }
 
         /// <summary>Calibrations (hardware parameters): a zeroed area with its CRC.</summary>

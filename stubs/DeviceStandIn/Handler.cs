@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text;
 using CommClassLib.Bootload;
 using CommClassLib.Comm_client;
+using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 
@@ -21,6 +22,7 @@ namespace DeviceStandIn
         private const int EventsPerPage = 10;
         /// <summary>Bytes per answer of a logic-scheme read (a shorter page ends the read).</summary>
         private const int SchemePage = 256;
+        private const ushort SchemeEnd = 0x07;
 
         private readonly Cabinet cab;
 
@@ -146,6 +148,19 @@ namespace DeviceStandIn
                 Store(b, reg, req.addr, data);
                 return Status(req, from, AckOk);
             }
+            if (Is(t, dev_req_type.cmd_write_dev_context))
+            {
+                // hardware version (rendition u16, version byte); the program leaves size at 0, so the
+                // bytes are taken from the frame as sent
+                if (Level < cntxt_session_state_t.t_LINK_SESSION_ADMIN)
+                    return RightsError(req, from);
+                byte[] hw = data.Length >= 3 ? data : req.data;
+                if (hw == null || hw.Length < 3)
+                    return Status(req, from, (ushort)t_rem_cbnt_ntwrk_session_init_cmd_type.t_fw_wr_err);
+                b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_hw_version] = hw.Take(3).ToArray();
+                cab.AddLog(b, "Hardware version written", hw[2]);
+                return Status(req, from, Done);
+            }
             if (Is(t, t_rem_dbg_cmd_type.t_rem_write_mx_cmd))
                 return WriteCommMx(req, b, from, data);
             if (t == 34)
@@ -255,12 +270,14 @@ namespace DeviceStandIn
         {
             if (Level < need)
                 return RightsError(req, from);
+            // addr and param both 0xFF: the whole image in one frame
+            int offset = req.addr == 0xFF && req.param == 0xFF ? 0 : req.addr;
             b.Pending.TryGetValue(reg, out byte[] img);
-            if (img == null || req.addr == 0)
+            if (img == null || offset == 0)
                 img = new byte[0];
-            if (img.Length < req.addr + data.Length)
-                Array.Resize(ref img, req.addr + data.Length);
-            Array.Copy(data, 0, img, req.addr, data.Length);
+            if (img.Length < offset + data.Length)
+                Array.Resize(ref img, offset + data.Length);
+            Array.Copy(data, 0, img, offset, data.Length);
             b.Pending[reg] = img;
             if (req.param == 0xFF)
                 Commit(b, reg);
@@ -308,10 +325,10 @@ namespace DeviceStandIn
             return Status(req, from, (ushort)code);
         }
 
-        /// <summary>Password of level "addr": only a session of that level or higher may set it.</summary>
+        /// <summary>Password of access level "addr" (1 read only .. 5, the session state less one): only a session of that level or higher may set it.</summary>
         private comm_client.pc2device_frame ChangePassword(comm_client.pc2device_frame req, Block b, byte from, byte[] data)
         {
-            var lvl = (cntxt_session_state_t)req.addr;
+            var lvl = (cntxt_session_state_t)(req.addr + 1);
             if (!Enum.IsDefined(typeof(cntxt_session_state_t), lvl) || lvl < cntxt_session_state_t.t_LINK_SESSION_READONLY || lvl > Level)
                 return Status(req, from, PassChangeRefused);
             b.Passwords[lvl] = Encoding.ASCII.GetString(data).TrimEnd(' ', '\0');
@@ -323,6 +340,26 @@ namespace DeviceStandIn
         /// <summary>Page of the journal "addr", newest first, starting after "param" events already read; empty when none is left.</summary>
         private comm_client.pc2device_frame ReadEvents(comm_client.pc2device_frame req, Block b, byte from)
         {
+            if (b.StreamJournal >= 0)
+            {
+                // stream opened by command 2: the journals one after another, a page per request,
+                // then "done"
+                int last = b.Journals.Count == 0 ? -1 : b.Journals.Keys.Max();
+                while (b.StreamJournal <= last)
+                {
+                    b.Journals.TryGetValue(b.StreamJournal, out var jl);
+                    var part = jl == null ? new byte[0][] : Enumerable.Reverse(jl).Skip(b.StreamPos).Take(EventsPerPage).ToArray();
+                    if (part.Length > 0)
+                    {
+                        b.StreamPos += part.Length;
+                        return Frame(from, req.type, (ushort)b.StreamJournal, req.param, part.SelectMany(x => x).ToArray());
+                    }
+                    b.StreamJournal++;
+                    b.StreamPos = 0;
+                }
+                b.StreamJournal = -1;
+                return Status(req, from, Done);
+            }
             if (!b.Journals.TryGetValue(req.addr, out var list))
                 list = new List<byte[]>();
             var page = Enumerable.Reverse(list).Skip(req.param).Take(EventsPerPage).SelectMany(x => x).ToArray();
@@ -364,6 +401,9 @@ namespace DeviceStandIn
             b.Schemes.TryGetValue(req.addr, out byte[] img);
             img = img ?? new byte[0];
             int n = Math.Max(0, Math.Min(SchemePage, img.Length - req.param));
+            // nothing (more) to read: param 0x07 ends the read
+            if (n == 0)
+                return Frame(from, req.type, req.addr, SchemeEnd, null);
             return Frame(from, req.type, req.addr, req.param, img.Skip(req.param).Take(n).ToArray());
         }
 
@@ -434,6 +474,22 @@ namespace DeviceStandIn
                     else if (!b.TestMode)
                         return Status(req, from, 3);
                     return Status(req, from, Done);
+                case 2: // start of the events stream (then type 0x96 requests read it)
+                    b.StreamJournal = 0;
+                    b.StreamPos = 0;
+                    return Status(req, from, Done);
+                case 4: // soft reset: what was not committed is lost, test mode ends
+                    b.Pending.Clear();
+                    b.TestMode = false;
+                    cab.AddLog(b, "Soft reset", 0);
+                    return Status(req, from, Done);
+                case (int)t_device_command.RESET_INDIS: // indications reset: the message and error lists empty
+                    foreach (int reg in new[] { (int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sys_error_info_list, (int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sys_error_list })
+                    {
+                        if (b.Regs.TryGetValue(reg, out byte[] list))
+                            b.Regs[reg] = new byte[list.Length];
+                    }
+                    return Status(req, from, Done);
                 case 8: // settings back to their defaults
                     if (Level < cntxt_session_state_t.t_LINK_SESSION_READWRITE)
                         return RightsError(req, from);
@@ -452,8 +508,15 @@ namespace DeviceStandIn
                     if (cab.Blocks.TryGetValue((byte)req.param, out Block target))
                         Commit(target, (int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_mx_reaction);
                     return Status(req, from, Done);
-                case 35: // blank cleared: the block leaves operation
+                case 35: // blank cleared: the block leaves operation; param 0 erases the whole blank, 1 its time of putting into operation
                     b.StateWord &= (ushort)~inOperation;
+                    int infoReg = (int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_info;
+                    if (b.Regs.TryGetValue(infoReg, out byte[] info))
+                    {
+                        object blank = req.param == 0 ? Images.New(typeof(Device_t.t_cbnt_info_struct)) : CommonUtils.MarshallArrayToStruct(info, typeof(Device_t.t_cbnt_info_struct));
+                        Images.Set(blank, "time", Images.New(typeof(sCP56)));
+                        b.Regs[infoReg] = Images.WithTailCrc(blank);
+                    }
                     return Status(req, from, Done);
                 case 36: // back in operation
                     b.StateWord |= inOperation;

@@ -113,6 +113,8 @@ namespace DeviceStandIn
             IntPtr p = Marshal.AllocHGlobal(size);
             try
             {
+                // zeroed first: the marshaller leaves the bytes after a char array's terminating zero untouched
+                Marshal.Copy(new byte[size], 0, p, size);
                 Marshal.StructureToPtr(o, p, false);
                 Marshal.Copy(p, res, 0, size);
             }

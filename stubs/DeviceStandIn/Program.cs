@@ -3,8 +3,8 @@
 // on a machine without the cabinet.
 // Start: mono stubs/DeviceStandIn/bin/Debug/net48/DeviceStandIn.exe <port> [<launcher port>]
 // It listens on 127.0.0.1:<port> and, as the launcher, on 127.0.0.1:<launcher port> (default 7778, the
-// port "pacs" mode uses; the launcher speaks the command layer of ClientCommTransport); both ends
-// reach the same cabinet. Each frame comm_client sends gets one answer,
+// port "pacs" mode uses; the program reaches the launcher with the same frames, RequestManager_t.Init
+// with kl3); both ends reach the same cabinet. Each frame comm_client sends gets one answer,
 // computed from the cabinet's memory (Cabinet.cs) by Handler.cs.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using CommClassLib.Comm_client;
-using CommClassLib.TcpIpComm;
 using CommClassLib.Utils;
 
 namespace DeviceStandIn
@@ -77,20 +76,14 @@ namespace DeviceStandIn
             return listener;
         }
 
-        /// <summary>
-        /// Reads whole frames (9-byte header, data, 0xFF padding to 4, CRC32) and writes one answer each.
-        /// The launcher wraps them in its command layer (ClientCommTransport): Int32 LE command, Int32 LE
-        /// length, data; frames to the device come as Client2DevDataTX, answers go back as Dev2ClientDataRX.
-        /// </summary>
+        /// <summary>Reads whole frames (9-byte header, data, 0xFF padding to 4, CRC32) and writes one answer each.</summary>
         private static void Serve(TcpClient client, Handler handler, string role)
         {
-            bool launcher = role == "launcher";
             Console.WriteLine(role + ": connection from " + client.Client.RemoteEndPoint);
             try
             {
                 client.NoDelay = true;
                 NetworkStream s = client.GetStream();
-                var raw = new List<byte>();
                 var frames = new List<byte>();
                 byte[] chunk = new byte[8192];
                 while (true)
@@ -99,25 +92,7 @@ namespace DeviceStandIn
                     if (n <= 0)
                         break;
                     for (int i = 0; i < n; i++)
-                        raw.Add(chunk[i]);
-                    if (!launcher)
-                    {
-                        frames.AddRange(raw);
-                        raw.Clear();
-                    }
-                    while (launcher && raw.Count >= 8)
-                    {
-                        int len = BitConverter.ToInt32(raw.GetRange(4, 4).ToArray(), 0);
-                        if (raw.Count < 8 + len)
-                            break;
-                        var cmd = (CommandType)BitConverter.ToInt32(raw.GetRange(0, 4).ToArray(), 0);
-                        byte[] data = raw.GetRange(8, len).ToArray();
-                        raw.RemoveRange(0, 8 + len);
-                        if (cmd == CommandType.Client2DevDataTX)
-                            frames.AddRange(data);
-                        else
-                            Console.WriteLine("launcher: command " + cmd + " (" + len + " bytes)");
-                    }
+                        frames.Add(chunk[i]);
                     while (frames.Count >= 9)
                     {
                         int size = frames[7] | (frames[8] << 8);
@@ -138,14 +113,6 @@ namespace DeviceStandIn
                             continue;
                         }
                         byte[] outArr = handler.Answer(req).ToArray();
-                        if (launcher)
-                        {
-                            byte[] msg = new byte[8 + outArr.Length];
-                            BitConverter.GetBytes((int)CommandType.Dev2ClientDataRX).CopyTo(msg, 0);
-                            BitConverter.GetBytes(outArr.Length).CopyTo(msg, 4);
-                            outArr.CopyTo(msg, 8);
-                            outArr = msg;
-                        }
                         s.Write(outArr, 0, outArr.Length);
                     }
                 }

@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using CommClassLib.Comm_client;
+using CommClassLib.Device;
+using CommClassLib.Scripts;
 using CommClassLib.Reflection;
 using CommClassLib.RequestManager;
 using CommClassLib.TcpIpComm;
@@ -149,6 +151,70 @@ namespace PelleLin.Tests
             }
         }
 
+        [Fact]
+        public void Connected_over_tcp_the_time_read_script_refuses_another_id_and_finishes_with_the_signature_listeners_wait_for()
+        {
+            var clock = new sCP56 { mSec = 30 * 1000 + 400, Min = 20, Hour = 10, Day = 17, Month = 5, Year = 24 };
+            int clockReqs = 0;
+            using (var dev = new TinyDevice(req =>
+            {
+                if (req.type != (byte)t_rem_dbg_cmd_type.t_rem_internal_service)
+                    return Reply(req, null);
+                // The first clock answer carries another id: it must not be taken as the answer.
+                if (clockReqs++ == 0)
+                    req.id++;
+                return Reply(req, CommonUtils.MarshallStructToArray(clock));
+            }))
+            {
+                var rm = RequestManager_t.Instance;
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", dev.Port));
+                ScriptResultArgs finished = null;
+                var done = new ManualResetEvent(false);
+                ScriptResultHandler listener = (sender, e) =>
+                {
+                    if (e.Value.Signature == (uint)CommSignature.DEV_TIME_READ) { finished = e; done.Set(); }
+                };
+                ScriptMachine.Instance.ScriptFinished += listener;
+                try
+                {
+                    Device_t.Instance.dev_time = DateTime.MinValue;
+                    ScriptMachine.Instance.Queue(CommScripts.ReadTime(0x51));
+                    Assert.True(done.WaitOne(30000));
+                    Assert.True(finished.Success);
+                    Assert.Equal(new DateTime(2024, 5, 17, 10, 20, 30, 400), Device_t.Instance.dev_time);
+                    // The answer with the wrong id was not taken: the request went out once more.
+                    Assert.Equal(2, clockReqs);
+                }
+                finally
+                {
+                    ScriptMachine.Instance.ScriptFinished -= listener;
+                    rm.Deinit();
+                }
+            }
+        }
+
+        [Fact]
+        public void Launcher_link_connects_to_a_listening_launcher_and_fails_without_one()
+        {
+            var rm = RequestManager_t.Instance;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int freePort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (var launcher = new TinyDevice(req => Reply(req, null)))
+            {
+                try
+                {
+                    Assert.False(rm.Init(t_lolevel_connection_type.kl3, "127.0.0.1", freePort));
+                    Assert.True(rm.Init(t_lolevel_connection_type.kl3, "127.0.0.1", launcher.Port));
+                }
+                finally
+                {
+                    rm.Deinit();
+                }
+            }
+        }
+
         /// <summary>
         /// Actions found by attribute, as RequestManager_t marks them
         /// </summary>
@@ -172,10 +238,22 @@ namespace PelleLin.Tests
             {
                 Calls.Add("GetEvents with date");
             }
+
+            [attrMethodReqManagerActionType(t_req_worker_handler_type.DEV_FIRMWARE_VER_READ)]
+            public void ReadFWverion(t_request_manager_req_holder_type _holder, byte _dev_addr)
+            {
+                Calls.Add("ReadFWverion " + _dev_addr);
+            }
+
+            [attrMethodReqManagerActionType(t_req_worker_handler_type.DEV_FIRMWARE_VER_READ)]
+            public void GetOneDevFirmwareVer(byte _dev_addr)
+            {
+                Calls.Add("GetOneDevFirmwareVer " + _dev_addr);
+            }
         }
 
         [Fact]
-        public void Launcher_runs_action_with_optional_parameter_left_out_and_overloaded_action()
+        public void Launcher_runs_actions_with_optional_parameter_left_out_overloaded_or_sharing_an_attribute()
         {
             var owner = new ActionOwner();
             var launcher = new ActionLauncher();
@@ -183,12 +261,14 @@ namespace PelleLin.Tests
             launcher.OnError += () => failed = true;
             launcher.AddAction(owner, t_req_worker_handler_type.DEV_FW_WRITE, new object[] { (byte)5, null, (byte)1 });
             launcher.AddAction(owner, t_req_worker_handler_type.DEV_GET_EVENTS, new object[] { (byte)7, false });
+            launcher.AddAction(owner, t_req_worker_handler_type.DEV_FIRMWARE_VER_READ, new object[] { (byte)9 });
 
             launcher.Start();
             launcher.ActionEndProcessing();
+            launcher.ActionEndProcessing();
 
             Assert.False(failed);
-            Assert.Equal(new[] { "WriteFlash 5 1 3", "GetEvents 7" }, owner.Calls);
+            Assert.Equal(new[] { "WriteFlash 5 1 3", "GetEvents 7", "GetOneDevFirmwareVer 9" }, owner.Calls);
         }
     }
 }

@@ -1,7 +1,9 @@
-using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using CommClassLib.Controls;
 using CommClassLib.Controls.FieldControl;
+using CommClassLib.Device;
+using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.UserControls;
 using Xunit;
 
@@ -10,23 +12,26 @@ namespace PelleLin.Tests
     public class ControlsTests
     {
         /// <summary>
-        /// As the settings blank builds it: a group holding a decimal field whose read and write
-        /// functions go to a block's settings value.
+        /// As a per-block settings page builds it: a group holding a decimal field whose read and
+        /// write functions go to one value of the block's settings.
         /// </summary>
         [Fact]
         public void Fields_panel_reads_block_settings_writes_the_edit_back_and_reports_out_of_range()
         {
-            ushort[] block = { 10 };
+            const byte addr = 0x32;
+            var id = Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN;
+            var block = new BlockSettingsRxHf(addr, new List<SavingSettingsClass> { new SavingSettingsClass(addr, new[] {
+                new SavingSettingsFieldClass(id, -1, (byte)10) }) });
             var panel = new FieldsPanel();
             var grp = new FieldControlGrp();
-            grp.Text = "Параметры входов";
+            grp.Text = "Параметры канала";
             panel.Fields.Add(grp);
             var f = new FieldControlDec();
-            f.Text = "Задержка, мс";
-            f.ValueMin = 4;
-            f.ValueMax = 20;
-            f.ReadFunc = (object[] args, ref bool ok, ref object[] output) => { ok = true; return block[0]; };
-            f.WriteFunc = (decimal v, object[] args, ref object[] output) => { block[0] = (ushort)v; };
+            f.Text = "Запас по КС, дБ";
+            f.ValueMin = 6;
+            f.ValueMax = 22;
+            f.ReadFunc = (object[] args, ref bool ok, ref object[] output) => { byte v = 0; ok = block.TryGetSettingsByte(out v, id, -1, -1); return v; };
+            f.WriteFunc = (decimal v, object[] args, ref object[] output) => block.SetSettingsValueFromObject((byte)v, id, -1, -1);
             grp.Fields.Add(f);
 
             panel.Read();
@@ -35,11 +40,11 @@ namespace PelleLin.Tests
 
             f.Element.Text = "15";
             panel.Write();
-            Assert.Equal((ushort)15, block[0]);
+            Assert.Equal((byte)15, block.GetSettingsByte(id, -1, -1));
             Assert.Null(panel.GetInvalidField());
 
-            f.Element.Text = "25";
-            f.Write();
+            f.Element.Text = "30";
+            panel.Write();
             Assert.Same(f, panel.GetInvalidField());
         }
 

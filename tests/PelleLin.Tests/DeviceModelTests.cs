@@ -140,5 +140,44 @@ namespace PelleLin.Tests
                 decoded.Sets.Select(s => s.In).ToArray());
             Assert.Equal(CrcTool.CRC16ArrTable(data, data.Length - 2), BitConverter.ToUInt16(data, data.Length - 2));
         }
+
+        [Fact]
+        public void EventsJournal_V2RecordsDecodedWithCrcAndDescribed()
+        {
+            var rec = new Device_t.t_Event_simple_v2 { num_ev = 7, type = (byte)Device_t.EVENT_CCM_KEY_SWITCHED_ON, param = 5, t_sec = 1704164645, t_msec = 250 };
+            byte[] good = CommonUtils.MarshallStructToArray(rec);
+            rec.crc = CrcTool.CRC16ArrTable(good, good.Length - 2);
+            good = CommonUtils.MarshallStructToArray(rec);
+            byte[] bad = (byte[])good.Clone();
+            bad[3] ^= 0x01;
+
+            var device = new Device_t();
+            var events = device.GetEventsFromByteArray(good.Concat(bad).ToArray(), true);
+
+            Assert.Single(events);
+            Device_t.t_Event ev = Device_t.CopyStructEvent(events[0]);
+            ev.lb_add_ie = CCM_ADDR;
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5, 250), CommonUtils.GetDateTimeFromCP56(ev.time));
+            Assert.StartsWith("ВКЛ КУ №", device.GetEventDesсription(ev));
+        }
+
+        [Fact]
+        public void Configurator_VirtualBlocksGetSpecAndEditableSettings()
+        {
+            const byte HF_ADDR = 0x32, INPUT_ADDR = 0x42;
+            var device = new Device_t();
+            var cnf = new DeviceConfigurator(device);
+            cnf.Clear();
+            cnf.Create(CCM_ADDR);
+            cnf.Create(HF_ADDR);
+            cnf.Create(INPUT_ADDR);
+
+            Assert.Equal(new byte[] { HF_ADDR, INPUT_ADDR, CCM_ADDR }, device.GetActualAddrs().ToArray());
+            DeviceSettingsDict settings = device.GetActualSettings();
+            Assert.True(settings[HF_ADDR].SetSettingsValueFromObject((byte)2, Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1));
+            Assert.True(settings[INPUT_ADDR].ExistSettingsField(
+                new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1)));
+            Assert.True(device.ExtStatesDict.ContainsKey(CCM_ADDR));
+        }
     }
 }

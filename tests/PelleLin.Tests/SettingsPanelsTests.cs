@@ -11,7 +11,9 @@ namespace PelleLin.Tests
     /// <summary>
     /// The settings views (simple blank and per-block panels) over a device model holding known
     /// block settings: what they show, what they write back and what they refuse.
+    /// Device_t.Instance is shared with the other tests of this collection.
     /// </summary>
+    [Collection("Device_t.Instance")]
     public class SettingsPanelsTests
     {
         private const byte HfAddr = 0x32;   // ВЧ приёмопередатчик

@@ -607,7 +607,7 @@ namespace CommClassLib.Comm_client
         }
 
         /// <summary>
-        /// Succeeds on ping and socket init alone, with no device query.
+        /// Succeeds on ping and a connected socket alone, with no device query.
         /// </summary>
         public bool find_app_link_launcher()
         {
@@ -625,7 +625,7 @@ namespace CommClassLib.Comm_client
                 {
                     t.init();
 
-                    result = true;
+                    result = (t.get_status() == t_status.status_success);
                 }
                 else
                 {

@@ -41,7 +41,7 @@ namespace CommClassLib.Device
                         settings = new BlockSettingsRxDGTL(addr, Zeros(typeof(Device_t.t_rx_dgtl_settings_struct_v000)), version);
                     break;
                 case t_cbnt_ntwrk_dev_type.COMMON:
-                    settings = new BlockSettingsCommon(addr, new List<DevDataTypes.BlockSettings.SavingSettingsClass>());
+                    settings = new BlockSettingsCommon(addr, CommonImage(), version, props);
                     break;
                 case t_cbnt_ntwrk_dev_type.CCM:
                     settings = new BlockSettingsCCM(addr, Zeros(typeof(Device_t.t_ccm_settings)), version, props);
@@ -58,6 +58,19 @@ namespace CommClassLib.Device
         private static byte[] Zeros(Type layout)
         {
             return new byte[Marshal.SizeOf(layout)];
+        }
+
+        // COMMON block, version 0 (CommonDevSettings_nt.TryParse): a 25-byte header whose last two
+        // bytes hold the utility area length + 2, no utilities, the scenario byte, the alarm word
+        // and the crc of everything before it.
+        private static byte[] CommonImage()
+        {
+            byte[] image = new byte[25 + 1 + 4 + 2];
+            image[23] = 2;
+            ushort crc = CrcTool.CRC16ArrTable(image, image.Length - 2);
+            image[image.Length - 2] = (byte)crc;
+            image[image.Length - 1] = (byte)(crc >> 8);
+            return image;
         }
 
         /// <summary>

@@ -681,6 +681,14 @@ namespace CommClassLib.Device
             PostNumber = 4,
             CommissioningDuration = 5,
             Flags = 6,
+            // используются окнами PelleLin; новые номера после последнего
+            Teh = 7,
+            Tus = 8,
+            apkPeriod = 9,
+            apk_intrfc = 10,
+            apk_on = 11,
+            mode = 12,
+            pu_type = 13,
         }
 
         public enum enum_apk_standard_proto_identity
@@ -691,6 +699,13 @@ namespace CommClassLib.Device
             LogPulseDuration1 = 3,
             ReceiptPulseDuration = 4,
             ResponsePulseDuration = 5,
+            // используются окнами PelleLin; новые номера после последнего
+            DurationSignTh = 6,
+            IntervalSignTh = 7,
+            Ph = 8,
+            TimeBetween = 9,
+            TimeDelayPh = 10,
+            TimeDelayTh = 11,
         }
 
         /// <summary>
@@ -719,6 +734,17 @@ namespace CommClassLib.Device
             EXT_GROUP_KEY_INDEX = 16,
             EXT_GROUP_KEY_MASK = 17,
             EXT_GROUP_KEY_ASSIGNMENT = 18,
+            // используются окнами PelleLin; новые номера после последнего
+            ccm_anol_gear = 20,
+            ccm_bl_ssrc_to_adc_value_type = 21,
+            ccm_school_gear = 22,
+            ccm_set_fl1 = 23,
+            ccm_ssrc_to_adc_value_type = 24,
+            ccm_vnom_limit = 25,
+            mpz_vdd_pause = 26,
+            protection_edsr = 27,
+            save_events_on_sd = 28,
+            ssc_flag = 29,
         }
 
         /// <summary>
@@ -741,6 +767,8 @@ namespace CommClassLib.Device
             GLOBAL_ALRM_SETT = 4,
             DEV_STATE = 5,
             MODE = 6,
+            // используются окнами PelleLin; новые номера после последнего
+            alarm_IL_min_thld = 7,
         }
 
         public enum enum_erm_settings_identity
@@ -758,6 +786,12 @@ namespace CommClassLib.Device
             CMDS_PROCESS_SCENARIO = 13,
             GLOBAL_ALRM_SETT = 14,
             MODE = 15,
+            // используются окнами PelleLin; новые номера после последнего
+            KEY_ACTION_TIME = 16,
+            SYNC_TYPE = 17,
+            en_concepts = 18,
+            min_prot_ms = 19,
+            voltage_attenuation = 20,
         }
 
         public enum enum_eth_comm_identity
@@ -800,6 +834,30 @@ namespace CommClassLib.Device
             LF_VERSION = 8,
             THRESHOLD = 9,
             MODE = 10,
+            // используются окнами PelleLin; новые номера после последнего
+            DI_counter_Load = 11,
+            Dio_duration_fif = 12,
+            Dio_duration_fth = 13,
+            Dio_duration_lst = 14,
+            Dio_duration_rse = 15,
+            Dio_duration_sec = 16,
+            Dio_duration_thd = 17,
+            Gnss_init0 = 18,
+            Timer_period = 19,
+            alarm_IL_min_thld = 20,
+            nemessage_ongen_time = 21,
+            none_indication = 22,
+            nu_pos_porog = 23,
+            pa_IL_meas_period = 24,
+            pn_calc_porog = 25,
+            radio_on_time = 26,
+            stopwork_IL_min_thld = 27,
+            transmit_nu_Spow_porog = 28,
+            transmit_nu_Spow_porog_defolt = 29,
+            transmit_packper_hand_porog = 30,
+            trouble_FSC_max_thld = 31,
+            trouble_IL_max_thld = 32,
+            trouble_IL_min_thld = 33,
         }
 
         public enum enum_mm_settings_identity
@@ -819,6 +877,13 @@ namespace CommClassLib.Device
             CMDS_PROCESS_SCENARIO = 15,
             GLOBAL_ALRM_SETT = 16,
             MODE = 17,
+            // используются окнами PelleLin; новые номера после последнего
+            attenuation_defolt_task = 18,
+            bw_rx_16_32_mask = 19,
+            bw_rx_1_15_mask = 20,
+            bw_rx_33_50_mask = 21,
+            bw_tx_1_15_mask = 22,
+            en_concepts = 23,
         }
 
         public enum enum_one_for_all_settings_identity
@@ -832,6 +897,8 @@ namespace CommClassLib.Device
             DESC = 1,
             BIT_MASK = 2,
             RESERVE = 3,
+            // используются окнами PelleLin; новые номера после последнего
+            wr_flash_profile_id = 4,
         }
 
         public enum enum_rx_dds_phase_regcorr_identity
@@ -877,6 +944,28 @@ namespace CommClassLib.Device
             RESET_TIMEOUT = 27,
             DISP_RETRANSL_CMD = 28,
             MODE = 29,
+            // используются окнами PelleLin; новые номера после последнего
+            CodingSettings = 30,
+            DemolatorShiftValue = 31,
+            Mode_P = 32,
+            ParityBit_P1 = 33,
+            ParityBit_P_IP = 34,
+            ParityBit_P_PT = 35,
+            ParityTransform = 36,
+            Rst_ReqAdr_flag = 37,
+            Rxdgtl_type = 38,
+            Ry1_out = 39,
+            Ry2_out = 40,
+            TableChan = 41,
+            TableChanCRC = 42,
+            TypeChR = 43,
+            TypeIntf = 44,
+            count_shift = 45,
+            crptd_wtdg_flags = 46,
+            crptd_wtdg_rplyDlyVar = 47,
+            decrypt_mode = 48,
+            eIPst_ip_dhcp = 49,
+            modem_siml_fdbckLvl = 50,
         }
 
         /// <summary>
@@ -945,6 +1034,51 @@ namespace CommClassLib.Device
             NO_RX_FAULT_SET_TIMEOUT_MS = 59,
             NO_RX_RECOVER_TIMEOUT_MS = 60,
             RX_MARGIN_FAULT_RECOVER_TIMEOUT_MS = 61,
+            // используются окнами PelleLin; новые номера после последнего
+            AutoReplyEnableBM = 62,
+            AutoThresholdPorog = 63,
+            CjcWriteAllowRy = 64,
+            DP2Speed = 65,
+            DelayAutoThreshold = 66,
+            EnableAutoByteISp = 67,
+            HF_rx_band = 68,
+            Hf_rx_limit_level = 69,
+            Hf_rx_limit_level_ind = 70,
+            IdentRXstr = 71,
+            IdentTXstr = 72,
+            LenIntervIPStr = 73,
+            LevelFromTxToRx = 74,
+            MinPauseBeginSendingTM = 75,
+            MinPauseEndSendingTM = 76,
+            Mode_P = 77,
+            NtpServersIpAdr = 78,
+            OwnAdrIP = 79,
+            OwnAdrMAC = 80,
+            Rdctn_msg_rscl = 81,
+            RxTxchFrequencyBitF = 82,
+            RyF1_analog = 83,
+            RyF2_analog = 84,
+            SignalStateDeflectionAngle = 85,
+            TimeAutoThreshold = 86,
+            TxFrequency = 87,
+            bit_level = 88,
+            byte_time_ = 89,
+            eip_stat_ip_dhcp = 90,
+            en_rs422v_RX = 91,
+            freq_band = 92,
+            ge_Min_hfrxPow = 93,
+            log2_time_to_ber_err_rank_sec = 94,
+            log2_time_to_byte_err_rank_sec = 95,
+            mas_identity = 96,
+            mgnt_prmt_rx_val = 97,
+            min_time = 98,
+            ne_Dusk_Ratio = 99,
+            ne_Sel_Gate = 100,
+            ne_user_gate = 101,
+            po_level = 102,
+            port_udp_proto = 103,
+            reset_ber_len = 104,
+            tx_save_eeprom_en = 105,
         }
 
         public enum enum_rxtx_hf_settings_rsrv

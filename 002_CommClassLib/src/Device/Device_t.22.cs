@@ -425,7 +425,16 @@ namespace CommClassLib.Device
             I_LF_coeff,      
             I_LF_coeff_0,   
             U_in_coeff,      
-            U_in_coeff_0,      
+            U_in_coeff_0,
+            // используются окнами PelleLin; новые номера после последнего
+            max_ntime = 8,
+            max_off = 9,
+            max_on = 10,
+            min_ntime = 11,
+            min_off = 12,
+            min_on = 13,
+            ntime_path = 14,
+            nu_path = 15,      
         }
 
 
@@ -525,6 +534,13 @@ namespace CommClassLib.Device
             RELAY_OFF_DELAY_MS_6,                                          // задержка на выключение мс
             RELAY_OFF_DELAY_MS_7,                                          // задержка на выключение мс
             RELAY_SELFTEST_PERIOD_MS,                                      // период самотестирования мс
+            // используются окнами PelleLin; новые номера после последнего
+            glob_triger_time = 17,
+            relay_sounds_upgrade_templt = 18,
+            sbt_actiovation_indx_array = 19,
+            scheduled_act_idx_array = 20,
+            triger_type_time = 21,
+            triger_type_time2 = 22,
         }
 
         [Serializable]

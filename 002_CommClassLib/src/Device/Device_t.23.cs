@@ -79,7 +79,7 @@ namespace CommClassLib.Device
         public enum t_cbnt_ntwrk_dev_status_mask : uint
         {
             SESSION = 0x00000001,   // блок в сеансе обмена
-            LOST = 0x00000004,      // блок потерян в ШС
+            LOST = 0x00000020,      // блок потерян в ШС: ему не пишут (RequestManager.Settings.cs, бит 5)
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace CommClassLib.Device
                 if (MstrDevID.DevAddr != Consts.DevAddrs.None && MstrDevID.DevAddr != 0)
                     addrs.Add(MstrDevID.DevAddr);
                 foreach (t_cbnt_ntwrk_dev_type type in GetDeviceTypesList())
-                    addrs.AddRange(GetAddrsByTypeAll(type));
+                    addrs.AddRange(GetSpecAddrs(type));
             }
             if (addrs.Count == 0)
                 addrs.AddRange(GetActualSettings().Keys);
@@ -52,10 +52,25 @@ namespace CommClassLib.Device
         }
 
         /// <summary>
-        /// Адреса блоков данного типа из спецификации сети, по возрастанию. Блоки со статусом 0x20
-        /// и адресом вне диапазона типа не входят.
+        /// Все адреса, которые может иметь блок данного типа (без устройства их предлагают на
+        /// выбор).
         /// </summary>
         public List<byte> GetAddrsByTypeAll(t_cbnt_ntwrk_dev_type type)
+        {
+            List<byte> addrs = new List<byte>();
+            byte first = GetStartAddrForDevtype(type);
+            byte last = GetEndAddrForDevtype(type);
+            if (first != Consts.DevAddrs.None)
+            {
+                for (int addr = first; addr <= last; addr++)
+                    addrs.Add((byte)addr);
+            }
+            return addrs;
+        }
+
+        // Адреса блоков данного типа из спецификации сети, по возрастанию. Блоки со статусом 0x20
+        // и адресом вне диапазона типа не входят.
+        private List<byte> GetSpecAddrs(t_cbnt_ntwrk_dev_type type)
         {
             List<byte> addrs = new List<byte>();
             t_cbnt_ntwrk_unit_spec[] units = CbntNtwrkSpec.GetSpecUnits(type);
@@ -80,7 +95,7 @@ namespace CommClassLib.Device
         /// </summary>
         public List<byte> GetAllAddrByTypeAndSubtype(t_cbnt_ntwrk_dev_type type, t_cbnt_ntwrk_dev_subtype subtype)
         {
-            return GetAddrsByTypeAll(type).FindAll(addr => GetDeviceSubTypeFromDevAdd(addr) == subtype);
+            return GetSpecAddrs(type).FindAll(addr => GetDeviceSubTypeFromDevAdd(addr) == subtype);
         }
 
         /// <summary>

@@ -159,10 +159,10 @@ namespace CommClassLib.ReportManager
             for (int i = 0; i < device.Events.Count; i++)
             {
                 Device_t.t_Event _evnt = device.Events[i].Struct;
-                DateTime dt;
+                DateTime dt = new DateTime();
                 // An event time that cannot be parsed does not stop the report. The cell shows
                 // "Ошибка" instead, and the event is still listed.
-                bool succ_parse = CommonUtils.TryParseTimeFromCP56(_evnt.time, out dt);
+                bool succ_parse = CommonUtils.TryParseTimeFromCP56(_evnt.time, ref dt);
 
                 string[] vals = new string[6];
                 vals[0] = (i + 1).ToString();
@@ -268,8 +268,8 @@ namespace CommClassLib.ReportManager
             for (int i = 0; i < lst_evnts.Count; i++)
             {
                 Device_t.t_Event _evnt = lst_evnts[i];
-                DateTime dt;
-                bool succ_parse = CommonUtils.TryParseTimeFromCP56(_evnt.time, out dt);
+                DateTime dt = new DateTime();
+                bool succ_parse = CommonUtils.TryParseTimeFromCP56(_evnt.time, ref dt);
 
                 string[] vals = new string[6];
                 vals[0] = (i + 1).ToString();

@@ -89,11 +89,16 @@ namespace CommClassLib.RequestManager
         /// The public method marked with the action's attribute (overloads of one name are told
         /// apart by the attribute, not by the name)
         /// </summary>
-        private static MethodInfo FindActionMethod(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method)
+        private static MethodInfo FindActionMethod(object _sender, CommClassLib.Utils.t_req_worker_handler_type _method, object[] _prms)
         {
             var attr = new attrMethodReqManagerActionType(_method);
-            return Array.Find(_sender.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance),
+            MethodInfo[] found = Array.FindAll(_sender.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance),
                 mi => Array.Exists(mi.GetCustomAttributes(true), x => (x as Attribute).Match(attr)));
+            // Several methods may carry one action: the one whose parameters the given ones fit
+            int given = (_prms == null) ? 0 : _prms.Length;
+            MethodInfo fit = Array.Find(found, mi => given <= mi.GetParameters().Length &&
+                given >= Array.FindAll(mi.GetParameters(), p => !p.IsOptional).Length);
+            return fit ?? (found.Length > 0 ? found[0] : null);
         }
 
         public void Clear()
@@ -111,7 +116,7 @@ namespace CommClassLib.RequestManager
                 // Actions are found by the attribute that matches the request type. If no match is
                 // found, or the lookup throws, the action is silently not queued.
                 {
-                    MethodInfo mi = FindActionMethod(_sender, _method);
+                    MethodInfo mi = FindActionMethod(_sender, _method, _prms);
                     if (mi != null)
                         _actionlist.Enqueue(new CustomAction(_method, mi, _prms, _sender, _on_end_delegate, _delegate_args));
                 }
@@ -138,7 +143,7 @@ namespace CommClassLib.RequestManager
             try
             {
                 {
-                    MethodInfo mi = FindActionMethod(_sender, _method);
+                    MethodInfo mi = FindActionMethod(_sender, _method, _prms);
                     if (mi != null)
                         _actionlist.Enqueue(new CustomAction(_method, mi, _prms, _sender, DelayAfterEnd));
                 }

@@ -2375,13 +2375,15 @@ namespace CommClassLib.RequestManager
                 int index = 0;
                 int length = 66;
                 byte[] arr = RequestManager.answer_req.GetData();
-                while (index < length)
+                // A page without a record ends this block's matrix
+                while (index < length && arr != null && arr.Length / length > 0)
                 {
                     ushort _tmp_len = (ushort)(arr.Length / length);
                     index += _tmp_len;
 
                     RequestManager.get_comm_matrix_req(dev_addr, (ushort)index);
                     RequestManager.WaitAnsw();
+                    arr = RequestManager.answer_req.GetData();
                 }
 
                 script.ProgressReport(i + 2, addrs.Count + 1);
@@ -2622,7 +2624,7 @@ namespace CommClassLib.RequestManager
             byte cnt = 0;
             bool ok = false;
 
-            // Stops on the first reply of type 0. Otherwise it gives up after four non-zero
+            // Stops on the first clock reply (type 2). Otherwise it gives up after four other
             // replies and still returns true.
             while (!ok)
             {
@@ -2631,7 +2633,7 @@ namespace CommClassLib.RequestManager
                     RequestManager.read_dev_clock_req(addr);
                     if (!RequestManager.WaitAnsw())
                         return false;
-                    if (RequestManager.answer_req.type == 0x00)
+                    if (RequestManager.answer_req.type == (byte)t_rem_dbg_cmd_type.t_rem_internal_service)
                     {
                         cnt = 0;
                         ok = true;

@@ -205,6 +205,20 @@ namespace CommClassLib.RequestManager
         ok = 0x10
     }
 
+    /// <summary>
+    /// Ответ-статус без запроса данных (type 0xAA) и код отказа в смене пароля: пароль уже
+    /// используется на другом уровне доступа (CommScripts.ChangePassword: 0xAA / 0x27)
+    /// </summary>
+    public enum s_direction_byte : byte
+    {
+        s_non_request = 0xAA
+    }
+
+    public enum s_non_request_byte : byte
+    {
+        s_change_pass = 0x27
+    }
+
     public enum t_ResponseCommand : byte
     {
         OK = 0,

@@ -155,9 +155,9 @@ namespace CommClassLib.RequestManager
         }
 
         /// <summary>
-        /// Opens an Ethernet or USB-HID link and returns whether the manager is now initialized.
-        /// Other types are refused. If the manager is already initialized or an init is running,
-        /// nothing is done and the current Initialized value is returned.
+        /// Opens an Ethernet, launcher (kl3) or USB-HID link and returns whether the manager is
+        /// now initialized. Other types are refused. If the manager is already initialized or an
+        /// init is running, nothing is done and the current Initialized value is returned.
         /// </summary>
         public bool Init(t_lolevel_connection_type type, string addr, int port)
         {
@@ -167,8 +167,8 @@ namespace CommClassLib.RequestManager
                 {
                     IsInitRunning = true;
                     {
-                        //init communication facility
-                        if (type == t_lolevel_connection_type.t_lolevel_connection_eth)
+                        //init communication facility (kl3: the link through the launcher program, TCP too)
+                        if (type == t_lolevel_connection_type.t_lolevel_connection_eth || type == t_lolevel_connection_type.kl3)
                         {
                             Client = new comm_client();
                             sockets_transport t = new sockets_transport();
@@ -191,8 +191,8 @@ namespace CommClassLib.RequestManager
                             return false;
                         }
 
-                        // looking for device
-                        bool is_initialised = Client.find_app();
+                        // looking for device (the launcher: by ping and connect alone, no device probe)
+                        bool is_initialised = (type == t_lolevel_connection_type.kl3) ? Client.find_app_link_launcher() : Client.find_app();
 
                         // If find_app reports no device, the client is closed and dropped, and the
                         // result stays false. This is the normal outcome of a failed autoconnect

@@ -852,7 +852,7 @@ namespace CommClassLib.RequestManager
                 _pc2dev_fr.to_device = (byte)e.Argument;
                 _pc2dev_fr.type = (byte)dev_req_type.cmd_write_dev_context;	//50
                 _pc2dev_fr.param = 0;
-                _pc2dev_fr.size = 0;
+                _pc2dev_fr.size = (ushort)dataToSend.Count;
                 _pc2dev_fr.data = dataToSend.ToArray();
                 req_complete(_pc2dev_fr);
 

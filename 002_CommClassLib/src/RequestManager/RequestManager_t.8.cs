@@ -618,7 +618,8 @@ namespace CommClassLib.RequestManager {
                 array.Add(device.MstrDevID.DevAddr);
                 List<t_cbnt_ntwrk_dev_type> list = device.GetDeviceTypesList();
                 foreach (t_cbnt_ntwrk_dev_type type in list) {
-                    array.AddRange(GetAddrListFromNwrkSpec(type).ToArray());
+                    // the master is added above, whether or not the specification lists it
+                    array.AddRange(GetAddrListFromNwrkSpec(type).FindAll(a => a != device.MstrDevID.DevAddr));
                 }
                 array.Sort();
             }

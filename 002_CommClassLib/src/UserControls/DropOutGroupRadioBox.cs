@@ -26,7 +26,7 @@ namespace CommClassLib.UserControls
 
         private Panel pnlHeader;
         private RadioButton rbTitle;
-        private Button btnOpenClose;
+        private Panel btnOpenClose;
         private Panel pnlBody;
         private bool closed = true;
         private int maxBodyHeight = 0;
@@ -45,11 +45,11 @@ namespace CommClassLib.UserControls
             rbTitle.MouseClick += Header_MouseClick;
             pnlHeader.MouseClick += Header_MouseClick;
 
-            btnOpenClose = new Button();
-            btnOpenClose.FlatStyle = FlatStyle.Flat;
-            btnOpenClose.FlatAppearance.BorderSize = 0;
+            btnOpenClose = new Panel();
+            btnOpenClose.Cursor = Cursors.Hand;
             btnOpenClose.SetBounds(200 - BTN_WIDTH, 0, BTN_WIDTH, HEADER_HEIGHT);
             btnOpenClose.Click += btnOpenClose_Click;
+            btnOpenClose.Paint += btnOpenClose_Paint;
 
             pnlHeader.Controls.Add(rbTitle);
             pnlHeader.Controls.Add(btnOpenClose);
@@ -117,7 +117,7 @@ namespace CommClassLib.UserControls
         {
             pnlBody.Visible = !closed;
             pnlBody.Height = maxBodyHeight;
-            btnOpenClose.Text = closed ? "▼" : "▲";
+            btnOpenClose.Invalidate();
             int h = closed ? HEADER_HEIGHT : HEADER_HEIGHT + maxBodyHeight;
             if (this.Height != h)
                 this.Height = h;
@@ -137,6 +137,19 @@ namespace CommClassLib.UserControls
             closed = !closed;
             ShowState();
             OnOpenCloseDelegate?.Invoke(this, closed);
+        }
+
+        /// <summary>
+        /// Arrow down while closed (opens), up while open (closes).
+        /// </summary>
+        private void btnOpenClose_Paint(object sender, PaintEventArgs e)
+        {
+            int cx = btnOpenClose.Width / 2;
+            int cy = btnOpenClose.Height / 2;
+            Point[] arrow = closed
+                ? new Point[] { new Point(cx - 5, cy - 3), new Point(cx + 5, cy - 3), new Point(cx, cy + 3) }
+                : new Point[] { new Point(cx - 5, cy + 3), new Point(cx + 5, cy + 3), new Point(cx, cy - 3) };
+            e.Graphics.FillPolygon(Enabled ? SystemBrushes.ControlText : SystemBrushes.GrayText, arrow);
         }
 
         private void Header_MouseClick(object sender, MouseEventArgs e)

@@ -629,7 +629,28 @@ namespace CommClassLib.Utils
 
         DEV_SUBTYPE_CCM,
 
-        DEV_SUBTYPE_OTHER
+        DEV_SUBTYPE_OTHER,
+        // используются окнами PelleLin; новые номера после последнего
+        BLOCK_GIVLKU20DO = 14,
+        BLOCK_M5V6 = 15,
+        BLOCK_RELE_KU = 16,
+        ETH_COMMUNICATION = 17,
+        GIVLK_RELAY_ANALYZE = 18,
+        RR = 19,
+        bp = 20,
+        cfc = 21,
+        ct = 22,
+        drs = 23,
+        firePanel_nt = 24,
+        fpaIndipendentSettings_extendExternComm_nt = 25,
+        @in = 26,
+        inputStateScan_nt = 27,
+        lpaWorkManaged_extendExternComm_nt = 28,
+        mduRepeater_nt = 29,
+        @out = 30,
+        relayDriver_extendExternComm_nt = 31,
+        rem = 32,
+        sum = 33,
     }
 
     public enum t_cbnt_ntwrk_dev_type
@@ -646,7 +667,15 @@ namespace CommClassLib.Utils
         /// ALL is the last member, so its ordinal (6) equals the number of concrete types before
         /// it, counting NO_TYPE.
         /// </summary>
-        ALL
+        ALL,
+        // используются окнами PelleLin; новые номера после последнего
+        DEV_BSBGE = 7,
+        IntgPPS = 8,
+        center = 9,
+        ch = 10,
+        mir = 11,
+        mu = 12,
+        tedsfx = 13,
     }
 
     public enum t_event_group_type

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommClassLib.Containers;
+using CommClassLib.Device;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    /// <summary>
+    /// The program's forms and panels (events journal, comparator, exchange diagnostics, limits
+    /// editor, configurator, save-all) driven as the main window drives them.
+    /// </summary>
+    [Collection("Device_t.Instance")]
+    public class FormsTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        static object Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, Any, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+
+        static Device_t.t_Event Event(byte addr, byte code, byte journal, DateTime time) => new Device_t.t_Event
+        {
+            lb_add_ie = addr,
+            obj_ie = code,
+            jrnl_num = journal,
+            time = CommonUtils.GetCP56FromDateTime(time),
+        };
+
+        static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "part9b_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Job 13: the filter dialog narrows the journal by device and journal; reset shows all.</summary>
+        [Fact]
+        public void Events_filter_dialog_narrows_the_list_and_reset_shows_all()
+        {
+            var device = Device_t.Instance;
+            device.Events.Clear();
+            DateTime now = DateTime.Now.AddMinutes(-5);
+            device.Events.Add(new DevEvent(1, "", Event(0x51, 1, 0, now)));
+            device.Events.Add(new DevEvent(2, "", Event(0x30, 1, 1, now.AddSeconds(1))));
+            device.Events.Add(new DevEvent(3, "", Event(0x51, 2, 1, now.AddSeconds(2))));
+
+            using (var ctl = new ctlEvents())
+            {
+                Call(ctl, "EventItems_Fill", "");
+                Call(ctl, "lvEvents_Refill");
+                var lv = Get<ListView>(ctl, "lvEvents");
+                Assert.Equal(3, lv.Items.Count);
+
+                Get<Button>(ctl, "btnFilter").PerformClick();
+                var fm = Get<fmFiltration>(ctl, "fmFilter");
+                try
+                {
+                    var addrs = Get<CheckedListBox>(fm, "clbAddrs");
+                    Assert.Equal(2, addrs.Items.Count);
+                    addrs.SetItemChecked(1, true);                      // sorted: 0x30, 0x51
+                    Get<Button>(fm, "btnApply").PerformClick();
+                    Assert.Equal(2, lv.Items.Count);
+                    Assert.All(lv.Items.Cast<ListViewItem>(), i => Assert.Equal(0x51, ((DevEvent)i.Tag).Struct.lb_add_ie));
+
+                    Get<CheckedListBox>(fm, "clbJournals").SetItemChecked(1, true);
+                    Get<Button>(fm, "btnApply").PerformClick();
+                    Assert.Single(lv.Items);
+                    Assert.Equal(3, ((DevEvent)lv.Items[0].Tag).Num);
+
+                    Get<Button>(fm, "btnReset").PerformClick();
+                    Assert.Equal(3, lv.Items.Count);
+                }
+                finally { fm.Dispose(); }
+            }
+            device.Events.Clear();
+        }
+
+        /// <summary>
+        /// Job 13: importing a .kedr2evnt runs in the loading window, adds only the events not yet
+        /// in the journal and numbers them after the largest one.
+        /// </summary>
+        [Fact]
+        public void Events_import_runs_in_the_loading_window_and_adds_only_new_events()
+        {
+            var device = Device_t.Instance;
+            device.Events.Clear();
+            DateTime now = DateTime.Now.AddMinutes(-5);
+            var known = Event(0x51, 1, 0, now);
+            device.Events.Add(new DevEvent(7, "", known));
+
+            string path = Path.Combine(TempDir(), "journal.kedr2evnt");
+            using (var flow = new DeviceDataFlow())
+            {
+                var c = new DeviceContainer();
+                c.ContainerType = t_ContainerType.t_EVENTS;
+                c.SerializeTime = DateTime.Now;
+                c.Info = new object[] { new Device_t.t_Event[] { known, Event(0x30, 4, 1, now.AddSeconds(1)) }, "" };
+                c.ComputeHash();
+                flow.extraTypes = Device_t.GetSupportedSerializeableTypes();
+                flow.Save2CompressedXml(ref c, path, "events.xml");
+            }
+
+            using (var ctl = new ctlEvents())
+            using (var guard = new Timer { Interval = 15000 })
+            {
+                // Bounds the modal loading window: closes it (or a message box) if the import hangs.
+                bool timedOut = false;
+                guard.Tick += (s, e) =>
+                {
+                    guard.Stop();
+                    timedOut = true;
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f is frmLoading || f.GetType().Name.Contains("MessageBox")) f.Close();
+                };
+                guard.Start();
+                Call(ctl, "FileImport", path);
+                guard.Stop();
+                Assert.False(timedOut);
+                Assert.Equal(2, device.Events.Count);
+                Assert.Equal(8, device.Events[1].Num);
+                Assert.Equal(0x30, device.Events[1].Struct.lb_add_ie);
+                Assert.Equal("journal.kedr2evnt", device.Events[1].Source);
+                Assert.Equal(2, Get<ListView>(ctl, "lvEvents").Items.Count);
+            }
+            device.Events.Clear();
+        }
+
+        /// <summary>A network context record of the largest layout with its size field set, as a block answers.</summary>
+        static byte[] Context(uint received)
+        {
+            Type t = typeof(Device_t.t_cbnt_ntwrk_context_MAXmm_MAXerm_ccm_mstr_2slaves_4rx_MAXcmmn);
+            object s = Activator.CreateInstance(t);
+            foreach (var f in t.GetFields())
+            {
+                var m = f.GetCustomAttributes(typeof(System.Runtime.InteropServices.MarshalAsAttribute), false)
+                    .Cast<System.Runtime.InteropServices.MarshalAsAttribute>().FirstOrDefault();
+                if (f.FieldType.IsArray && m != null)
+                    f.SetValue(s, Array.CreateInstance(f.FieldType.GetElementType(), m.SizeConst));
+            }
+            t.GetField("size").SetValue(s, (ushort)System.Runtime.InteropServices.Marshal.SizeOf(t));
+            t.GetField("proto_pckt").SetValue(s, received);
+            return CommonUtils.MarshallStructToArray(s);
+        }
+
+        /// <summary>
+        /// Job 19: two reads of the network counters show the change in the tree, and the .xls
+        /// holds each counter with its change and previous value.
+        /// </summary>
+        [Fact]
+        public void Exchange_diagnostics_shows_counter_changes_and_saves_them_to_xls()
+        {
+            var device = Device_t.Instance;
+            device.CbntNtwrkContexts.ClearStorage();
+            using (var ctl = new ctlExchangeDiagnostics())
+            {
+                device.CbntNtwrkContexts.Set(new DataStorageKey(0x30), new Device_t.CbntNtwrkContext(Context(100)));
+                Call(ctl, "Read_Context_Click");
+                device.CbntNtwrkContexts.Set(new DataStorageKey(0x30), new Device_t.CbntNtwrkContext(Context(120)));
+                Call(ctl, "Read_Context_Click");
+
+                var tree = Get<TreeView>(ctl, "tv_cbnt_ntwrk_stat");
+                Assert.Single(tree.Nodes);
+                TreeNode received = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Принято пакетов");
+                Assert.Equal("120 (100+20)", received.Nodes[0].Text);
+
+                string path = Path.Combine(TempDir(), "diag.xls");
+                Call(ctl, "SaveToExcel", DateTime.Now.ToShortDateString(), "10;00;00", path);
+                using (var fs = File.OpenRead(path))
+                {
+                    var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(fs).GetSheetAt(0);
+                    Assert.Equal("Параметр", sheet.GetRow(3).GetCell(0).StringCellValue);
+                    var row = Enumerable.Range(4, sheet.LastRowNum - 3).Select(i => sheet.GetRow(i))
+                        .Single(r => r.GetCell(0).StringCellValue == "Принято пакетов");
+                    Assert.Equal("120", row.GetCell(1).StringCellValue);
+                    Assert.Equal("+20", row.GetCell(2).StringCellValue);
+                    Assert.Equal("100", row.GetCell(3).StringCellValue);
+                }
+            }
+            device.CbntNtwrkContexts.ClearStorage();
+        }
+
+        /// <summary>A .kedr2conf with a master block and an HF channel block, saved as the program saves settings.</summary>
+        static string SaveConf(string dir, string name, byte txLevel)
+        {
+            var dev = new Device_t();
+            var cnf = new DeviceConfigurator(dev);
+            cnf.Create((byte)0x51);
+            cnf.Create((byte)50);
+            dev.BlockLoadedSettingsDict[50].SetSettingsValueFromObject(txLevel, Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1);
+            var c = new DeviceContainer();
+            c.GetFromDevice(dev, DeviceSerializerFlags.Settings, dev.GetActualAddrs(), null);
+            c.ComputeHash();
+            string path = Path.Combine(dir, name);
+            c.SaveXml(path);
+            return path;
+        }
+
+        /// <summary>Job 17: two settings files compared block by block and field by field.</summary>
+        [Fact]
+        public void Comparator_lists_blocks_and_the_fields_that_differ()
+        {
+            string dir = TempDir();
+            string f1 = SaveConf(dir, "a.kedr2conf", 80);
+            string f2 = SaveConf(dir, "b.kedr2conf", 60);
+            using (var fm = new frmComparator())
+            {
+                fm.Show();
+                Get<TextBox>(fm, "tbPath1").Text = f1;
+                Get<TextBox>(fm, "tbPath2").Text = f2;
+                Get<Button>(fm, "btnCompare").PerformClick();
+
+                var tc = Get<TabControl>(fm, "tcCompare");
+                Assert.Equal(3, tc.TabPages.Count);
+                var blocks = (DataGridView)tc.TabPages[0].Controls[0];
+                var rows = blocks.Rows.Cast<DataGridViewRow>().ToDictionary(r => (string)r.Cells[0].Value, r => (string)r.Cells[3].Value);
+                Assert.Equal("Идентичны", rows[DevUtils.AddrToString(0x51)]);
+                Assert.Equal("Отличаются", rows[DevUtils.AddrToString(50)]);
+
+                var fields = (DataGridView)tc.TabPages.Cast<TabPage>().Single(t => t.Text == DevUtils.AddrToString(50)).Controls[0];
+                var diff = fields.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Single();
+                Assert.Equal("80", diff.Cells[1].Value);
+                Assert.Equal("60", diff.Cells[2].Value);
+            }
+        }
+
+        /// <summary>
+        /// Job 18: limits edited in the list are saved to limits.xml; a byte limit out of 0..255
+        /// leaves its row as it was.
+        /// </summary>
+        [Fact]
+        public void Limits_editor_saves_edited_limits_and_skips_a_row_out_of_range()
+        {
+            var lim = CommClassLib.Device.DevDataTypes.SettingsLimitsManager.Instance;
+            var level = Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL;
+            var att = Device_t.enum_rxtx_hf_settings_identity.PRG_ATT;
+            string attDef = Convert.ToByte(lim.GetDef(att)).ToString();
+            bool had = File.Exists("limits.xml");
+            string saved = had ? File.ReadAllText("limits.xml") : null;
+            try
+            {
+                using (var fm = new fmLimitsEditor())
+                {
+                    fm.Show();
+                    var lv = Get<ListView>(fm, "lvSFS");
+                    Assert.Equal(6, lv.Items.Count);
+                    var levelRow = lv.Items.Cast<ListViewItem>().Single(i => level.Equals(i.Tag));
+                    levelRow.SubItems[1].Text = "10";
+                    levelRow.SubItems[2].Text = "55";
+                    levelRow.SubItems[3].Text = "90";
+                    lv.Items.Cast<ListViewItem>().Single(i => att.Equals(i.Tag)).SubItems[2].Text = "300";
+                    Get<Button>(fm, "button1").PerformClick();
+                }
+                var reread = new CommClassLib.Device.DevDataTypes.SettingsLimitsManager();
+                Assert.Equal(10, Convert.ToInt32(reread.GetMin(level)));
+                Assert.Equal(55, Convert.ToInt32(reread.GetDef(level)));
+                Assert.Equal(90, Convert.ToInt32(reread.GetMax(level)));
+                Assert.Equal(attDef, Convert.ToByte(reread.GetDef(att)).ToString());
+            }
+            finally
+            {
+                if (had) File.WriteAllText("limits.xml", saved); else File.Delete("limits.xml");
+            }
+        }
+
+        /// <summary>
+        /// Job 20: the generator builds the blocks of an HF receive/transmit channel with inputs
+        /// and outputs, the editor step lists them and deletes one, the second OK closes with OK.
+        /// </summary>
+        [Fact]
+        public void Configurator_generates_blocks_lists_them_and_deletes_one()
+        {
+            var device = Device_t.Instance;
+            using (var fm = new Forms.Configurator.frmConfigurator())
+            {
+                fm.Show();
+                var gen = Get<UserControl>(fm, "ctlCnfGenerator");
+                Get<ComboBox>(gen, "cbChannelType1").SelectedIndex = 2;          // ВЧ ПРМ/ПРД
+                Call(fm, "btnOK_Click", fm, EventArgs.Empty);
+
+                var keys = device.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
+                Assert.Equal(new byte[] { 50, 66, 70, 74, 75, 81 }, keys);
+                object chType;
+                Assert.True(device.BlockLoadedSettingsDict[50].GetSettingsField(
+                    new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), out chType));
+                Assert.Equal(1, Convert.ToInt32(chType));
+
+                var editor = Get<UserControl>(fm, "ctlCnfEditor");
+                Assert.True(editor.Visible);
+                var list = Get<ListBox>(editor, "lbBlocks");
+                Assert.Equal(6, list.Items.Count);
+                list.SelectedIndex = list.Items.IndexOf(DevUtils.Addr2String(74));
+                Get<Button>(editor, "btnDelete").PerformClick();
+                Assert.Equal(5, list.Items.Count);
+                Assert.False(device.BlockLoadedSettingsDict.ContainsKey(74));
+
+                Call(fm, "btnOK_Click", fm, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, fm.DialogResult);
+            }
+            DeviceConfigurator.Instance.Clear();
+        }
+
+        /// <summary>
+        /// Job 16 (scheme outputs of "save all"): the executive scheme read from the device is
+        /// drawn command under command into the .bmp and paged into the .pdf.
+        /// </summary>
+        [Fact]
+        public void Save_all_writes_the_executive_scheme_as_bmp_and_pdf()
+        {
+            var device = Device_t.Instance;
+            device.ExSch.Clear();
+            var c1 = new ExCommand { Module = 18, Num = 1 };
+            c1.Keys.Add(new ExKey(3));
+            var c2 = new ExCommand { Module = 19, Num = 2 };
+            device.ExSch.Add(c1);
+            device.ExSch.Add(c2);
+            string dir = TempDir();
+            try
+            {
+                var schems = new ctlSchems();
+                schems.SaveSchemToBMP(Path.Combine(dir, "s.bmp"));
+                schems.SaveSchemToPDF(Path.Combine(dir, "s.pdf"));
+            }
+            finally { device.ExSch.Clear(); }
+
+            // Each command is one row of the scheme control, stacked top to bottom.
+            int height = new[] { c1, c2 }.Sum(c => new CommClassLib.Controls.ExSch.ctlExCommand(c).Height);
+            using (var bmp = new System.Drawing.Bitmap(Path.Combine(dir, "s.bmp")))
+            {
+                Assert.Equal(600, bmp.Width);
+                Assert.Equal(height, bmp.Height);
+            }
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(dir, "s.pdf")), 0, 4));
+        }
+
+        /// <summary>
+        /// Job 12: the commissioning blank is written only at the factory level with the
+        /// confirmation ticked, and the blank form data is remembered in blank.ini.
+        /// </summary>
+        [Fact]
+        public void Blank_write_needs_factory_level_and_confirmation_and_form_data_is_remembered()
+        {
+            var device = Device_t.Instance;
+            var rm = CommClassLib.RequestManager.RequestManager_t.Instance;
+            var level = typeof(CommClassLib.RequestManager.RequestManager_t).GetProperty("UserLevel");
+            var oldLevel = rm.UserLevel;
+            var oldInfo = device.dc_info;
+            string ini = Path.Combine(Path.GetDirectoryName(typeof(ctlBlankGoWork).Assembly.Location), "blank.ini");
+            try
+            {
+                var ctl = new ctlBlankGoWork();
+                var confirm = Get<CheckBox>(ctl, "cbTrueRemember");
+                var write = Get<Button>(ctl, "btnLoadAndLaunch");
+                confirm.Checked = true;
+                level.SetValue(rm, cntxt_session_state_t.t_LINK_SESSION_ADMIN);
+                Assert.False(write.Enabled);
+                level.SetValue(rm, cntxt_session_state_t.t_LINK_SESSION_STAFF);
+                Assert.True(write.Enabled);
+                confirm.Checked = false;
+                Call(ctl, "btnLoadAndLaunch_Enable", ctl, EventArgs.Empty);
+                Assert.False(write.Enabled);
+
+                device.dc_info = new DataContainerStringInfo0 { SUBSTATION_Name = "ПС Северная".ToCharArray() };
+                ctl.Dispose();                                          // saved when the tab goes away
+                Assert.True(File.Exists(ini));
+                device.dc_info = null;
+                new ctlBlankGoWork().Dispose();
+                Assert.Equal("ПС Северная", new string(device.dc_info.SUBSTATION_Name));
+            }
+            finally
+            {
+                level.SetValue(rm, oldLevel);
+                device.dc_info = oldInfo;
+                File.Delete(ini);
+            }
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CommClassLib.Containers;
+using CommClassLib.Controls;
+using CommClassLib.Controls.FieldControl;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Scripts;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    /// <summary>
+    /// Jobs 5-11 run the way the main window runs them, against the device stand-in (a cabinet of
+    /// CCM 81, ERM 18, MM 34, RX/TX 50, LPA 74): log in, the first full read, then the job.
+    /// Every test is bounded in time and kills its stand-in.
+    /// </summary>
+    [Collection("StartPath")]
+    public class JobsATests
+    {
+        private const byte Master = 81, Erm = 18, Mm = 34;
+        private const string OnDelay = "Задержка на включение реле, мс";
+
+        private static Process StartStandIn(out int port)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
+                root = Path.GetDirectoryName(root);
+            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
+            // the launcher side of the stand-in goes to the port after the device's
+            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + (port + 1)) { UseShellExecute = false, RedirectStandardOutput = true };
+            Process p = Process.Start(psi);
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port))
+                        return p;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            p.Kill();
+            throw new Exception("device stand-in did not start");
+        }
+
+        private static void Login(int port, string password)
+        {
+            Device_t dev = Device_t.Instance;
+            dev._pw = password;
+            Assert.True(RequestManager_t.Instance.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+            Assert.True(CommScripts.OpenSession(dev.session_info, dev._pw).Call());
+        }
+
+        private static void Run(params Script[] scripts)
+        {
+            foreach (Script s in scripts)
+                Assert.True(s.Call(), s.Text);
+        }
+
+        /// <summary>The reads MainForm queues after login (MainForm.5.cs, NeedCabinetData), up to the settings.</summary>
+        private static void FirstFullRead()
+        {
+            Run(CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(), CommScripts.ReadStructVer(), CommScripts.ReadCommContext(),
+                CommScripts.ReadSession(), CommScripts.ReadDevStates(), CommScripts.ReadHardVer(), CommScripts.ReadFirmwareVer(),
+                CommScripts.ReadProperties(), CommScripts.ReadSettings());
+        }
+
+        /// <summary>Stand-in up, logged in with the password, first full read, the job; at most a minute.</summary>
+        private static void WithCabinet(string password, Action<int> job)
+        {
+            Device_t dev = Device_t.Instance;
+            dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
+            dev.DictBlockStructureVersion.Clear();
+            dev.BlockSettingsDict.Clear();
+            dev.BlockLoadedSettingsDict.Clear();
+            dev.StatesDict.Clear();
+            dev.ExtStatesDict.Clear();
+            Process standIn = StartStandIn(out int port);
+            try
+            {
+                Task t = Task.Run(() =>
+                {
+                    Login(port, password);
+                    FirstFullRead();
+                    job(port);
+                });
+                Assert.True(t.Wait(TimeSpan.FromSeconds(60)), "job did not finish in a minute");
+            }
+            catch (AggregateException e)
+            {
+                throw e.InnerException;
+            }
+            finally
+            {
+                RequestManager_t.Instance.Deinit();
+                standIn.Kill();
+            }
+        }
+
+        private static IEnumerable<IFieldControl> Leaves(IEnumerable<IFieldControl> fields)
+        {
+            return fields.SelectMany(f => f is FieldControlGrp g ? Leaves(g.Fields) : new[] { f });
+        }
+
+        private static decimal[] SimpleOnDelays()
+        {
+            var simple = new ctlSettingsSimple();
+            simple.Read();
+            return (decimal[])Leaves(simple.Fields).First(f => f.Text.Trim() == OnDelay).GetValue();
+        }
+
+        private static void SetSimpleOnDelays(decimal value)
+        {
+            var simple = new ctlSettingsSimple();
+            simple.Read();
+            IFieldControl f = Leaves(simple.Fields).First(x => x.Text.Trim() == OnDelay);
+            f.SetValue(Enumerable.Repeat(value, ((decimal[])f.GetValue()).Length).ToArray());
+            simple.Write();
+            Device_t.Instance.BlockSettingsDict.UpdateData();
+        }
+
+        // Job 5: the first full read finds the master, the specification (no data error) and the
+        // structure version and settings of every block.
+        [Fact]
+        public void First_full_read_gives_the_spec_and_the_settings_of_every_block()
+        {
+            WithCabinet("2222", port =>
+            {
+                Device_t dev = Device_t.Instance;
+                Assert.Equal(Master, dev.MstrDevID.DevAddr);
+                Assert.True(dev.CbntNtwrkSpec.IsDataCorrect);
+                var addrs = new List<byte> { 18, 34, 50, 74, 81 };
+                Assert.Equal(addrs, RequestManager_t.Instance.GetAddrListFromNwrkSpec());
+                Assert.Equal(addrs, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
+            });
+        }
+
+        // Job 6: the simple form and the per-block view show what the blocks hold.
+        [Fact]
+        public void Settings_read_shows_the_block_values_in_the_simple_form_and_the_block_panels()
+        {
+            WithCabinet("2222", port =>
+            {
+                Assert.All(SimpleOnDelays(), v => Assert.Equal(10m, v));
+                var adv = new ctlSettingsAdv();
+                adv.Refill();
+                Assert.IsType<ctlSettingsAdvERM>(adv.Panels[Erm]);
+                Assert.IsType<ctlSettingsAdvMM>(adv.Panels[Mm]);
+            });
+        }
+
+        // Job 7: at level 4 an edited value is written, the block then holds it and it reads back.
+        [Fact]
+        public void Settings_written_at_level_4_are_held_by_the_block_and_read_back()
+        {
+            WithCabinet("3333", port =>
+            {
+                SetSimpleOnDelays(25);
+                // the write ends with a message box ("Настройки успешно изменены"): it is closed as a user does
+                Task<bool> write = Task.Run(() => CommScripts.WriteSettings().Call());
+                while (!write.Wait(200))
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        box.BeginInvoke((MethodInvoker)box.Close);
+                }
+                Assert.True(write.Result);
+                Device_t.Instance.BlockSettingsDict.Clear();
+                Run(CommScripts.ReadSettings());
+                Assert.All(SimpleOnDelays(), v => Assert.Equal(25m, v));
+            });
+        }
+
+        // Job 8: the settings saved to a .kedr2conf file come back over edited values.
+        [Fact]
+        public void Settings_saved_to_a_kedr2conf_file_load_back()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".kedr2conf");
+            try
+            {
+                WithCabinet("2222", port =>
+                {
+                    SaveFileForm.Save(Device_t.Instance, file, DeviceSerializerFlags.Settings | DeviceSerializerFlags.Spec | DeviceSerializerFlags.FWVersions
+                        | DeviceSerializerFlags.Properties | DeviceSerializerFlags.Hardware | DeviceSerializerFlags.Blank | DeviceSerializerFlags.HWRP);
+                    SetSimpleOnDelays(40);
+                    Assert.Null(LoadFileForm.Load(Device_t.Instance, file, 0));
+                    Assert.All(SimpleOnDelays(), v => Assert.Equal(10m, v));
+                });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        // Job 9: the block states the states tab polls: power and relays of the ERM, extended state of the CCM.
+        [Fact]
+        public void Block_states_read_give_power_and_relay_states_and_the_master_extended_state()
+        {
+            WithCabinet("2222", port =>
+            {
+                Run(CommScripts.ReadAdvStates(), CommScripts.ReadExtStates());
+                Device_t dev = Device_t.Instance;
+                var pwr = dev.StatesDict[Erm].BlockUtilityStatesLst.OfType<Device_t.SysPwrCntrlStates_t>().Single();
+                Assert.Equal(24000u, pwr.SysCntrlPwrState.voltage_in_mV);
+                Assert.Equal(Device_t.SysPwrState_TypeDef.PWR_OK, pwr.SysCntrlPwrState.state);
+                Assert.True(dev.StatesDict[Erm].BlockUtilityStatesLst.OfType<Device_t.RelayDriverStates_t>().Single().isParsed);
+                Assert.IsType<t_ccm_ext_info>(dev.ExtStatesDict[Master].Structure);
+            });
+        }
+
+        // Job 10: service tab: clock read and sync, specification lock as the tab sends it, the
+        // device log, and a password change that the next login takes.
+        [Fact]
+        public void Service_clock_spec_lock_log_and_password_change()
+        {
+            WithCabinet("3333", port =>
+            {
+                RequestManager_t rm = RequestManager_t.Instance;
+                Device_t dev = Device_t.Instance;
+                Run(CommScripts.ReadTime(Master), CommScripts.WriteTime(Master));
+
+                rm.command_req(Master, 13, 0);
+                Assert.True(rm.WaitAnsw());
+                Run(CommScripts.ReadSpec(Master));
+                Assert.Equal(1, dev.CbntNtwrkSpec.GetSpecStatus() & 1);
+
+                dev.dev_logs.Clear();
+                Run(CommScripts.ReadLog(Erm));
+                Assert.True(dev.dev_logs.Count >= 2);
+
+                // level 2 (write switches): the next login with that password gets it
+                Run(CommScripts.ChangePassword("5555", 2));
+                rm.Deinit();
+                Login(port, "5555");
+                Assert.Equal((byte)cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES, dev.session_info.State);
+            });
+        }
+
+        // Job 11: hardware versions read; an edited version is written and reads back.
+        [Fact]
+        public void Hardware_version_written_reads_back()
+        {
+            WithCabinet("3333", port =>
+            {
+                RequestManager_t rm = RequestManager_t.Instance;
+                Device_t dev = Device_t.Instance;
+                Assert.Equal("1", dev.GetHardwareVersionItem(Mm).HWVersionString);
+                dev.GetHardwareVersionItem(Mm).HWVersionString = "3";
+                rm.SetHWVersion(Mm);
+                for (int i = 0; i < 100 && !rm.isReady(); i++)
+                    Thread.Sleep(100);
+                Assert.True(rm.isReady());
+                dev.GetHardwareVersionItem(Mm).HWVersionString = "0";
+                Run(CommScripts.ReadHardVer());
+                Assert.Equal("3", dev.GetHardwareVersionItem(Mm).HWVersionString);
+            });
+        }
+    }
+}

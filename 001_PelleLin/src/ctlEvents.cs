@@ -78,6 +78,7 @@ namespace PelleLin
             btnFilter.Click += btnFilterEvents_Click;
             btnClear.Click += Clear;
             RequestManager.ConnectionChanged += Clear_OnConnectionChanged;
+            Disposed += (s, e) => RequestManager.ConnectionChanged -= Clear_OnConnectionChanged; // the manager outlives the panel
             btnUpdateLogin.Click += btnUpdateLogin_Click;
             RequestManager.From2DeviceReqLoginListSetDelegate += pnlLogin_Refill;
         }

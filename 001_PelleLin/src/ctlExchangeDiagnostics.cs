@@ -263,7 +263,7 @@ namespace PelleLin
             sDialog.Filter = "Notepad files (*.txt)|*.txt|Exel files (*.xls)|*.xls";
             sDialog.FilterIndex = 1;
             sDialog.RestoreDirectory = true;
-            sDialog.FileName = "Диагностика по ШС №" + new string(Device.cbnt_info.cbnt_num_lbl).Trim() + " (" + today + " " + now + ")";
+            sDialog.FileName = "Диагностика по ШС №" + new string(Device.cbnt_info.cbnt_num_lbl).Trim('\0', ' ') + " (" + today.Replace('/', '.') + " " + now + ")"; // no NUL padding or '/' in a file name
             sDialog.DefaultExt = ".txt";
             if (sDialog.ShowDialog() == DialogResult.OK)
             {

@@ -118,7 +118,7 @@ namespace DeviceStandIn
             DefaultPasswords(b);
 
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_cntxt_data] = ContextImage(b);
-            b.Regs[(int)t_cmd_read_regs.UID] = Images.ToBytes(new Device_t.UID(new uint[] { 0x4B324C00u + b.Addr, 0x20260001u, (uint)b.Addr * 1000u }));
+            b.Regs[(int)t_cmd_read_regs.UID] = Images.ToBytes(new Device_t.UID(BlockUid(b.Addr)));
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_info] = InfoImage();
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_mx_reaction] = SettingsImage(b);
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_params] = HwrpImage(b);
@@ -316,6 +316,9 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>UID of the block at an address (three words, as the UID register and the specification give it).</summary>
+        private static uint[] BlockUid(byte addr) => new uint[] { 0x4B324C00u + addr, 0x20260001u, addr * 1000u };
+
         /// <summary>Extended state as DevStatesExt.Parse reads it: version (4 bytes; one byte for the HF channel) and the state structure, zeroed.</summary>
         private static byte[] ExtStateImage(Block b)
         {
@@ -380,6 +383,8 @@ namespace DeviceStandIn
             // curr_dev and the like are indexed MM, ERM, RXTX, COMMON, CCM
             var order = new[] { t_cbnt_ntwrk_dev_type.MM, t_cbnt_ntwrk_dev_type.ERM, t_cbnt_ntwrk_dev_type.RXTX, t_cbnt_ntwrk_dev_type.COMMON, t_cbnt_ntwrk_dev_type.CCM };
             var curr = Images.Get(o, "curr_dev") as byte[];
+            // curr_nobody_dev: how many units of each kind the list holds (GetDeviceUIDs walks that many)
+            var count = Images.Get(o, "curr_nobody_dev") as byte[];
             foreach (var pair in arrays)
             {
                 if (!(Images.Get(o, pair.Value) is Array units))
@@ -392,10 +397,13 @@ namespace DeviceStandIn
                     object u = units.GetValue(i);
                     Images.Set(u, "dev_add", b.Addr);
                     Images.Set(u, "status", session);
+                    Images.Set(u, "id", BlockUid(b.Addr));
                     units.SetValue(u, i++);
                     int k = Array.IndexOf(order, pair.Key);
                     if (curr != null && k >= 0 && k < curr.Length)
                         curr[k] = b.Addr;
+                    if (count != null && k >= 0 && k < count.Length)
+                        count[k] = (byte)i;
                 }
             }
             byte[] arr = Images.ToBytes(o);

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -12,6 +13,7 @@ using CommClassLib.Containers;
 using CommClassLib.Controls;
 using CommClassLib.Controls.FieldControl;
 using CommClassLib.Device;
+using CommClassLib.Recovery;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
 using CommClassLib.Utils;
@@ -84,13 +86,12 @@ namespace PelleLin.Tests
         /// <summary>Stand-in up, logged in with the password, first full read, the job; at most a minute.</summary>
         private static void WithCabinet(string password, Action<int> job)
         {
+            DetachDisposed();
             Device_t dev = Device_t.Instance;
-            dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
-            dev.DictBlockStructureVersion.Clear();
-            dev.BlockSettingsDict.Clear();
-            dev.BlockLoadedSettingsDict.Clear();
-            dev.StatesDict.Clear();
-            dev.ExtStatesDict.Clear();
+            byte master = dev.MstrDevID.DevAddr;
+            var session = dev.session_info;
+            string pw = dev._pw;
+            ClearCabinet();
             Process standIn = StartStandIn(out int port);
             try
             {
@@ -110,7 +111,48 @@ namespace PelleLin.Tests
             {
                 RequestManager_t.Instance.Deinit();
                 standIn.Kill();
+                // the shared device model goes back to what the other tests expect
+                ClearCabinet();
+                dev.MstrDevID.DevAddr = master;
+                dev.session_info = session;
+                dev._pw = pw;
             }
+        }
+
+        /// <summary>Handlers of controls that earlier tests left disposed or off any form come off the singletons (as in StartTests).</summary>
+        private static void DetachDisposed()
+        {
+            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, Device_t.Instance })
+            {
+                for (Type t = owner.GetType(); t != null; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!(f.GetValue(owner) is Delegate d))
+                            continue;
+                        foreach (Delegate h in d.GetInvocationList())
+                        {
+                            if (h.Target is Control c && (c.IsDisposed || c.FindForm() == null))
+                                d = Delegate.Remove(d, h);
+                        }
+                        f.SetValue(owner, d);
+                    }
+                }
+            }
+        }
+
+        private static void ClearCabinet()
+        {
+            Device_t dev = Device_t.Instance;
+            dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
+            dev.DictBlockStructureVersion.Clear();
+            dev.BlockSettingsDict.Clear();
+            dev.BlockLoadedSettingsDict.Clear();
+            dev.PropertiesDict.Clear();
+            dev.StatesDict.Clear();
+            dev.ExtStatesDict.Clear();
+            dev.BlocksHardwareDict.Clear();
+            dev.BlocksFirmwareDict.Clear();
         }
 
         private static IEnumerable<IFieldControl> Leaves(IEnumerable<IFieldControl> fields)
@@ -136,19 +178,39 @@ namespace PelleLin.Tests
         }
 
         // Job 5: the first full read finds the master, the specification (no data error) and the
-        // structure version and settings of every block.
+        // structure version and settings of every block; the automatic recovery point that ends it
+        // gets a file per block.
         [Fact]
-        public void First_full_read_gives_the_spec_and_the_settings_of_every_block()
+        public void First_full_read_gives_the_spec_and_the_settings_of_every_block_and_a_recovery_point()
         {
-            WithCabinet("2222", port =>
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            RecoveryManager rec = RecoveryManager.Instance;
+            string oldPath = rec.PathToRecoveryFolder;
+            try
             {
-                Device_t dev = Device_t.Instance;
-                Assert.Equal(Master, dev.MstrDevID.DevAddr);
-                Assert.True(dev.CbntNtwrkSpec.IsDataCorrect);
-                var addrs = new List<byte> { 18, 34, 50, 74, 81 };
-                Assert.Equal(addrs, RequestManager_t.Instance.GetAddrListFromNwrkSpec());
-                Assert.Equal(addrs, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
-            });
+                WithCabinet("2222", port =>
+                {
+                    Device_t dev = Device_t.Instance;
+                    Assert.Equal(Master, dev.MstrDevID.DevAddr);
+                    Assert.True(dev.CbntNtwrkSpec.IsDataCorrect);
+                    var addrs = new List<byte> { 18, 34, 50, 74, 81 };
+                    Assert.Equal(addrs, RequestManager_t.Instance.GetAddrListFromNwrkSpec());
+                    Assert.Equal(addrs, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
+
+                    Directory.CreateDirectory(root);
+                    rec.PathToRecoveryFolder = Path.Combine(root, "Recovery");
+                    rec.SaveAllDiffByDevTypes();
+                    for (int i = 0; i < 100 && Directory.GetFiles(root, "*.zip", SearchOption.AllDirectories).Length < addrs.Count; i++)
+                        Thread.Sleep(100);
+                    Assert.True(Directory.GetFiles(root, "*.zip", SearchOption.AllDirectories).Length >= addrs.Count);
+                });
+            }
+            finally
+            {
+                rec.PathToRecoveryFolder = oldPath;
+                if (Directory.Exists(root))
+                    Directory.Delete(root, true);
+            }
         }
 
         // Job 6: the simple form and the per-block view show what the blocks hold.

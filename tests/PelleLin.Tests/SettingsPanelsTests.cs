@@ -33,6 +33,9 @@ namespace PelleLin.Tests
                 new SavingSettingsFieldClass(Device_t.enum_eth_comm_identity.GW, -1, new byte[] { 192, 168, 0, 1 }),
                 new SavingSettingsFieldClass(Device_t.enum_eth_comm_identity.MASK, -1, new byte[] { 255, 255, 255, 0 }) }) });
             var dev = Device_t.Instance;
+            // Without a network specification the views take the blocks of the settings (a read
+            // from the stand-in in an earlier test leaves its cabinet's specification behind).
+            dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
             foreach (var dict in new[] { dev.BlockSettingsDict, dev.BlockLoadedSettingsDict })
             {
                 dict.Clear();

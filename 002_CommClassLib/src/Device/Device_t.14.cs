@@ -155,7 +155,7 @@ namespace CommClassLib.Device
 				this.BlockUtilityStatesLst = new List<UtilityStates>();
 				TryParse();
 
-				if (_dev_properties != null) 
+				if (_dev_properties != null && _dev_properties.data != null && this.data != null) 
 				{ 
 					string str = ""; 
 					foreach (byte b in _dev_properties.data) 

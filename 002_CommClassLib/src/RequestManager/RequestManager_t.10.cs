@@ -354,6 +354,7 @@ namespace CommClassLib.RequestManager
                         #endregion
                         #region t_rem_read_mx_cmd
                         case t_rem_dbg_cmd_type.t_rem_read_mx_cmd:
+                            if (frame_data == null) break; // a page past the last entry carries no records
                             if (answer_req.to_device >= 18 && answer_req.to_device <= 30)
                             {
                                 Device_t.t_erm_pa_comm_mx_v2_struct mx_tmp = new Device_t.t_erm_pa_comm_mx_v2_struct();

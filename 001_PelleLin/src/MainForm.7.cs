@@ -226,6 +226,8 @@ namespace PelleLin
         /// </summary>
         private void UpdateLoginList()
         {
+            // The previous list is removed before the new one is laid out from the top.
+            while (panLoginList.Controls.Count > 0) panLoginList.Controls[0].Dispose();
             Device.login_list.Sort(Device_t.CompareSessionInfoByBeginTime);
             int cur_y = 0;
             for (int i = 0; i < Device.login_list.Count; i++)
@@ -348,7 +350,9 @@ namespace PelleLin
                     // LB_HEIGHT = 20 this is 40 + 20 + 2 = 62.
                     pan.Height = lbSysEnd.Location.Y + lbSysEnd.Height + 2;
                     pan.Paint += pan_Paint;
+                    pan.Width = panLoginList.ClientSize.Width;
                     pan.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                    panLoginList.Controls.Add(pan);
 
                     cur_y += pan.Height;
                 }

@@ -167,6 +167,7 @@ namespace PelleLin.Tests
             }))
             {
                 var rm = RequestManager_t.Instance;
+                rm.Deinit();    // a link an earlier test left open would be reused by Init
                 Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", dev.Port));
                 ScriptResultArgs finished = null;
                 var done = new ManualResetEvent(false);
@@ -197,6 +198,7 @@ namespace PelleLin.Tests
         public void Launcher_link_connects_to_a_listening_launcher_and_fails_without_one()
         {
             var rm = RequestManager_t.Instance;
+            rm.Deinit();    // a link an earlier test left open would be reused by Init
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int freePort = ((IPEndPoint)probe.LocalEndpoint).Port;

@@ -306,6 +306,13 @@ namespace PelleLin.Tests
                 Run(CommScripts.ReadLog(Erm));
                 Assert.True(dev.dev_logs.Count >= 2);
 
+                // the session list the tab lays out holds this login's session
+                dev.login_list.Clear();
+                rm.GetSessionInfo(t_request_manager_req_holder_type.MAIN_FORM);
+                for (int i = 0; i < 100 && !rm.isReady(); i++)
+                    Thread.Sleep(100);
+                Assert.Contains(dev.login_list, s => s.State > (byte)cntxt_session_state_t.t_LINK_SESSION_WAIT_4_PSSWRD);
+
                 // level 2 (write switches): the next login with that password gets it
                 Run(CommScripts.ChangePassword("5555", 2));
                 rm.Deinit();

@@ -27,7 +27,8 @@ namespace PelleLin.Tests
             hf = new BlockSettingsRxHf(HfAddr, new List<SavingSettingsClass> { new SavingSettingsClass(HfAddr, new[] {
                 new SavingSettingsFieldClass(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, (byte)10),
                 new SavingSettingsFieldClass(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, (byte)3),
-                new SavingSettingsFieldClass(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, (byte)75) }) });
+                new SavingSettingsFieldClass(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, (byte)75),
+                new SavingSettingsFieldClass(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, (byte)2) }) });
             var ccm = new BlockSettingsCCM(CcmAddr, new List<SavingSettingsClass> { new SavingSettingsClass(CcmAddr, new[] {
                 new SavingSettingsFieldClass(Device_t.enum_eth_comm_identity.IP, -1, new byte[] { 192, 168, 0, 5 }),
                 new SavingSettingsFieldClass(Device_t.enum_eth_comm_identity.GW, -1, new byte[] { 192, 168, 0, 1 }),
@@ -62,6 +63,10 @@ namespace PelleLin.Tests
             simple.Read();
             Assert.Equal(new decimal[] { 10 }, (decimal[])Field(simple, MarginWarn).GetValue());
             Assert.Equal("255.255.255.0", Field(simple, "Маска подсети").GetValueStr());
+            // a combo header read again keeps showing its item (under Mono its text was emptied)
+            simple.Read();
+            var tm = (FieldControlArrayCombo)Field(simple, "Передача ТМ");
+            Assert.Equal("ТМ включена без инверсии входных данных", ((FieldControlCombo)tm.Header).Element.Text);
 
             var adv = new ctlSettingsAdv();
             adv.Refill();

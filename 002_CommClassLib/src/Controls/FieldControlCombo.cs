@@ -76,7 +76,6 @@ namespace CommClassLib.Controls
 		public override void SetValue(int v)
 		{
 			if (v >= Element.Items.Count) return;
-			Element.SelectedText = "";
 			Element.SelectedIndex = v;
 		}
 

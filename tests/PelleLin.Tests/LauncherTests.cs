@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Scripts;
+using CommClassLib.Utils;
+using CommClassLib.ViewManager;
+using Xunit;
+
+namespace PelleLin.Tests
+{
+    /// <summary>
+    /// Job 2, launcher ("pacs") mode: the hidden RegForm, as Program.Main makes it, links to the launcher
+    /// the device stand-in plays on its second port and opens MainForm; the link then carries the
+    /// reads that MainForm's first full read starts with.
+    /// </summary>
+    [Collection("StartPath")]
+    public class LauncherTests
+    {
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private static Process StartStandIn(int port, int launcherPort)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
+                root = Path.GetDirectoryName(root);
+            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
+            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + launcherPort) { UseShellExecute = false, RedirectStandardOutput = true };
+            Process p = Process.Start(psi);
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", launcherPort))
+                        return p;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            p.Kill();
+            throw new Exception("device stand-in did not start");
+        }
+
+        /// <summary>Handlers of controls that are disposed or off any form come off the singletons.</summary>
+        private static void Detach(Func<Control, bool> match)
+        {
+            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, ViewManager.Instance, Device_t.Instance })
+            {
+                for (Type t = owner.GetType(); t != null; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!(f.GetValue(owner) is Delegate d))
+                            continue;
+                        foreach (Delegate h in d.GetInvocationList())
+                        {
+                            if (h.Target is Control c && match(c))
+                                d = Delegate.Remove(d, h);
+                        }
+                        f.SetValue(owner, d);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void Pacs_mode_links_to_the_launcher_opens_MainForm_and_the_link_carries_the_first_reads()
+        {
+            Detach(c => c.IsDisposed || c.FindForm() == null);
+            RequestManager_t rm = RequestManager_t.Instance;
+            rm.Deinit();
+            Device_t dev = Device_t.Instance;
+            var spec = dev.CbntNtwrkSpec;
+            byte master = dev.MstrDevID.DevAddr;
+            // the view manager's forms as earlier tests left them come back after this one
+            var forms = (IDictionary<ViewManFormKeyInfo, Form>)typeof(ViewManager).GetField("ApplicationForms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ViewManager.Instance);
+            var saved = new Dictionary<ViewManFormKeyInfo, Form>(forms);
+            forms.Clear();
+            int launcherPort = FreePort();
+            Process standIn = StartStandIn(FreePort(), launcherPort);
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                RegForm reg = null;
+                MainForm mf = null;
+                try
+                {
+                    // as Program.Main in pacs mode: RegForm made hidden through the view manager
+                    reg = (RegForm)ViewManager.Instance.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
+                    Assert.True(reg.InitLinkLauncherConnection(launcherPort, "Иванов", "Иван", "Иванович", "ООО", "127.0.0.1"));
+                    Assert.False(reg.Visible);
+                    mf = Application.OpenForms.OfType<MainForm>().First();
+                    Assert.True(mf.Visible);
+                    Assert.True(mf.NeedCabinetData);
+                    // the test stays with the link: the first full read is other tests' job
+                    mf.NeedCabinetData = false;
+                    // the reads MainForm's first full read starts with go over the launcher link and are
+                    // answered (a request without an answer times out and drops the link); the form's
+                    // message loop runs meanwhile
+                    var reads = System.Threading.Tasks.Task.Run(() => CommScripts.ReadCommContext(0x00).Call() ? (CommScripts.ReadSpec().Call() ? "" : "spec") : "context");
+                    for (int i = 0; i < 400 && !reads.IsCompleted; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+                    Assert.True(reads.IsCompleted, "reads not answered in time");
+                    Assert.Equal("", reads.Result);
+                    Assert.True(rm.Initialized, "the launcher link dropped");
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                finally
+                {
+                    if (mf != null)
+                        Detach(c => c == mf || mf.Contains(c));
+                    if (reg != null)
+                        Detach(c => c == reg || reg.Contains(c));
+                    rm.Deinit();
+                    mf?.Dispose();
+                    reg?.Dispose();
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            try
+            {
+                ui.Start();
+                Assert.True(ui.Join(40000), "launcher mode did not come up in time");
+                if (error != null)
+                    throw new Exception("launcher mode failed", error);
+            }
+            finally
+            {
+                standIn.Kill();
+                dev.CbntNtwrkSpec = spec;
+                dev.MstrDevID.DevAddr = master;
+                forms.Clear();
+                foreach (var kv in saved)
+                    forms.Add(kv.Key, kv.Value);
+            }
+        }
+    }
+}

@@ -368,7 +368,10 @@ namespace PelleLin
         {
             lbProgress1.ForeColor = Color.Green;
             RequestManager.Launcher.OnEndWork -= AddActionsToLauncherGetEvents;
-            Script script = CommScripts.ReadEvents();
+            // the extended states (the master's goes into the settings PDF) are read with the events
+            ScriptContainer script = new ScriptContainer { IgnoreStackErrors = true };
+            script.Stack.Add(CommScripts.ReadExtStates());
+            script.Stack.Add(CommScripts.ReadEvents());
             // The next stage hangs off the script's Finished event, not off the launcher. Finished
             // can arrive off the UI thread, which is why the handler below marshals with Invoke.
             script.Finished += AddActionsToLauncherGetSchem;

@@ -32,34 +32,6 @@ namespace PelleLin.Tests
         private const byte Master = 81, Erm = 18, Mm = 34;
         private const string OnDelay = "Задержка на включение реле, мс";
 
-        private static Process StartStandIn(out int port)
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
-            // the launcher side of the stand-in goes to the port after the device's
-            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + (port + 1)) { UseShellExecute = false, RedirectStandardOutput = true };
-            Process p = Process.Start(psi);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                        return p;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            p.Kill();
-            throw new Exception("device stand-in did not start");
-        }
 
         private static void Login(int port, string password)
         {
@@ -92,7 +64,8 @@ namespace PelleLin.Tests
             var session = dev.session_info;
             string pw = dev._pw;
             ClearCabinet();
-            Process standIn = StartStandIn(out int port);
+            int port = StandIn.FreePort();
+            Process standIn = StandIn.Start(port, StandIn.FreePort());
             try
             {
                 Task t = Task.Run(() =>

@@ -22,45 +22,20 @@ namespace PelleLin.Tests
     [Collection("StartPath")]
     public class JobsBTests
     {
-        private static Process StartStandIn(out int port)
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
-            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + (port + 1)) { UseShellExecute = false, RedirectStandardOutput = true };
-            Process p = Process.Start(psi);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                        return p;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            p.Kill();
-            throw new Exception("device stand-in did not start");
-        }
 
         /// <summary>
         /// Job 14: the testing tab builds its relay-test panel (MainForm.GetDropOutGroupRadioBox: a
         /// new CtlTest switched to Relay) for a cabinet read from the device: the module list holds
-        /// the blocks and the relay list the four relays, the last one selected.
+        /// the blocks and the relay list the four relays, the last one selected; command reception
+        /// started on the ERM logs its relay states.
         /// </summary>
         [Fact]
         public void Testing_tab_relay_panel_lists_the_modules_and_four_relays()
         {
             Device_t dev = Device_t.Instance;
             dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
-            Process standIn = StartStandIn(out int port);
+            int port = StandIn.FreePort();
+            Process standIn = StandIn.Start(port, StandIn.FreePort());
             try
             {
                 Task t = Task.Run(() =>
@@ -71,7 +46,7 @@ namespace PelleLin.Tests
                     // the reads MainForm queues after login (MainForm.5.cs, NeedCabinetData)
                     foreach (Script s in new[] { CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(), CommScripts.ReadStructVer(),
                         CommScripts.ReadCommContext(), CommScripts.ReadDevStates(), CommScripts.ReadHardVer(), CommScripts.ReadFirmwareVer(),
-                        CommScripts.ReadProperties(), CommScripts.ReadSettings() })
+                        CommScripts.ReadProperties(), CommScripts.ReadSettings(), CommScripts.ReadDevContexts(), CommScripts.TestMode(true) })
                         Assert.True(s.Call(), s.Text);
                 });
                 Assert.True(t.Wait(TimeSpan.FromSeconds(60)), "login and first read did not finish");
@@ -84,6 +59,19 @@ namespace PelleLin.Tests
                     Assert.NotEmpty(cbModule.Items);
                     Assert.Equal(4, dudCmd.Items.Count);
                     Assert.Equal(3, dudCmd.SelectedIndex);
+
+                    // command reception on the ERM: "Старт" logs its 24 relay states (DevStates record 4)
+                    var h = ctl.Handle;
+                    ctl.Mod = CtlTestMods.SendCmd;
+                    cbModule.SelectedIndex = 0;
+                    ((CheckBox)ctl.Controls.Find("cbDuration", true).Single()).Checked = true;
+                    ((NumericUpDown)ctl.Controls.Find("nudDuration", true).Single()).Value = 1;
+                    typeof(CtlTest).GetMethod("StartTest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(ctl, null);
+                    var tbLog = ctl.Controls.Find("tbLog", true).Single();
+                    var sw = Stopwatch.StartNew();
+                    while (sw.Elapsed.TotalSeconds < 20 && (!tbLog.Text.Contains("Конец воздействия") || ScriptMachine.Instance.Stack.Count > 0))
+                        Application.DoEvents();
+                    Assert.Contains("Реле №24=O", tbLog.Text);
                 }
             }
             catch (AggregateException e)

@@ -25,39 +25,6 @@ namespace PelleLin.Tests
     [Collection("StartPath")]
     public class LauncherTests
     {
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        private static Process StartStandIn(int port, int launcherPort)
-        {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
-            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + launcherPort) { UseShellExecute = false, RedirectStandardOutput = true };
-            Process p = Process.Start(psi);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", launcherPort))
-                        return p;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            p.Kill();
-            throw new Exception("device stand-in did not start");
-        }
-
         /// <summary>Handlers of controls that are disposed or off any form come off the singletons.</summary>
         private static void Detach(Func<Control, bool> match)
         {
@@ -93,8 +60,8 @@ namespace PelleLin.Tests
             var forms = (IDictionary<ViewManFormKeyInfo, Form>)typeof(ViewManager).GetField("ApplicationForms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ViewManager.Instance);
             var saved = new Dictionary<ViewManFormKeyInfo, Form>(forms);
             forms.Clear();
-            int launcherPort = FreePort();
-            Process standIn = StartStandIn(FreePort(), launcherPort);
+            int launcherPort = StandIn.FreePort();
+            Process standIn = StandIn.Start(StandIn.FreePort(), launcherPort);
             Exception error = null;
             var ui = new Thread(() =>
             {
@@ -103,6 +70,7 @@ namespace PelleLin.Tests
                 try
                 {
                     // as Program.Main in pacs mode: RegForm made hidden through the view manager
+                    bool workerBusy = rm.Worker.IsBusy;
                     reg = (RegForm)ViewManager.Instance.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
                     Assert.True(reg.InitLinkLauncherConnection(launcherPort, "Иванов", "Иван", "Иванович", "ООО", "127.0.0.1"));
                     Assert.False(reg.Visible);
@@ -123,6 +91,12 @@ namespace PelleLin.Tests
                     Assert.True(reads.IsCompleted, "reads not answered in time");
                     Assert.Equal("", reads.Result);
                     Assert.True(rm.Initialized, "the launcher link dropped");
+                    // the session reads MainForm asked for end before the link is closed
+                    for (int i = 0; i < 300 && !workerBusy && rm.Worker.IsBusy; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
                 }
                 catch (Exception e)
                 {

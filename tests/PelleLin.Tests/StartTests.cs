@@ -163,42 +163,6 @@ namespace PelleLin.Tests
             });
         }
 
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        static Process StartStandIn(int port)
-        {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !File.Exists(Path.Combine(root, "PelleLin.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "stubs", "DeviceStandIn", "bin", "Debug", "net48", "DeviceStandIn.exe");
-            Assert.True(File.Exists(exe), "device stand-in not built: " + exe);
-            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " " + FreePort());
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardError = true;
-            Process p = Process.Start(psi);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (var c = new TcpClient("127.0.0.1", port))
-                        return p;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            p.Kill();
-            throw new Exception("device stand-in did not start");
-        }
 
         // Job 3: RegForm connects to the stand-in at the address the user types and logs in; the
         // access level the device grants is the session state; a wrong password is refused.
@@ -206,8 +170,8 @@ namespace PelleLin.Tests
         public void Login_through_RegForm_grants_the_level_of_the_password_and_refuses_a_wrong_one()
         {
             DetachDisposed();
-            int port = FreePort();
-            Process standIn = StartStandIn(port);
+            int port = StandIn.FreePort();
+            Process standIn = StandIn.Start(port, StandIn.FreePort());
             try
             {
                 Device_t device = Device_t.Instance;

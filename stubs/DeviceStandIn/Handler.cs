@@ -182,7 +182,19 @@ namespace DeviceStandIn
                 return Data(req, from, all);
             }
             if (Is(t, t_cmd_write_regs.CMD_WRITE_W_MODBUS_FUNC))
+            {
+                // loop test (addr 1, channel in param) or substitution (addr 2): a command like the
+                // others, refused below the switches level, noted in the block's log, then "done"
+                if (Level < cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES)
+                    return RightsError(req, from);
+                if (req.addr == (ushort)t_wr_modbusn_addr.WR_MODBUSN_USTIROVKA)
+                    cab.AddLog(b, "Loop test, channel", req.param);
+                else if (req.addr == (ushort)t_wr_modbusn_addr.WR_MODBUSN_SUBSTITUTION)
+                    cab.AddLog(b, "Substitution allowed", 0);
+                else
+                    return Status(req, from, (ushort)t_rem_cbnt_ntwrk_session_init_cmd_type.t_fw_wr_err);
                 return Status(req, from, Done);
+            }
 
             // commands
             if (Is(t, t_rem_dbg_cmd_type.t_rem_write_cmd))

@@ -142,6 +142,13 @@ namespace DeviceStandIn
                 state[0] = (byte)state.Count;
                 b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state] = state.ToArray();
             }
+            if (b.Subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
+            {
+                var state = new List<byte>(b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state]);
+                state.AddRange(LpaStateRecord(48f, 10f, 0.125f));
+                state[0] = (byte)state.Count;
+                b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_dev_state] = state.ToArray();
+            }
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_link_ver_info] = new byte[] { 1, 0, 1, 0 };
             b.Regs[Key((int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sw_version, 0)] = new Device_t.FirmwareVersion("1.0.0.2." + b.Addr + ".0.0.1").ToBytes();
             b.Regs[Key((int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_sw_version, 2)] = new Device_t.FirmwareVersion("1.0.0.1.0.0.0.0").ToBytes();
@@ -179,6 +186,37 @@ namespace DeviceStandIn
                 b.Flash[App1Addr + i] = (byte)i;
             AddLog(b, "Power on", b.Addr);
             AddLog(b, "Link up", 0);
+        }
+
+        /// <summary>
+        /// The LPA's work-manager record (utility 27) as CommonDevStates reads it: number, length (of the
+        /// values only), the values of t_lpa_work_manager_state (enums as one byte each), then the two
+        /// bytes of work_led_glow_direction. The amplifier gives "u" volts at "i" amperes on its line
+        /// output and twice that on the block's output; resistances are U / I.
+        /// </summary>
+        private static byte[] LpaStateRecord(float supply, float u, float i)
+        {
+            var st = new Device_t.t_lpa_work_manager_state
+            {
+                U_0 = supply, U_in = supply / 2, U_LPA = 2 * u, I_LPA = 2 * i, R_LPA = u / i,
+                U_LF = u, I_LF = i, R_LF = u / i, Freq = 1000, Tempr = 30,
+                TX_state = Device_t.lpa_tx_state_e.LPA_TX_CF, State = Device_t.lpa_state_e.LPA_OK, mode = Device_t.LfMode.Cedar2
+            };
+            var ms = new System.IO.MemoryStream();
+            var w = new System.IO.BinaryWriter(ms);
+            foreach (float f in new[] { st.U_0, st.U_in, st.U_LPA, st.I_LPA, st.R_LPA, st.U_LF, st.I_LF, st.R_LF })
+                w.Write(f);
+            w.Write(st.Freq);
+            w.Write(st.Tempr);
+            w.Write((byte)st.TX_state);
+            w.Write((byte)st.State);
+            w.Write(st.Flags);
+            w.Write((byte)st.mode);
+            byte[] values = ms.ToArray();
+            var rec = new List<byte> { (byte)Device_t.t_CommonDevUtilityNum.U_ENUM_LPA_WORK_MANAGER, (byte)values.Length };
+            rec.AddRange(values);
+            rec.AddRange(new byte[2]);
+            return rec.ToArray();
         }
 
         /// <summary>

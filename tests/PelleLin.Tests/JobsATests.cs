@@ -256,6 +256,7 @@ namespace PelleLin.Tests
                 Assert.Equal(Device_t.SysPwrState_TypeDef.PWR_OK, pwr.SysCntrlPwrState.state);
                 Assert.True(dev.StatesDict[Erm].BlockUtilityStatesLst.OfType<Device_t.RelayDriverStates_t>().Single().isParsed);
                 Assert.IsType<t_ccm_ext_info>(dev.ExtStatesDict[Master].Structure);
+                Assert.True(dev.StatesDict[74].BlockUtilityStatesLst.OfType<Device_t.LpaWorkManagerStates_t>().Single().LPA_Work_Manager_state.I_LF > 0);
             });
         }
 

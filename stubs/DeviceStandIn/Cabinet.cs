@@ -89,6 +89,7 @@ namespace DeviceStandIn
                 DefaultImages(b);
             Blocks[MasterAddr].StateWord |= 1 << (int)t_DevStateBits.DEV_CNNCTD2PC_BIT;
             DefaultLogicScheme(Blocks[MasterAddr]);
+            DefaultExecutiveScheme(Blocks[DevAddrs.ERM_First]);
         }
 
         private void Add(byte addr, t_cbnt_ntwrk_dev_type type, t_cbnt_ntwrk_dev_subtype sub)
@@ -264,6 +265,31 @@ namespace DeviceStandIn
             for (int i = 0; i < 8; i++)
                 bindings.Keys.Add(0);
             b.Schemes[(int)LgTypes.Bindings] = bindings.ToBytes();
+        }
+
+        /// <summary>
+        /// Executive scheme of the ERM: command N (from 0) closes relay N when its key N + 1 is set;
+        /// the last command needs two keys and closes two relays. Encoded by the library's ExCommand.
+        /// </summary>
+        private static void DefaultExecutiveScheme(Block b)
+        {
+            for (int n = 0; n < 3; n++)
+            {
+                var cmd = new ExCommand { Logic = LogicTypes.And };
+                cmd.Keys.Add(new ExKey(n + 1));
+                var relay = new ExRelay(cmd) { Num = n, Logic = LogicTypes.And };
+                relay.Keys.Add(new ExKey(n + 1));
+                cmd.Relays.Add(relay);
+                if (n == 2)
+                {
+                    cmd.Keys.Add(new ExKey(n + 2));
+                    var second = new ExRelay(cmd) { Num = n + 1, Logic = LogicTypes.And };
+                    second.Keys.Add(new ExKey(n + 2));
+                    cmd.Relays.Add(second);
+                }
+                var mx = new Device_t.t_erm_pa_comm_mx_v2_struct { priority = 1, sw_str = cmd.ToBytes() };
+                b.CommMx[n] = Images.WithTailCrc(mx);
+            }
         }
 
         /// <summary>Image of a library structure found by name, with its tail CRC when asked.</summary>

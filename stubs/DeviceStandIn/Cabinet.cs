@@ -328,6 +328,9 @@ namespace DeviceStandIn
             return new byte[0];
         }
 
+        /// <summary>Text labels of the blank (t_cbnt_info_struct).</summary>
+        public static readonly string[] InfoLabels = { "cbnt_num_lbl", "cbnt_place_lbl", "cbnt_worker_name", "cbnt_worker_surname", "cbnt_worker_patronym", "cbnt_company_lbl" };
+
         private static byte[] InfoImage()
         {
             object o = Images.New(typeof(Device_t.t_cbnt_info_struct));

@@ -28,8 +28,8 @@ namespace DeviceStandIn
 
         /// <summary>Access level of the session opened through this link (none until a password is accepted).</summary>
         public cntxt_session_state_t Level;
-        /// <summary>Session info (worker's names) the program writes before its password.</summary>
-        private readonly byte[] sessionInfo = new byte[64];
+        /// <summary>Session info (worker's names, spaces until the program writes them before its password).</summary>
+        private readonly byte[] sessionInfo = Enumerable.Repeat((byte)' ', 64).ToArray();
 
         public Handler(Cabinet cabinet, cntxt_session_state_t level)
         {
@@ -526,6 +526,11 @@ namespace DeviceStandIn
                     if (b.Regs.TryGetValue(infoReg, out byte[] info))
                     {
                         object blank = req.param == 0 ? Images.New(typeof(Device_t.t_cbnt_info_struct)) : CommonUtils.MarshallArrayToStruct(info, typeof(Device_t.t_cbnt_info_struct));
+                        if (req.param == 0)
+                        {
+                            foreach (string label in Cabinet.InfoLabels)
+                                Images.SetText(blank, label, "");
+                        }
                         Images.Set(blank, "time", Images.New(typeof(sCP56)));
                         b.Regs[infoReg] = Images.WithTailCrc(blank);
                     }

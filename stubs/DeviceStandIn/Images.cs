@@ -76,7 +76,7 @@ namespace DeviceStandIn
             return f?.GetValue(o);
         }
 
-        /// <summary>Writes a text into a char[]/byte[] field, cut or padded with zeros to the field's length.</summary>
+        /// <summary>Writes a text into a char[]/byte[] field, cut or padded with spaces to the field's length (as CommonUtils.GetFixedLengthSubstring does).</summary>
         public static void SetText(object o, string name, string text)
         {
             FieldInfo f = o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -84,7 +84,7 @@ namespace DeviceStandIn
                 return;
             for (int i = 0; i < arr.Length; i++)
             {
-                char c = i < text.Length ? text[i] : '\0';
+                char c = i < text.Length ? text[i] : ' ';
                 arr.SetValue(Convert(c, arr.GetType().GetElementType()), i);
             }
         }

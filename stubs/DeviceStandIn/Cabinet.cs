@@ -157,7 +157,9 @@ namespace DeviceStandIn
             hw.HWRendition = 1;
             hw.HWVersion = 1;
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_hw_version] = hw.ToBytes();
-            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_structure_version_info] = new Device_t.StructuresVersion(b.Addr, 0, 0, 0).ToBytes();
+            // the master's settings in generalized version 1 (SettingsImage), the others in version 0
+            ushort generalized = (ushort)(b.Type == t_cbnt_ntwrk_dev_type.CCM ? 1 : 0);
+            b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_structure_version_info] = new Device_t.StructuresVersion(b.Addr, generalized, 0, 0).ToBytes();
             b.Regs[(int)t_rem_cbnt_ntwrk_cmd_type.t_rem_cbnt_ntwrk_all_states_ext_read_resp] = ExtStateImage(b);
 
             // a few events in each journal, written a minute apart, the newest now
@@ -344,7 +346,7 @@ namespace DeviceStandIn
             return Images.WithTailCrc(o);
         }
 
-        /// <summary>Settings of the block in the generalized-version-0 layout of its kind, with a valid CRC.</summary>
+        /// <summary>Settings of the block in the layout of its kind and structures version, with valid CRCs.</summary>
         private static byte[] SettingsImage(Block b)
         {
             switch (b.Type)
@@ -361,7 +363,21 @@ namespace DeviceStandIn
                 case t_cbnt_ntwrk_dev_type.RXTX:
                     return Images.WithTailCrc(Images.New(typeof(Device_t.t_rx_hf_settings_struct_v000)));
                 case t_cbnt_ntwrk_dev_type.CCM:
-                    return StructImage("t_ccm_settings", true) ?? new byte[2];
+                    // generalized version 1 (see the structures version): the common part and the
+                    // CCM part of version 5, which holds the relay and key fields
+                    object common = Images.New(typeof(Device_t.CommonPartSettingsV1));
+                    Images.Set(common, "dev_version", 1);
+                    Images.Set(common, "location_in_cbnt", b.Addr);
+                    object ccm = Images.New(typeof(Device_t.CcmPartSettingsV5));
+                    var relays = (byte[])Images.Get(ccm, "alam_relay_usage");
+                    for (int i = 0; i < relays.Length; i++)
+                        relays[i] = (byte)(i < 4 ? i : (int)Device_t.CCMAlarmRelay.NotAssigned);
+                    // inputs: "Дверь шкафа", "Управление местн./дист."
+                    var keys = (byte[])Images.Get(ccm, "external_keys_assignment");
+                    keys[0] = 1;
+                    keys[1] = 2;
+                    return SettingsPart(UtilityHeader.IdStruct.SETT_COMMON_PART_ID, 1, common)
+                        .Concat(SettingsPart(UtilityHeader.IdStruct.SETT_SPECIFIC_PART_CCM_ID, 5, ccm)).ToArray();
                 default:
                     // common block (CommonDevSettings_nt): version, profile of executive outputs (17 bytes
                     // and its CRC), fault scenario, place in the cabinet, length of the utility area + 2,
@@ -381,6 +397,14 @@ namespace DeviceStandIn
                     Images.PutTailCrc(arr);
                     return arr;
             }
+        }
+
+        /// <summary>A part of settings of generalized version 1: its header (size, id, version, CRC of the data) and the data.</summary>
+        private static byte[] SettingsPart(UtilityHeader.IdStruct id, uint version, object part)
+        {
+            byte[] data = Images.ToBytes(part);
+            var header = new UtilityHeader.UtilityHeaderStruct { part_size_t = (uint)data.Length, part_id_t = id, part_ver_t = version, part_crc_t = Images.Crc16(data, 0, data.Length) };
+            return Images.ToBytes(header).Concat(data).ToArray();
         }
 
         /// <summary>UID of the block at an address (three words, as the UID register and the specification give it).</summary>

@@ -197,6 +197,12 @@ namespace PelleLin.Tests
                 adv.Refill();
                 Assert.IsType<ctlSettingsAdvERM>(adv.Panels[Erm]);
                 Assert.IsType<ctlSettingsAdvMM>(adv.Panels[Mm]);
+                // the master's panel reads its relay and key fields
+                foreach (string name in new[] { "Реле сигнализации №1", "Вход №1" })
+                {
+                    Leaves(Assert.IsType<ctlSettingsAdvCCM>(adv.Panels[Master]).Fields).First(f => f.Text.Trim() == name).Read(out bool ok, out _);
+                    Assert.True(ok, name);
+                }
             });
         }
 

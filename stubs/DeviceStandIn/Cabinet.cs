@@ -381,7 +381,8 @@ namespace DeviceStandIn
                 default:
                     // common block (CommonDevSettings_nt): version, profile of executive outputs (17 bytes
                     // and its CRC), fault scenario, place in the cabinet, length of the utility area + 2,
-                    // no utility records, commands scenario, alarm word, CRC
+                    // its utility records (the LPA's work manager with its coefficients), commands scenario,
+                    // alarm word, CRC
                     var img = new List<byte>();
                     img.AddRange(BitConverter.GetBytes((ushort)1));
                     var profile = new byte[17];
@@ -389,7 +390,18 @@ namespace DeviceStandIn
                     img.AddRange(BitConverter.GetBytes(Images.Crc16(profile, 0, profile.Length)));
                     img.Add(0);
                     img.Add(b.Addr);
-                    img.AddRange(BitConverter.GetBytes((ushort)2));
+                    var records = new List<byte>();
+                    if (b.Subtype == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA)
+                    {
+                        // record: number, length (with these two bytes), the structure
+                        var lpa = new Device_t.t_lpa_work_manager_settings_nt { U_LPA_coeff = 1, I_LPA_coeff = 1, U_LF_coeff_1 = 2, U_LF_coeff_2 = 3, I_LF_coeff = 4, U_in_coeff = 5 };
+                        byte[] rec = Images.ToBytes(lpa);
+                        records.Add((byte)Device_t.t_CommonDevUtilityNum.U_ENUM_LPA_WORK_MANAGER);
+                        records.Add((byte)(rec.Length + 2));
+                        records.AddRange(rec);
+                    }
+                    img.AddRange(BitConverter.GetBytes((ushort)(records.Count + 2)));
+                    img.AddRange(records);
                     img.Add(0);
                     img.AddRange(BitConverter.GetBytes(0u));
                     img.AddRange(new byte[2]);

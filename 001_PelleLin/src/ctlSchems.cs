@@ -37,6 +37,8 @@ namespace PelleLin
             {
                 var handle = ctlExSch.Handle;
             }
+            // the scheme is built from the switching matrix read last, as the scheme editor does
+            Device.ExSch_FromCommMx();
             ctlExSch.Commands.Clear();
             ctlExSch.Commands.AddRange(Device.ExSch);
         }

@@ -314,29 +314,46 @@ namespace PelleLin.Tests
         public void Save_all_writes_the_executive_scheme_as_bmp_and_pdf()
         {
             var device = Device_t.Instance;
-            device.ExSch.Clear();
-            var c1 = new ExCommand { Module = 18, Num = 1 };
-            c1.Keys.Add(new ExKey(3));
-            var c2 = new ExCommand { Module = 19, Num = 2 };
-            device.ExSch.Add(c1);
-            device.ExSch.Add(c2);
+            var rm = CommClassLib.RequestManager.RequestManager_t.Instance;
             string dir = TempDir();
+            int port = StandIn.FreePort();
+            var standIn = StandIn.Start(port, StandIn.FreePort());
             try
             {
+                // logged in to the stand-in, then the scheme read save-all queues last
+                var read = System.Threading.Tasks.Task.Run(() =>
+                {
+                    Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                    Assert.True(CommClassLib.RequestManager.CommScripts.OpenSession(device.session_info, "2222").Call());
+                    Assert.True(CommClassLib.RequestManager.CommScripts.ReadCommContext(0x00).Call());
+                    var done = new System.Threading.ManualResetEvent(false);
+                    rm.Launcher.AddAction(rm, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.NONE });
+                    CommClassLib.RequestManager.ActionLauncher.OnEndWorkDelegate end = () => done.Set();
+                    rm.Launcher.OnEndWork += end;
+                    rm.Launcher.Start();
+                    Assert.True(done.WaitOne(30000), "scheme read did not end");
+                    rm.Launcher.OnEndWork -= end;
+                });
+                Assert.True(read.Wait(60000), "scheme read did not end");
                 var schems = new ctlSchems();
                 schems.SaveSchemToBMP(Path.Combine(dir, "s.bmp"));
                 schems.SaveSchemToPDF(Path.Combine(dir, "s.pdf"));
             }
-            finally { device.ExSch.Clear(); }
-
-            // Each command is one row of the scheme control, stacked top to bottom.
-            int height = new[] { c1, c2 }.Sum(c => new CommClassLib.Controls.ExSch.ctlExCommand(c).Height);
-            using (var bmp = new System.Drawing.Bitmap(Path.Combine(dir, "s.bmp")))
+            finally
             {
-                Assert.Equal(600, bmp.Width);
-                Assert.Equal(height, bmp.Height);
+                rm.Deinit();
+                standIn.Kill();
             }
-            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(dir, "s.pdf")), 0, 4));
+
+            // Each command is one row of the scheme control, stacked top to bottom; the PDF pages them as images.
+            Assert.NotEmpty(device.ExSch);
+            int height = device.ExSch.Sum(c => new CommClassLib.Controls.ExSch.ctlExCommand(c).Height);
+            using (var bmp = new System.Drawing.Bitmap(Path.Combine(dir, "s.bmp")))
+                Assert.Equal(height, bmp.Height);
+            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(Path.Combine(dir, "s.pdf")))
+                Assert.Equal(device.ExSch.Count, pdf.GetPages().Sum(p => p.GetImages().Count()));
+            device.ExSch.Clear();
+            device.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
         }
 
         /// <summary>

@@ -232,16 +232,23 @@ namespace PelleLin
             // Firmware at or above this packed version, or any unknown firmware, selects the
             // wizard: newer or known-high uses fmCalibration, and no firmware record falls back to
             // mfCalibrationMaster.
-            if (firmwareVersion != null && firmwareVersion.FwVer >= 0x0002000A002D0000)
+            // The calibrations (where the coefficients lie at settings version N1) are read
+            // before the form opens; the settings were read with the cabinet.
+            Script script = CommScripts.ReadHWRP();
+            script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
             {
-                fmCalibration fmCalibr = new fmCalibration(numBlocks);
-                fmCalibr.ShowDialog();
-            }
-            else 
-            {
-                LPA_CalibMaster.mfCalibrationMaster fmCalib = new LPA_CalibMaster.mfCalibrationMaster(numBlocks);
-                fmCalib.ShowDialog();
-            }          
+                if (firmwareVersion != null && firmwareVersion.FwVer >= 0x0002000A002D0000)
+                {
+                    fmCalibration fmCalibr = new fmCalibration(numBlocks);
+                    fmCalibr.ShowDialog();
+                }
+                else 
+                {
+                    LPA_CalibMaster.mfCalibrationMaster fmCalib = new LPA_CalibMaster.mfCalibrationMaster(numBlocks);
+                    fmCalib.ShowDialog();
+                }          
+            }));
+            ScriptMachine.Queue(script);
         }        
         /// <summary>
         /// Connection events can arrive off the UI thread, so the enable change is marshalled

@@ -1,9 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using CommClassLib.Controls;
 using CommClassLib.Controls.FieldControl;
 using CommClassLib.Device;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
+using CommClassLib.RequestManager;
+using CommClassLib.Scripts;
+using CommClassLib.Utils;
 using Xunit;
 
 namespace PelleLin.Tests
@@ -96,35 +101,90 @@ namespace PelleLin.Tests
             Assert.Same(warn, simple.GetInvalidField());
         }
 
-        private class Calibration : fmCalibration
+        private static T Member<T>(object o, string name)
         {
-            public Calibration(byte addr) : base(addr) { }
-            public string Coeff(Device_t.t_lpa_work_manager_settings_nt_enum id) { return tbCoeff[id].Text; }
-            public void Measure(string measU, string refU) { tbMeasU.Text = measU; tbRefU.Text = refU; }
+            for (var t = o.GetType(); ; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+                if (f != null)
+                    return (T)f.GetValue(o);
+            }
         }
 
+        private static void WaitFor(System.Func<bool> done)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && sw.Elapsed.TotalSeconds < 20)
+                Application.DoEvents();
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// Job 21: the LPA panel's calibration button over a TCP link to the stand-in opens the form with
+        /// the block's coefficients; measure, reference value, calculate, write: the block read back
+        /// holds the new voltage coefficient (old * reference / measured).
+        /// </summary>
         [Fact]
         public void Lpa_calibration_scales_the_voltage_coefficient_and_stores_it_in_the_block()
         {
             const byte LpaAddr = 0x4A;
-            var u = Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1;
-            var lpa = new BlockSettingsCommon(LpaAddr, new List<SavingSettingsClass> { new SavingSettingsClass(LpaAddr, new[] {
-                new SavingSettingsFieldClass(u, -1, 2.0f) }) });
+            var u = Device_t.enum_lpa_work_manager_identity.U_LF_COEFF_1;
             var dev = Device_t.Instance;
-            dev.BlockHWRParametersDict.Clear();
-            foreach (var dict in new[] { dev.BlockSettingsDict, dev.BlockLoadedSettingsDict })
+            var rm = RequestManager_t.Instance;
+            int port = StandIn.FreePort();
+            var standIn = StandIn.Start(port, StandIn.FreePort());
+            try
             {
-                dict.Clear();
-                dict[LpaAddr] = lpa;
-            }
+                System.Action<Script[]> run = scripts => Assert.True(Task.Run(() =>
+                {
+                    foreach (Script s in scripts)
+                        Assert.True(s.Call(), s.Text);
+                }).Wait(60000));
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                // the reads after login (MainForm.5.cs, NeedCabinetData) up to the settings
+                run(new[] { CommScripts.OpenSession(dev.session_info, "2222"), CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(),
+                    CommScripts.ReadStructVer(), CommScripts.ReadCommContext(), CommScripts.ReadFirmwareVer(), CommScripts.ReadProperties(), CommScripts.ReadSettings() });
+                float before = dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1);
 
-            var form = new Calibration(LpaAddr);
-            Assert.Equal("2", form.Coeff(u));
-            form.Measure("8", "10");
-            form.CalcCoefficients();
-            Assert.True(form.StoreCoefficients(out bool isHwrp));
-            Assert.False(isHwrp);
-            Assert.Equal(2.5f, lpa.GetSettingsFloat(u, -1, -1));
+                var panel = new ctlSettingsAdvLPA(LpaAddr);
+                var h = panel.Handle;
+                fmCalibration form = null;
+                string shown = null;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    form = Application.OpenForms.OfType<fmCalibration>().FirstOrDefault();
+                    if (form == null)
+                        return;
+                    timer.Stop();
+                    var coeff = Member<Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox>>(form, "tbCoeff")[Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1];
+                    shown = coeff.Text;
+                    Member<Button>(form, "btnRead").PerformClick();
+                    WaitFor(() => Member<TextBox>(form, "tbMeasU").Text != "");
+                    Member<TextBox>(form, "tbRefU").Text = (2 * float.Parse(Member<TextBox>(form, "tbMeasU").Text)).ToString();
+                    Member<Button>(form, "btnCalc").PerformClick();
+                    Member<Button>(form, "btnWrite").PerformClick();
+                    WaitFor(() => Member<Label>(form, "lblState").Text == "Коэффициенты записаны в блок");
+                    form.Close();
+                };
+                timer.Start();
+                // the handler reads the calibrations, then opens the form (modal)
+                typeof(ctlSettingsAdvLPA).GetMethod("CalibLPA_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(panel, new object[] { Member<FieldControlButton>(panel, "fCalib").Element, System.EventArgs.Empty });
+                WaitFor(() => form != null && !form.Visible);
+                Assert.Equal(before.ToString(), shown);
+
+                run(new[] { CommScripts.ReadSettings() });
+                Assert.Equal(2 * before, dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1));
+            }
+            finally
+            {
+                rm.Deinit();
+                standIn.Kill();
+                dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
+                dev.DictBlockStructureVersion.Clear();
+                dev.BlockSettingsDict.Clear();
+            }
         }
     }
 }

@@ -30,6 +30,16 @@ namespace PelleLin
 			Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff,
 			Device_t.t_lpa_work_manager_settings_nt_enum.U_in_coeff_0,
 		};
+		// Те же коэффициенты в настройках блока (структуры настроек ЛПА помечены другим перечислением).
+		protected static readonly Device_t.enum_lpa_work_manager_identity[] SettingsIds = new Device_t.enum_lpa_work_manager_identity[]
+		{
+			Device_t.enum_lpa_work_manager_identity.U_LF_COEFF_1,
+			Device_t.enum_lpa_work_manager_identity.U_LF_COEFF_2,
+			Device_t.enum_lpa_work_manager_identity.I_LF_COEFF,
+			Device_t.enum_lpa_work_manager_identity.I_LF_COEFF_0,
+			Device_t.enum_lpa_work_manager_identity.U_IN_COEFF,
+			Device_t.enum_lpa_work_manager_identity.U_IN_COEFF_0,
+		};
 		private static readonly string[] CoeffNames = { "Коэффициент Uлф1", "Коэффициент Uлф2", "Коэффициент Iлф", "Смещение Iлф", "Коэффициент Uвх", "Смещение Uвх" };
 
 		protected Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox> tbCoeff = new Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox>();
@@ -102,7 +112,8 @@ namespace PelleLin
 		}
 
 		/// <summary>
-		/// Структура блока, в которой лежат коэффициенты: настройки при версии N0, калибровки при N1.
+		/// Структура блока, в которой лежат коэффициенты: калибровки, если они их содержат (версия N1),
+		/// иначе настройки (N0, части настроек N1 до V4).
 		/// </summary>
 		protected BlockSettingsAbstract GetCoeffHolder(out bool isHwrp)
 		{
@@ -119,17 +130,29 @@ namespace PelleLin
 			return null;
 		}
 
+		/// <summary>
+		/// Метка i-го коэффициента в структуре, где он лежит.
+		/// </summary>
+		protected static object HolderId(int i, bool isHwrp)
+		{
+			return isHwrp ? (object)CoeffIds[i] : SettingsIds[i];
+		}
+
 		public void FillCoefficients()
 		{
-			BlockSettingsAbstract holder = GetCoeffHolder(out _);
-			foreach (var id in CoeffIds)
+			bool isHwrp;
+			BlockSettingsAbstract holder = GetCoeffHolder(out isHwrp);
+			bool any = false;
+			for (int i = 0; i < CoeffIds.Length; i++)
 			{
-				float v;
-				bool ok = holder != null && holder.TryGetSettingsFloat(out v, id, -1, -1);
-				tbCoeff[id].Text = ok ? holder.GetSettingsFloat(id, -1, -1).ToString() : "";
-				tbCoeff[id].Enabled = ok;
+				float v = 0;
+				bool ok = holder != null && holder.TryGetSettingsFloat(out v, HolderId(i, isHwrp), -1, -1);
+				tbCoeff[CoeffIds[i]].Text = ok ? v.ToString() : "";
+				tbCoeff[CoeffIds[i]].Enabled = ok;
+				any |= ok;
 			}
-			lblState.Text = holder == null ? "Настройки блока не получены" : "";
+			btnWrite.Enabled = any;
+			lblState.Text = holder == null ? "Настройки блока не получены" : any ? "" : "Блок не хранит коэффициенты датчиков ЛФ: записывать нечего";
 		}
 
 		/// <summary>
@@ -150,7 +173,8 @@ namespace PelleLin
 
 		private void btnRead_Click(object sender, EventArgs e)
 		{
-			Script script = CommScripts.ReadDevStates(new List<byte> { DevAddr });
+			// состояние блока с записями служб (не слово состояния)
+			Script script = CommScripts.ReadAdvState(DevAddr);
 			script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
 				lblState.Text = ShowMeasured() ? "" : "Состояние блока не получено"));
 			ScriptMachine.Instance.Queue(script);
@@ -199,15 +223,17 @@ namespace PelleLin
 			BlockSettingsAbstract holder = GetCoeffHolder(out isHwrp);
 			if (holder == null)
 				return false;
-			foreach (var id in CoeffIds)
+			for (int i = 0; i < CoeffIds.Length; i++)
 			{
-				if (!tbCoeff[id].Enabled)
+				if (!tbCoeff[CoeffIds[i]].Enabled)
 					continue;
 				float v;
-				if (!float.TryParse(tbCoeff[id].Text, out v))
+				if (!float.TryParse(tbCoeff[CoeffIds[i]].Text, out v))
 					return false;
-				holder.SetSettingsValueFromObject(v, id, -1, -1);
+				holder.SetSettingsValueFromObject(v, HolderId(i, isHwrp), -1, -1);
 			}
+			// в отправляемые байты блока
+			holder.UpdateDataObj();
 			return true;
 		}
 
@@ -219,8 +245,20 @@ namespace PelleLin
 				MessageBox.Show("Неверное значение коэффициента", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
-			ScriptMachine.Instance.Queue(isHwrp ? CommScripts.WriteHWRP() : CommScripts.WriteSettings(DevAddr, false));
-			lblState.Text = "Коэффициенты отправлены в блок";
+			if (!GetCoeffHolder(out isHwrp).IsDataObjChanged())
+			{
+				lblState.Text = "Коэффициенты не изменились: в блок ничего не записано";
+				return;
+			}
+			// после записи блок перечитывается: форма показывает то, что он хранит
+			Script script = isHwrp ? CommScripts.WriteHWRP() : CommScripts.WriteSettings(DevAddr, false);
+			script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
+			{
+				FillCoefficients();
+				lblState.Text = "Коэффициенты записаны в блок";
+			}));
+			ScriptMachine.Instance.Queue(script);
+			lblState.Text = "Запись коэффициентов в блок...";
 		}
 	}
 }

@@ -37,7 +37,8 @@ namespace PelleLin
             {
                 var handle = ctlExSch.Handle;
             }
-            // the scheme is built from the switching matrix read last, as the scheme editor does
+            // built anew from the switching matrix read last, as the scheme editor does (the read's
+            // answers only append to ExSch, so a second read would repeat every command)
             Device.ExSch_FromCommMx();
             ctlExSch.Commands.Clear();
             ctlExSch.Commands.AddRange(Device.ExSch);

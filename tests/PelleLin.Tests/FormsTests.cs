@@ -320,19 +320,22 @@ namespace PelleLin.Tests
             var standIn = StandIn.Start(port, StandIn.FreePort());
             try
             {
-                // logged in to the stand-in, then the scheme read save-all queues last
+                // logged in to the stand-in, then the scheme read save-all queues last, twice ("Считать по новой")
                 var read = System.Threading.Tasks.Task.Run(() =>
                 {
                     Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
                     Assert.True(CommClassLib.RequestManager.CommScripts.OpenSession(device.session_info, "2222").Call());
                     Assert.True(CommClassLib.RequestManager.CommScripts.ReadCommContext(0x00).Call());
-                    var done = new System.Threading.ManualResetEvent(false);
-                    rm.Launcher.AddAction(rm, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.NONE });
-                    CommClassLib.RequestManager.ActionLauncher.OnEndWorkDelegate end = () => done.Set();
-                    rm.Launcher.OnEndWork += end;
-                    rm.Launcher.Start();
-                    Assert.True(done.WaitOne(30000), "scheme read did not end");
-                    rm.Launcher.OnEndWork -= end;
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var done = new System.Threading.ManualResetEvent(false);
+                        rm.Launcher.AddAction(rm, t_req_worker_handler_type.COMM_MX_FROM_ALL_GET, new object[] { t_request_manager_req_holder_type.NONE });
+                        CommClassLib.RequestManager.ActionLauncher.OnEndWorkDelegate end = () => done.Set();
+                        rm.Launcher.OnEndWork += end;
+                        rm.Launcher.Start();
+                        Assert.True(done.WaitOne(30000), "scheme read did not end");
+                        rm.Launcher.OnEndWork -= end;
+                    }
                 });
                 Assert.True(read.Wait(60000), "scheme read did not end");
                 var schems = new ctlSchems();
@@ -345,8 +348,9 @@ namespace PelleLin.Tests
                 standIn.Kill();
             }
 
-            // Each command is one row of the scheme control, stacked top to bottom; the PDF pages them as images.
-            Assert.NotEmpty(device.ExSch);
+            // The stand-in's ERM holds three commands: each one row of the scheme control, stacked top to
+            // bottom in the BMP, an image in the PDF.
+            Assert.Equal(3, device.ExSch.Count);
             int height = device.ExSch.Sum(c => new CommClassLib.Controls.ExSch.ctlExCommand(c).Height);
             using (var bmp = new System.Drawing.Bitmap(Path.Combine(dir, "s.bmp")))
                 Assert.Equal(height, bmp.Height);

@@ -255,7 +255,7 @@ namespace PelleLin
 			script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
 			{
 				FillCoefficients();
-				lblState.Text = "Коэффициенты записаны в блок";
+				lblState.Text = args.Success ? "Коэффициенты записаны в блок" : "Коэффициенты не записаны";
 			}));
 			ScriptMachine.Instance.Queue(script);
 			lblState.Text = "Запись коэффициентов в блок...";

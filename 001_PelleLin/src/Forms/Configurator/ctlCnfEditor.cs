@@ -21,6 +21,7 @@ namespace PelleLin.Forms.Configurator
 
         public ctlCnfEditor()
         {
+            Size = new Size(372, 253);
             lblBlocks = new Label() { Text = "Блоки конфигурации:", Location = new Point(3, 3), AutoSize = true };
             lbBlocks = new ListBox()
             {
@@ -39,7 +40,6 @@ namespace PelleLin.Forms.Configurator
             Controls.Add(lblBlocks);
             Controls.Add(lbBlocks);
             Controls.Add(btnDelete);
-            Size = new Size(372, 253);
             VisibleChanged += (s, e) => { if (Visible) Refill(); };
         }
 

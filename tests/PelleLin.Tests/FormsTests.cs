@@ -270,39 +270,70 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 20: the generator builds the blocks of an HF receive/transmit channel with inputs
-        /// and outputs, the editor step lists them and deletes one, the second OK closes with OK.
+        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; two HF
+        /// channels give the master, the file source, the RX/TX block and an output block, the
+        /// editor step deletes the output block (its button inside the dialog), and "Настройки"
+        /// then shows the settings of the blocks left.
         /// </summary>
         [Fact]
         public void Configurator_generates_blocks_lists_them_and_deletes_one()
         {
             var device = Device_t.Instance;
-            using (var fm = new Forms.Configurator.frmConfigurator())
+            var reg = new RegForm();
+            reg.Show();
+            Call(reg, "btNoDevice_Click", reg, EventArgs.Empty);
+            MainForm mf = Application.OpenForms.OfType<MainForm>().Last();
+            var link = Get<LinkLabel>(mf, "lblSpecConfig");
+            Assert.Same(Get<Panel>(mf, "panSquirrelOfflineNoAuth"), link.Parent);
+            byte[] generated = null;
+            int listed = 0;
+            bool inside = false;
+            Exception error = null;
+            using (var user = new Timer { Interval = 100 })
             {
-                fm.Show();
-                var gen = Get<UserControl>(fm, "ctlCnfGenerator");
-                Get<ComboBox>(gen, "cbChannelType1").SelectedIndex = 2;          // ВЧ ПРМ/ПРД
-                Call(fm, "btnOK_Click", fm, EventArgs.Empty);
-
-                var keys = device.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
-                Assert.Equal(new byte[] { 50, 66, 70, 74, 75, 81 }, keys);
-                object chType;
-                Assert.True(device.BlockLoadedSettingsDict[50].GetSettingsField(
-                    new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), out chType));
-                Assert.Equal(1, Convert.ToInt32(chType));
-
-                var editor = Get<UserControl>(fm, "ctlCnfEditor");
-                Assert.True(editor.Visible);
-                var list = Get<ListBox>(editor, "lbBlocks");
-                Assert.Equal(6, list.Items.Count);
-                list.SelectedIndex = list.Items.IndexOf(DevUtils.Addr2String(74));
-                Get<Button>(editor, "btnDelete").PerformClick();
-                Assert.Equal(5, list.Items.Count);
-                Assert.False(device.BlockLoadedSettingsDict.ContainsKey(74));
-
-                Call(fm, "btnOK_Click", fm, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, fm.DialogResult);
+                // plays the user in the modal dialog; a failure closes it
+                user.Tick += (s, e) =>
+                {
+                    var fm = Application.OpenForms.OfType<Forms.Configurator.frmConfigurator>().FirstOrDefault();
+                    if (fm == null)
+                        return;
+                    user.Stop();
+                    try
+                    {
+                        Get<NumericUpDown>(Get<UserControl>(fm, "ctlCnfGenerator"), "nudChannelsCount").Value = 2;
+                        Call(fm, "btnOK_Click", fm, EventArgs.Empty);
+                        generated = device.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
+                        var editor = Get<UserControl>(fm, "ctlCnfEditor");
+                        var list = Get<ListBox>(editor, "lbBlocks");
+                        var delete = Get<Button>(editor, "btnDelete");
+                        inside = fm.ClientRectangle.Contains(fm.RectangleToClient(delete.RectangleToScreen(delete.ClientRectangle)));
+                        list.SelectedIndex = list.Items.IndexOf(DevUtils.Addr2String(70));
+                        delete.PerformClick();
+                        listed = list.Items.Count;
+                        Call(fm, "btnOK_Click", fm, EventArgs.Empty);
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                        fm.Close();
+                    }
+                };
+                user.Start();
+                Call(mf, "lblSpecConfig_OnClicked", link, new LinkLabelLinkClickedEventArgs(link.Links[0]));
             }
+            if (error != null)
+                throw error;
+            Assert.Equal(new byte[] { 50, 70, 75, 81 }, generated);
+            Assert.True(inside);
+            Assert.Equal(3, listed);
+            var tabs = Get<TabControl>(mf, "tabControl1");
+            tabs.SelectedTab = Get<TabPage>(mf, "tabP_BlockStateShow");
+            Get<TabControl>(mf, "tcSettings").SelectedTab = Get<TabPage>(mf, "tpSettingsAdv");
+            var adv = Get<ctlSettingsAdv>(mf, "ctlSettingsAdv");
+            Assert.Equal(new byte[] { 0, 50, 75, 81 }, adv.Panels.Keys.OrderBy(k => k).ToArray());
+            Assert.IsType<ctlSettingsAdvRxTx>(adv.Panels[50]);
+            StartTests.ReleaseMainForm(mf);
+            reg.Dispose();
             DeviceConfigurator.Instance.Clear();
         }
 

@@ -134,7 +134,7 @@ namespace PelleLin.Tests
             }
         }
 
-        static void ReleaseMainForm(MainForm mf)
+        internal static void ReleaseMainForm(MainForm mf)
         {
             Detach(mf);
             mf.Close();

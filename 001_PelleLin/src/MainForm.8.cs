@@ -271,6 +271,7 @@ namespace PelleLin
             btPasswordSetDefault.Visible = false;
 
             cbLoopTest_Dict = new Dictionary<string, object[]>();
+            ScriptMachine.ScriptFinished += ScriptMachine_LoopTestScriptFinished;
 
             
             // Reading addresses or the network specification changes the set of blocks, so the
@@ -347,6 +348,22 @@ namespace PelleLin
             {
                 cbLoopTest_Dict[GetBlockName(addr) + " №" + Device_t.GetBlockNum(addr)] = new object[] { addr };
             }
+            // выбранный блок остаётся выбранным, если он есть в новом перечне
+            string chosen = cbLoopTest.Text;
+            cbLoopTest.Items.Clear();
+            foreach (string name in cbLoopTest_Dict.Keys)
+                cbLoopTest.Items.Add(name);
+            int i = cbLoopTest.Items.IndexOf(chosen);
+            cbLoopTest.SelectedIndex = i >= 0 ? i : Math.Min(0, cbLoopTest.Items.Count - 1);
+        }
+
+        /// <summary>
+        /// Петлевой тест выбранного блока.
+        /// </summary>
+        private void btLoopTest_Click(object sender, EventArgs e)
+        {
+            if (cbLoopTest.SelectedItem != null)
+                ScriptMachine.Queue(CommScripts.RunLoopTest((byte)cbLoopTest_Dict[(string)cbLoopTest.SelectedItem][0]));
         }
 
         #region 101_log

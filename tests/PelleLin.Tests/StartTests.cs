@@ -138,6 +138,8 @@ namespace PelleLin.Tests
         {
             Detach(mf);
             mf.Close();
+            // closing the main form ends the view manager once; a later test's start finds it fresh
+            typeof(ViewManager).GetField("ResourcesClosed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ViewManager.Instance, false);
         }
 
         // Job 4: "work without a device" opens MainForm unconnected, in the offline layout.

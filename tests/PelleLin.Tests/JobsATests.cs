@@ -58,7 +58,7 @@ namespace PelleLin.Tests
         /// <summary>Stand-in up, logged in with the password, first full read, the job; at most a minute.</summary>
         private static void WithCabinet(string password, Action<int> job)
         {
-            DetachDisposed();
+            Singletons.DetachDisposed();
             Device_t dev = Device_t.Instance;
             byte master = dev.MstrDevID.DevAddr;
             var session = dev.session_info;
@@ -89,28 +89,6 @@ namespace PelleLin.Tests
                 dev.MstrDevID.DevAddr = master;
                 dev.session_info = session;
                 dev._pw = pw;
-            }
-        }
-
-        /// <summary>Handlers of controls that earlier tests left disposed or off any form come off the singletons (as in StartTests).</summary>
-        private static void DetachDisposed()
-        {
-            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, Device_t.Instance })
-            {
-                for (Type t = owner.GetType(); t != null; t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!(f.GetValue(owner) is Delegate d))
-                            continue;
-                        foreach (Delegate h in d.GetInvocationList())
-                        {
-                            if (h.Target is Control c && (c.IsDisposed || c.FindForm() == null))
-                                d = Delegate.Remove(d, h);
-                        }
-                        f.SetValue(owner, d);
-                    }
-                }
             }
         }
 

@@ -25,32 +25,10 @@ namespace PelleLin.Tests
     [Collection("StartPath")]
     public class LauncherTests
     {
-        /// <summary>Handlers of controls that are disposed or off any form come off the singletons.</summary>
-        private static void Detach(Func<Control, bool> match)
-        {
-            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, ViewManager.Instance, Device_t.Instance })
-            {
-                for (Type t = owner.GetType(); t != null; t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!(f.GetValue(owner) is Delegate d))
-                            continue;
-                        foreach (Delegate h in d.GetInvocationList())
-                        {
-                            if (h.Target is Control c && match(c))
-                                d = Delegate.Remove(d, h);
-                        }
-                        f.SetValue(owner, d);
-                    }
-                }
-            }
-        }
-
         [Fact]
         public void Pacs_mode_links_to_the_launcher_opens_MainForm_and_the_link_carries_the_first_reads()
         {
-            Detach(c => c.IsDisposed || c.FindForm() == null);
+            Singletons.DetachDisposed();
             RequestManager_t rm = RequestManager_t.Instance;
             rm.Deinit();
             Device_t dev = Device_t.Instance;
@@ -105,9 +83,9 @@ namespace PelleLin.Tests
                 finally
                 {
                     if (mf != null)
-                        Detach(c => c == mf || mf.Contains(c));
+                        Singletons.Detach(mf);
                     if (reg != null)
-                        Detach(c => c == reg || reg.Contains(c));
+                        Singletons.Detach(reg);
                     rm.Deinit();
                     mf?.Dispose();
                     reg?.Dispose();

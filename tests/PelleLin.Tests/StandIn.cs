@@ -3,7 +3,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Scripts;
+using CommClassLib.ViewManager;
 
 namespace PelleLin.Tests
 {
@@ -45,6 +51,45 @@ namespace PelleLin.Tests
             }
             p.Kill();
             throw new Exception("device stand-in did not start");
+        }
+    }
+
+    // The program's forms and panels stay subscribed to its singletons; once a test is done with them
+    // their handlers come off, so later tests' link changes don't reach disposed controls.
+    static class Singletons
+    {
+        /// <summary>Takes the handlers of the matching controls off the singletons' delegates and events.</summary>
+        public static void Detach(Func<Control, bool> match)
+        {
+            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, ViewManager.Instance, CommClassLib.ReportManager.ReportManager.Instance, Device_t.Instance })
+            {
+                for (Type t = owner.GetType(); t != null; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!(f.GetValue(owner) is Delegate d))
+                            continue;
+                        foreach (Delegate h in d.GetInvocationList())
+                        {
+                            if (h.Target is Control c && match(c))
+                                d = Delegate.Remove(d, h);
+                        }
+                        f.SetValue(owner, d);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Controls that earlier tests disposed or left off any form.</summary>
+        public static void DetachDisposed()
+        {
+            Detach(c => c.IsDisposed || c.FindForm() == null);
+        }
+
+        /// <summary>A form or panel and all the controls on it.</summary>
+        public static void Detach(Control target)
+        {
+            Detach(c => c == target || target.Contains(c));
         }
     }
 }

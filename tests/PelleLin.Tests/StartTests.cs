@@ -98,45 +98,9 @@ namespace PelleLin.Tests
             });
         }
 
-        // MainForm and its panels stay subscribed to the singletons; once a test is done their handlers
-        // are taken off them and the form is closed, so later tests' link changes don't reach it.
-        static void Detach(Control target)
-        {
-            Detach(c => c == target || target.Contains(c));
-        }
-
-        // Controls that earlier tests disposed or left off any form but subscribed.
-        static void DetachDisposed()
-        {
-            Detach(c => c.IsDisposed || c.FindForm() == null);
-        }
-
-        static void Detach(Func<Control, bool> match)
-        {
-            foreach (object owner in new object[] { RequestManager_t.Instance, RequestManager_t.Instance.Launcher, ScriptMachine.Instance, ViewManager.Instance, CommClassLib.ReportManager.ReportManager.Instance, Device_t.Instance })
-            {
-                for (Type t = owner.GetType(); t != null; t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        var d = f.GetValue(owner) as Delegate;
-                        if (d == null)
-                            continue;
-                        foreach (Delegate h in d.GetInvocationList())
-                        {
-                            var c = h.Target as Control;
-                            if (c != null && match(c))
-                                d = Delegate.Remove(d, h);
-                        }
-                        f.SetValue(owner, d);
-                    }
-                }
-            }
-        }
-
         static void ReleaseMainForm(MainForm mf)
         {
-            Detach(mf);
+            Singletons.Detach(mf);
             mf.Close();
         }
 
@@ -144,7 +108,7 @@ namespace PelleLin.Tests
         [Fact]
         public void Work_without_device_opens_MainForm_offline()
         {
-            DetachDisposed();
+            Singletons.DetachDisposed();
             RunUi<int>(() =>
             {
                 var reg = new RegForm();
@@ -169,7 +133,7 @@ namespace PelleLin.Tests
         [Fact]
         public void Login_through_RegForm_grants_the_level_of_the_password_and_refuses_a_wrong_one()
         {
-            DetachDisposed();
+            Singletons.DetachDisposed();
             int port = StandIn.FreePort();
             Process standIn = StandIn.Start(port, StandIn.FreePort());
             try

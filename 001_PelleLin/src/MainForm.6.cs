@@ -403,16 +403,20 @@ namespace PelleLin
                 {
                     need_cheek_version_structures = false;
                     // The launcher is stopped before actions are added and started again
-                    // afterwards, so the new pair is queued as one batch.
+                    // afterwards, so the new pair is queued as one batch. The state read goes
+                    // first: the end of the structure-version read starts the full read chain
+                    // (ReqManager_From2DeviceStructVersionsRead), and a request still running
+                    // beside it would take the place of the chain's first one (the master's
+                    // address read), so the chain would go on at the default address.
                     this.RequestManager.Launcher.Stop();
+                    this.RequestManager.Launcher.AddAction(
+                            RequestManager, t_req_worker_handler_type.DEV_STATE_READ,
+                            new object[] { t_request_manager_req_holder_type.MAIN_FORM }, null, null);
                     this.RequestManager.Launcher.AddAction(
                             RequestManager,
                             t_req_worker_handler_type.VERSION_STRUCT_GET_FOR_ALL,
                             new object[0],
                             null, null);
-                    this.RequestManager.Launcher.AddAction(
-                            RequestManager, t_req_worker_handler_type.DEV_STATE_READ,
-                            new object[] { t_request_manager_req_holder_type.MAIN_FORM }, null, null);
                     this.RequestManager.Launcher.Start();
                 }
 

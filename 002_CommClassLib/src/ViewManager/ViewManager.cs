@@ -49,8 +49,11 @@ namespace CommClassLib.ViewManager
                     Form curform = ApplicationForms[curkey];
                     if(curform != null && RefreshViewDelegate != null)
                     {
-                        if(RefreshViewDelegate.Target != null)
-                            if(RefreshViewDelegate.Target.Equals(curform))
+                        // The target of the last handler: under Mono a combined delegate has no Target
+                        Delegate[] handlers = RefreshViewDelegate.GetInvocationList();
+                        object target = handlers[handlers.Length - 1].Target;
+                        if(target != null)
+                            if(target.Equals(curform))
                                 curform.BeginInvoke(RefreshViewDelegate, _type);
                     }
                 }

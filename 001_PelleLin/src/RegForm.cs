@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
+using CommClassLib.Scripts;
 using CommClassLib.Utils;
 using CommClassLib.ViewManager;
 
@@ -195,8 +196,24 @@ namespace PelleLin
             MainForm mf = OpenMainForm(true, port);
             mf.LauncherIp = ip;
             mf.InitLinkLauncherConnection();
+            // После списка сессий, запрошенного MainForm (пока он читается, воркер занят, и запрос версий
+            // структур, с которого начинается первое полное чтение, пропал бы): сессия с данными работника
+            // от лаунчера (устройство сообщает уровень доступа), затем первое полное чтение
             if (RequestManager.Initialized)
-                mf.NeedCabinetData = true;
+            {
+                RequestManager_t.OnFrom2DeviceReqLoginListSet armed = null;
+                armed = holder =>
+                {
+                    RequestManager.From2DeviceReqLoginListSetDelegate -= armed;
+                    ScriptMachine.Instance.Queue(CommScripts.OpenSession(Device.session_info, Device._pw));
+                    ScriptMachine.Instance.Queue(new ScriptMethod((script, result) =>
+                    {
+                        mf.NeedCabinetData = true;
+                        return true;
+                    }));
+                };
+                RequestManager.From2DeviceReqLoginListSetDelegate += armed;
+            }
             return RequestManager.Initialized;
         }
 

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommClassLib.Device;
+using CommClassLib.Recovery;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
 using CommClassLib.Utils;
@@ -19,14 +20,41 @@ namespace PelleLin.Tests
 {
     /// <summary>
     /// Job 2, launcher ("pacs") mode: the hidden RegForm, as Program.Main makes it, links to the launcher
-    /// the device stand-in plays on its second port and opens MainForm; the link then carries the
-    /// reads that MainForm's first full read starts with.
+    /// the device stand-in plays on its second port and opens MainForm; MainForm then reads the cabinet
+    /// over that link as the program does, at the access level the device grants.
     /// </summary>
     [Collection("StartPath")]
     public class LauncherTests
     {
+        // Under Mono every WinForms synchronization context posts to the thread that made the first one; the
+        // program has one UI thread, a test a thread of its own: the request manager's worker ends on this one.
+        private sealed class ThisThread : SynchronizationContext
+        {
+            private readonly Control pump = new Control();
+
+            public ThisThread()
+            {
+                IntPtr handle = pump.Handle;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                pump.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                pump.Invoke(d, state);
+            }
+        }
+
+        private static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
         [Fact]
-        public void Pacs_mode_links_to_the_launcher_opens_MainForm_and_the_link_carries_the_first_reads()
+        public void Pacs_mode_links_to_the_launcher_and_MainForm_reads_the_cabinet_at_the_granted_level()
         {
             Singletons.DetachDisposed();
             RequestManager_t rm = RequestManager_t.Instance;
@@ -34,6 +62,16 @@ namespace PelleLin.Tests
             Device_t dev = Device_t.Instance;
             var spec = dev.CbntNtwrkSpec;
             byte master = dev.MstrDevID.DevAddr;
+            var session = dev.session_info;
+            // no password is typed in pacs mode
+            string pw = dev._pw;
+            dev._pw = null;
+            // the first full read ends with the automatic recovery point: it goes to a folder of this test
+            RecoveryManager rec = RecoveryManager.Instance;
+            string oldPath = rec.PathToRecoveryFolder;
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            rec.PathToRecoveryFolder = Path.Combine(root, "Recovery");
             // the view manager's forms as earlier tests left them come back after this one
             var forms = (IDictionary<ViewManFormKeyInfo, Form>)typeof(ViewManager).GetField("ApplicationForms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ViewManager.Instance);
             var saved = new Dictionary<ViewManFormKeyInfo, Form>(forms);
@@ -47,34 +85,27 @@ namespace PelleLin.Tests
                 MainForm mf = null;
                 try
                 {
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    SynchronizationContext.SetSynchronizationContext(new ThisThread());
                     // as Program.Main in pacs mode: RegForm made hidden through the view manager
-                    bool workerBusy = rm.Worker.IsBusy;
                     reg = (RegForm)ViewManager.Instance.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
                     Assert.True(reg.InitLinkLauncherConnection(launcherPort, "Иванов", "Иван", "Иванович", "ООО", "127.0.0.1"));
                     Assert.False(reg.Visible);
                     mf = Application.OpenForms.OfType<MainForm>().First();
                     Assert.True(mf.Visible);
-                    Assert.True(mf.NeedCabinetData);
-                    // the test stays with the link: the first full read is other tests' job
-                    mf.NeedCabinetData = false;
-                    // the reads MainForm's first full read starts with go over the launcher link and are
-                    // answered (a request without an answer times out and drops the link); the form's
-                    // message loop runs meanwhile
-                    var reads = System.Threading.Tasks.Task.Run(() => CommScripts.ReadCommContext(0x00).Call() ? (CommScripts.ReadSpec().Call() ? "" : "spec") : "context");
-                    for (int i = 0; i < 400 && !reads.IsCompleted; i++)
+                    // the form's message loop runs until the first full read has ended (its recovery point written)
+                    for (int i = 0; i < 600 && Directory.GetFiles(root, "*.zip", SearchOption.AllDirectories).Length < 5; i++)
                     {
                         Application.DoEvents();
                         Thread.Sleep(50);
                     }
-                    Assert.True(reads.IsCompleted, "reads not answered in time");
-                    Assert.Equal("", reads.Result);
                     Assert.True(rm.Initialized, "the launcher link dropped");
-                    // the session reads MainForm asked for end before the link is closed
-                    for (int i = 0; i < 300 && !workerBusy && rm.Worker.IsBusy; i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(50);
-                    }
+                    Assert.Equal(81, dev.MstrDevID.DevAddr);
+                    Assert.Equal(new List<byte> { 18, 34, 50, 74, 81 }, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
+                    // the views refreshed at its end: the states tab lays out the groups of the blocks read
+                    Application.DoEvents();
+                    Assert.NotEmpty((System.Collections.ICollection)Field(mf, "lst_block_group"));
+                    Assert.Contains("Уровень доступа: 1", mf.Text);
                 }
                 catch (Exception e)
                 {
@@ -87,6 +118,7 @@ namespace PelleLin.Tests
                     if (reg != null)
                         Singletons.Detach(reg);
                     rm.Deinit();
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
                     mf?.Dispose();
                     reg?.Dispose();
                 }
@@ -105,6 +137,10 @@ namespace PelleLin.Tests
                 standIn.Kill();
                 dev.CbntNtwrkSpec = spec;
                 dev.MstrDevID.DevAddr = master;
+                dev.session_info = session;
+                dev._pw = pw;
+                Directory.Delete(root, true);
+                rec.PathToRecoveryFolder = oldPath;
                 forms.Clear();
                 foreach (var kv in saved)
                     forms.Add(kv.Key, kv.Value);

@@ -736,6 +736,9 @@ namespace PelleLin
 
 
             string pass2change = tbPassword2change.Text;
+            // Under Mono a level typed into the box (and left with Tab) is shown but not yet taken
+            // into Value: the typed text is taken first.
+            typeof(NumericUpDown).GetMethod("ValidateEditText", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(nudPassword2changeLvl, null);
             // The numeric control is zero-based while the device level is one-based: control value
             // 0 sends level 1.
             byte lvl2change = (byte)((nudPassword2changeLvl.Value) + 1);

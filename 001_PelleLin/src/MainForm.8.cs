@@ -301,14 +301,16 @@ namespace PelleLin
 
         /// <summary>
         /// Группы вкладки обслуживания по состоянию связи и уровню доступа: спецификация - с
-        /// уровня "чтение и запись", смена пароля - при подключении.
+        /// уровня "чтение и запись", смена пароля - при подключении. Уровень - тот, что библиотека
+        /// уже установила, когда сообщает о его смене (состояние сессии она пишет после события,
+        /// а при входе с прежним уровнем события нет).
         /// </summary>
         private void tpRequests_Access()
         {
             bool connected = RequestManager.Connection == t_ConnectionStat.Good;
-            byte state = Device.session_info.State;
-            gbRequestSpec.Visible = connected && state >= 4 && state != 255;
-            gbPassword.Enabled = connected && state != 255;
+            cntxt_session_state_t level = RequestManager.UserLevel;
+            gbRequestSpec.Visible = connected && level >= cntxt_session_state_t.t_LINK_SESSION_READWRITE;
+            gbPassword.Enabled = connected && level >= cntxt_session_state_t.t_LINK_SESSION_READONLY;
         }
 
         private void tpRequests_Access(object sender, EventArgs e)

@@ -279,6 +279,8 @@ namespace PelleLin.Tests
         public void Configurator_generates_blocks_lists_them_and_deletes_one()
         {
             var device = Device_t.Instance;
+            // as a fresh start finds it: no settings read from a device by an earlier test
+            device.BlockSettingsDict.Clear();
             var reg = new RegForm();
             reg.Show();
             Call(reg, "btNoDevice_Click", reg, EventArgs.Empty);

@@ -351,6 +351,8 @@ namespace PelleLin.Tests
             string dir = TempDir();
             int port = StandIn.FreePort();
             var standIn = StandIn.Start(port, StandIn.FreePort());
+            // nothing an earlier test queued runs before the reads
+            rm.Launcher.Clear();
             try
             {
                 // logged in to the stand-in, then the scheme read save-all queues last, twice ("Считать по новой")

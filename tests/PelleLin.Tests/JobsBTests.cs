@@ -94,59 +94,73 @@ namespace PelleLin.Tests
         [Fact]
         public void Service_tab_loop_test_runs_for_the_chosen_block()
         {
+            Singletons.DetachDisposed();
+            RequestManager_t.Instance.Deinit();
             Device_t dev = Device_t.Instance;
             dev.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
             int port = StandIn.FreePort();
             Process standIn = StandIn.Start(port, StandIn.FreePort());
-            var reg = new RegForm();
-            MainForm mf = null;
             ScriptResultArgs loopTest = null;
             ScriptResultHandler seen = (s, e) => { if (e.Value.Signature == (uint)CommSignature.LOOPTEST_RUN) loopTest = e; };
             bool refused = false;
             RequestManager_t.OnEventOccuredEv answer = m => refused |= m == t_ReqManagerMssg.user_rights_err;
             try
             {
-                Task t = Task.Run(() =>
+                // the window on a thread of its own, as the program's one UI thread
+                ThisThread.Run(() =>
                 {
-                    dev._pw = "1111";
-                    Assert.True(RequestManager_t.Instance.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                    Assert.True(CommScripts.OpenSession(dev.session_info, dev._pw).Call());
-                });
-                Assert.True(t.Wait(TimeSpan.FromSeconds(30)), "login did not finish");
-                mf = (MainForm)typeof(RegForm).GetMethod("OpenMainForm", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, new object[] { false, 0 });
-                ScriptMachine.Instance.ScriptFinished += seen;
-                Func<string, object> field = name => typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mf);
-                var tabs = (TabControl)field("tabControl1");
-                var service = (TabPage)field("tabP_Requests");
-                var blocks = (ComboBox)field("cbLoopTest");
-                // the first full read after login fills the combo; the tab is opened after it
-                var sw = Stopwatch.StartNew();
-                while (sw.Elapsed.TotalSeconds < 60 && (blocks.Items.Count == 0 || ScriptMachine.Instance.Stack.Count > 0 || !tabs.TabPages.Contains(service)))
-                    Application.DoEvents();
-                tabs.SelectedTab = service;
-                Assert.Equal(new object[] { "СФС №1" }, blocks.Items.Cast<object>());
-                blocks.SelectedIndex = 0;
-                RequestManager_t.Instance.OnEventOccured += answer;
-                ((Button)field("btLoopTest")).PerformClick();
-                while (sw.Elapsed.TotalSeconds < 90 && loopTest == null)
-                    Application.DoEvents();
+                    var reg = new RegForm();
+                    MainForm mf = null;
+                    try
+                    {
+                        dev._pw = "1111";
+                        Assert.True(RequestManager_t.Instance.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                        var login = Task.Run(() => CommScripts.OpenSession(dev.session_info, dev._pw).Call());
+                        while (!login.Wait(20))
+                            Application.DoEvents();
+                        Assert.True(login.Result);
+                        mf = (MainForm)typeof(RegForm).GetMethod("OpenMainForm", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, new object[] { false, 0 });
+                        ScriptMachine.Instance.ScriptFinished += seen;
+                        Func<string, object> field = name => typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mf);
+                        var tabs = (TabControl)field("tabControl1");
+                        var service = (TabPage)field("tabP_Requests");
+                        var blocks = (ComboBox)field("cbLoopTest");
+                        // the first full read after login fills the combo; the tab is opened after it
+                        var sw = Stopwatch.StartNew();
+                        while (sw.Elapsed.TotalSeconds < 60 && (blocks.Items.Count == 0 || ScriptMachine.Instance.Stack.Count > 0 || !tabs.TabPages.Contains(service)))
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(20);
+                        }
+                        tabs.SelectedTab = service;
+                        Assert.Equal(new object[] { "СФС №1" }, blocks.Items.Cast<object>());
+                        blocks.SelectedIndex = 0;
+                        RequestManager_t.Instance.OnEventOccured += answer;
+                        ((Button)field("btLoopTest")).PerformClick();
+                        while (sw.Elapsed.TotalSeconds < 90 && loopTest == null)
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(20);
+                        }
+                    }
+                    finally
+                    {
+                        if (mf != null)
+                            StartTests.ReleaseMainForm(mf);
+                        Singletons.Detach(reg);
+                        reg.Dispose();
+                        RequestManager_t.Instance.Deinit();
+                    }
+                }, 100000);
                 Assert.NotNull(loopTest);
                 Assert.Equal((byte)50, ((ScriptMethod)loopTest.Value).Arguments[0]);
                 Assert.True(loopTest.Success);
                 Assert.False(refused);
             }
-            catch (AggregateException e)
-            {
-                throw e.InnerException;
-            }
             finally
             {
                 ScriptMachine.Instance.ScriptFinished -= seen;
                 RequestManager_t.Instance.OnEventOccured -= answer;
-                if (mf != null)
-                    StartTests.ReleaseMainForm(mf);
-                reg.Dispose();
-                RequestManager_t.Instance.Deinit();
                 standIn.Kill();
             }
         }

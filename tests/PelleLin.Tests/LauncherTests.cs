@@ -26,28 +26,6 @@ namespace PelleLin.Tests
     [Collection("StartPath")]
     public class LauncherTests
     {
-        // Under Mono every WinForms synchronization context posts to the thread that made the first one; the
-        // program has one UI thread, a test a thread of its own: the request manager's worker ends on this one.
-        private sealed class ThisThread : SynchronizationContext
-        {
-            private readonly Control pump = new Control();
-
-            public ThisThread()
-            {
-                IntPtr handle = pump.Handle;
-            }
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                pump.BeginInvoke(d, state);
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                pump.Invoke(d, state);
-            }
-        }
-
         private static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);

@@ -92,4 +92,56 @@ namespace PelleLin.Tests
             Detach(c => c == target || target.Contains(c));
         }
     }
+
+    // Under Mono every WinForms synchronization context posts to the thread that made the first one; the
+    // program has one UI thread, a test a thread of its own: the request manager's worker ends on this one.
+    internal sealed class ThisThread : SynchronizationContext
+    {
+        private readonly Control pump = new Control();
+
+        public ThisThread()
+        {
+            IntPtr handle = pump.Handle;
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            pump.BeginInvoke(d, state);
+        }
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            pump.Invoke(d, state);
+        }
+
+        /// <summary>Runs a test's window work on an STA thread of its own that has this context.</summary>
+        public static void Run(Action body, int timeoutMs)
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    SynchronizationContext.SetSynchronizationContext(new ThisThread());
+                    body();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                finally
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!ui.Join(timeoutMs))
+                throw new TimeoutException("the window work did not end in time");
+            if (error != null)
+                throw new Exception("the window work failed", error);
+        }
+    }
 }

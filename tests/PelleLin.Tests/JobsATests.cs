@@ -274,29 +274,29 @@ namespace PelleLin.Tests
                 // the tab as the user works it: a new password for the level typed into the level box ("1" is
                 // level 2), then Отключиться / Подключиться: at the same level and with the new password the
                 // password and specification groups follow the level, and the new one is level 2's
-                OnUi(() =>
+                StartTests.RunUi(() =>
                 {
                     var mf = new MainForm();
                     var reg = new RegForm();
                     try
                     {
                         mf.Show();
-                        ((TabControl)Field(mf, "tabControl1")).SelectedTab = (TabPage)Field(mf, "tabP_Requests");
-                        Pump(() => ScriptMachine.Instance.ExecutableScript == null);
-                        ((TextBox)Field(mf, "tbPassword2change")).Text = "5555";
-                        ((NumericUpDown)Field(mf, "nudPassword2changeLvl")).Text = "1";
-                        ((Button)Field(mf, "bPasswordChange")).PerformClick();
-                        Pump(() => ScriptMachine.Instance.ExecutableScript == null);
+                        ((TabControl)StartTests.Field(mf, "tabControl1")).SelectedTab = (TabPage)StartTests.Field(mf, "tabP_Requests");
+                        StartTests.Pump(() => ScriptMachine.Instance.ExecutableScript == null);
+                        ((TextBox)StartTests.Field(mf, "tbPassword2change")).Text = "5555";
+                        ((NumericUpDown)StartTests.Field(mf, "nudPassword2changeLvl")).Text = "1";
+                        ((Button)StartTests.Field(mf, "bPasswordChange")).PerformClick();
+                        StartTests.Pump(() => ScriptMachine.Instance.ExecutableScript == null);
                         foreach (string pw in new[] { "3333", "5555" })
                         {
                             rm.Deinit();
                             dev._pw = pw;
                             Task<int> login = Task.Run(() => reg.Login(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                            Pump(() => login.IsCompleted);
+                            StartTests.Pump(() => login.IsCompleted);
                             Assert.Equal(0, login.Result);
                             Application.DoEvents();
-                            Assert.True(((GroupBox)Field(mf, "gbPassword")).Enabled, pw);
-                            Assert.Equal(pw == "3333", ((GroupBox)Field(mf, "gbRequestSpec")).Visible);
+                            Assert.True(((GroupBox)StartTests.Field(mf, "gbPassword")).Enabled, pw);
+                            Assert.Equal(pw == "3333", ((GroupBox)StartTests.Field(mf, "gbRequestSpec")).Visible);
                         }
                         Assert.Equal((byte)cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES, dev.session_info.State);
                     }
@@ -307,37 +307,9 @@ namespace PelleLin.Tests
                         mf.Dispose();
                         reg.Dispose();
                     }
+                    return 0;
                 });
             });
-        }
-
-        private static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
-        /// <summary>Form work on a thread of its own, as the program's UI thread; at most half a minute.</summary>
-        private static void OnUi(System.Action work)
-        {
-            Exception error = null;
-            var t = new Thread(() => { try { work(); } catch (Exception e) { error = e; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.IsBackground = true;
-            t.Start();
-            Assert.True(t.Join(30000), "the form work did not end in time");
-            if (error != null)
-                throw new Exception("form work failed", error);
-        }
-
-        /// <summary>The form's messages are handled until the condition holds (at most 20 s).</summary>
-        private static void Pump(Func<bool> done)
-        {
-            for (int i = 0; i < 1000 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            Assert.True(done());
         }
 
         // Job 11: hardware versions read; an edited version is written and reads back.

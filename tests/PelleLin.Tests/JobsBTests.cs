@@ -121,10 +121,9 @@ namespace PelleLin.Tests
                         Assert.True(login.Result);
                         mf = (MainForm)typeof(RegForm).GetMethod("OpenMainForm", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reg, new object[] { false, 0 });
                         ScriptMachine.Instance.ScriptFinished += seen;
-                        Func<string, object> field = name => typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mf);
-                        var tabs = (TabControl)field("tabControl1");
-                        var service = (TabPage)field("tabP_Requests");
-                        var blocks = (ComboBox)field("cbLoopTest");
+                        var tabs = (TabControl)StartTests.Field(mf, "tabControl1");
+                        var service = (TabPage)StartTests.Field(mf, "tabP_Requests");
+                        var blocks = (ComboBox)StartTests.Field(mf, "cbLoopTest");
                         // the first full read after login fills the combo; the tab is opened after it
                         var sw = Stopwatch.StartNew();
                         while (sw.Elapsed.TotalSeconds < 60 && (blocks.Items.Count == 0 || ScriptMachine.Instance.Stack.Count > 0 || !tabs.TabPages.Contains(service)))
@@ -136,7 +135,7 @@ namespace PelleLin.Tests
                         Assert.Equal(new object[] { "СФС №1" }, blocks.Items.Cast<object>());
                         blocks.SelectedIndex = 0;
                         RequestManager_t.Instance.OnEventOccured += answer;
-                        ((Button)field("btLoopTest")).PerformClick();
+                        ((Button)StartTests.Field(mf, "btLoopTest")).PerformClick();
                         while (sw.Elapsed.TotalSeconds < 90 && loopTest == null)
                         {
                             Application.DoEvents();

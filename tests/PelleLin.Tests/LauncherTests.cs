@@ -26,11 +26,6 @@ namespace PelleLin.Tests
     [Collection("StartPath")]
     public class LauncherTests
     {
-        private static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
         [Fact]
         public void Pacs_mode_links_to_the_launcher_and_MainForm_reads_the_cabinet_at_the_granted_level()
         {
@@ -56,59 +51,45 @@ namespace PelleLin.Tests
             forms.Clear();
             int launcherPort = StandIn.FreePort();
             Process standIn = StandIn.Start(StandIn.FreePort(), launcherPort);
-            Exception error = null;
-            var ui = new Thread(() =>
-            {
-                RegForm reg = null;
-                MainForm mf = null;
-                try
-                {
-                    WindowsFormsSynchronizationContext.AutoInstall = false;
-                    SynchronizationContext.SetSynchronizationContext(new ThisThread());
-                    // as Program.Main in pacs mode: RegForm made hidden through the view manager
-                    reg = (RegForm)ViewManager.Instance.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
-                    Assert.True(reg.InitLinkLauncherConnection(launcherPort, "Иванов", "Иван", "Иванович", "ООО", "127.0.0.1"));
-                    Assert.False(reg.Visible);
-                    mf = Application.OpenForms.OfType<MainForm>().First();
-                    Assert.True(mf.Visible);
-                    // the form's message loop runs until the first full read has ended (its recovery point written)
-                    for (int i = 0; i < 600 && Directory.GetFiles(root, "*.zip", SearchOption.AllDirectories).Length < 5; i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(50);
-                    }
-                    Assert.True(rm.Initialized, "the launcher link dropped");
-                    Assert.Equal(81, dev.MstrDevID.DevAddr);
-                    Assert.Equal(new List<byte> { 18, 34, 50, 74, 81 }, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
-                    // the views refreshed at its end: the states tab lays out the groups of the blocks read
-                    Application.DoEvents();
-                    Assert.NotEmpty((System.Collections.ICollection)Field(mf, "lst_block_group"));
-                    Assert.Contains("Уровень доступа: 1", mf.Text);
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-                finally
-                {
-                    if (mf != null)
-                        Singletons.Detach(mf);
-                    if (reg != null)
-                        Singletons.Detach(reg);
-                    rm.Deinit();
-                    WindowsFormsSynchronizationContext.AutoInstall = true;
-                    mf?.Dispose();
-                    reg?.Dispose();
-                }
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
             try
             {
-                ui.Start();
-                Assert.True(ui.Join(40000), "launcher mode did not come up in time");
-                if (error != null)
-                    throw new Exception("launcher mode failed", error);
+                ThisThread.Run(() =>
+                {
+                    RegForm reg = null;
+                    MainForm mf = null;
+                    try
+                    {
+                        // as Program.Main in pacs mode: RegForm made hidden through the view manager
+                        reg = (RegForm)ViewManager.Instance.ShowForm(new ViewManFormKeyInfo(t_view_man_form_designation.view_man_form_types_start, "RegForm", typeof(RegForm)), false);
+                        Assert.True(reg.InitLinkLauncherConnection(launcherPort, "Иванов", "Иван", "Иванович", "ООО", "127.0.0.1"));
+                        Assert.False(reg.Visible);
+                        mf = Application.OpenForms.OfType<MainForm>().First();
+                        Assert.True(mf.Visible);
+                        // the form's message loop runs until the first full read has ended (its recovery point written)
+                        for (int i = 0; i < 600 && Directory.GetFiles(root, "*.zip", SearchOption.AllDirectories).Length < 5; i++)
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(50);
+                        }
+                        Assert.True(rm.Initialized, "the launcher link dropped");
+                        Assert.Equal(81, dev.MstrDevID.DevAddr);
+                        Assert.Equal(new List<byte> { 18, 34, 50, 74, 81 }, dev.BlockSettingsDict.Keys.OrderBy(a => a).ToList());
+                        // the views refreshed at its end: the states tab lays out the groups of the blocks read
+                        Application.DoEvents();
+                        Assert.NotEmpty((System.Collections.ICollection)StartTests.Field(mf, "lst_block_group"));
+                        Assert.Contains("Уровень доступа: 1", mf.Text);
+                    }
+                    finally
+                    {
+                        if (mf != null)
+                            Singletons.Detach(mf);
+                        if (reg != null)
+                            Singletons.Detach(reg);
+                        rm.Deinit();
+                        mf?.Dispose();
+                        reg?.Dispose();
+                    }
+                }, 40000);
             }
             finally
             {

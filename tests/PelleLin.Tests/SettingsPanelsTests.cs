@@ -111,14 +111,6 @@ namespace PelleLin.Tests
             }
         }
 
-        private static void WaitFor(System.Func<bool> done)
-        {
-            var sw = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && sw.Elapsed.TotalSeconds < 20)
-                Application.DoEvents();
-            Assert.True(done());
-        }
-
         /// <summary>
         /// Job 21: the LPA panel's calibration button over a TCP link to the stand-in opens the form with
         /// the block's coefficients; measure, reference value, calculate, write: the block read back
@@ -160,18 +152,18 @@ namespace PelleLin.Tests
                     var coeff = Member<Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox>>(form, "tbCoeff")[Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1];
                     shown = coeff.Text;
                     Member<Button>(form, "btnRead").PerformClick();
-                    WaitFor(() => Member<TextBox>(form, "tbMeasU").Text != "");
+                    StartTests.Pump(() => Member<TextBox>(form, "tbMeasU").Text != "");
                     Member<TextBox>(form, "tbRefU").Text = (2 * float.Parse(Member<TextBox>(form, "tbMeasU").Text)).ToString();
                     Member<Button>(form, "btnCalc").PerformClick();
                     Member<Button>(form, "btnWrite").PerformClick();
-                    WaitFor(() => Member<Label>(form, "lblState").Text == "Коэффициенты записаны в блок");
+                    StartTests.Pump(() => Member<Label>(form, "lblState").Text == "Коэффициенты записаны в блок");
                     form.Close();
                 };
                 timer.Start();
                 // the handler reads the calibrations, then opens the form (modal)
                 typeof(ctlSettingsAdvLPA).GetMethod("CalibLPA_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(panel, new object[] { Member<FieldControlButton>(panel, "fCalib").Element, System.EventArgs.Empty });
-                WaitFor(() => form != null && !form.Visible);
+                StartTests.Pump(() => form != null && !form.Visible);
                 Assert.Equal(before.ToString(), shown);
 
                 run(new[] { CommScripts.ReadSettings() });

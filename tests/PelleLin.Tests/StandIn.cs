@@ -114,34 +114,23 @@ namespace PelleLin.Tests
             pump.Invoke(d, state);
         }
 
-        /// <summary>Runs a test's window work on an STA thread of its own that has this context.</summary>
+        /// <summary>Runs a test's window work on an STA thread of its own (StartTests.RunUi) that has this context.</summary>
         public static void Run(Action body, int timeoutMs)
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            StartTests.RunUi(() =>
             {
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new ThisThread());
                 try
                 {
-                    WindowsFormsSynchronizationContext.AutoInstall = false;
-                    SynchronizationContext.SetSynchronizationContext(new ThisThread());
                     body();
-                }
-                catch (Exception e)
-                {
-                    error = e;
                 }
                 finally
                 {
                     WindowsFormsSynchronizationContext.AutoInstall = true;
                 }
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            if (!ui.Join(timeoutMs))
-                throw new TimeoutException("the window work did not end in time");
-            if (error != null)
-                throw new Exception("the window work failed", error);
+                return 0;
+            }, timeoutMs);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace PelleLin.Tests
 
         // Form work runs on its own STA thread, bounded; no second message loop runs beside the other
         // tests' forms.
-        static T RunUi<T>(Func<T> f)
+        internal static T RunUi<T>(Func<T> f, int timeout = Timeout)
         {
             T result = default(T);
             Exception error = null;
@@ -45,7 +45,7 @@ namespace PelleLin.Tests
             t.SetApartmentState(ApartmentState.STA);
             t.IsBackground = true;
             t.Start();
-            Assert.True(t.Join(Timeout), "the form work did not end in time");
+            Assert.True(t.Join(timeout), "the form work did not end in time");
             if (error != null)
                 throw new Exception("form work failed", error);
             return result;
@@ -64,9 +64,20 @@ namespace PelleLin.Tests
             return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
         }
 
-        static object Field(object o, string name)
+        internal static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>The form's messages are handled until the condition holds (at most 20 s).</summary>
+        internal static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
         }
 
         // Job 1: the App.config text Program.Main writes out holds the appSettings keys the settings

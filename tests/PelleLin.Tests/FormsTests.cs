@@ -384,13 +384,22 @@ namespace PelleLin.Tests
             }
 
             // The stand-in's ERM holds three commands: each one row of the scheme control, stacked top to
-            // bottom in the BMP, an image in the PDF.
+            // bottom in the BMP, an image in the PDF. The first two differ only in their keys' and relay's
+            // numbers, which the key and relay symbols' labels show: their pictures differ.
             Assert.Equal(3, device.ExSch.Count);
             int height = device.ExSch.Sum(c => new CommClassLib.Controls.ExSch.ctlExCommand(c).Height);
+            int h = new CommClassLib.Controls.ExSch.ctlExCommand(device.ExSch[0]).Height;
             using (var bmp = new System.Drawing.Bitmap(Path.Combine(dir, "s.bmp")))
+            {
                 Assert.Equal(height, bmp.Height);
+                Assert.Contains(Enumerable.Range(0, h * bmp.Width), i => bmp.GetPixel(i % bmp.Width, i / bmp.Width) != bmp.GetPixel(i % bmp.Width, h + i / bmp.Width));
+            }
             using (var pdf = UglyToad.PdfPig.PdfDocument.Open(Path.Combine(dir, "s.pdf")))
-                Assert.Equal(device.ExSch.Count, pdf.GetPages().Sum(p => p.GetImages().Count()));
+            {
+                var images = pdf.GetPages().SelectMany(p => p.GetImages()).ToList();
+                Assert.Equal(device.ExSch.Count, images.Count);
+                Assert.NotEqual(images[0].RawBytes.ToArray(), images[1].RawBytes.ToArray());
+            }
             device.ExSch.Clear();
             device.CbntNtwrkSpec = new Device_t.CbntNtwrkSpecification();
         }

@@ -170,6 +170,7 @@ namespace CommClassLib.Controls.ExSch
             // captured; for each row separately, use GetBitmapsLst.
             Bitmap bp = new Bitmap(Width, Height);
             DrawToBitmap(bp, new Rectangle(0, 0, bp.Width, bp.Height));
+            DrawChildren(this, bp, Point.Empty);
             return bp;
         }
         //
@@ -181,9 +182,24 @@ namespace CommClassLib.Controls.ExSch
             {
                 Bitmap bp = new Bitmap(ctl.Width, ctl.Height);
                 ctl.DrawToBitmap(bp, new Rectangle(0, 0, bp.Width, bp.Height));
+                DrawChildren(ctl, bp, Point.Empty);
                 list.Add(bp);
             }
             return list;
+        }
+        //
+        // Mono рисует в DrawToBitmap только сам элемент: видимые дочерние рисуются поверх на своих местах.
+        // По порядку Controls: символ рисуется раньше своих подписей, текст которых он задаёт при отрисовке
+        private static void DrawChildren(Control ctl, Bitmap bp, Point at)
+        {
+            foreach (Control child in ctl.Controls)
+            {
+                if (!child.Visible)
+                    continue;
+                Rectangle r = new Rectangle(at.X + child.Left, at.Y + child.Top, child.Width, child.Height);
+                child.DrawToBitmap(bp, r);
+                DrawChildren(child, bp, r.Location);
+            }
         }
         #endregion
 

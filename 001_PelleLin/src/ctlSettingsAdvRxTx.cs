@@ -65,7 +65,7 @@ namespace PelleLin
                 // The order of these items is the combo index that HfChannel_Read and
                 // HfChannel_Write map to CHANNEL_TYPE_ENUM. Reordering them requires changing both
                 // switches.
-                fChannelType.Items.AddRange(new object[] { "ВЫКЛЮЧЕН", "ПРМ", "ПРД", "ПРД/ПРМ" });
+                fChannelType.Items.AddRange(new object[] { "ВЫКЛЮЧЕН", "ПРД/ПРМ", "ПРМ", "ПРД" });
                 fChannelType.ReadFunc = HfChannel_Read;
                 fChannelType.WriteFunc = HfChannel_Write;
                 Fields.Add(fChannelType);

@@ -270,10 +270,11 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; two HF
-        /// channels give the master, the file source, the RX/TX block and an output block, the
-        /// editor step deletes the output block (its button inside the dialog), and "Настройки"
-        /// then shows the settings of the blocks left.
+        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; an HF
+        /// channel "ПРД" and a fibre one "ПРМ/ПРД" give the master, the file source, the HF and
+        /// digital blocks, input, output and LPA blocks, the editor step deletes the output block
+        /// (its button inside the dialog), and "Настройки" then shows the settings of the blocks
+        /// left with the channel uses chosen.
         /// </summary>
         [Fact]
         public void Configurator_generates_blocks_lists_them_and_deletes_one()
@@ -302,7 +303,10 @@ namespace PelleLin.Tests
                     user.Stop();
                     try
                     {
-                        Get<NumericUpDown>(Get<UserControl>(fm, "ctlCnfGenerator"), "nudChannelsCount").Value = 2;
+                        var gen = Get<UserControl>(fm, "ctlCnfGenerator");
+                        Get<NumericUpDown>(gen, "nudChannelsCount").Value = 2;
+                        Get<ComboBox>(gen, "cbChannelType1").SelectedIndex = 1;     // ВЧ ПРД
+                        Get<ComboBox>(gen, "cbChannelType2").SelectedIndex = 5;     // ОВ/ЦС ПРМ/ПРД
                         Call(fm, "btnOK_Click", fm, EventArgs.Empty);
                         generated = device.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
                         var editor = Get<UserControl>(fm, "ctlCnfEditor");
@@ -325,15 +329,19 @@ namespace PelleLin.Tests
             }
             if (error != null)
                 throw error;
-            Assert.Equal(new byte[] { 50, 70, 75, 81 }, generated);
+            Assert.Equal(new byte[] { 50, 52, 66, 70, 74, 75, 81 }, generated);
             Assert.True(inside);
-            Assert.Equal(3, listed);
+            Assert.Equal(6, listed);
             var tabs = Get<TabControl>(mf, "tabControl1");
             tabs.SelectedTab = Get<TabPage>(mf, "tabP_BlockStateShow");
             Get<TabControl>(mf, "tcSettings").SelectedTab = Get<TabPage>(mf, "tpSettingsAdv");
             var adv = Get<ctlSettingsAdv>(mf, "ctlSettingsAdv");
-            Assert.Equal(new byte[] { 0, 50, 75, 81 }, adv.Panels.Keys.OrderBy(k => k).ToArray());
+            Assert.Equal(new byte[] { 0, 50, 52, 66, 74, 75, 81 }, adv.Panels.Keys.OrderBy(k => k).ToArray());
             Assert.IsType<ctlSettingsAdvRxTx>(adv.Panels[50]);
+            Assert.Equal("ПРД", Get<CommClassLib.Controls.FieldControlCombo>(adv.Panels[50], "fChannelType").GetValueStr());
+            Assert.Equal("ПРД", device.GetActualSettings()[50].GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1)));
+            // block 52 holds both channels' uses: прд, прм/прд
+            Assert.Equal(new byte[] { 2, 1, 0, 0 }, device.GetActualSettings()[52].GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1));
             StartTests.ReleaseMainForm(mf);
             reg.Dispose();
             DeviceConfigurator.Instance.Clear();

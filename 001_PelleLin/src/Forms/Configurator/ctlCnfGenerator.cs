@@ -194,8 +194,8 @@ namespace PelleLin.Forms.Configurator
 
             //  если есть каналы ВЧ, то уровни приема и передачи, усиление ВЧПр
             int HFChansCnt = channelTypes.FindAll(chType => chType == 0).Count;
-            // The setting for block 50 comes only from the first channel's direction: прм gives 3,
-            // прд gives 2, and прм/прд gives 1.
+            // The setting for block 50 comes only from the first channel's direction: прм gives
+            // "ПРМ", прд gives "ПРД", and прм/прд gives "ПРД/ПРМ".
             if (HFChansCnt >= 1)
             {
                 //  уровни приема и передачи
@@ -204,17 +204,17 @@ namespace PelleLin.Forms.Configurator
                 // Each block's settings object is read after the block is created by Create, and
                 // is looked up under the same id.
                 BlockSettingsAbstract cbs = Device.BlockLoadedSettingsDict[scbId];
-                byte hfSettingsValue = 0;
+                string hfSettingsValue = "";
                 switch (channelTypesSpecified[0])
                 {
-                    //  прм, то 3
-                    case 0: hfSettingsValue = 3; break;
-                    //  прд, то 2
-                    case 1: hfSettingsValue = 2; break;
-                    //  прм и прд одновременно, то 1
-                    case 2: hfSettingsValue = 1; break;
+                    //  прм, то ПРМ
+                    case 0: hfSettingsValue = "ПРМ"; break;
+                    //  прд, то ПРД
+                    case 1: hfSettingsValue = "ПРД"; break;
+                    //  прм и прд одновременно, то ПРД/ПРМ
+                    case 2: hfSettingsValue = "ПРД/ПРМ"; break;
                 }
-                cbs.SetSettingsValueFromObject(hfSettingsValue, Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1);
+                cbs.SetStringToEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), hfSettingsValue);
             }
 
             //  если есть 3 и более канала ВЧ
@@ -224,20 +224,21 @@ namespace PelleLin.Forms.Configurator
                 byte scbId = 51;
                 devcnf.Create(scbId);
                 BlockSettingsAbstract cbs = Device.BlockLoadedSettingsDict[scbId];
-                // Only the first two channels are written, each at index i with sub-index 0.
+                // Only the first two channels are written, through the one channel type of the
+                // block, so the second channel's use is the one kept.
                 for (int i = 0; i < 2; i++)
                 {
-                    byte rx3SettingsValue = 0;
+                    string rx3SettingsValue = "";
                     switch (channelTypesSpecified[i])
                     {
                         //  прм
-                        case 0: rx3SettingsValue = 3; break;
+                        case 0: rx3SettingsValue = "ПРМ"; break;
                         //  прд
-                        case 1: rx3SettingsValue = 2; break;
+                        case 1: rx3SettingsValue = "ПРД"; break;
                         //  прм и прд одновременно
-                        case 2: rx3SettingsValue = 1; break;
+                        case 2: rx3SettingsValue = "ПРД/ПРМ"; break;
                     }
-                    cbs.SetSettingsValueFromObject(rx3SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
+                    cbs.SetStringToEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), rx3SettingsValue);
                 }
             }
 
@@ -275,7 +276,10 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
+                    //  типы каналов - один массив: считан, изменён по i и записан обратно
+                    Array chnTypes = cbs.GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
+                    chnTypes.SetValue(r7SettingsValue, i);
+                    cbs.SetSettingsValueFromObject(chnTypes, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
                 }
             }
 
@@ -298,7 +302,10 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    cbs.SetSettingsValueFromObject(r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
+                    //  типы каналов - один массив: считан, изменён по i и записан обратно
+                    Array chnTypes = cbs.GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
+                    chnTypes.SetValue(r7SettingsValue, i);
+                    cbs.SetSettingsValueFromObject(chnTypes, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
                 }
             }
 

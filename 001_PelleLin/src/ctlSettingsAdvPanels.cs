@@ -151,9 +151,11 @@ namespace PelleLin
                         panel.Visible = false;
                         panel.Colorized = true;
 
-                        // Every field is locked, because this screen only displays settings.
+                        // Every field is locked, because this screen only displays settings. A button
+                        // holds no setting: it keeps the state its panel gave it (LPA calibration).
                         foreach (IFieldControl fld in panel.Fields)
-                            fld.MarkReadonly();
+                            if (!(fld is FieldControlButton))
+                                fld.MarkReadonly();
                         
                         Panels[addr] = panel;
                         this.Controls.Add(panel);

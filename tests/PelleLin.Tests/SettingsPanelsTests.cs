@@ -114,7 +114,8 @@ namespace PelleLin.Tests
         /// <summary>
         /// Job 21: the LPA panel's calibration button over a TCP link to the stand-in opens the form with
         /// the block's coefficients; measure, reference value, calculate, write: the block read back
-        /// holds the new voltage coefficient (old * reference / measured).
+        /// holds the new voltage coefficient (old * reference / measured). A bad box stores nothing; a
+        /// write the block refuses (level 2) is reported as not written.
         /// </summary>
         [Fact]
         public void Lpa_calibration_scales_the_voltage_coefficient_and_stores_it_in_the_block()
@@ -134,14 +135,20 @@ namespace PelleLin.Tests
                 }).Wait(60000));
                 Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
                 // the reads after login (MainForm.5.cs, NeedCabinetData) up to the settings
-                run(new[] { CommScripts.OpenSession(dev.session_info, "2222"), CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(),
+                run(new[] { CommScripts.OpenSession(dev.session_info, "1111"), CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(),
                     CommScripts.ReadStructVer(), CommScripts.ReadCommContext(), CommScripts.ReadFirmwareVer(), CommScripts.ReadProperties(), CommScripts.ReadSettings() });
                 float before = dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1);
 
-                var panel = new ctlSettingsAdvLPA(LpaAddr);
+                var panels = new ctlSettingsAdvPanels();
+                panels.Refill(new[] { LpaAddr });
+                var panel = (ctlSettingsAdvLPA)panels.Panels[LpaAddr];
                 var h = panel.Handle;
+                // the panels mark their fields read-only, not the button: it stays as its panel set it
+                var calib = Member<FieldControlButton>(panel, "fCalib");
+                Assert.False(calib.Readonly);
                 fmCalibration form = null;
-                string shown = null;
+                string shown = null, refused = null, written = null;
+                float afterBad = 0;
                 var timer = new Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
@@ -149,14 +156,31 @@ namespace PelleLin.Tests
                     if (form == null)
                         return;
                     timer.Stop();
-                    var coeff = Member<Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox>>(form, "tbCoeff")[Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1];
+                    var boxes = Member<Dictionary<Device_t.t_lpa_work_manager_settings_nt_enum, TextBox>>(form, "tbCoeff");
+                    var coeff = boxes[Device_t.t_lpa_work_manager_settings_nt_enum.U_LF_coeff_1];
                     shown = coeff.Text;
+                    coeff.Text = "7";
+                    boxes.Values.Last(b => b.Enabled).Text = "x";
+                    afterBad = form.StoreCoefficients(out bool _) ? 0 : dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1);
+                    form.FillCoefficients();
                     Member<Button>(form, "btnRead").PerformClick();
                     StartTests.Pump(() => Member<TextBox>(form, "tbMeasU").Text != "");
                     Member<TextBox>(form, "tbRefU").Text = (2 * float.Parse(Member<TextBox>(form, "tbMeasU").Text)).ToString();
-                    Member<Button>(form, "btnCalc").PerformClick();
-                    Member<Button>(form, "btnWrite").PerformClick();
-                    StartTests.Pump(() => Member<Label>(form, "lblState").Text == "Коэффициенты записаны в блок");
+                    System.Func<string> write = () =>
+                    {
+                        Member<Button>(form, "btnCalc").PerformClick();
+                        Member<Button>(form, "btnWrite").PerformClick();
+                        StartTests.Pump(() => Member<Label>(form, "lblState").Text.StartsWith("Коэффициенты "));
+                        return Member<Label>(form, "lblState").Text;
+                    };
+                    refused = write();
+                    // level 3 may write settings
+                    bool opened = false;
+                    Script login = CommScripts.OpenSession(dev.session_info, "2222");
+                    login.Finished += (o, a) => opened = true;
+                    ScriptMachine.Instance.Queue(login);
+                    StartTests.Pump(() => opened);
+                    written = write();
                     form.Close();
                 };
                 timer.Start();
@@ -165,6 +189,9 @@ namespace PelleLin.Tests
                     .Invoke(panel, new object[] { Member<FieldControlButton>(panel, "fCalib").Element, System.EventArgs.Empty });
                 StartTests.Pump(() => form != null && !form.Visible);
                 Assert.Equal(before.ToString(), shown);
+                Assert.Equal(before, afterBad);
+                Assert.Equal("Коэффициенты не записаны", refused);
+                Assert.Equal("Коэффициенты записаны в блок", written);
 
                 run(new[] { CommScripts.ReadSettings() });
                 Assert.Equal(2 * before, dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1));

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
+using CommClassLib.Utils;
 using PelleLin.LPA_CalibMaster;
 
 namespace PelleLin
@@ -216,21 +217,24 @@ namespace PelleLin
 		}
 
 		/// <summary>
-		/// Переносит коэффициенты в структуру блока; false, если какое-то значение не число.
+		/// Переносит коэффициенты в структуру блока; false, если какое-то значение не число
+		/// (тогда структура не меняется).
 		/// </summary>
 		public bool StoreCoefficients(out bool isHwrp)
 		{
 			BlockSettingsAbstract holder = GetCoeffHolder(out isHwrp);
 			if (holder == null)
 				return false;
+			float[] v = new float[CoeffIds.Length];
 			for (int i = 0; i < CoeffIds.Length; i++)
 			{
-				if (!tbCoeff[CoeffIds[i]].Enabled)
-					continue;
-				float v;
-				if (!float.TryParse(tbCoeff[CoeffIds[i]].Text, out v))
+				if (tbCoeff[CoeffIds[i]].Enabled && !float.TryParse(tbCoeff[CoeffIds[i]].Text, out v[i]))
 					return false;
-				holder.SetSettingsValueFromObject(v, HolderId(i, isHwrp), -1, -1);
+			}
+			for (int i = 0; i < CoeffIds.Length; i++)
+			{
+				if (tbCoeff[CoeffIds[i]].Enabled)
+					holder.SetSettingsValueFromObject(v[i], HolderId(i, isHwrp), -1, -1);
 			}
 			// в отправляемые байты блока
 			holder.UpdateDataObj();
@@ -250,12 +254,14 @@ namespace PelleLin
 				lblState.Text = "Коэффициенты не изменились: в блок ничего не записано";
 				return;
 			}
-			// после записи блок перечитывается: форма показывает то, что он хранит
+			byte[] sent = GetCoeffHolder(out isHwrp).GetSettingsArrayToSent();
+			// после записи блок перечитывается: форма показывает то, что он хранит. Успех сценария
+			// записи ничего не говорит (отказ блока он не замечает): записано то, что блок вернул.
 			Script script = isHwrp ? CommScripts.WriteHWRP() : CommScripts.WriteSettings(DevAddr, false);
 			script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
 			{
 				FillCoefficients();
-				lblState.Text = args.Success ? "Коэффициенты записаны в блок" : "Коэффициенты не записаны";
+				lblState.Text = args.Success && CommonUtils.ByteArraysAreEqual(GetCoeffHolder(out isHwrp).GetSettingsArrayToSent(), sent) ? "Коэффициенты записаны в блок" : "Коэффициенты не записаны";
 			}));
 			ScriptMachine.Instance.Queue(script);
 			lblState.Text = "Запись коэффициентов в блок...";

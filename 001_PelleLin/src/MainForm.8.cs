@@ -538,12 +538,7 @@ namespace PelleLin
             l_dev_time.Text = string.Format(Device.dev_time.ToShortDateString() + " " + Device.dev_time.ToLongTimeString() + "." + Device.dev_time.Millisecond.ToString());
             DbgTime = System.DateTime.Now;
             l_sys_time.Text = string.Format(DbgTime.ToShortDateString() + " " + DbgTime.ToLongTimeString() + "." + DbgTime.Millisecond.ToString());
-            // The difference uses only minute, second and millisecond fields, so hours and dates
-            // are ignored; device 10:59:59.900 against system 11:00:00.100 gives (0-59)*60000 +
-            // (0-59)*1000 + 100 - 900 = -3600800 rather than 200 ms.
-            l_time_difference.Text = string.Format((((DbgTime.Minute - Device.dev_time.Minute) * 60000)
-                                                            + ((DbgTime.Second - Device.dev_time.Second) * 1000)
-                                                            + DbgTime.Millisecond - Device.dev_time.Millisecond).ToString());
+            l_time_difference.Text = string.Format(((long)(DbgTime - Device.dev_time).TotalMilliseconds).ToString());
             l_dev_time.Visible = true;
             l_sys_time.Visible = true;
             l_time_difference.Visible = true;

@@ -244,8 +244,9 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 10: service tab: clock read and sync, specification lock as the tab sends it, the
-        // device log, and a password change from the tab that the next login takes.
+        // Job 10: service tab: clock read and sync, the whole difference from a device clock hours behind,
+        // specification lock as the tab sends it, the device log, and a password change from the tab that
+        // the next login takes.
         [Fact]
         public void Service_clock_spec_lock_log_and_password_change()
         {
@@ -254,6 +255,8 @@ namespace PelleLin.Tests
                 RequestManager_t rm = RequestManager_t.Instance;
                 Device_t dev = Device_t.Instance;
                 Run(CommScripts.ReadTime(Master), CommScripts.WriteTime(Master));
+                rm.timesynch_req(Master, CommonUtils.GetCP56FromDateTime(DateTime.Now.AddHours(-2.5)));
+                Assert.True(rm.WaitAnsw());
 
                 rm.command_req(Master, 13, 0);
                 Assert.True(rm.WaitAnsw());
@@ -283,6 +286,11 @@ namespace PelleLin.Tests
                         mf.Show();
                         ((TabControl)StartTests.Field(mf, "tabControl1")).SelectedTab = (TabPage)StartTests.Field(mf, "tabP_Requests");
                         StartTests.Pump(() => ScriptMachine.Instance.ExecutableScript == null);
+                        // "Считать время": the device clock 2.5 h behind shows the whole difference in ms
+                        var difference = (Label)StartTests.Field(mf, "l_time_difference");
+                        ((Button)StartTests.Field(mf, "btReadDevClock")).PerformClick();
+                        StartTests.Pump(() => difference.Text != "");
+                        Assert.InRange(long.Parse(difference.Text), 9000000, 9005000);
                         ((TextBox)StartTests.Field(mf, "tbPassword2change")).Text = "5555";
                         ((NumericUpDown)StartTests.Field(mf, "nudPassword2changeLvl")).Text = "1";
                         ((Button)StartTests.Field(mf, "bPasswordChange")).PerformClick();

@@ -448,6 +448,7 @@ namespace PelleLin
                             ReportManager.GenerateFullReport2(sv.FileName, t_dev_type.t_dev_type_cedar2,GetReportSort(),GetSortOrder());
                             MessageBox.Show("Отчет о событиях успешно сохранен.");
                             RequestManager.Launcher.Stop();
+                            Device.login_list.Clear();
                             RequestManager.Launcher.AddAction(RequestManager, t_req_worker_handler_type.DEV_SESSION_INFO_READ, new object[] { t_request_manager_req_holder_type.NONE }, null, null);
                             RequestManager.Launcher.Start();
                             break;

@@ -56,7 +56,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>Stand-in up, logged in with the password, first full read, the job; at most a minute.</summary>
-        private static void WithCabinet(string password, Action<int> job)
+        internal static void WithCabinet(string password, Action<int> job)
         {
             Singletons.DetachDisposed();
             Device_t dev = Device_t.Instance;
@@ -104,6 +104,7 @@ namespace PelleLin.Tests
             dev.ExtStatesDict.Clear();
             dev.BlocksHardwareDict.Clear();
             dev.BlocksFirmwareDict.Clear();
+            dev.login_list.Clear();
         }
 
         private static IEnumerable<IFieldControl> Leaves(IEnumerable<IFieldControl> fields)

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using CommClassLib.Device;
 using CommClassLib.ReportManager;
+using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using UglyToad.PdfPig;
 using Xunit;
@@ -29,7 +31,9 @@ namespace PelleLin.Tests
             };
         }
 
-        // The events tab saves the journal through GenerateFullReport2, sorted by the chosen column.
+        // The events tab saves the journal through GenerateFullReport2, sorted by the chosen column
+        // (newest first as the tab opens); linked to the stand-in, the session list read again after
+        // it holds each session once.
         [Fact]
         public void Events_journal_pdf_holds_the_device_events_sorted_by_date()
         {
@@ -40,8 +44,36 @@ namespace PelleLin.Tests
             device.Events.Add(new DevEvent(1, "", late));
             device.Events.Add(new DevEvent(2, "", early));
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
-            ReportManager.Instance.GenerateFullReport2(file, t_dev_type.t_dev_type_cedar2,
-                ReportManager.SortBy.DATE, System.Windows.Forms.SortOrder.Ascending);
+            JobsATests.WithCabinet("2222", port => ThisThread.Run(() =>
+            {
+                int sessions = device.login_list.Count;
+                var ctl = new ctlEvents();
+                using (var answer = new Timer { Interval = 200 })
+                {
+                    // the save dialog gets the file name, the message box is closed
+                    answer.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        {
+                            var name = f.Controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                            if (name != null)
+                            {
+                                name.Text = file;
+                                ((Button)f.AcceptButton).PerformClick();
+                            }
+                            else if (f.GetType().Name == "MessageBoxForm")
+                                f.Close();
+                        }
+                    };
+                    answer.Start();
+                    ((Button)StartTests.Field(ctl, "btnSave")).PerformClick();
+                    StartTests.Pump(() => !RequestManager_t.Instance.Launcher.isEnabled && RequestManager_t.Instance.isReady());
+                }
+                Singletons.Detach(ctl);
+                ctl.Dispose();
+                Assert.NotEqual(0, sessions);
+                Assert.Equal(sessions, device.login_list.Count);
+            }, 50000));
             device.Events.Clear();
 
             string text = PdfText(file);
@@ -49,7 +81,7 @@ namespace PelleLin.Tests
             Assert.Contains("Журнал", text);
             int iEarly = text.IndexOf(early.time.ToDateTime().ToString().Replace(" ", "") + ":008");
             int iLate = text.IndexOf(late.time.ToDateTime().ToString().Replace(" ", "") + ":008");
-            Assert.True(iEarly >= 0 && iLate > iEarly, text);
+            Assert.True(iLate >= 0 && iEarly > iLate, text);
             Assert.Contains(device.GetEventDesсription(early).Replace(" ", ""), text);
             Assert.Contains(device.GetEventDesсription(late).Replace(" ", ""), text);
             Assert.Contains("Оперативный", text);

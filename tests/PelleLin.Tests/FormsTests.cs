@@ -397,7 +397,8 @@ namespace PelleLin.Tests
 
         /// <summary>
         /// Job 12: the commissioning blank is written only at the factory level with the
-        /// confirmation ticked, and the blank form data is remembered in blank.ini.
+        /// confirmation ticked, and the blank form data is remembered in blank.ini. An edited blank
+        /// written to the stand-in reads back with a valid CRC.
         /// </summary>
         [Fact]
         public void Blank_write_needs_factory_level_and_confirmation_and_form_data_is_remembered()
@@ -407,6 +408,7 @@ namespace PelleLin.Tests
             var level = typeof(CommClassLib.RequestManager.RequestManager_t).GetProperty("UserLevel");
             var oldLevel = rm.UserLevel;
             var oldInfo = device.dc_info;
+            var oldBlank = device.cbnt_info;
             string ini = Path.Combine(Path.GetDirectoryName(typeof(ctlBlankGoWork).Assembly.Location), "blank.ini");
             try
             {
@@ -428,11 +430,22 @@ namespace PelleLin.Tests
                 device.dc_info = null;
                 new ctlBlankGoWork().Dispose();
                 Assert.Equal("ПС Северная", new string(device.dc_info.SUBSTATION_Name));
+
+                JobsATests.WithCabinet("4444", port =>
+                {
+                    Assert.True(CommClassLib.RequestManager.CommScripts.ReadBlank(0x51).Call());
+                    device.cbnt_info.cbnt_num_lbl = CommonUtils.GetFixedLengthSubstring("17", 10);
+                    Assert.True(CommClassLib.RequestManager.CommScripts.WriteBlank(false).Call());
+                    Assert.True(CommClassLib.RequestManager.CommScripts.ReadBlank(0x51).Call());
+                    Assert.StartsWith("17", new string(device.cbnt_info.cbnt_num_lbl));
+                    Assert.True(CrcTool.CheckStructCRC(device.cbnt_info));
+                });
             }
             finally
             {
                 level.SetValue(rm, oldLevel);
                 device.dc_info = oldInfo;
+                device.cbnt_info = oldBlank;
                 File.Delete(ini);
             }
         }

@@ -2558,6 +2558,7 @@ namespace CommClassLib.RequestManager
         private static bool wrkWriteBlank(ScriptMethod script, ScriptResultArgs result)
         {
             var blocked = (bool)script.Arguments[0];
+            device.cbnt_info.crc = CrcTool.CRC16ArrTable(device.cbnt_info);
             byte[] info_arr = CommonUtils.MarshallStructToArray(device.cbnt_info);
             byte[] addrs = RequestManager.GetAddrListFromNwrkSpec().ToArray();
 

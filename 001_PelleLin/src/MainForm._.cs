@@ -662,6 +662,14 @@ namespace PelleLin
           break;
         }
 
+      // The advanced state tab, removed by a start without a device, comes back after the block
+      // states tab from state 2 upward.
+      if (Device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_READONLY
+          && !tabControl1.TabPages.Contains(tabP_StateAdvanced))
+        {
+        tabControl1.TabPages.Insert(tabControl1.TabPages.IndexOf(tabP_BlockStateShow) + 1, tabP_StateAdvanced);
+        }
+
       // The requests tab is placed right after the blank tab from state 2 upward and removed below
       // it; IndexOf returns -1 if the blank tab is gone, which makes the insert index 0.
       if (Device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_READONLY)
@@ -694,6 +702,13 @@ namespace PelleLin
           {
           tabControl1.TabPages.Remove(tabP_Testing);
           }
+        }
+
+      // The firmware tab, removed in states 2 and 3 above, comes back at the end from state 4 upward.
+      if (Device.session_info.State >= (byte)cntxt_session_state_t.t_LINK_SESSION_READWRITE
+          && !tabControl1.TabPages.Contains(tpFW))
+        {
+        tabControl1.TabPages.Add(tpFW);
         }
       }
 

@@ -504,6 +504,11 @@ namespace PelleLin
             this.MainForm_SettingsControlsShowHide(_state);
             this.MainForm_HWRPControlsShowHide(_state);
             this.MainForm_RequestsControlsShowHide(_state);
+            // The launcher's session opens after the window: while linked, the panel follows the level.
+            if (this.RequestManager.LinkStatus != t_status.status_error && this.RequestManager.LinkStatus != t_status.status_none)
+            {
+                this.SetSquirrelTabOnline();
+            }
         }
 
         private void ScriptMachine_TextChanged(object sender, ChangedEventArgs<string> e)

@@ -39,6 +39,8 @@ namespace PelleLin.Tests
             // no password is typed in pacs mode
             string pw = dev._pw;
             dev._pw = null;
+            // as a disconnect leaves it: the window opens before the session tells the level
+            dev.session_info.State = 255;
             // the first full read ends with the automatic recovery point: it goes to a folder of this test
             RecoveryManager rec = RecoveryManager.Instance;
             string oldPath = rec.PathToRecoveryFolder;
@@ -78,6 +80,7 @@ namespace PelleLin.Tests
                         Application.DoEvents();
                         Assert.NotEmpty((System.Collections.ICollection)StartTests.Field(mf, "lst_block_group"));
                         Assert.Contains("Уровень доступа: 1", mf.Text);
+                        Assert.True(((Panel)StartTests.Field(mf, "panSquirrelOnline1stLevel")).Visible);
                     }
                     finally
                     {

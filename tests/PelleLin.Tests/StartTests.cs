@@ -142,7 +142,8 @@ namespace PelleLin.Tests
 
 
         // Job 3: RegForm connects to the stand-in at the address the user types and logs in; the
-        // access level the device grants is the session state; a wrong password is refused.
+        // access level the device grants is the session state; a wrong password is refused. After a
+        // start without a device, each login gives the window the tabs of its level.
         [Fact]
         public void Login_through_RegForm_grants_the_level_of_the_password_and_refuses_a_wrong_one()
         {
@@ -159,15 +160,34 @@ namespace PelleLin.Tests
                     Assert.Equal(1, reg.Login(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
                     Assert.False(RequestManager_t.Instance.Initialized);
 
-                    device._pw = "2222";
-                    Assert.Equal(0, reg.Login(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                    Assert.Equal((byte)cntxt_session_state_t.t_LINK_SESSION_READWRITE, device.session_info.State);
-
-                    MainForm mf = (MainForm)Call(reg, "OpenMainForm", false, 0);
+                    Call(reg, "btNoDevice_Click", reg, EventArgs.Empty);
+                    MainForm mf = Application.OpenForms.OfType<MainForm>().First();
                     try
                     {
+                        var tabs = (TabControl)Field(mf, "tabControl1");
+                        // level 1 takes the firmware tab away, level 3 after a disconnect brings it back
+                        foreach (string pw in new[] { "", "2222" })
+                        {
+                            // off the form's thread, as the disconnect script and the connect button do: the
+                            // open form's link handlers invoke on it
+                            device._pw = pw;
+                            var login = System.Threading.Tasks.Task.Run(() => { RequestManager_t.Instance.Deinit(); return reg.Login(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port); });
+                            Pump(() => login.IsCompleted);
+                            Assert.Equal(0, login.Result);
+                            Assert.Same(mf, Call(reg, "OpenMainForm", false, 0));
+                            Assert.True(mf.NeedCabinetData);
+                            // no first full read beside the next login; the level as the form's timer takes it
+                            mf.NeedCabinetData = false;
+                            Call(mf, "UpdateControlsByAcessRightsLevel", (int)device.session_info.State);
+                            Assert.Equal(pw != "", tabs.TabPages.Contains((TabPage)Field(mf, "tpFW")));
+                        }
+                        Assert.Equal((byte)cntxt_session_state_t.t_LINK_SESSION_READWRITE, device.session_info.State);
                         Assert.False(mf.NoAuthorization);
-                        Assert.True(mf.NeedCabinetData);
+                        // the states tab the start without a device removed is back: the main page's link opens it
+                        Call(mf, "linkLabel12_LinkClicked", null, null);
+                        Assert.Same(Field(mf, "tabP_StateAdvanced"), tabs.SelectedTab);
+                        // the reads the states tab starts end before the link closes
+                        Pump(() => ScriptMachine.Instance.ExecutableScript == null);
                     }
                     finally
                     {

@@ -249,12 +249,13 @@ namespace PelleLin
 				MessageBox.Show("Неверное значение коэффициента", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
-			if (!GetCoeffHolder(out isHwrp).IsDataObjChanged())
+			BlockSettingsAbstract holder = GetCoeffHolder(out isHwrp);
+			if (!holder.IsDataObjChanged())
 			{
 				lblState.Text = "Коэффициенты не изменились: в блок ничего не записано";
 				return;
 			}
-			byte[] sent = GetCoeffHolder(out isHwrp).GetSettingsArrayToSent();
+			byte[] sent = holder.GetSettingsArrayToSent();
 			// после записи блок перечитывается: форма показывает то, что он хранит. Успех сценария
 			// записи ничего не говорит (отказ блока он не замечает): записано то, что блок вернул.
 			Script script = isHwrp ? CommScripts.WriteHWRP() : CommScripts.WriteSettings(DevAddr, false);

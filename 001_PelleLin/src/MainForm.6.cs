@@ -504,8 +504,9 @@ namespace PelleLin
             this.MainForm_SettingsControlsShowHide(_state);
             this.MainForm_HWRPControlsShowHide(_state);
             this.MainForm_RequestsControlsShowHide(_state);
-            // The launcher's session opens after the window: while linked, the panel follows the level.
-            if (this.RequestManager.LinkStatus != t_status.status_error && this.RequestManager.LinkStatus != t_status.status_none)
+            // The launcher's session opens after the window: while linked, the panel follows the level;
+            // with no session (255, as while one closes) it is left as it is.
+            if (this.RequestManager.LinkStatus != t_status.status_error && this.RequestManager.LinkStatus != t_status.status_none && _state != 255)
             {
                 this.SetSquirrelTabOnline();
             }

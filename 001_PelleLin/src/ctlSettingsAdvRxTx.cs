@@ -358,9 +358,7 @@ namespace PelleLin
                     // Digital handlers take Args as [devAddr, channel]. The channel is a 0-based
                     // int and is also used to index fChnlProto and fTranslDir.
                     fChannelTypes[ch].Args.Add(ch);
-                    // The item texts are mapped by name in DgChannel_Read and DgChannel_Write. The
-                    // "Только прием" and "Только передача" texts are paired there with the TX and
-                    // RX enum values.
+                    // The item texts are mapped by name in DgChannel_Read and DgChannel_Write.
                     fChannelTypes[ch].Items.AddRange(new object[] { "Прием/передача команд выключена", "Прием/Передача", "Только прием", "Только передача" });
                     fChannelTypes[ch].ReadFunc = DgChannel_Read;
                     fChannelTypes[ch].WriteFunc = DgChannel_Write;
@@ -2398,10 +2396,10 @@ namespace PelleLin
                     case Device_t.ch_service_usage_t.CH_DISABLED:
                         str = "Прием/передача команд выключена";
                         break;
-                    case Device_t.ch_service_usage_t.CH_TX:
+                    case Device_t.ch_service_usage_t.CH_RX:
                         str = "Только прием";
                         break;
-                    case Device_t.ch_service_usage_t.CH_RX:
+                    case Device_t.ch_service_usage_t.CH_TX:
                         str = "Только передача";
                         break;
                     case Device_t.ch_service_usage_t.CH_RX_TX:
@@ -2438,10 +2436,10 @@ namespace PelleLin
                         value = Device_t.ch_service_usage_t.CH_DISABLED;
                         break;
                     case "Только прием":
-                        value = Device_t.ch_service_usage_t.CH_TX;
+                        value = Device_t.ch_service_usage_t.CH_RX;
                         break;
                     case "Только передача":
-                        value = Device_t.ch_service_usage_t.CH_RX;
+                        value = Device_t.ch_service_usage_t.CH_TX;
                         break;
                     case "Прием/Передача":
                         value = Device_t.ch_service_usage_t.CH_RX_TX;

@@ -270,11 +270,11 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; an HF
-        /// channel "ПРД" and a fibre one "ПРМ/ПРД" give the master, the file source, the HF and
-        /// digital blocks, input, output and LPA blocks, the editor step deletes the output block
-        /// (its button inside the dialog), and "Настройки" then shows the settings of the blocks
-        /// left with the channel uses chosen.
+        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; one
+        /// fibre channel generates; an HF channel "ПРД" and a fibre one "ПРМ" give the master, the
+        /// file source, the HF and digital blocks, input, output and LPA blocks, the editor step
+        /// deletes the output block (its button inside the dialog), and "Настройки" then shows the
+        /// settings of the blocks left with the channel uses chosen.
         /// </summary>
         [Fact]
         public void Configurator_generates_blocks_lists_them_and_deletes_one()
@@ -304,9 +304,12 @@ namespace PelleLin.Tests
                     try
                     {
                         var gen = Get<UserControl>(fm, "ctlCnfGenerator");
+                        Get<NumericUpDown>(gen, "nudChannelsCount").Value = 1;
+                        Get<ComboBox>(gen, "cbChannelType1").SelectedIndex = 3;     // ОВ/ЦС ПРМ
+                        Call(gen, "Generate");
                         Get<NumericUpDown>(gen, "nudChannelsCount").Value = 2;
                         Get<ComboBox>(gen, "cbChannelType1").SelectedIndex = 1;     // ВЧ ПРД
-                        Get<ComboBox>(gen, "cbChannelType2").SelectedIndex = 5;     // ОВ/ЦС ПРМ/ПРД
+                        Get<ComboBox>(gen, "cbChannelType2").SelectedIndex = 3;     // ОВ/ЦС ПРМ
                         Call(fm, "btnOK_Click", fm, EventArgs.Empty);
                         generated = device.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
                         var editor = Get<UserControl>(fm, "ctlCnfEditor");
@@ -340,8 +343,8 @@ namespace PelleLin.Tests
             Assert.IsType<ctlSettingsAdvRxTx>(adv.Panels[50]);
             Assert.Equal("ПРД", Get<CommClassLib.Controls.FieldControlCombo>(adv.Panels[50], "fChannelType").GetValueStr());
             Assert.Equal("ПРД", device.GetActualSettings()[50].GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1)));
-            // block 52 holds both channels' uses: прд, прм/прд
-            Assert.Equal(new byte[] { 2, 1, 0, 0 }, device.GetActualSettings()[52].GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1));
+            // ЦКС/ЦКУ №1: канал №2 - the fibre channel's use
+            Assert.Equal("Только прием", Get<CommClassLib.Controls.FieldControlCombo[]>(adv.Panels[52], "fChannelTypes")[1].GetValueStr());
             StartTests.ReleaseMainForm(mf);
             reg.Dispose();
             DeviceConfigurator.Instance.Clear();

@@ -14,8 +14,9 @@ namespace CommClassLib.Device
     {
         /// <summary>
         /// Builds the settings of a block that exists only in this program (configurator): the
-        /// version-0 layout of its type, all zero, parsed as if read from the device. Types without
-        /// a settings layout give null and leave the dictionary unchanged.
+        /// version-0 layout of its type (the digital RX/TX block: specific version 1, the first with
+        /// per-channel records), all zero, parsed as if read from the device. Types without a
+        /// settings layout give null and leave the dictionary unchanged.
         /// </summary>
         public BlockSettingsAbstract Create(byte addr)
         {
@@ -38,7 +39,7 @@ namespace CommClassLib.Device
                     if (subType == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_HF_CHANNEL)
                         settings = new BlockSettingsRxHf(addr, Zeros(typeof(Device_t.t_rx_hf_settings_struct_v000)), version);
                     else if (subType == t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL)
-                        settings = new BlockSettingsRxDGTL(addr, Zeros(typeof(Device_t.t_rx_dgtl_settings_struct_v000)), version);
+                        settings = new BlockSettingsRxDGTL(addr, Zeros(typeof(Device_t.t_rx_dgtl_settings_struct_v001)), new Device_t.StructuresVersion(addr, 0, 1, 0));
                     break;
                 case t_cbnt_ntwrk_dev_type.COMMON:
                     settings = new BlockSettingsCommon(addr, CommonImage(), version, props);

@@ -264,7 +264,7 @@ namespace PelleLin.Forms.Configurator
                 byte scbId = 52;
                 devcnf.Create(scbId);
                 BlockSettingsAbstract cbs = Device.BlockLoadedSettingsDict[scbId];
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && i < channelCount; i++)
                 {
                     byte r7SettingsValue = 0;
                     switch (channelTypesSpecified[i])
@@ -276,10 +276,7 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    //  типы каналов - один массив: считан, изменён по i и записан обратно
-                    Array chnTypes = cbs.GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
-                    chnTypes.SetValue(r7SettingsValue, i);
-                    cbs.SetSettingsValueFromObject(chnTypes, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
+                    cbs.SetSettingsValueFromObject((Device_t.ch_service_usage_t)r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
                 }
             }
 
@@ -302,10 +299,7 @@ namespace PelleLin.Forms.Configurator
                         //  прм и прд одновременно
                         case 2: r7SettingsValue = 1; break;
                     }
-                    //  типы каналов - один массив: считан, изменён по i и записан обратно
-                    Array chnTypes = cbs.GetSettingsArray(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
-                    chnTypes.SetValue(r7SettingsValue, i);
-                    cbs.SetSettingsValueFromObject(chnTypes, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, -1, -1);
+                    cbs.SetSettingsValueFromObject((Device_t.ch_service_usage_t)r7SettingsValue, Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, i, 0);
                 }
             }
 

@@ -81,10 +81,10 @@ namespace PelleLin.Tests
                         Assert.NotEmpty((System.Collections.ICollection)StartTests.Field(mf, "lst_block_group"));
                         Assert.Contains("Уровень доступа: 1", mf.Text);
                         Assert.True(((Panel)StartTests.Field(mf, "panSquirrelOnline1stLevel")).Visible);
-                        // "Отключиться": while the session closes (no session, the link still up) the full panel never shows
+                        // "Отключиться": while the session closes (no session, the link still up) the full panel never shows; its scripts end here
                         typeof(MainForm).GetMethod("ConnectDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, null);
                         var full = (Panel)StartTests.Field(mf, "panSquirrelOnline");
-                        StartTests.Pump(() => { Assert.False(full.Visible); return ((Panel)StartTests.Field(mf, "panSquirrelOffline")).Visible; });
+                        StartTests.Pump(() => { Assert.False(full.Visible); return ((Panel)StartTests.Field(mf, "panSquirrelOffline")).Visible && ScriptMachine.Instance.ExecutableScript == null; });
                     }
                     finally
                     {

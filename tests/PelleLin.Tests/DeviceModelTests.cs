@@ -73,8 +73,9 @@ namespace PelleLin.Tests
             spec.cbnt_ntwrk_unit_ccm[0].dev_add = CCM_ADDR;
             spec.cbnt_ntwrk_unit_ccm[0].status = 3;
             byte[] bytes = CommonUtils.MarshallStructToArray(spec);
-            spec.crc = CrcTool.CRC16ArrTable(bytes.Skip(10).ToArray(), bytes.Length - 10);
-            bytes = CommonUtils.MarshallStructToArray(spec);
+            // the crc goes into these bytes: the units' id arrays are left null by Reset, so
+            // marshalling the record again would give other bytes there
+            BitConverter.GetBytes(CrcTool.CRC16ArrTable(bytes.Skip(10).ToArray(), bytes.Length - 10)).CopyTo(bytes, 8);
 
             var device = new Device_t();
             Assert.True(device.CbntNtwrkSpec.TryParse(bytes));

@@ -221,10 +221,25 @@ namespace PelleLin.Tests
                     Assert.Null(LoadFileForm.Load(Device_t.Instance, file, 0));
                     Assert.All(SimpleOnDelays(), v => Assert.Equal(10m, v));
                 });
+                // with no device, a file loaded after one with fewer blocks keeps all its blocks
+                Device_t dev = Device_t.Instance;
+                Assert.Null(LoadFileForm.Load(dev, file, 0));
+                byte[] blocks = dev.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
+                ClearCabinet();
+                var cnf = new DeviceConfigurator(dev);
+                cnf.Create(Master);
+                cnf.Create((byte)50);
+                SaveFileForm.Save(dev, file + "2", DeviceSerializerFlags.Settings);
+                ClearCabinet();
+                Assert.Null(LoadFileForm.Load(dev, file + "2", 0));
+                Assert.Null(LoadFileForm.Load(dev, file, 0));
+                Assert.Equal(blocks, dev.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray());
             }
             finally
             {
                 File.Delete(file);
+                File.Delete(file + "2");
+                ClearCabinet();
             }
         }
 

@@ -227,18 +227,23 @@ namespace PelleLin.Tests
                 byte[] blocks = dev.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray();
                 ClearCabinet();
                 var cnf = new DeviceConfigurator(dev);
+                cnf.Clear();
                 cnf.Create(Master);
                 cnf.Create((byte)50);
                 SaveFileForm.Save(dev, file + "2", DeviceSerializerFlags.Settings);
+                // a save after the configurator and the fuller file's load keeps that file's blocks
+                Assert.Null(LoadFileForm.Load(dev, file, 0));
+                SaveFileForm.Save(dev, file + "3", DeviceSerializerFlags.Settings);
                 ClearCabinet();
                 Assert.Null(LoadFileForm.Load(dev, file + "2", 0));
-                Assert.Null(LoadFileForm.Load(dev, file, 0));
+                Assert.Null(LoadFileForm.Load(dev, file + "3", 0));
                 Assert.Equal(blocks, dev.BlockLoadedSettingsDict.Keys.OrderBy(k => k).ToArray());
             }
             finally
             {
                 File.Delete(file);
                 File.Delete(file + "2");
+                File.Delete(file + "3");
                 ClearCabinet();
             }
         }

@@ -22,12 +22,16 @@ namespace CommClassLib.Device
 
         /// <summary>
         /// Адреса блоков по спецификации сети (ведущий и все блоки с допустимым адресом),
-        /// по возрастанию; без спецификации - адреса действующих настроек.
+        /// по возрастанию. Без спецификации, а без связи с устройством - если есть настройки,
+        /// адреса действующих настроек: файл, загруженный после конфигуратора, меняет настройки,
+        /// а не спецификацию.
         /// </summary>
         public List<byte> GetActualAddrs()
         {
             List<byte> addrs = new List<byte>();
-            if (CbntNtwrkSpec.Data != null)
+            t_status link = RequestManager.RequestManager_t.Instance.LinkStatus;
+            if (CbntNtwrkSpec.Data != null
+                && (link != t_status.status_none && link != t_status.status_error || GetActualSettings().Count == 0))
             {
                 if (MstrDevID.DevAddr != Consts.DevAddrs.None && MstrDevID.DevAddr != 0)
                     addrs.Add(MstrDevID.DevAddr);

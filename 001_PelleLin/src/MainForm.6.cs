@@ -506,7 +506,7 @@ namespace PelleLin
             this.MainForm_RequestsControlsShowHide(_state);
             // The launcher's session opens after the window: while linked, the panel follows the level;
             // with no session (255, as while one closes) it is left as it is.
-            if (this.RequestManager.LinkStatus != t_status.status_error && this.RequestManager.LinkStatus != t_status.status_none && _state != 255)
+            if (this.RequestManager.IsLinked && _state != 255)
             {
                 this.SetSquirrelTabOnline();
             }

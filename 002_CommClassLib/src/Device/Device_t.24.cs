@@ -29,9 +29,7 @@ namespace CommClassLib.Device
         public List<byte> GetActualAddrs()
         {
             List<byte> addrs = new List<byte>();
-            t_status link = RequestManager.RequestManager_t.Instance.LinkStatus;
-            if (CbntNtwrkSpec.Data != null
-                && (link != t_status.status_none && link != t_status.status_error || GetActualSettings().Count == 0))
+            if (CbntNtwrkSpec.Data != null && (RequestManager.RequestManager_t.Instance.IsLinked || GetActualSettings().Count == 0))
             {
                 if (MstrDevID.DevAddr != Consts.DevAddrs.None && MstrDevID.DevAddr != 0)
                     addrs.Add(MstrDevID.DevAddr);

@@ -30,6 +30,9 @@ namespace CommClassLib.RequestManager {
             }
         }
 
+        // Связь с устройством есть: её состояние - не "нет" и не "ошибка".
+        public bool IsLinked => LinkStatus != t_status.status_none && LinkStatus != t_status.status_error;
+
         protected void OnLinkStatusChanged(t_status o, t_status n) {
             ChangedEventArgs<t_status> e = new ChangedEventArgs<t_status>(o, n);
             if (LinkStatusChanged != null) {

@@ -64,7 +64,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
 
 
                 // Only setForDisplay is checked here; setForRead can still be null, and a tagged
-                // manager-settings field would then throw.
+                // manager-settings field is then marked red.
                 if (i_settingsholder != null && setForDisplay != null)
                 {
 
@@ -99,7 +99,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                     // A field is white only when the text parses as float and the
                                     // settings object accepts the value; either failure marks it
                                     // red.
-                                    if (float.TryParse(((TextBox)curr_ctrl).Text, out float _flt_temp) == true && setForRead.SetSettingsValueFromObject(_curr_ctrl_tag, _flt_temp))
+                                    if (setForRead != null && float.TryParse(((TextBox)curr_ctrl).Text, out float _flt_temp) == true && setForRead.SetSettingsValueFromObject(_curr_ctrl_tag, _flt_temp))
                                     {
                                         curr_ctrl.BackColor = Color.White;
                                     }
@@ -109,7 +109,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                     }
                                     // UpdateDataObj is called after every field rather than once
                                     // per block, so each accepted value is pushed immediately.
-                                    setForRead.UpdateDataObj();
+                                    setForRead?.UpdateDataObj();
                                     break;
                                 }
                             }

@@ -829,8 +829,8 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                             var value = (ushort)nud.Value;
                                             // The offset is kept only if the stored value is
                                             // already above 32768 and the firmware qualifies; in
-                                            // every other case 0 is written, whatever the box
-                                            // holds.
+                                            // every other case the box value is written as
+                                            // entered.
                                             if (defval > 32768 & is417)
                                             {
                                                 // Example: box 200 with a stored 33000 on qualifying
@@ -840,7 +840,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                                             }
                                             else
                                             {
-                                                value = 0;
+                                                value = (ushort)nud.Value;
                                             }
                                             if (curSettings.SetSettingsValueFromObject(id, value))
                                             {

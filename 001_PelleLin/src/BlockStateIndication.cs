@@ -456,9 +456,9 @@ namespace PelleLin
             }
 
             this.BackColor = System.Drawing.Color.WhiteSmoke;
-            // Height follows the last row. If no group matched, lstLabel is empty and indexing it
-            // throws ArgumentOutOfRangeException.
-            this.Size = new System.Drawing.Size(container_width, lstLabel[lstLabel.Count - 1].Location.Y + lstLabel[lstLabel.Count - 1].Size.Height + SPACE_Y_2); 
+            // Height follows the last row. If no group matched, lstLabel is empty and the height
+            // ends at the first row position.
+            this.Size = new System.Drawing.Size(container_width, (lstLabel.Count > 0 ? lstLabel[lstLabel.Count - 1].Location.Y + lstLabel[lstLabel.Count - 1].Size.Height : space_y) + SPACE_Y_2); 
         }
 
         /// <summary>

@@ -83,7 +83,8 @@ namespace PelleLin.Controls.Kedr2.Components
             g.FillRegion(new SolidBrush(ForeColor), reg);
             // Setting the region clips the control itself, so only the logo area is painted and
             // takes mouse input.
-            Region = reg;
+            if (Region == null || !Region.Equals(reg, g))
+                Region = reg;
             base.OnPaint(e);
         }
     }

@@ -108,7 +108,7 @@ namespace PelleLin.Controls.Kedr2.Components
             // non-Exploitation mode, a missing firmware entry, or firmware below the thresholds.
             if (!updating)
             {
-                RetPages = Source.FPAScreenPages;
+                RetPages = new List<string>(Source.FPAScreenPages);
                 // Local pages are built only when the device list is empty. A non-empty list is
                 // shown as it is.
                 if (RetPages.Count == 0)
@@ -180,9 +180,9 @@ namespace PelleLin.Controls.Kedr2.Components
                             I_LF_str = Math.Round(t0.LPA_Work_Manager_state.I_LF, 8).ToString();
                             U_LF_str = Math.Round(t0.LPA_Work_Manager_state.U_LF, 8).ToString();
                             R_LF_str = Math.Round(t0.LPA_Work_Manager_state.R_LF, 4).ToString();
-                            var lum_tr_str = "       Передача ЛУМ №" + (block_num + 1) + " А"
-                                        + "\nНапряжение:  " + U_LF_str + ":"
-                                        + "\nСила тока:       " + I_LF_str + " В"
+                            var lum_tr_str = "       Передача ЛУМ №" + (block_num + 1) + ":"
+                                        + "\nНапряжение:  " + U_LF_str + " В"
+                                        + "\nСила тока:       " + I_LF_str + " А"
                                         + "\nСопр.Канала: " + R_LF_str + " ОМ";
                             RetPages.Add(lum_tr_str);
                         }

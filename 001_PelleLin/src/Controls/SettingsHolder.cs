@@ -22,7 +22,7 @@ namespace PelleLin.Controls
                 // Control must be a Button, otherwise this cast throws InvalidCastException.
                 Button b = (Button)Control;
 
-                if (_Folded)
+                if (value)
                     b.Text = "+";
                 else
                     b.Text = "-";
@@ -36,6 +36,7 @@ namespace PelleLin.Controls
             Label = new Label();
             Label.Text = hint;
             Button b = new Button();
+            Control = b;
             Folded = true;
             b.Click += new EventHandler(Control_Click);
         }
@@ -89,6 +90,10 @@ namespace PelleLin.Controls
         /// </summary>
         public void UpdateSettings()
         {
+            if (pan_top != null)
+                Controls.Remove(pan_top);
+            if (pan_bottom != null)
+                Controls.Remove(pan_bottom);
             pan_top = new Panel();
             pan_top.Location = new Point(0, 0);
             pan_top.Width = ClientSize.Width;
@@ -295,14 +300,26 @@ namespace PelleLin.Controls
 
             if (num >= 0)
             {
-                for (int i = num + 1; i < lst_settingsHolderLines.Count; i++)
+                int prev = -1;
+                for (int i = 1; i < lst_settingsHolderLines.Count; i++)
                 {
-                    // Each following row sits under its predecessor, at least Y_STEP apart. For a
-                    // predecessor at Y=60: height 20 puts the next row at 90, height 45 puts it at
-                    // 105.
-                    var y = lst_settingsHolderLines[i - 1].Height > Y_STEP ? lst_settingsHolderLines[i - 1].Height : Y_STEP;
-                    lst_settingsHolderLines[i].Location = new Point(lst_settingsHolderLines[i].Location.X, 
-                        lst_settingsHolderLines[i - 1].Location.Y + y);
+                    if (!lst_settingsHolderLines[i].Visible)
+                        continue;
+                    if (i > num)
+                    {
+                        // Each following visible row sits under the previous visible row of the
+                        // scrolling panel, at least Y_STEP apart. For a predecessor at Y=60:
+                        // height 20 puts the next row at 90, height 45 puts it at 105.
+                        int y_new = 0;
+                        if (prev >= 0)
+                        {
+                            var y = lst_settingsHolderLines[prev].Height > Y_STEP ? lst_settingsHolderLines[prev].Height : Y_STEP;
+                            y_new = lst_settingsHolderLines[prev].Location.Y + y;
+                        }
+                        lst_settingsHolderLines[i].Location = new Point(lst_settingsHolderLines[i].Location.X, 
+                            y_new);
+                    }
+                    prev = i;
                 }
             }
         }

@@ -296,7 +296,7 @@ namespace PelleLin
             var selection = cbModule.SelectedIndex;
             // Falls back to a default TestItem with null arrays. Callers that read Addresses, such
             // as lblModules_Refill, need a valid selection.
-            if ((selection > -1) && (selection < cbModule.Items.Count))
+            if ((selection > -1) && (selection < Items.Count))
             {
                 item = Items[selection];
             }
@@ -580,7 +580,7 @@ namespace PelleLin
                                     if (ntwrk_dec_type == t_cbnt_ntwrk_dev_type.ERM &&
                                         Device.cbnt_key_state.bKey.Length > 0)
                                     {
-                                        if (_executing[block_num_b][24 - rele_number] != _write)
+                                        if (_executing[block_num_b][rele_number - 1] != _write)
                                         {
                                             selections.Add(selection);
                                         }

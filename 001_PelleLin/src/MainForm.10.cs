@@ -332,9 +332,9 @@ namespace PelleLin
           // any later block on the other side makes the result null. For example, a block at or
           // above and another below gives null, so the caller refuses testing. Blocks without a
           // firmware entry are skipped, and if none have one the result stays null.
-          retValue = ver >= 0x0002000A00270000;
+          retValue = ver >= 0x0002000A00260000;
         }
-        else if (retValue != (ver >= 0x0002000A00270000))
+        else if (retValue != (ver >= 0x0002000A00260000))
         {
           retValue = null;
           break;

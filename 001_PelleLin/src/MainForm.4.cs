@@ -44,8 +44,13 @@ namespace PelleLin
                         default:
                             break;
                     }
-                    // Assumes the container holds a record at this index; this handler does not
-                    // check the record count.
+                    // The container must hold a record at this index; otherwise a firmware file
+                    // has not been loaded.
+                    if ((this.FWContainer.Records == null) || (this.FWContainer.Records.Count <= index_in_container))
+                    {
+                        System.Windows.Forms.MessageBox.Show("Загрузите .ues-файл!");
+                        return;
+                    }
                     FWRecord FWInformation = this.FWContainer.Records[index_in_container];
                     // The header size is the marshalled size of the header struct, so both header
                     // areas are erased with exactly that length.

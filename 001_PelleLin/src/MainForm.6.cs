@@ -216,10 +216,14 @@ namespace PelleLin
                 return;
             }
 
-            // Find returns null when the block has no FpaIndiDriverStates entry; the next line
-            // reads State without checking that case.
+            // Find returns null when the block has no FpaIndiDriverStates entry; the indicator
+            // is then left as it is.
             Device_t.FpaIndiDriverStates state_obj = tl_prm.BlockUtilityStatesLst.Find(x
                 => x is Device_t.FpaIndiDriverStates) as Device_t.FpaIndiDriverStates;
+            if (state_obj == null)
+            {
+                return;
+            }
             int state = (int) state_obj.State;
             // Bit 7 (mask 128) set means the PRM service is out. For example, state 0x83 shows as
             // out and 0x03 as in.

@@ -182,7 +182,7 @@ namespace PelleLin
         {
             // Old controls are disposed, not just removed, so their window handles are released
             // before the panel is rebuilt.
-            foreach (var c in pn101settings.Controls)
+            foreach (var c in pn101settings.Controls.Cast<Control>().ToArray())
             {
                 ((Control)c).Dispose();
             }

@@ -508,15 +508,14 @@ namespace PelleLin
                                         break;
                                     }
                                 }
-                                // The loop stops at the first module with no scheme, so later
-                                // modules are never added to with_schemas and their CRCs are not
-                                // recomputed below.
+                                // A module with no scheme is noted and skipped, and the loop goes
+                                // on to the later modules.
                                 if (!exist)
                                 {
                                     compl_compare = false;
 
                                     // добавили для контроля - чтобы если не вычиталась схема с одного из блоков - то мы не даем запись.
-                                    break;
+                                    continue;
                                 }
                             }
                             // Only modules that showed a scheme get their slots filled in and
@@ -721,9 +720,8 @@ namespace PelleLin
             }
             // выбираем в списке ПА самую последнюю, чтобы посмотреть её схему
             lbSchEdCmd.SelectedIndex = -1;
-            // Count is one past the last index, so this selection goes beyond the last item rather
-            // than onto it.
-            lbSchEdCmd.SelectedIndex = CmdList.Count;
+            // The last item of the list box is selected, or none when it is empty.
+            lbSchEdCmd.SelectedIndex = lbSchEdCmd.Items.Count - 1;
 
         }
 

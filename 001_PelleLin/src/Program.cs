@@ -108,6 +108,7 @@ namespace PelleLin
         static RequestManager_t req_manager = RequestManager_t.Instance;
         static ReportManager report_manager = ReportManager.Instance;
         static RecoveryManager recovery_manager = RecoveryManager.Instance;
+        [ThreadStatic] private static bool isLogging;
 
         [STAThread]
         static void Main(string[] args)
@@ -244,7 +245,7 @@ namespace PelleLin
         {
             // UnhandledException can carry a non-Exception object, which the "as" cast turns into
             // null.
-            if (ex == null) return;
+            if (ex == null || isLogging) return;
 
             string message = string.Format(
                 "\r\n[{0:HH:mm:ss.fff}] [{1}] [Handled: {2}]\r\nType: {3}\r\nMessage: {4}\r\nStack Trace:\r\n{5}\r\n----------------------------------------------\r\n",
@@ -258,13 +259,15 @@ namespace PelleLin
 
             // Записываем в файл в текущей директории
             string logPath = "all_exceptions.log";
-            // Write failures are swallowed, because a throw here would raise another first-chance
-            // event and re-enter this handler.
+            // Write failures are swallowed, and a flag keeps the first-chance event raised by such
+            // a throw from re-entering this handler.
             try
             {
+                isLogging = true;
                 File.AppendAllText(logPath, message);
             }
             catch { /* Если нет прав, игнорируем */ }
+            finally { isLogging = false; }
         }
         /// <summary>
         /// Shutdown order runs views first, then requests, reports and recovery, with Exit last, so

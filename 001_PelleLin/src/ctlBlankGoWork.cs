@@ -82,11 +82,11 @@ namespace PelleLin
 			}
 			else
 			{
-				// This branch only ever enables the write button and never disables it here; it
-				// skips the user-level check done in btnLoadAndLaunch_Enable.
+				// When the box is checked, this branch applies the same user-level check as
+				// btnLoadAndLaunch_Enable.
 				if (cbTrueRemember.Checked)
 				{
-					btnLoadAndLaunch.Enabled = true;
+					btnLoadAndLaunch_Enable(this, EventArgs.Empty);
 				}
 				btnClearBlank.Enabled = true;
 			}

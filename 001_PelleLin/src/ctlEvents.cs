@@ -460,7 +460,7 @@ namespace PelleLin
                                 // back by these positions.
                                 List<Object> info = new List<Object>();
                                 info.Add(Device.Events.ToStructArray());
-                                info.Add(RequestManager.Client.Transport.GetDetails().ToString());
+                                info.Add(RequestManager.Client != null && RequestManager.Client.Transport != null ? RequestManager.Client.Transport.GetDetails().ToString() : "");
                                 DeviceContainer container = new DeviceContainer();
                                 container.User = new String(Device.session_info.cbnt_worker_surname);
                                 container.DevType = 0;

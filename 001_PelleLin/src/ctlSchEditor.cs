@@ -635,7 +635,7 @@ namespace PelleLin
         /// </summary>
         private void dgvCommands_CellClick(Object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == this.clmCommandInverted.Index)
+            if (e.ColumnIndex == this.clmCommandInverted.Index && e.RowIndex >= 0)
             {
                 ExCommand cmd = (ExCommand)dgvCommands.Rows[e.RowIndex].Tag;
                 cmd.Inverted = !cmd.Inverted;
@@ -769,7 +769,7 @@ namespace PelleLin
 
         private void dgvAllowKeys_CellClick(Object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == colAllowInverted.Index)
+            if (e.ColumnIndex == colAllowInverted.Index && e.RowIndex >= 0)
             {
                 ExKey key = (ExKey)dgvAllowKeys.Rows[e.RowIndex].Tag;
                 key.Inverted = !key.Inverted;
@@ -874,7 +874,7 @@ namespace PelleLin
 
         private void dgvRelays_CellClick(Object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == clmRelayInverted.Index)
+            if (e.ColumnIndex == clmRelayInverted.Index && e.RowIndex >= 0)
             {
                 ExRelay rel = ((ExRelay)dgvRelays.Rows[e.RowIndex].Tag);
                 rel.Closed = !rel.Closed;
@@ -1007,7 +1007,7 @@ namespace PelleLin
 
         private void dgvBaseKeys_CellClick(Object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == clmBaseInverted.Index)
+            if (e.ColumnIndex == clmBaseInverted.Index && e.RowIndex >= 0)
             {
                 ExKey key = (ExKey)(dgvBaseKeys.Rows[e.RowIndex].Tag);
                 key.Inverted = !key.Inverted;
@@ -1112,6 +1112,14 @@ namespace PelleLin
         /// </summary>
         private void Clear_OnConnectionChanged(Object sender, ChangedEventArgs<t_ConnectionStat> e)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() =>
+                {
+                    Clear_OnConnectionChanged(sender, e);
+                }));
+                return;
+            }
             if (e.New == t_ConnectionStat.Good)
             {
                 ctlExSch.Commands.Clear();

@@ -202,6 +202,8 @@ namespace PelleLin
                 ctlSettingsAdvBlock block = Blocks[i];
                 if (!new_addrs.Contains(block.Addr))
                 {
+                    if (ReferenceEquals(block, _SelectedBlock))
+                        SelectedBlock = null;
                     Blocks.Remove(block);
                     block.Dispose();
                     // Steps back because Remove shifted the following items down by one.
@@ -227,7 +229,7 @@ namespace PelleLin
             int top = 0;
             // Starts at the scroll offset, so groups stay placed correctly while the list is
             // scrolled.
-            int scrollPos = -this.AutoScrollPosition.Y;
+            int scrollPos = this.AutoScrollPosition.Y;
 
             foreach (ctlSettingsAdvBlockGrp grp in BlocksGrps)
             {

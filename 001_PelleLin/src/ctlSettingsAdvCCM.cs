@@ -409,10 +409,18 @@ namespace PelleLin
                 fExtEnter[1].Write(1);
 
                 // Both presets set the same control-mode and SAC1 options; only input 1 differs, 4
-                // for the first and 2 for the second. These calls run on fields that were only
-                // configured and added to the panel when devAddr is 0x51.
-                fControlDef.Write(1);
-                fSac1.Write(false);
+                // for the first and 2 for the second. For address 0x51 they go through the fields;
+                // other addresses write the settings through the same handlers directly.
+                if ((byte)args[0] == 0x51)
+                {
+                    fControlDef.Write(1);
+                    fSac1.Write(false);
+                }
+                else
+                {
+                    controlDef_Write(1, args, ref output);
+                    sac1_Write(false, args, ref output);
+                }
                 return;
             }
 
@@ -422,8 +430,16 @@ namespace PelleLin
                 fExtEnter[0].Write(2);
                 fExtEnter[1].Write(1);
 
-                fControlDef.Write(1);
-                fSac1.Write(false);
+                if ((byte)args[0] == 0x51)
+                {
+                    fControlDef.Write(1);
+                    fSac1.Write(false);
+                }
+                else
+                {
+                    controlDef_Write(1, args, ref output);
+                    sac1_Write(false, args, ref output);
+                }
                 return;
             }
         }

@@ -212,6 +212,7 @@ namespace PelleLin
             FieldControlCombo field = (FieldControlCombo)args[0];
             string val = "";
             if (inx > -1) val = field.Items[inx].ToString();
+            if (inx < 0) return;
             // The cast of the nullable parse result throws InvalidOperationException if Parse
             // returns null, so every item text must parse.
             byte x = (byte)Device_t.CmdsProcessScenarioEx.Parse(val);

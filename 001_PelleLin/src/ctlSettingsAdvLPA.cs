@@ -220,14 +220,11 @@ namespace PelleLin
         {
             // Despite its name, numBlocks is the device address stored in the button's Tag.
             byte numBlocks = (byte)((Button)sender).Tag;
-            List<byte> lsIpAddr = RequestManager_t.Instance.GetAddrListFromNwrkSpec(t_cbnt_ntwrk_dev_type.COMMON,
-                   t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA);
             Device_t.FirmwareVersion firmwareVersion = null;
-            // The wizard is chosen from the firmware of the first LPA output device the request
-            // manager lists, not from the clicked device.
-            if (lsIpAddr.Count > 0 && Device.BlocksFirmwareDict.ContainsKey(lsIpAddr[0]))
+            // The wizard is chosen from the firmware of the clicked device.
+            if (Device.BlocksFirmwareDict.ContainsKey(numBlocks))
             {
-                firmwareVersion = Device.BlocksFirmwareDict[lsIpAddr[0]];
+                firmwareVersion = Device.BlocksFirmwareDict[numBlocks];
             }
             // Firmware at or above this packed version, or any unknown firmware, selects the
             // wizard: newer or known-high uses fmCalibration, and no firmware record falls back to

@@ -991,8 +991,6 @@ namespace PelleLin
 				if (settings.TryGetValue(addr, out BlockSettingsAbstract setting) &&
 						setting.TryGetSettingsByte(out byte byteVal, Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1))
 				{
-					byteVal &= 0b111;
-
 					byte pwrbit = 0;
 					// Inputs are consumed one per block that has the field, in GetActualAddrs
 					// order, which is the same order TmMode_Read produced them.
@@ -2013,11 +2011,20 @@ namespace PelleLin
 			List<byte> actaddr = Device.GetActualAddrs();
 			DeviceSettingsDict settts = Device.GetActualSettings();
 			bool success = true;
+			int ai = 0;
 			for (int cc = 0; cc < lst.Length; cc += 2)
 			{
-				// Entry pair cc/2 belongs to the address at index cc/2 in the list. This matches
-				// Locking_Read only while every listed block has the field.
-				byte addr = actaddr[cc / 2];
+				// Entry pairs go to the blocks that have the field, in address order, matching
+				// Locking_Read.
+				while (ai < actaddr.Count && !(settts.TryGetValue(actaddr[ai], out BlockSettingsAbstract s) && s.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1)))
+				{
+					ai++;
+				}
+				if (ai >= actaddr.Count)
+				{
+					break;
+				}
+				byte addr = actaddr[ai++];
 				if (settts.TryGetValue(addr, out BlockSettingsAbstract setting) &&
 					setting.ExistSettingsField(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1))
 				{
@@ -2103,9 +2110,7 @@ namespace PelleLin
 				for (int cc = 0; cc < addrlist.Count; cc++)
 				{
 					byte addr = addrlist[cc];
-					setts.TryGetValue(addr, out BlockSettingsAbstract setting);
-
-					if (setting.ExistSettingsField(en, -1, -1))
+					if (setts.TryGetValue(addr, out BlockSettingsAbstract setting) && setting.ExistSettingsField(en, -1, -1))
 					{
 						// The address bytes go out in network order, the same layout IP_Read
 						// reads.

@@ -43,7 +43,7 @@ namespace PelleLin
             AutoFillTb();
         }
         /// <summary>
-        /// Detaches only the handlers that the constructor attached and OnDisposed removes.
+        /// Detaches the handlers that the constructor attached, and the read chain's launcher handlers.
         /// view_manager.RefreshViewDelegate is never detached, so the view manager singleton keeps
         /// referring to this form after it closes.
         /// </summary>
@@ -53,6 +53,8 @@ namespace PelleLin
             ScriptMachine.ProgressChanged -= new ChangedEventHandler<float>(req_manager_OnActionProgressChanged);
             RequestManager.OnEndAction -= new RequestManager_t.ReqManagerActionProcessEv(req_manager_OnEndAction);
             ScriptMachine.ExecutableScriptStarted -= new ValueEventHandler<Script>(req_manager_OnEndAction);
+            RequestManager.Launcher.OnEndWork -= AddActionsToLauncherGetEvents;
+            RequestManager.Launcher.OnEndWork -= Launcher_OnEndWork;
         }
 
         /// <summary>
@@ -380,6 +382,8 @@ namespace PelleLin
 
         private void AddActionsToLauncherGetSchem(object sender, ScriptResultArgs e)
         {
+            if (fmClosing || IsDisposed)
+                return;
             this.Invoke((MethodInvoker)delegate
             {
                 AddActionsToLauncherGetSchem();

@@ -679,14 +679,14 @@ namespace PelleLin
             if (FWContainer.Records != null && FWContainer.Records.Count == 2)
             {
                 RequestManager.CancelAction();
-                // The header always comes from record 0 here, while the firmware write and byte
-                // check pick record 1 for area 2.
+                // The header comes from record 0 for area 1 and from record 1 for area 2, as the
+                // firmware write and byte check pick them.
                 int record_number_in_container = 0;
                 byte area = Device.FirmwareInProcess.GetAreaToWrite();
                 t_header_struct[] header_for_write = new t_header_struct[2];
                 // Area 1 takes the container's first record header into slot 0 and keeps the
-                // block's current Header2; area 2 keeps the block's Header1 and puts the same
-                // first record header into slot 1. For any other area value both slots keep their
+                // block's current Header2; area 2 keeps the block's Header1 and puts the second
+                // record header into slot 1. For any other area value both slots keep their
                 // default values.
                 if (area == 1)
                 {
@@ -695,6 +695,7 @@ namespace PelleLin
                 }
                 if (area == 2)
                 {
+                    record_number_in_container = 1;
                     header_for_write[0] = Device.FirmwareInProcess.Header1;
                     header_for_write[1] = FWContainer.Records[record_number_in_container].Header;
                 }

@@ -726,6 +726,7 @@ namespace CommClassLib.Comm_client
                                         if (current_count_repeat > 0)
                                         {
                                             current_count_repeat--;
+                                            PartialRx = false;
                                             this.Transport.clear();
                                             SendFrame();
 
@@ -826,8 +827,9 @@ namespace CommClassLib.Comm_client
                                             current_count_repeat--;
                                             Transport.clear();
                                             // Sent directly rather than through SendFrame, so
-                                            // StartProcessingTime is not reset and the next
-                                            // timeout check counts from the first send.
+                                            // StartProcessingTime is reset here and the next
+                                            // timeout check counts from this send.
+                                            tx_request.StartProcessingTime = DateTime.Now;
                                             Transport.put_tx_arr(tx_request.ToArray());
                                             Mode = t_mode.WaitAnsw;
                                             current_request_timeout = tx_request.TimeOut;

@@ -15,7 +15,7 @@ namespace CommClassLib.Communication.Network
         {
             // "arp -d *" deletes every ARP cache entry; on Windows this usually needs
             // administrator rights.
-            SendCmd("arp", "* -d");
+            SendCmd("arp", "-d *");
         }
         private static void SendCmd(string filename, string arguments)
         {

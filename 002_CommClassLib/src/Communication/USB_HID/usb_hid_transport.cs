@@ -135,7 +135,7 @@ namespace CommClassLib.Communication.USB_HID
 
         }
         /// <summary>
-        /// Example: a 120-byte payload gives PcktCount = 120/57 + 1 = 3 and chunks of 56, 56 and 8
+        /// Example: a 120-byte payload gives PcktCount = (120 - 2)/56 + 1 = 3 and chunks of 56, 56 and 8
         /// bytes.
         /// </summary>
         public void put_tx_arr(byte[] byte_array)
@@ -147,7 +147,7 @@ namespace CommClassLib.Communication.USB_HID
                 raw_hid_pckt_t t;
                 t = new raw_hid_pckt_t();
                 t.UsagePage = 0xff00;
-                t.PcktCount = (UInt16)(byte_array.Length / RAWHID_MAX_DATASIZE + 1);
+                t.PcktCount = (UInt16)((byte_array.Length - 2) / (RAWHID_MAX_DATASIZE - 1) + 1);
                 t.Data = new byte[RAWHID_MAX_DATASIZE];
                 t.PcktNum = 0;
                 while (curr_old_index < byte_array.Length)

@@ -109,7 +109,8 @@ namespace CommClassLib.Containers
                 }
                 catch
                 {
-                    obj = this.Deserialize(node, type);
+                    if (type.IsArray)
+                        obj = this.Deserialize(node, type);
                 }
             }
 

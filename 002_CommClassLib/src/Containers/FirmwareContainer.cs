@@ -137,7 +137,8 @@ namespace CommClassLib.Containers
             {
                 FirmwareContainer cntr = new FirmwareContainer();
                 cntr.Records.Add(records[i]);
-                cntr.Records.Add(records[i + 1]);
+                if (i + 1 < records.Count)
+                    cntr.Records.Add(records[i + 1]);
                 cntr.Version = version;
                 cntr.FilePath = path;
 

@@ -78,11 +78,22 @@ namespace CommClassLib.Containers
                         if (rec.Data != null)
                         {
                             if (fw_block.Data == null)
-                                fw_block.Data = new byte[rec.Data.Length];
-                            else
-                                Array.Resize(ref fw_block.Data, fw_block.Data.Length + rec.Data.Length);
-                            Array.Copy(rec.Data, 0, fw_block.Data, nSecSize, rec.Data.Length);
-                            nSecSize += (uint)rec.Data.Length;
+                                fw_block.Data = new byte[0];
+                            int nOldSize = fw_block.Data.Length;
+                            int nRecStart = (int)rec.Offset;
+                            if (nRecStart + rec.Data.Length > nOldSize)
+                                Array.Resize(ref fw_block.Data, nRecStart + rec.Data.Length);
+                            if (nRecStart > nOldSize)
+                            {
+                                uint[] gap_values = new uint[(nRecStart - nOldSize) / sizeof(uint)];
+                                for (int k = nOldSize; k < nRecStart; k++)
+                                    fw_block.Data[k] = 0xFF;
+                                for (int k = 0; k < gap_values.Length; k++)
+                                    gap_values[k] = 0xFFFFFFFF;
+                                nSecCrc32 = CrcTool.CRC32ArrayCalc(nSecCrc32, gap_values);
+                            }
+                            Array.Copy(rec.Data, 0, fw_block.Data, nRecStart, rec.Data.Length);
+                            nSecSize = (uint)fw_block.Data.Length;
                             // The running CRC covers whole 32-bit words only, so 1 to 3 trailing
                             // bytes of a record are left out. It is reset and recomputed for the
                             // last sector at FileEnd.

@@ -153,12 +153,12 @@ namespace CommClassLib.Controls
         private Color _BorderColorIdle = SystemColors.ActiveBorder;
 
         /// <summary>
-        /// The DefaultValue attribute here names Control while the field starts as ActiveBorder.
+        /// The DefaultValue attribute here names ActiveBorder, the same colour the field starts as.
         /// The designer compares the value against the attribute to decide whether to serialize it.
         /// </summary>
         [System.ComponentModel.Category("Граница")]
         [System.ComponentModel.Browsable(true)]
-        [System.ComponentModel.DefaultValue(typeof(Color), "Control")]
+        [System.ComponentModel.DefaultValue(typeof(Color), "ActiveBorder")]
         public Color BorderColorIdle
         {
             get { return _BorderColorIdle; }
@@ -220,12 +220,12 @@ namespace CommClassLib.Controls
         private Color _BorderColorBlocked = SystemColors.ActiveBorder;
 
         /// <summary>
-        /// The DefaultValue attribute here names ControlLight while the field starts as
-        /// ActiveBorder.
+        /// The DefaultValue attribute here names ActiveBorder, the same colour the field starts
+        /// as.
         /// </summary>
         [System.ComponentModel.Category("Граница")]
         [System.ComponentModel.Browsable(true)]
-        [System.ComponentModel.DefaultValue(typeof(Color), "ControlLight")]
+        [System.ComponentModel.DefaultValue(typeof(Color), "ActiveBorder")]
         public Color BorderColorBlocked
         {
             get { return _BorderColorBlocked; }

@@ -70,6 +70,9 @@ namespace CommClassLib.Controls.Decorators
                 if (value != pScaleFont)
                 {
                     pScaleFont = value;
+
+                    foreach (AutoScaler child in ChildResizers)
+                        child.ScaleFont = value;
                 }
             }
         }
@@ -132,14 +135,17 @@ namespace CommClassLib.Controls.Decorators
             set
             {
                 _Inherit = value;
-                // Disposing the children does not clear ChildResizers, so they stay in the list,
-                // and turning Inherit on again adds duplicates for the same controls.
+                // Turning Inherit off detaches, disposes and removes all children from ChildResizers.
                 if (!Inherit)
                 {
                     //
                     // Удаляем все существующие дочерние ресайзеры.
                     foreach (AutoScaler child in ChildResizers)
+                    {
+                        child.Control = null;
                         child.Dispose();
+                    }
+                    ChildResizers.Clear();
                 }
                 else if (Control != null)
                 {

@@ -50,8 +50,7 @@ namespace CommClassLib.Controls.Decorators
 
             if (Form != null)
             {
-                // Each SetForm call subscribes Load again and never unsubscribes, so the same form
-                // can fire Load more than once.
+                // Each SetForm call subscribes Load; detaching the control unsubscribes it.
                 Form.Load += OnLoad;
             }
         }
@@ -97,6 +96,15 @@ namespace CommClassLib.Controls.Decorators
             SetForm(e.Value);
         }
 
+        private void ControlDetached_ClearForm(object sender, ValueEventArgs<System.Windows.Forms.Control> e)
+        {
+            for (System.Windows.Forms.Control c = e.Value; c != null; c = c.Parent)
+                c.ParentChanged -= LastParent_ParentChanged;
+            if (Form != null)
+                Form.Load -= OnLoad;
+            Form = null;
+        }
+
         [System.ComponentModel.Category("Поведение")]
         [System.ComponentModel.DefaultValue(null)]
         [System.ComponentModel.Description("Элемент управления, на который влияет данный декоратор.")]
@@ -139,8 +147,6 @@ namespace CommClassLib.Controls.Decorators
 
                     pActivated = value;
 
-                    // Arguments are passed as (new, old) here, while other ChangedEventArgs in
-                    // this file use (old, new).
                     OnActivatedChanged(n, o);
                 }
             }
@@ -150,7 +156,7 @@ namespace CommClassLib.Controls.Decorators
         protected virtual void OnActivatedChanged(bool n, bool o)
         {
             if (ActivatedChanged != null)
-                ActivatedChanged(this, new ChangedEventArgs<bool>(n, o));
+                ActivatedChanged(this, new ChangedEventArgs<bool>(o, n));
         }
 
         private void OnLoad_Activate(object sender, EventArgs e)
@@ -199,7 +205,7 @@ namespace CommClassLib.Controls.Decorators
 
             ControlAttached += ControlChanged_SetForm;
 
-            ControlDetached += ControlChanged_SetForm;
+            ControlDetached += ControlDetached_ClearForm;
 
             // Activated starts true, the same as its DefaultValue, so no change event is raised
             // for the initial state.

@@ -35,6 +35,8 @@ namespace CommClassLib.Controls.ExSch
         {
             // Grid goes first so the wires and bus bars paint over it.
             Grid(g);
+            if (Parent.Command == null)
+                return;
             Enter(g);
             AllowKeys(g);
             BaseKeys(g);
@@ -141,6 +143,9 @@ namespace CommClassLib.Controls.ExSch
                     listKeys.Add(key);
                 }
                 onEntry = cmd.Logic;
+                // An inverted command is wired to its relays as OR.
+                if (onEntry == LogicTypes.Inverted)
+                    onEntry = LogicTypes.Or;
             }
             else
             {

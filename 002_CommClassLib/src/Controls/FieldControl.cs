@@ -134,7 +134,7 @@ namespace CommClassLib.Controls
                 {
                     SetValue(v);
                 }
-                OnRead(v, o, result);
+                OnRead(o, v, result);
             }
             return v;
         }
@@ -185,6 +185,7 @@ namespace CommClassLib.Controls
                     this,
                     new ChangedResultEventArgs<T>(o, v, true)
                 );
+                Writing_LastArgs = new ChangedResultEventArgs<T>(o, v, true);
                 Read();
             }
         }

@@ -112,14 +112,15 @@ namespace CommClassLib.Controls.FieldControl
         }
 
         /// <summary>
-        /// Keeps the group's height equal to the panel's bottom whenever the panel resizes or is
-        /// shown or hidden.
+        /// Keeps the group's height equal to the panel's bottom, or the header's bottom while the
+        /// panel is hidden, whenever the panel resizes or is shown or hidden.
         /// </summary>
         private void Size_Refresh(object sender, EventArgs e)
         {
-            if (Height != Panel.Bottom)
+            var h = Panel.Visible ? Panel.Bottom : Header.Bottom;
+            if (Height != h)
             {
-                Height = Panel.Bottom;
+                Height = h;
             }
         }
         #endregion

@@ -45,7 +45,7 @@ namespace CommClassLib.Controls
 		/// </summary>
 		protected virtual void Header_Write(T v, object[] args, ref object[] output)
 		{
-			if (!v.Equals(HeaderNullValue))
+			if (!object.Equals(v, HeaderNullValue))
 			{
 				foreach (FieldControlValue<T> c in Fields)
 				{
@@ -125,9 +125,9 @@ namespace CommClassLib.Controls
 				for (int i = 1; i < Fields.Count; i++)
 				{
 					var f = Fields[i];
-					// Equals is called on the first value, so a null first value of a reference
-					// type throws here.
-					isValuesSame = curVal.Equals(f.GetValue());
+					// Compared through object.Equals, so a null value of a reference type is
+					// handled.
+					isValuesSame = object.Equals(curVal, f.GetValue());
 
 					//как только нашли несовпадение, выходим из цикла
 					if (!isValuesSame) break;

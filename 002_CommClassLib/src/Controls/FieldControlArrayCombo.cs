@@ -46,7 +46,13 @@ namespace CommClassLib.Controls
         {
             if (e.New != null)
             {
-                ((FieldControlCombo)e.New).Items.AddRange(Items.ToArray());
+                foreach (var item in Items.ToArray())
+                {
+                    if (item != null)
+                    {
+                        ((FieldControlCombo)e.New).Items.Add(item.ToString());
+                    }
+                }
             }
         }
 

@@ -38,6 +38,7 @@ namespace CommClassLib.Controls
             var e = new ChangedEventArgs<int>(o, n);
             LineWidthChanged?.Invoke(this, e);
             Refresh();
+            Parent?.Invalidate();
         }
         protected int _LineAngle = 0;
         [System.ComponentModel.Category("Внешний вид")]
@@ -66,6 +67,7 @@ namespace CommClassLib.Controls
             var e = new ChangedEventArgs<int>(o, n);
             LineAngleChanged?.Invoke(this, e);
             Refresh();
+            Parent?.Invalidate();
         }
         protected float _ArcWidthPrc = 0;
         [System.ComponentModel.Category("Внешний вид")]
@@ -94,6 +96,7 @@ namespace CommClassLib.Controls
             var e = new ChangedEventArgs<float>(o, n);
             ArcWidthChanged?.Invoke(this, e);
             Refresh();
+            Parent?.Invalidate();
         }
         protected float _ArcHeight = 0;
         [System.ComponentModel.Category("Внешний вид")]
@@ -122,6 +125,7 @@ namespace CommClassLib.Controls
             var e = new ChangedEventArgs<float>(o, n);
             ArcHeightChanged?.Invoke(this, e);
             Refresh();
+            Parent?.Invalidate();
         }
         private Control PrevParent = null;
         private System.ComponentModel.IContainer components = null;

@@ -12,8 +12,8 @@ namespace CommClassLib.Controls.LogicSch.Routing
     public partial class ctlLgRouting : UserControl
     {
         /// <summary>
-        /// All three are shared singletons; the handlers added in the constructor are never
-        /// removed.
+        /// All three are shared singletons; the handlers added in the constructor are removed
+        /// when the control is disposed.
         /// </summary>
         private CommClassLib.Device.Device_t Device = CommClassLib.Device.Device_t.Instance;
         private ScriptMachine ScriptMachine = ScriptMachine.Instance;
@@ -24,6 +24,11 @@ namespace CommClassLib.Controls.LogicSch.Routing
             InitializeComponent();
             this.RequestManager.From2DeviceReqSettingsSetDelegate += lblHint_OnSettingsRead;
             this.RequestManager.From2DeviceReqSettingsReadAfterSetDelegate += lblHint_OnSettingsRead;
+            this.Disposed += (s, e) =>
+            {
+                this.RequestManager.From2DeviceReqSettingsSetDelegate -= lblHint_OnSettingsRead;
+                this.RequestManager.From2DeviceReqSettingsReadAfterSetDelegate -= lblHint_OnSettingsRead;
+            };
             this.lblHint_Refill();
         }
 

@@ -23,6 +23,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
             btnConf256.Click += btnConf_OnClick;
 
             Device.LogicScheme.Routing.ConfigChanged += btnConf_Read;
+            this.Disposed += (s, e) => Device.LogicScheme.Routing.ConfigChanged -= btnConf_Read;
             btnConf_Read();
         }
 

@@ -143,7 +143,8 @@ namespace CommClassLib.Controls.LogicSch.Routing
         {
             // The cast fits because the maximum comes from the group limit that is set whenever
             // the key or its group changes.
-            Key.KeyNum = (byte)nudNum.Value;
+            if (Key != null)
+                Key.KeyNum = (byte)nudNum.Value;
         }
 
         /// <summary>Если смена ключа</summary>
@@ -167,12 +168,13 @@ namespace CommClassLib.Controls.LogicSch.Routing
         {
             // The value is read from Key rather than from the event arguments, so the checkbox
             // always mirrors the current key.
-            cbInv.Checked = Key.Inverse;
+            cbInv.Checked = Key != null && Key.Inverse;
         }
         /// <summary>Запись флага инверсии</summary>
         private void cbInv_Write(object sender, EventArgs e) 
         {
-            Key.Inverse = cbInv.Checked;
+            if (Key != null)
+                Key.Inverse = cbInv.Checked;
         }
 
         /// <summary>Если смена ключа</summary>
@@ -194,12 +196,13 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// <summary>Чтение флага группового ключа</summary>
         private void cbGrouped_Read(object sender, ChangedEventArgs<bool> e) 
         {
-            cbGrouped.Checked = Key.Grouped;
+            cbGrouped.Checked = Key != null && Key.Grouped;
         }
         /// <summary>Запись флага группового ключа</summary>
         private void cbGrouped_Write(object sender, EventArgs e) 
         {
-            Key.Grouped = cbGrouped.Checked;
+            if (Key != null)
+                Key.Grouped = cbGrouped.Checked;
         }
 
         /// <summary>Если смена ключа</summary>
@@ -230,7 +233,8 @@ namespace CommClassLib.Controls.LogicSch.Routing
         {
             // nudValue has a Maximum of 255 and a minimum of 0, so the cast to byte always fits.
             // For example, 255 becomes 0xFF.
-            Key.BitNum = (byte)nudValue.Value;
+            if (Key != null)
+                Key.BitNum = (byte)nudValue.Value;
         }
     }
 }

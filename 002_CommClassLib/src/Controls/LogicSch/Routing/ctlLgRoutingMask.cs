@@ -45,6 +45,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
         }
 
         private LgRoutingMask _Mask;
+        private LgRoutingMask _BoundMask;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -74,6 +75,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
             // MaskChanged yet, so this raises no visible event. A null mask fails as soon as the
             // title is read below.
             Mask = mask;
+            _BoundMask = Mask;
 
             InitializeComponent();
 
@@ -146,6 +148,11 @@ namespace CommClassLib.Controls.LogicSch.Routing
 
         private void cbSet_Read(object sender, EventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke((MethodInvoker)(() => { this.cbSet_Read(sender, e); }));
+                return;
+            }
             List<LgRoutingOut> lgList = new List<LgRoutingOut>(LgRoutingOutEx.GetValues());
             // A set absent from GetValues gives IndexOf -1, which clears the selection.
             cbSet.SelectedIndex = lgList.IndexOf(Mask.Set);
@@ -180,6 +187,11 @@ namespace CommClassLib.Controls.LogicSch.Routing
 
         private void btnValue_Read(object sender, EventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke((MethodInvoker)(() => { this.btnValue_Read(sender, e); }));
+                return;
+            }
             List<Control> ctrlsLst = btnValue_GetLst();
             for (int i = 0; i < ctrlsLst.Count; i++)
             {
@@ -404,6 +416,11 @@ namespace CommClassLib.Controls.LogicSch.Routing
 
         private void chbInverse_Read(object sender, EventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke((MethodInvoker)(() => { this.chbInverse_Read(sender, e); }));
+                return;
+            }
             chbInverse.Checked = Mask.Inverse;
         }
         private void chbInverse_Write(object sender, EventArgs e)
@@ -519,6 +536,16 @@ namespace CommClassLib.Controls.LogicSch.Routing
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _BoundMask != null)
+            {
+                _BoundMask.NumChanged -= lblTitle_Read;
+                _BoundMask.SetChanged -= cbSet_Read;
+                _BoundMask.ValueChanged -= btnValue_Read;
+                _BoundMask.SetChanged -= btnValue_RefillText;
+                _BoundMask.InverseChanged -= chbInverse_Read;
+                _BoundMask.Keys.Changed -= lvKeys_Refill;
+                _BoundMask = null;
             }
             base.Dispose(disposing);
         }

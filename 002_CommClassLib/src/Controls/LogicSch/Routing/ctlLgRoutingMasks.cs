@@ -30,6 +30,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
         public ctlLgRoutingMasks() {
             InitializeComponent();
             this.SourceChanged += Masks_SourceChanged;
+            this.Disposed += (s, ev) => { if(_Source != null) _Source.Changed -= Mask_Refill; };
         }
 
         /// <summary>
@@ -73,7 +74,10 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             if(e.New != null) {
                 e.New.Changed += Mask_Refill;
             }
-            this.Invoke(new MethodInvoker(() => Masks_Refill()));
+            if(this.InvokeRequired)
+                this.Invoke(new MethodInvoker(() => Masks_Refill()));
+            else
+                Masks_Refill();
         }
     }
 }

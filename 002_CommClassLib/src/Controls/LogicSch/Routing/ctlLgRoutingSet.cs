@@ -78,6 +78,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
         /// </summary>
         private void ctlInputs_OnSourceChanged(object sender, ChangedEventArgs<LgRoutingSet> e) {
             foreach(ctlLgRoutingInput ctlIn in ctlInputs.Values) {
+                ctlIn.SizeChanged -= ctlInputs_Replace;
                 ctlIn.Dispose();
             }
             ctlInputs.Clear();
@@ -85,6 +86,7 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             if(Source != null) {
                 foreach(LgRoutingInput input in Source.Inputs) {
                     ctlLgRoutingInput ctlIn = new ctlLgRoutingInput(input);
+                    ctlIn.SizeChanged += ctlInputs_Replace;
                     this.Controls.Add(ctlIn);
                     ctlInputs.Add(input, ctlIn);
                 }

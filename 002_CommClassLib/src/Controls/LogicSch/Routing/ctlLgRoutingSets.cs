@@ -18,6 +18,10 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             pnlCheckBoxes_Refill();
             this.Device.LogicScheme.Routing.Sets.Changed += pnlCheckBoxes_Read;
             this.Device.LogicScheme.Routing.ConfigChanged += pnlCheckBoxes_Read;
+            this.Disposed += (s, e) => {
+                this.Device.LogicScheme.Routing.Sets.Changed -= pnlCheckBoxes_Read;
+                this.Device.LogicScheme.Routing.ConfigChanged -= pnlCheckBoxes_Read;
+            };
         }
 
         /// <summary>
@@ -44,10 +48,9 @@ namespace CommClassLib.Controls.LogicSch.Routing {
             pnlCheckBoxes_Read();
         }
         private void pnlCheckBoxes_Read() {
-            int checkBoxHeight = 16;
-            // Both figures are multiplied by 16, so 3 sets out of a maximum of 8 show as "48/128".
-            int count = Device.LogicScheme.Routing.Sets.Count * checkBoxHeight;
-            int max = Device.LogicScheme.Routing.GetMaxSets() * checkBoxHeight;
+            // Both figures are shown as they are, so 3 sets out of a maximum of 8 show as "3/8".
+            int count = Device.LogicScheme.Routing.Sets.Count;
+            int max = Device.LogicScheme.Routing.GetMaxSets();
             lblTitle.Text = "Входные группы (" + count + "/" + max + ")";
 
             LgRoutingIn[] values = (LgRoutingIn[])Enum.GetValues(typeof(LgRoutingIn));

@@ -36,6 +36,8 @@ namespace CommClassLib.Controls.LogicSch.Routing
             Rows_RefreshTimer.Elapsed += new System.Timers.ElapsedEventHandler(Rows_RefreshTimed_OnElapsed);
 
             Source.Sets.Changed += Row_SetsChanged;
+            for (int i = 0; i < Source.Sets.Count; i++)
+                Row_SetsChanged(Source.Sets, new ObservableArgs<int, LgRoutingSet>(i, null, Source.Sets[i]));
             dataGridView.CellValueChanged += btnTurnOn_Click;
             // A checkbox edit stays uncommitted until the cell loses focus. Committing on click
             // makes CellValueChanged fire at once, so the input is enabled or disabled
@@ -350,6 +352,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
                 {
                     // Same row-to-input mapping as in Rows_Refill: 32 rows per set, 2 per input.
                     int index = row / (16 * 2);
+                    if (index >= Source.Sets.Count) break;
                     LgRoutingSet set = Source.Sets[index];
                     int inpNum = 1 + (row - (index * 16 * 2)) / 2;
                     LgRoutingInput input = set.Inputs.Find(itm => itm.Num == inpNum);
@@ -374,7 +377,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// </summary>
         private void Row_SetsChanged(object sender, ObservableArgs<int, LgRoutingSet> e)
         {
-            Invoke(new MethodInvoker(() => Rows_RefillTimed()));
+            InvokeIfCreated(new MethodInvoker(() => Rows_RefillTimed()));
 
             if (e.Old != null)
             {
@@ -411,7 +414,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// </summary>
         private void Row_InputsChanged(object sender, ObservableArgs<int, LgRoutingInput> e)
         {
-            Invoke(new MethodInvoker(() => Rows_RefreshTimed()));
+            InvokeIfCreated(new MethodInvoker(() => Rows_RefreshTimed()));
 
             if (e.Old != null)
             {
@@ -444,7 +447,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// </summary>
         private void Row_MasksChanged(object sender, ObservableArgs<int, LgRoutingMask> e)
         {
-            Invoke(new MethodInvoker(() => Rows_RefreshTimed()));
+            InvokeIfCreated(new MethodInvoker(() => Rows_RefreshTimed()));
 
             if (e.Old != null)
             {
@@ -483,7 +486,7 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// </summary>
         private void Row_KeysChanged(object sender, ObservableArgs<int, LgRoutingKey> e)
         {
-            Invoke(new MethodInvoker(() => Rows_RefreshTimed()));
+            InvokeIfCreated(new MethodInvoker(() => Rows_RefreshTimed()));
 
             if (e.Old != null)
             {
@@ -507,7 +510,12 @@ namespace CommClassLib.Controls.LogicSch.Routing
         /// </summary>
         private void Row_Refresh(object sender, EventArgs e)
         {
-            Invoke(new MethodInvoker(() => Rows_RefreshTimed()));
+            InvokeIfCreated(new MethodInvoker(() => Rows_RefreshTimed()));
+        }
+        private void InvokeIfCreated(MethodInvoker action)
+        {
+            if (IsHandleCreated) Invoke(action);
+            else action();
         }
 
 

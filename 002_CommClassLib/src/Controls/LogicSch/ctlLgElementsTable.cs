@@ -109,9 +109,9 @@ namespace CommClassLib.Controls.LogicSch {
 			tmpE.Source = LgSourceTypesEx.Parse((string)tmpC1.Value);
 			DataGridViewTextBoxCell tmpC2 = (DataGridViewTextBoxCell)row.Cells[2];
 			byte tbyC2;
-			if (Byte.TryParse((string)tmpC2.Value, out tbyC2)) tmpE.BitNum = tbyC2;
+			if (Byte.TryParse(tmpC2.Value as string, out tbyC2)) tmpE.BitNum = tbyC2;
 			DataGridViewTextBoxCell tmpC3 = (DataGridViewTextBoxCell)row.Cells[3];
-			string tmpS3 = (string)tmpC3.Value;
+			string tmpS3 = tmpC3.Value as string ?? "";
 			if (tmpS3.StartsWith("КЛЮЧ")) tmpS3 = tmpS3.Remove(0, "КЛЮЧ".Length);
 			byte tbyC3;
 			if (Byte.TryParse(tmpS3, out tbyC3)) tmpE.KeyNum = tbyC3;

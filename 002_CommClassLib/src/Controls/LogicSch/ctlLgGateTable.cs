@@ -10,8 +10,8 @@ namespace CommClassLib.Controls.LogicSch
         #region Source: LgSch
 
         /// <summary>
-        /// Changing Source does not refill the grid or the button states; callers must call Refill
-        /// themselves.
+        /// Changing Source refreshes the button states but does not refill the grid; callers must
+        /// call Refill themselves.
         /// </summary>
         private LgSch _Source;
         public LgSch Source
@@ -53,9 +53,9 @@ namespace CommClassLib.Controls.LogicSch
             dgvGates.SelectionChanged += new EventHandler(dgvTable_SelectionChanged);
             btnGatesCreate.Click += new EventHandler(btnGatesCreate_Click);
             btnGatesDelete.Click += new EventHandler(btnGatesDelete_Click);
-            // The buttons are re-evaluated only when the selected gate changes, not when Source
-            // changes.
+            // The buttons are re-evaluated when the selected gate changes and when Source changes.
             this.SelectedGateChanged += new ChangedEventHandler<LgGate>(btnGates_Enable);
+            this.SourceChanged += new ChangedEventHandler<LgSch>(btnGates_Enable);
             btnGates_Enable();
 
             this.dgvGates.CellClick += new DataGridViewCellEventHandler(dgvTable_Cells_LogicClicked);

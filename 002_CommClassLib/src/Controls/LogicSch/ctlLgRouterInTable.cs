@@ -171,14 +171,14 @@ namespace CommClassLib.Controls.LogicSch
             int i;
             // Text that does not parse as Int32 leaves the stored value and is overwritten by the
             // reread below.
-            if (Int32.TryParse((String)txtShift.Value, out i))
+            if (Int32.TryParse(txtShift.Value as String, out i))
             {
                 elm.Shift = i;
             }
 
             var txtSize = (DataGridViewTextBoxCell)row.Cells[2];
             int s;
-            if (Int32.TryParse((String)txtSize.Value, out s))
+            if (Int32.TryParse(txtSize.Value as String, out s))
             {
                 elm.Size = s;
             }

@@ -177,7 +177,7 @@ namespace CommClassLib.Controls.LogicSch
             var clm0 = (DataGridViewTextBoxCell) row.Cells[0];
             // Text that is not a number leaves Shift unchanged. The read at the end then puts the
             // old value back in the cell.
-            if (int.TryParse((string) clm0.Value, out tryI))
+            if (int.TryParse(clm0.Value as string, out tryI))
             {
                 dist.Shift = tryI;
             }

@@ -161,13 +161,13 @@ namespace CommClassLib.Controls.LogicSch
             DataGridViewTextBoxCell cell1 = (DataGridViewTextBoxCell)row.Cells[1];
             // A non-numeric or empty cell leaves Shift unchanged; the re-read below then puts the
             // old value back into the cell.
-            if (int.TryParse((string)cell1.Value, out int value1))
+            if (int.TryParse(cell1.Value as string, out int value1))
             {
                 elm.Shift = value1;
             }
 
             DataGridViewTextBoxCell cell2 = (DataGridViewTextBoxCell)row.Cells[2];
-            if (int.TryParse((string)cell2.Value, out int value2))
+            if (int.TryParse(cell2.Value as string, out int value2))
             {
                 elm.Size = value2;
             }

@@ -117,7 +117,7 @@ namespace CommClassLib.Controls
                     btn.BringToFront();
                 }
 
-                Int32 indx = GetTabIndex(tab);
+                Int32 indx = base.TabPages.IndexOf(tab);
                 if (indx > -1)
                 {
                     Rectangle r = this.GetTabRect(indx);
@@ -166,6 +166,7 @@ namespace CommClassLib.Controls
 
             Graphics g = this.CreateGraphics();
             Single w1 = g.MeasureString(" ", this.Font).Width;
+            g.Dispose();
 
             while (indent >= CWidth)
             {

@@ -155,7 +155,7 @@ namespace CommClassLib.Device
 
             // For version 0 the last two bytes are left out of the comparison on both sides. Each
             // array must then be at least 2 bytes long, or the resize throws.
-            if (this.structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if (this.structuresVersion != null && this.structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 Array.Resize<byte>(ref arrayToSend, arrayToSend.Length - 2);
                 Array.Resize<byte>(ref arrayToRd, arrayToRd.Length - 2);

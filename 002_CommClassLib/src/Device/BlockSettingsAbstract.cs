@@ -110,7 +110,7 @@ namespace CommClassLib.Device
             var ret = GetSettingsField(identity, out object val);
             if (ret)
             {
-                if (val.GetType().IsValueType)
+                if (val != null && val.GetType().IsValueType)
                 {
                     var val_val = (ValueType)val;
                     str_val = val_val.ToString();
@@ -139,7 +139,7 @@ namespace CommClassLib.Device
             var ret = GetSettingsField(identity, out object val);
             if (ret)
             {
-                if (val.GetType().IsValueType)
+                if (val != null && val.GetType().IsValueType)
                 {
                     val_val = (ValueType)val;
                     return true;

@@ -149,7 +149,7 @@ namespace CommClassLib.Device
 
             // Layout version 0 keeps a CRC16 in its last two bytes. Both arrays get a freshly
             // computed CRC, so the comparison leaves it out and looks only at the settings bytes.
-            if (structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if (structuresVersion != null && structuresVersion.IsParsed && structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 // Уменьшим массивы на 2, т.к. в структуре через StructLayout прописывается CRC16, 
                 // в котором мы храним значения, посчитанные до записи

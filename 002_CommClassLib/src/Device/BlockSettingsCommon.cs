@@ -38,8 +38,8 @@ namespace CommClassLib.Device
         {
             // This constructor reuses the caller's list instead of building one, and it marks the
             // object parsed without any bytes. structuresVersion and dataObject stay unset, so
-            // every version-dependent method returns its empty or false result. The exception is
-            // IsDataObjChanged, which reads structuresVersion with no null check.
+            // every version-dependent method returns its empty or false result. IsDataObjChanged
+            // then compares two empty arrays.
             lst_SavingSettingsObj = lst_ssc;
             Addr = _addr;
             DevType = (Utils.t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(_addr);
@@ -137,7 +137,7 @@ namespace CommClassLib.Device
             // bytes.
             byte[] arr_data = GetSettingsArrayToSent();
             byte[] arr_rd_data = GetSettingsRdArray();
-            if (structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if (structuresVersion != null && structuresVersion.IsParsed == true && structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 //Для старых версий настроек необходимо срезать последние два байта чексуммы
                 Array.Resize(ref arr_data, arr_data.Length - 2);

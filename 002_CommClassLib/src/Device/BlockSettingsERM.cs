@@ -187,11 +187,11 @@ namespace CommClassLib.Device
         public override bool IsDataObjChanged()
         {
             // Empty arrays appear when the version is unusable, and the Resize calls for version 0
-            // would then throw on a length of -2.
+            // are then skipped.
             byte[] sett_data_arr = GetSettingsArrayToSent();
             byte[] sett_rd_data_arr = GetSettingsRdArray();
             // For version 0 the two CRC bytes are dropped before comparing.
-            if (structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if (structuresVersion != null && structuresVersion.IsParsed && structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 Array.Resize(ref sett_data_arr, sett_data_arr.Length - 2);
                 Array.Resize(ref sett_rd_data_arr, sett_rd_data_arr.Length - 2);

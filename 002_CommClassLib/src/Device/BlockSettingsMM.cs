@@ -198,8 +198,9 @@ namespace CommClassLib.Device
         /// <returns></returns>
         public override bool IsDataObjChanged()
         {
-            // Both arrays come back empty when the version is missing or unparsed. In that case
-            // the Resize calls below get a length of -2 and throw.
+            // Both arrays come back empty when the version is missing or unparsed, so there is
+            // nothing to compare.
+            if (structuresVersion == null || !structuresVersion.IsParsed) { return false; }
             byte[] sett_data_arr = GetSettingsArrayToSent();
             byte[] sett_rd_data_arr = GetSettingsRdArray();
             // For version 0 the trailing two CRC bytes are ignored and only the payload bytes are

@@ -130,7 +130,7 @@ namespace CommClassLib.Device
             byte[] dataArr = GetSettingsArrayToSent();
             byte[] dataRdArr = GetSettingsRdArray();
 
-            if(structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if(structuresVersion != null && structuresVersion.IsParsed && structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 // если версия структуры без объединения по принципу структура-структура-структура, то просто обрезаем CRC в массиве
                 Array.Resize(ref dataArr, dataArr.Length - 2);

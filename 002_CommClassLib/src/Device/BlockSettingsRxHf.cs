@@ -769,7 +769,7 @@ namespace CommClassLib.Device
                             // Only the low 6 bits are the plan number. The top two bits carry
                             // channel usage, so without this mask any channel with usage set would
                             // fail the IsDefined check and show an empty string.
-                            byte freqPlanNum = (byte)((byte)val_currFreqPlan & 0b00111111);
+                            byte freqPlanNum = res ? (byte)((byte)val_currFreqPlan & 0b00111111) : (byte)0;
                             if (res && Enum.IsDefined(typeof(Device_t.F_PLAN_NbrTypeDef), freqPlanNum))
                             {
                                 switch ((Device_t.F_PLAN_NbrTypeDef)freqPlanNum)

@@ -93,7 +93,7 @@ namespace CommClassLib.Device
                     else
                     {
                         // With no schematic entry the row reverts to empty: a terminator followed
-                        // by zeros. Priority and crc are left as they were.
+                        // by zeros. Priority is left as it was and the crc is recomputed.
                         if (comm_mx.data[i][j_2].sw_str != null)
                         {
                             comm_mx.data[i][j_2].sw_str[0] = COMM_MX_SW_STRING_TERMINATOR;
@@ -101,6 +101,10 @@ namespace CommClassLib.Device
                             {
                                 comm_mx.data[i][j_2].sw_str[k] = 0;
                             }
+                            byte[] crc_empty = new byte[comm_mx.data[i][j_2].sw_str.Length + 1];
+                            crc_empty[0] = comm_mx.data[i][j_2].priority;
+                            System.Array.Copy(comm_mx.data[i][j_2].sw_str, 0, crc_empty, 1, comm_mx.data[i][j_2].sw_str.Length);
+                            comm_mx.data[i][j_2].crc = (ushort)CrcTool.CRC16ArrTable(crc_empty, comm_mx.data[i][j_2].sw_str.Length + 1);
                         }
                     }
                     j_2 += 1;
@@ -153,9 +157,9 @@ namespace CommClassLib.Device
                         {
                             tmp[k + 1] = data[i][j].sw_str[k];
                         }
-                        // Here the length passed is sw_str.Length, 66, so the checksum covers the
-                        // priority and the first 65 string bytes.
-                        data[i][j].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[i][j].sw_str.Length);
+                        // Here the length passed is sw_str.Length + 1, 67, so the checksum covers the
+                        // priority and all 66 string bytes.
+                        data[i][j].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[i][j].sw_str.Length + 1);
                     }
                 }
             }
@@ -177,7 +181,7 @@ namespace CommClassLib.Device
                     {
                         tmp[k + 1] = data[_idx][j].sw_str[k];
                     }
-                    data[_idx][j].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[_idx][j].sw_str.Length);
+                    data[_idx][j].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[_idx][j].sw_str.Length + 1);
                 }
             }
         }

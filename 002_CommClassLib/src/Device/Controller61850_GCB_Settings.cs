@@ -125,9 +125,11 @@ namespace CommClassLib.Device {
                         }
                     }
                 }
-                // The return value is not checked, so a missing section leaves the reader wherever
-                // the earlier search stopped.
-                xml.ReadToFollowing(name);
+                // A missing section, including one never reached after the global search, ends
+                // the method with false.
+                if (!xml.ReadToFollowing(name)) {
+                    return _ret;
+                }
                 // The 64-command layout is tested first, so XML that fits both layouts is read as
                 // 64-command.
                 if (ser2.CanDeserialize(xml.ReadSubtree())) {

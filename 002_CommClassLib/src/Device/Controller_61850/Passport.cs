@@ -63,6 +63,7 @@ namespace CommClassLib.Device.Controller_61850
             // of the ten length bytes.
             foreach (PassportFields item in Enum.GetValues(typeof(PassportFields)))
             {
+                if (item == PassportFields.PASSPORT_FIELDS_MAX) continue;
                 all.AddRange(Encoding.GetEncoding("koi8r").GetBytes(DicPass[item]));
             }
             return all.ToArray();

@@ -119,7 +119,8 @@ namespace CommClassLib.Device
                     }
                 }
 
-                reader.ReadToFollowing(name);
+                if (!reader.ReadToFollowing(name))
+                    return res;
 
                 if (MyCommMxLogicSerializer_v2.CanDeserialize(reader.ReadSubtree()))
                 {

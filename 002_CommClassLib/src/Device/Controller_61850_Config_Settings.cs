@@ -130,9 +130,9 @@ namespace CommClassLib.Device {
                         }
                     }
                 }
-                // The return value is not checked; if the section is missing, the CanDeserialize
-                // checks below run at the wrong position and the method can return false.
-                xml.ReadToFollowing(name);
+                // If the section is missing, the method returns false and leaves Data and Type
+                // as they were.
+                if (!xml.ReadToFollowing(name)) return false;
                 // v2 is checked before v1, so XML that fits both structures is read as v2.
                 if (ser2.CanDeserialize(xml.ReadSubtree())) {
                     // A new subtree reader is opened for Deserialize even though CanDeserialize

@@ -198,14 +198,8 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
                     if (valueType.IsEnum)
                     {
                         int name_val = (int)CommonUtils.MarshallArrayToStruct(DataArray, typeof(int));
-                        Array enumvals = Enum.GetValues(value.GetType());
-                        // The saved Int32 is treated as a position in Enum.GetValues and not as
-                        // the value of the enum. A number out of range leaves the default value in
-                        // place.
-                        if (name_val< enumvals.Length)
-                        {
-                            value = enumvals.GetValue(name_val);
-                        }
+                        // The saved Int32 is the numeric value of the enum.
+                        value = Enum.ToObject(valueType, name_val);
                     }
                     else
                     {
@@ -262,6 +256,15 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
                 case "single":
                     result = typeof(float);
                     break;
+                case "double":
+                    result = typeof(double);
+                    break;
+                case "char":
+                    result = typeof(char);
+                    break;
+                case "boolean":
+                    result = typeof(bool);
+                    break;
                 default:
                     try
                     {
@@ -309,7 +312,8 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
             Type dstType = itmType;
             if (lensInx < (lens.Length - 1))
             {
-                dstType = typeof(Array);
+                for (int k = lensInx; k < (lens.Length - 1); k++)
+                    dstType = dstType.MakeArrayType();
             };
             Array res = Array.CreateInstance(dstType, lens[lensInx]);
             lensInx++;
@@ -381,12 +385,8 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
                 else if (_target_val.GetType().IsEnum)
                 {
                     int name_val = (int)CommonUtils.MarshallArrayToStruct(DataArray, typeof(int));
-                    Array enumvals = Enum.GetValues(_target_val.GetType());
-                    // The enum is restored by its position, as it was in TryGetValueFromBaseArr.
-                    if (name_val < enumvals.Length)
-                    {
-                        _target_val = enumvals.GetValue(name_val);
-                    }
+                    // The enum is restored by its numeric value, as it was in TryGetValueFromBaseArr.
+                    _target_val = Enum.ToObject(_target_val.GetType(), name_val);
                 }
                 else
                 {

@@ -62,9 +62,11 @@ namespace CommClassLib.Device.DevDataTypes
 		/// <returns></returns>
 		public SettingsLimit GetDefaultLimits()
 		{
-			// Returns a bare struct with no arrays created and no SetDefaultLimits values, unlike
-			// the one the constructor builds.
-			return new SettingsLimit();
+			// Returns the SetDefaultLimits values, with arrays created as the constructor does
+			// through InitArray.
+			object limits = SetDefaultLimits();
+			this.InitArray(ref limits);
+			return (SettingsLimit)limits;
 		}
 
 		/// <summary>

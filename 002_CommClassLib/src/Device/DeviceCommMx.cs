@@ -34,7 +34,7 @@ namespace CommClassLib.Device
                         {
                             data_to_crc[k + 1] = data[i][j].sw_str[k];
                         }
-                        data[i][j].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(data_to_crc, data[i][j].sw_str.Length);
+                        data[i][j].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(data_to_crc, data_to_crc.Length);
                     }
                 }
             }
@@ -52,7 +52,7 @@ namespace CommClassLib.Device
                     {
                         data_to_crc[k + 1] = data[_idx][j].sw_str[k];
                     }
-                    data[_idx][j].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(data_to_crc, data[_idx][j].sw_str.Length);
+                    data[_idx][j].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(data_to_crc, data_to_crc.Length);
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace CommClassLib.Device
             // A missing file returns false and leaves _container untouched.
             if (File.Exists(_filename))
             {
-                file_rd = File.Open(_filename, FileMode.Open);
+                file_rd = File.Open(_filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 // The serializer is built for the runtime type of the container the caller passes
                 // in, so _container must not be null. extraTypes must list every derived type that
                 // can appear in the file.
@@ -115,8 +115,8 @@ namespace CommClassLib.Device
             {
                 using (MemoryStream _ms_xml = ICSharpZipWrapper.Decompress(_filename))
                 {
-                    // A null stream from the decompressor is the only path that returns false. A
-                    // missing file leaves ret at its initial value.
+                    // A null stream from the decompressor returns false, and so does a missing
+                    // file.
                     if (_ms_xml != null)
                     {
                         _ms_xml.Position = 0;
@@ -131,6 +131,7 @@ namespace CommClassLib.Device
                             // for a new DeviceContainer, which then reads the same decompressed
                             // stream through its own LoadXml.
                             _container = new CommClassLib.Containers.DeviceContainer();
+                            _ms_xml.Position = 0;
                             _container.LoadXml(_ms_xml);
                         }
                     }
@@ -140,6 +141,7 @@ namespace CommClassLib.Device
                     }
                 }
             }
+            else ret = false;
             return ret;
         }
         public void LoadFromXml(OpenFileDialog open_file_dialog, ref DeviceContainer _container)
@@ -219,7 +221,7 @@ namespace CommClassLib.Device
                     _xmlSerializer = new XmlSerializer(_container.GetType(), extraTypes);
                     _xmlSerializer.Serialize(file_wr, _container);
                 }
-                catch (Exception _exc) { }
+                catch (Exception _exc) { MessageBox.Show(_exc.InnerException != null ? _exc.InnerException.Message : _exc.Message); }
                 file_wr.Close();
             }
         }

@@ -423,19 +423,18 @@ namespace CommClassLib.Device
             }
 
             /// <summary>
-            /// Returns true when any single part of fw is greater than the same part of fw_version,
-            /// with each part checked on its own. For example, 1.0.5 against 2.0.0 returns true
-            /// because 5 &gt; 0.
+            /// Returns true when fw is greater than fw_version, comparing major, then minor, then
+            /// patch. For example, 1.0.5 against 2.0.0 returns false.
             /// </summary>
             public bool isDeviceFwOlder(string fw)
             {
                 uint[] device_fw = GetNumFwPartialNum(fw);
                 uint[] client_fw = GetNumFwPartialNum(fw_version);
 
-                if (device_fw[0] > client_fw[0])
-                    return true;
-                if (device_fw[1] > client_fw[1])
-                    return true;
+                if (device_fw[0] != client_fw[0])
+                    return device_fw[0] > client_fw[0];
+                if (device_fw[1] != client_fw[1])
+                    return device_fw[1] > client_fw[1];
                 if (device_fw[2] > client_fw[2])
                     return true;
 
@@ -1022,6 +1021,7 @@ namespace CommClassLib.Device
         public class PartOfHWRParameters : Device_t.PartOfThingAbstract
         {
             public PartOfHWRParameters() { }
+            private byte[] rawPayload;
             public override int TryParse(byte[] data, int start_index)
             {
                 // Throws when data holds fewer bytes than a header from start_index, or fewer than
@@ -1033,10 +1033,11 @@ namespace CommClassLib.Device
                 start_index += UtilityHeader.GetHeaderStructLength();
                 // The payload is copied before the id and version are looked at, so a part with an
                 // unknown id or version still advances the index by its declared size but leaves
-                // dataStruct null. GetByteArray then writes nothing for it, so unknown parts are
-                // dropped when the block is serialized again.
+                // dataStruct null. GetByteArray then writes its header and payload back as read,
+                // so unknown parts are kept when the block is serialized again.
                 buf = new byte[header.Data.part_size_t];
                 Array.Copy(data, start_index, buf, 0, header.Data.part_size_t);
+                rawPayload = buf;
 
                 switch ((UtilityHeader.IdStruct)header.Data.part_id_t)
                 {
@@ -1086,6 +1087,11 @@ namespace CommClassLib.Device
                     header.SetCrc((UInt16)CommClassLib.Utils.CrcTool.CRC16ArrTable(buf, buf.Length));
                     arrL.AddRange(header.GetByteArray());
                     arrL.AddRange(buf);
+                }
+                else if (header != null && rawPayload != null)
+                {
+                    arrL.AddRange(header.GetByteArray());
+                    arrL.AddRange(rawPayload);
                 }
                 return arrL.ToArray();
             }

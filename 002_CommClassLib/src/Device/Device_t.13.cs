@@ -208,18 +208,17 @@ namespace CommClassLib.Device
                 {
                     byte[] temp_bytes;
 
-                    // Every field is written as a two-byte short in the machine's byte order,
-                    // which is little-endian on Windows. For example, 0x0B becomes 0B 00, so each
-                    // field takes two slots in the array.
-                    temp_bytes = BitConverter.GetBytes((short)UtilityNum);
+                    // Every field is written as a single byte, so each field takes one slot in
+                    // the array.
+                    temp_bytes = new byte[] { (byte)UtilityNum };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Length);
+                    temp_bytes = new byte[] { (byte)Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt);
+                    temp_bytes = new byte[] { (byte)InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
                 }
@@ -297,16 +296,16 @@ namespace CommClassLib.Device
                 {
                     byte[] temp_bytes;
 
-                    temp_bytes = BitConverter.GetBytes((short)UtilityNum);
+                    temp_bytes = new byte[] { (byte)UtilityNum };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Length);
+                    temp_bytes = new byte[] { (byte)Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    // The byte count is widened to a short, so it takes two bytes in the output.
-                    temp_bytes = BitConverter.GetBytes((short)InputForSelftest_prop.inputs_for_selftest_amnt);
+                    // The byte count is written as a single byte in the output.
+                    temp_bytes = new byte[] { (byte)InputForSelftest_prop.inputs_for_selftest_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
                 }
@@ -381,15 +380,15 @@ namespace CommClassLib.Device
                 {
                     byte[] temp_bytes;
 
-                    temp_bytes = BitConverter.GetBytes((short)UtilityNum);
+                    temp_bytes = new byte[] { (byte)UtilityNum };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Length);
+                    temp_bytes = new byte[] { (byte)Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)InputStateScan_prop.inputs_for_state_scan_amnt);
+                    temp_bytes = new byte[] { (byte)InputStateScan_prop.inputs_for_state_scan_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
                 }
@@ -440,7 +439,7 @@ namespace CommClassLib.Device
             public FpaIndiDriverProps_t()
             {
                 UtilityNum = 0x10;
-                Length =  (byte)(Marshal.SizeOf(typeof(t_relay_driver_properties)) + 2);
+                Length =  (byte)(Marshal.SizeOf(typeof(t_fpa_indi_props)) + 2);
                 FPA_Indi_driver_props = new t_fpa_indi_props
                 {
                     tx_cmd_leds_amnt = 0,
@@ -481,19 +480,19 @@ namespace CommClassLib.Device
                 {
                     byte[] temp_bytes;
 
-                    temp_bytes = BitConverter.GetBytes((short)UtilityNum);
+                    temp_bytes = new byte[] { (byte)UtilityNum };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Length);
+                    temp_bytes = new byte[] { (byte)Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)FPA_Indi_driver_props.rx_cmd_leds_amnt);
+                    temp_bytes = new byte[] { (byte)FPA_Indi_driver_props.rx_cmd_leds_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)FPA_Indi_driver_props.tx_cmd_leds_amnt);
+                    temp_bytes = new byte[] { (byte)FPA_Indi_driver_props.tx_cmd_leds_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
                 }
@@ -569,15 +568,15 @@ namespace CommClassLib.Device
                 {
                     byte[] temp_bytes;
 
-                    temp_bytes = BitConverter.GetBytes((short)UtilityNum);
+                    temp_bytes = new byte[] { (byte)UtilityNum };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Length);
+                    temp_bytes = new byte[] { (byte)Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = BitConverter.GetBytes((short)Relay_driver_prop.relay_drivers_amnt);
+                    temp_bytes = new byte[] { (byte)Relay_driver_prop.relay_drivers_amnt };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
                 }

@@ -607,6 +607,7 @@ namespace CommClassLib.Device
 				this.UtilityNum = (byte)t_CommonDevUtilityNum.U_ENUM_FPA_LCD;
 				this.Length = (byte)(Marshal.SizeOf(typeof(t_fpa_lcd_state)) + 2);
 				this.FPA_Lcd_driver_state = new t_fpa_lcd_state();
+				this.FPA_Lcd_driver_state.dbg_cntr = new ushort[2];
 				this.data = null;
 				// A default-constructed state counts as parsed even though no data has been read.
 				this.isParsed = true;
@@ -655,12 +656,9 @@ namespace CommClassLib.Device
 					// The buffer is sized for a one-byte utility number and a one-byte length
 					// header in front of the payload.
 					result = new byte[this.Length + Marshal.SizeOf(this.Length.GetType()) + Marshal.SizeOf(this.UtilityNum.GetType())];
-					byte[] tmp_arr = BitConverter.GetBytes(((short)this.UtilityNum));
-					tmp_arr.CopyTo(result, position);
-					position += tmp_arr.Length;
-					tmp_arr = BitConverter.GetBytes((short)this.Length);
-					tmp_arr.CopyTo(result, position);
-					position += tmp_arr.Length;
+					byte[] tmp_arr;
+					result[position++] = this.UtilityNum;
+					result[position++] = this.Length;
 					result[position++] = (byte)this.FPA_Lcd_driver_state.rx_guard_pow;
 					result[position++] = (byte)this.FPA_Lcd_driver_state.rx_guard_snr;
 					result[position++] = this.FPA_Lcd_driver_state.tx_out_lvl;
@@ -736,19 +734,13 @@ namespace CommClassLib.Device
 			}
 			public override byte[] ToArray()
 			{
-				byte[] result = new byte[this.Length + Marshal.SizeOf(this.Length.GetType()) + Marshal.SizeOf(this.UtilityNum.GetType())];
+				byte[] result = new byte[this.Length];
 				int position = 0;
 				try
 				{
-					byte[] tmp_arr = BitConverter.GetBytes(((short)this.UtilityNum));
-					tmp_arr.CopyTo(result, position);
-					position += tmp_arr.Length;
-					tmp_arr = BitConverter.GetBytes((short)this.Length);
-					tmp_arr.CopyTo(result, position);
-					position += tmp_arr.Length;
-					tmp_arr = BitConverter.GetBytes((short)this.InputShortCircuitScan_state.flags);
-					tmp_arr.CopyTo(result, position);
-					position += tmp_arr.Length;
+					result[position++] = this.UtilityNum;
+					result[position++] = this.Length;
+					result[position++] = (byte)this.InputShortCircuitScan_state.flags;
 				}
 				catch
 				{

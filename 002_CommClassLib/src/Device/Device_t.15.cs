@@ -123,14 +123,17 @@ namespace CommClassLib.Device
                         pos += bytes.Length;
                     }
 
+                    bytes = BitConverter.GetBytes((UInt16)InputVolCntrlScan_state.source_voltage);
+                    bytes.CopyTo(result, pos);
+                    pos += bytes.Length;
+
                     // BitConverter returns the full width of the mask's declared type. It is then
                     // cut to the byte count chosen below. On a little-endian host the low-order
                     // bytes are kept.
                     bytes = BitConverter.GetBytes(InputVolCntrlScan_state.inputs_vol_err_bin_indi);
 
                     int bytes_to_bin_ind_len;
-                    // These widths are 1, 2 and 3 bytes, while TryParse reads 1, 2 and 4. So for
-                    // 17 to 32 inputs the two layouts differ in size.
+                    // These widths are 1, 2 and 4 bytes, the same as TryParse reads.
                     if (inputs_for_vol_cntrl_amnt < 9)//8
                     {
                         bytes_to_bin_ind_len = 1;
@@ -141,7 +144,7 @@ namespace CommClassLib.Device
                     }
                     else
                     {
-                        bytes_to_bin_ind_len = 3;
+                        bytes_to_bin_ind_len = 4;
                     }
 
                     // Array.Resize keeps the leading bytes and pads with zeros if the new length
@@ -151,9 +154,8 @@ namespace CommClassLib.Device
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    // vol_source_flags is written as a 2-byte value here, while TryParse reads it
-                    // as a single byte.
-                    bytes = BitConverter.GetBytes((Int16)InputVolCntrlScan_state.vol_source_flags);
+                    // vol_source_flags is written as a single byte, as TryParse reads it.
+                    bytes = new byte[] { (byte)InputVolCntrlScan_state.vol_source_flags };
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
@@ -276,9 +278,8 @@ namespace CommClassLib.Device
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    // The state code is written as 2 bytes, although it is parsed from a single
-                    // byte.
-                    bytes = BitConverter.GetBytes((Int16)SysCntrlPwrState.state);
+                    // The state code is written as a single byte, as it is parsed.
+                    bytes = new byte[] { (byte)SysCntrlPwrState.state };
 
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
@@ -472,13 +473,13 @@ namespace CommClassLib.Device
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    // TX_state, State and mode are each written as 2 bytes, while TryParse reads
-                    // them as 1 byte.
-                    bytes = BitConverter.GetBytes((Int16)LPA_Work_Manager_state.TX_state);
+                    // TX_state, State and mode are each written as 1 byte, as TryParse reads
+                    // them.
+                    bytes = new byte[] { (byte)LPA_Work_Manager_state.TX_state };
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)LPA_Work_Manager_state.State);
+                    bytes = new byte[] { (byte)LPA_Work_Manager_state.State };
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
@@ -486,7 +487,7 @@ namespace CommClassLib.Device
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)LPA_Work_Manager_state.mode);
+                    bytes = new byte[] { (byte)LPA_Work_Manager_state.mode };
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
@@ -685,8 +686,7 @@ namespace CommClassLib.Device
                     bytes = BitConverter.GetBytes(FPA_Indi_driver_state.tx_cmds);
 
                     int bytes_to_bin_ind_length;
-                    // The widths here are 1, 2, 3 or 4 bytes, while TryParse uses 1, 2, 4 or 8.
-                    // The layouts therefore agree only for up to 16 LEDs.
+                    // The widths here are 1, 2, 4 or 8 bytes, the same as TryParse uses.
                     if (tx_cmd_leds_amnt < 9)//8
                     {
                         bytes_to_bin_ind_length = 1;
@@ -697,11 +697,11 @@ namespace CommClassLib.Device
                     }
                     else if (tx_cmd_leds_amnt < 33)//32
                     {
-                        bytes_to_bin_ind_length = 3;
+                        bytes_to_bin_ind_length = 4;
                     }
                     else
                     {
-                        bytes_to_bin_ind_length = 4;
+                        bytes_to_bin_ind_length = 8;
                     }
 
                     Array.Resize(ref bytes, bytes_to_bin_ind_length);
@@ -721,11 +721,11 @@ namespace CommClassLib.Device
                     }
                     else if (rx_cmd_leds_amnt < 33)//32
                     {
-                        bytes_to_bin_ind_length = 3;
+                        bytes_to_bin_ind_length = 4;
                     }
                     else
                     {
-                        bytes_to_bin_ind_length = 4;
+                        bytes_to_bin_ind_length = 8;
                     }
 
                     Array.Resize(ref bytes, bytes_to_bin_ind_length);
@@ -745,11 +745,11 @@ namespace CommClassLib.Device
                     }
                     else if (tx_cmd_leds_amnt < 33)//32
                     {
-                        bytes_to_bin_ind_length = 3;
+                        bytes_to_bin_ind_length = 4;
                     }
                     else
                     {
-                        bytes_to_bin_ind_length = 4;
+                        bytes_to_bin_ind_length = 8;
                     }
 
                     Array.Resize(ref bytes, bytes_to_bin_ind_length);
@@ -769,25 +769,15 @@ namespace CommClassLib.Device
                     }
                     else if (rx_cmd_leds_amnt < 33)//32
                     {
-                        bytes_to_bin_ind_length = 3;
+                        bytes_to_bin_ind_length = 4;
                     }
                     else
                     {
-                        bytes_to_bin_ind_length = 4;
+                        bytes_to_bin_ind_length = 8;
                     }
 
                     Array.Resize(ref bytes, bytes_to_bin_ind_length);
 
-                    bytes.CopyTo(result, pos);
-                    pos += bytes.Length;
-
-                    // tx_cmds and rx_cmds are written a second time here, at the full width of
-                    // their types.
-                    bytes = BitConverter.GetBytes(FPA_Indi_driver_state.tx_cmds);
-                    bytes.CopyTo(result, pos);
-                    pos += bytes.Length;
-
-                    bytes = BitConverter.GetBytes(FPA_Indi_driver_state.rx_cmds);
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
@@ -976,11 +966,17 @@ namespace CommClassLib.Device
                     bytes.CopyTo(result, pos);
                     pos += bytes.Length;
 
-                    // Only the flags are written, not err_cnt. The output therefore does not match
-                    // the layout that TryParse reads.
+                    // The flags are written first and then err_cnt, in the layout that TryParse
+                    // reads.
                     for (int i=0;i< inputs_for_selftest_amnt;i++)
                     {
                         result[pos] = InputForSelftest_state.flags[i];
+                        pos += 1;
+                    }
+
+                    for (int i=0;i< inputs_for_selftest_amnt;i++)
+                    {
+                        result[pos] = InputForSelftest_state.err_cnt[i];
                         pos += 1;
                     }
 
@@ -997,7 +993,7 @@ namespace CommClassLib.Device
                     }
                     else
                     {
-                        bytes_to_bin_ind_length = 3;
+                        bytes_to_bin_ind_length = 4;
                     }
 
                     Array.Resize(ref bytes, bytes_to_bin_ind_length);

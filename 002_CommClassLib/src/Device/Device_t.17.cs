@@ -570,7 +570,7 @@ namespace CommClassLib.Device
 
             public sPACS_LogoutInfo(byte[] array)
             {
-                UserName = BitConverter.ToString(array, 0);
+                UserName = Encoding.GetEncoding(1251).GetString(array).Replace("\0", "");
             }
         }
         /// <summary>

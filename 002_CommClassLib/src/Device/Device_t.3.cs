@@ -509,7 +509,7 @@ namespace CommClassLib.Device
                                             // displayed. For example, eParam 0x83 shows as "3".
                                             s = ((eParam & 0x7f)).ToString();
                                         }
-                                        else
+                                        else if (eType != 0x30 && eType != 0x31 && eType != 0x32 && eType != 0x33)
                                         {
                                             s = eParam.ToString();
                                         }
@@ -576,7 +576,7 @@ namespace CommClassLib.Device
                                 {
                                     s = "Тест под воздействием извне";
                                 }
-                                else if (lvl == 0x01)
+                                else if (lvl == 0x80)
                                 {
                                     s = "Тест в покое";
                                 }

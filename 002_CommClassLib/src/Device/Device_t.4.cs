@@ -402,9 +402,9 @@ namespace CommClassLib.Device
             List<int> eventsInGroup = GetEventTypeGroupEventsByIndex(_group_index);
             foreach (var item in eventsInGroup)
             {
-                // The group's event numbers are matched against the event's hb_add_ie field, not
-                // against obj_ie.
-                if (item == _event.hb_add_ie)
+                // The group's event numbers are matched against the event's obj_ie field, which
+                // holds the event code.
+                if (item == _event.obj_ie)
                 {
                     return true;
                 }

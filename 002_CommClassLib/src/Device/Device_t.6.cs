@@ -64,6 +64,7 @@ namespace CommClassLib.Device
                 // loop where there is one, so the CRC matches the final block. It runs even when
                 // no case matched and isSetted is false, so the stored crc is refreshed on every
                 // call for this version.
+                if (dev_rx_dgtl_v000_settings == null || dev_rx_dgtl_v000_settings.Length <= index) return isSetted;
                 byte[] block = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v000_settings[index]);
                 // Drops the last two bytes of the marshalled block, where crc sits, so the
                 // checksum covers every byte before it and the old crc never feeds the new one.
@@ -288,6 +289,7 @@ namespace CommClassLib.Device
                 // and even when the value was rejected. It overrides any stored mstr_slv_conf, so
                 // it has to stay ahead of the checksum step or the crc would go stale. It expects
                 // by_channel to hold at least two entries.
+                if (dev_rx_dgtl_v001_settings == null || dev_rx_dgtl_v001_settings.Length <= index) return isSetted;
                 for (Int32 j = 0; j < 2; j++ )
                 dev_rx_dgtl_v001_settings[index].rx_tx_dgtl.by_channel[j].mstr_slv_conf = Device_t.t_d_ch_mstr_slv_conf.S_PDH_MSTR_SLV_CONF_MSTR;
 
@@ -483,6 +485,7 @@ namespace CommClassLib.Device
                 };
                 // Same forcing of master mode as version 1. It must stay before the checksum
                 // below.
+                if (dev_rx_dgtl_v002_settings == null || dev_rx_dgtl_v002_settings.Length <= index) return isSetted;
                 for (Int32 j = 0; j < 2; j++)
                     dev_rx_dgtl_v002_settings[index].rx_tx_dgtl.by_channel[j].mstr_slv_conf = Device_t.t_d_ch_mstr_slv_conf.S_PDH_MSTR_SLV_CONF_MSTR;
 

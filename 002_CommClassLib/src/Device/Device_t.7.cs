@@ -235,12 +235,11 @@ namespace CommClassLib.Device
 
 		public void SaveWrittenRxDgtlSettings()
 		{
-			// These assign array references, not copies, so the _wr arrays share storage with the
-			// working arrays. Later edits to the working settings also show up in _wr until the
-			// working arrays are replaced.
-			dev_rx_dgtl_v000_settings_wr = dev_rx_dgtl_v000_settings;
-			dev_rx_dgtl_v001_settings_wr = dev_rx_dgtl_v001_settings;
-			dev_rx_dgtl_v002_settings_wr = dev_rx_dgtl_v002_settings;
+			// These store marshalled copies of the working arrays, the arrays inside each struct
+			// included, so later edits to the working settings do not show up in _wr.
+			dev_rx_dgtl_v000_settings_wr = dev_rx_dgtl_v000_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v000_settings, s => (t_rx_dgtl_settings_struct_v000)CommonUtils.MarshallArrayToStruct(CommonUtils.MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v000)));
+			dev_rx_dgtl_v001_settings_wr = dev_rx_dgtl_v001_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v001_settings, s => (t_rx_dgtl_settings_struct_v001)CommonUtils.MarshallArrayToStruct(CommonUtils.MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v001)));
+			dev_rx_dgtl_v002_settings_wr = dev_rx_dgtl_v002_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v002_settings, s => (t_rx_dgtl_settings_struct_v002)CommonUtils.MarshallArrayToStruct(CommonUtils.MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v002)));
 		}
 
         public byte[] GetRxDgtlSettingsArrayToSent(byte _addr)
@@ -338,17 +337,25 @@ namespace CommClassLib.Device
         {
             if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == 0)
             {
-                // Unlike the alarm setter, this does not recompute the CRC, so the stored crc is
-                // stale until some later call recalculates it.
+                // As in the alarm setter, the CRC is recomputed so the stored crc stays valid.
                 dev_rx_dgtl_v000_settings[_addr - 52].cmds_process_scenario = _cmd_process_scenario;
+                byte[] _temp = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v000_settings[_addr - 52]);
+                Array.Resize(ref _temp, _temp.Length - 2);
+                dev_rx_dgtl_v000_settings[_addr - 52].crc = (ushort)CrcTool.CRC16ArrTable(_temp, _temp.Length);
             }
             else if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == 1)
             {
                 dev_rx_dgtl_v001_settings[_addr - 52].cmds_process_scenario = _cmd_process_scenario;
+                byte[] _temp = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v001_settings[_addr - 52]);
+                Array.Resize(ref _temp, _temp.Length - 2);
+                dev_rx_dgtl_v001_settings[_addr - 52].crc = (ushort)CrcTool.CRC16ArrTable(_temp, _temp.Length);
             }
             else if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == 2)
             {
                 dev_rx_dgtl_v002_settings[_addr - 52].cmds_process_scenario = _cmd_process_scenario;
+                byte[] _temp = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v002_settings[_addr - 52]);
+                Array.Resize(ref _temp, _temp.Length - 2);
+                dev_rx_dgtl_v002_settings[_addr - 52].crc = (ushort)CrcTool.CRC16ArrTable(_temp, _temp.Length);
             }
         }
 
@@ -474,9 +481,8 @@ namespace CommClassLib.Device
         {
             dev_rx_hf_settings[index].cmds_process_scenario = source.cmds_process_scenario;
             dev_rx_hf_settings[index].dev_version = source.dev_version;
-            // v000 has no global_alrm_sett to read, so location_in_cbnt fills that field; the
-            // reverse conversion writes global_alrm_sett back into global_alrm_sett instead.
-            dev_rx_hf_settings[index].global_alrm_sett = source.location_in_cbnt;
+            // global_alrm_sett is read from the same field that the reverse conversion writes.
+            dev_rx_hf_settings[index].global_alrm_sett = source.global_alrm_sett;
             dev_rx_hf_settings[index].reserve = source.reserve;
 
             dev_rx_hf_settings[index].rx_tx_hf.ch_type = source.rx_tx_hf.ch_type;

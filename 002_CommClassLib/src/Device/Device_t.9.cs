@@ -139,11 +139,12 @@ namespace CommClassLib.Device
 						}
 					}
 
-					// This pass runs after every settings record and covers all loaded blocks, not
-					// only the current one. When a block has digital rx/tx field 28, every digital
-					// rx/tx field numbered above 3 is lowered by 1. For example, a field numbered
-					// 5 becomes 4, and the same field becomes 3 on the next pass. Changing when
+					// This pass runs once, after the last settings record, and covers all loaded
+					// blocks, not only the current one. When a block has digital rx/tx field 28,
+					// every digital rx/tx field numbered above 3 is lowered by 1. For example, a
+					// field numbered 5 becomes 4. Changing when
 					// this runs changes the resulting numbers.
+					if (!container.Info.Skip(i + 1).Any(o => o is SavingSettingsClass))
 					foreach (BlockSettingsAbstract blSetAbs in BlockLoadedSettingsDict.Values)
 					{
 						bool haveSettInputForDev = false;
@@ -396,11 +397,9 @@ namespace CommClassLib.Device
 							cbnt_info = (t_cbnt_info_struct)CommonUtils.MarshallArrayToStruct(byteArr, typeof(t_cbnt_info_struct));
 						}
 
-						// This check tests only the caller's flags, not saveFlag. When Events is
-						// requested, element 1 of every category entry loaded above is also read
-						// as a list of events. Any element that is not a byte[] throws an
-						// InvalidCastException.
-						if ((flags & DeviceSerializerFlags.Events) == DeviceSerializerFlags.Events)
+						// Only the Events entry has its element 1 read as a list of events. Any
+						// element that is not a byte[] throws an InvalidCastException.
+						if (saveFlag == DeviceSerializerFlags.Events)
 						{
 							// Each imported event is tagged with the name of the file it came
 							// from.

@@ -297,12 +297,12 @@ namespace CommClassLib.Device
             public override int GetLength()
             {
                 // Two header bytes plus two bytes per entry in each array; for example, 4 inputs
-                // give 2 + 8 + 8 = 18. The checks avoid indexing element 0 of an empty array,
-                // which then adds 0.
+                // give 2 + 8 + 8 = 18. The checks avoid indexing element 0 of a missing or empty
+                // array, which then adds 0.
                 int length = Marshal.SizeOf(Length.GetType())
                                 + Marshal.SizeOf(UtilityNum.GetType())
-                                + InputStateScan_settings.Anti_bounce_period_ms.Length * (InputStateScan_settings.Anti_bounce_period_ms.Length > 0 ? Marshal.SizeOf(InputStateScan_settings.Anti_bounce_period_ms[0]) : 0)
-                                + InputStateScan_settings.Disa_period_ms.Length * (InputStateScan_settings.Disa_period_ms.Length > 0 ? Marshal.SizeOf(InputStateScan_settings.Disa_period_ms[0]) : 0);
+                                + (InputStateScan_settings.Anti_bounce_period_ms != null && InputStateScan_settings.Anti_bounce_period_ms.Length > 0 ? InputStateScan_settings.Anti_bounce_period_ms.Length * Marshal.SizeOf(InputStateScan_settings.Anti_bounce_period_ms[0]) : 0)
+                                + (InputStateScan_settings.Disa_period_ms != null && InputStateScan_settings.Disa_period_ms.Length > 0 ? InputStateScan_settings.Disa_period_ms.Length * Marshal.SizeOf(InputStateScan_settings.Disa_period_ms[0]) : 0);
                 return length;
             }
         }

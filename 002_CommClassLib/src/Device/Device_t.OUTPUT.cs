@@ -33,6 +33,9 @@ namespace CommClassLib.Device
                 Length = _length;
                 data = _data;
                 DevProperties = _dev_properties;
+                Relay_driver_settings = new t_relay_driver_settings_nt();
+                Relay_driver_settings.relay_on_delay_ms = new ushort[0][];
+                Relay_driver_settings.relay_off_delay_ms = new ushort[0][];
                 if (DevProperties.BlockUtilityPropertiesLst.Count > 0)
                 {
                     TryParse();

@@ -95,7 +95,7 @@ namespace CommClassLib.Device
             {
                 // A v1 array whose length also divides evenly by the v2 size still stays version
                 // 1, unless its first bytes happen to pass the v2 CRC.
-                if ((_array.Length % Marshal.SizeOf(new t_Event_simple_v2())) == 0)
+                if (_array.Length > 0 && (_array.Length % Marshal.SizeOf(new t_Event_simple_v2())) == 0)
                 {
                     var _tmp_buff = new byte[Marshal.SizeOf(new t_Event_simple_v2())];
                     Array.Copy(_array, 0, _tmp_buff, 0, Marshal.SizeOf(new t_Event_simple_v2()));

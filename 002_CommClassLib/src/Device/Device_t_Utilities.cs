@@ -511,10 +511,9 @@ namespace CommClassLib.Device
                                 // low byte of the marshalled size of this layout.
                                 if (t_v5.size == (byte)enter_data_size)
                                 {
-                                    // Data is set from the fourth-layout parse, so Data's type is
-                                    // t_cbnt_ntwrk_context_MAXmm_MAXerm here, not the unfixed-size
-                                    // layout.
-                                    data = t_v4;
+                                    // Data is set from the unfixed-size layout parse, so Data's
+                                    // type is t_cbnt_ntwrk_context_MAXmm_MAXerm_unfxd_size here.
+                                    data = t_v5;
                                     return true;
                                 }
                                 else

@@ -300,7 +300,12 @@ namespace CommClassLib.Device
                 RouterIn(b);
             }
 
-            enc.Byte((byte)r.Out.Count);
+            int outCount = 0;
+            foreach (var o in r.Out)
+            {
+                if (o.AllowedType != 0) outCount++;
+            }
+            enc.Byte((byte)outCount);
 
             for (int i = 0; i < r.Out.Count; i++)
             {

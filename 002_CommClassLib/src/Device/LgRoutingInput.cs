@@ -202,6 +202,7 @@ namespace CommClassLib.Device
 		public LgRoutingInput()
 		{
 			Masks = new ObservableList<LgRoutingMask>();
+			Masks.Changed += Masks_Childs;
 
 			// Only the parent-set change triggers refilling; a later change of the parent's Config
 			// does not resize Masks by itself.

@@ -9,8 +9,8 @@ namespace CommClassLib.Device
 		public byte Settings;
 		public bool Or
 		{
-			// Settings is a byte, so shifting right by 8 is always 0 and Or is always false.
-			get { return (this.Settings >> 8) == 1; }
+			// Settings is a byte, so the flag is its highest bit (bit 7).
+			get { return (this.Settings >> 7) == 1; }
 		}
 		public List<LgGate>	Gates;
 		public UInt16 CRC;

@@ -251,13 +251,17 @@ namespace CommClassLib.Device {
 			return pi_qes + pi_type + p1_qes + p2_qes;
 		}
 		/// <summary>
-		/// Equality is decided by hash alone, so two identities count as equal exactly when their
-		/// summed hashes match; obj must be non-null.
+		/// Two identities count as equal when their member and both params are equal; anything
+		/// that is not an IdentityStruct is never equal.
 		/// </summary>
 		public override bool Equals(object obj) {
-			int self_hash = this.GetHashCode();
-			int another_hash = obj.GetHashCode();
-			bool ret = self_hash.Equals(another_hash);
+			IdentityStruct another = obj as IdentityStruct;
+			if (another == null) {
+				return false;
+			}
+			bool ret = object.Equals(this.PoleIdentity, another.PoleIdentity)
+				&& object.Equals(this.Param1, another.Param1)
+				&& object.Equals(this.Param2, another.Param2);
 			return ret;
 		}
 	}

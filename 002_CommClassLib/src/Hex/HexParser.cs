@@ -128,8 +128,9 @@ namespace CommClassLib.Hex
         {
             byte[] dataBytes = ReadBytes(4);
 
-            // No reversal is done here, so on a little-endian host the four bytes are read
-            // least-significant first, unlike ReadUInt16.
+            // The bytes are reversed so the value is read as big-endian on a little-endian
+            // machine, as in ReadUInt16.
+            Array.Reverse(dataBytes);
             UInt32 value = BitConverter.ToUInt32(dataBytes, 0);
 
             return value;

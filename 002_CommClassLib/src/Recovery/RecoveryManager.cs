@@ -228,6 +228,15 @@ namespace CommClassLib.Recovery
 			}
 			return string.Empty;
 		}
+		//Получить имя самой последней резервной копии для выбранного устройства
+		private string GetLatestRecPointFilename(List<recpointfilestruct_t> _recpoint_lst)
+		{
+			if (_recpoint_lst != null && _recpoint_lst.Count > 0)
+			{
+				return _recpoint_lst.OrderByDescending(x => x._creation).First()._filename;
+			}
+			return string.Empty;
+		}
 		//Процедура контроля за количеством резервных копий
 		private void TrimRecoveryFolder(string _directory)
 		{
@@ -292,9 +301,8 @@ namespace CommClassLib.Recovery
 		public void SaveDiffByUID(Device.Device_t.DevID id)
 		{
 			string dir_name = PathToRecoveryFolder + "\\" + id.DevType.ToString() + "\\" + id.DevUID.ToString();
-			// Despite the name, this picks the earliest-created file and uses it as the reference
-			// for the change check.
-			string last_point = GetEarliestRecPointFilename(GetPointsFilenamesFromDir(dir_name));
+			// The newest-created file is the reference for the change check.
+			string last_point = GetLatestRecPointFilename(GetPointsFilenamesFromDir(dir_name));
 
 			#region Лист сериализации
 			List<t_DevSerializeTypes> ser_swt = new List<t_DevSerializeTypes>();
@@ -386,8 +394,8 @@ namespace CommClassLib.Recovery
 				{
 					//Построение пути к устройству в папке ПВ
 					string dir_name = PathToRecoveryFolder + "\\" + _id.DevType.ToString() + "\\" + _id.DevUID.ToString();
-					// Loads the earliest-created file in each device folder, not the newest.
-					string last_point = GetEarliestRecPointFilename(GetPointsFilenamesFromDir(dir_name));
+					// Loads the newest-created file in each device folder.
+					string last_point = GetLatestRecPointFilename(GetPointsFilenamesFromDir(dir_name));
 					//Загружаем всё состояние только если есть файл в каталоге
 					if (RecoveryPoint.isRecoveryFile(last_point))
 					{

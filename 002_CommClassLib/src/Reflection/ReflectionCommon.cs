@@ -162,7 +162,7 @@ namespace CommClassLib.Reflection
 							// An empty digit string makes Convert.ToInt32 throw, and that returns
 							// false. An index past the array end is not caught here and throws
 							// from SetValue.
-							index = Convert.ToInt32(GetIndexFromStr(_value_desc));
+							index = Convert.ToInt32(GetIndexFromStr(_value_desc)) - 1;
 						}
 						catch (Exception)
 						{
@@ -461,7 +461,7 @@ namespace CommClassLib.Reflection
 			// Enums, and user structs in the global namespace, are not counted as structs. Enums
 			// have a namespace, but the caller decides by IsValueType first.
 			return type.IsValueType && !type.IsPrimitive
-				&& type.Namespace != null && !type.Namespace.StartsWith("System.");
+				&& type.Namespace != null && type.Namespace != "System" && !type.Namespace.StartsWith("System.");
 		}
 		/// <summary>
 		/// Compares two non-array values. Types that can be compared directly use

@@ -542,9 +542,10 @@ namespace CommClassLib.ReportManager
 
             AddMainCbntInfoToList(ref lines);
             
-                // This line needs either ConnectionInfo or an existing Client.Transport. It does
-                // not check for a missing connection the way AddMainPageSch does.
+                // This line uses ConnectionInfo, else Client.Transport, and shows "Без подключения"
+                // when neither is available.
                 var ip_addr = (device.ConnectionInfo != string.Empty && device.ConnectionInfo != null) ? device.ConnectionInfo :
+                    ((req_manager.Client == null) || (req_manager.Client.Transport == null)) ? "Без подключения" :
                     "IP :" + req_manager.Client.Transport.GetDetails().ToString();
                 // The search starts at index 5, so the colon in the "IP :" prefix (index 3) is
                 // skipped and only a later one, such as a port separator, cuts the text.

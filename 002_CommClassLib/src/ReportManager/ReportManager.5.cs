@@ -19,12 +19,12 @@ namespace CommClassLib.ReportManager
         {
             result.Add(new string[] { "Состояние входов", "" });
             int inputes_amnt_in_byte;
-            // Counts below 8 are taken directly as the byte count. A count of 8 means 1 byte, 9–16
+            // Counts from 1 to 7 take one byte. A count of 8 means 1 byte, 9–16
             // means 2, and anything above 16 means 4. Each byte adds eight rows, so 12 inputs
             // print 16 rows, and a count of 0 prints only the header.
             if (states.inputs_for_state_scan_amnt < 8)
             {
-                inputes_amnt_in_byte = states.inputs_for_state_scan_amnt;
+                inputes_amnt_in_byte = (states.inputs_for_state_scan_amnt > 0) ? 1 : 0;
             }
             else if (states.inputs_for_state_scan_amnt < 9)
                 inputes_amnt_in_byte = 1;

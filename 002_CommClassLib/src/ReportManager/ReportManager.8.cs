@@ -761,7 +761,7 @@ namespace CommClassLib.ReportManager
                                     }
                                     bool ret_ver = fs.CompareFirmwareVer("1.0.2-2.11.0.0/0") >= 0;
 
-                                    ushort _data = (ushort)set_tm;
+                                    ushort _data = (ushort)((uint[])set_tm)[0];
                                     if ((_data > 32768) & ret_ver)
                                         _data -= 32768;
                                     else
@@ -786,7 +786,7 @@ namespace CommClassLib.ReportManager
                                     }
                                     bool ret_ver = fs.CompareFirmwareVer("1.0.2-2.11.0.0/0") >= 0;
 
-                                    ushort _data = (ushort)res_tm;
+                                    ushort _data = (ushort)((uint[])res_tm)[0];
                                     if ((_data > 32768) & ret_ver)
                                         _data -= 32768;
                                     else

@@ -689,7 +689,7 @@ namespace CommClassLib.ReportManager
                     double y = location.Y;
 
                     //Draw Cell content
-                    for (int i = 0; i < column_count && i < column_width.Length && i < column_headers.Length; i++)
+                    for (int i = 0; i < column_count && i < column_width.Length && i < column_headers.Length && i < strings.Count; i++)
                     {
                         DrawMultiline(gfx, _font, new XPoint(x + LEFT_MARGIN, y), strings[i]);
 
@@ -783,6 +783,7 @@ namespace CommClassLib.ReportManager
                                         }
                                         // The leftover characters of the broken word begin the
                                         // next line, followed by a separator space.
+                                        buff_word = temp_char;
                                         temp_word = temp_char + " ";
                                         i++;
                                     }

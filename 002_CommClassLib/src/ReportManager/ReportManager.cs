@@ -215,8 +215,8 @@ namespace CommClassLib.ReportManager
                         // the page height.
                         if (y > bottom_margin) break;
 
-                        int new_y = (int)page.Height.Point;
-                        int new_x = (int)(tmp_img.PointWidth * tmp_img.PointHeight / new_y);
+                        int new_y = (int)page.Height.Point - y - bottom_margin;
+                        int new_x = (int)(tmp_img.PointWidth * new_y / tmp_img.PointHeight);
                         Bitmap tmp = ViewUtils.ResizeImage(_images[i], new_x, new_y);
                         tmp_img = XImageFromBitmap(tmp);
                         DrawImages(page, tmp, new Point(left_margin + upper_margin, y));

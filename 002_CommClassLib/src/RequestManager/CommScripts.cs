@@ -348,8 +348,12 @@ namespace CommClassLib.RequestManager
             script.Stack.Add(script_inner);
             script.Stack.Add(Wait(500));
 
-            script.Stack.Add(RequestManagerDeinit());
-            script.Stack.Add(RequestManagerInit());
+            var script_init = RequestManagerInit();
+            if (script_init != null)
+            {
+                script.Stack.Add(RequestManagerDeinit());
+                script.Stack.Add(script_init);
+            }
 
             script.Stack.Add(Wait(500));
 
@@ -1660,8 +1664,14 @@ namespace CommClassLib.RequestManager
             for (int i = 0; i < cnt; i++)
             {
                 var result = results[i];
+                var resultDate = DateTime.MinValue;
+                try
+                {
+                    resultDate = result.Struct.time.ToDateTime();
+                }
+                catch { }
                 if ((rejectDate != null) &&
-                    (result.Struct.time.ToDateTime() < rejectDate))
+                    (resultDate < rejectDate))
                 {
                     continue;
                 }
@@ -1909,9 +1919,10 @@ namespace CommClassLib.RequestManager
             int cnt = 0;
             int curr_cnt = 0;
             bool end = false;
+            bool ok = true;
             // Stops early if the worker is cancelled. While the mode is not ready, this loop keeps
             // spinning without sending.
-            while (cnt < settings_arr.Length && !RequestManager.Worker.CancellationPending)
+            while (ok && cnt < settings_arr.Length && !RequestManager.Worker.CancellationPending)
             {
                 if (RequestManager.Mode == RequestManager_t.t_mode.ready)
                 {
@@ -1928,20 +1939,30 @@ namespace CommClassLib.RequestManager
                     byte[] tmp_arr = new byte[curr_cnt];
                     Array.Copy(settings_arr, cnt, tmp_arr, 0, curr_cnt);
                     RequestManager.write_dev_settings_req(dev, tmp_arr, cnt, end);
-                    RequestManager.WaitAnsw();
+                    if (!RequestManager.WaitAnsw() ||
+                        !((RequestManager.answer_req.type == 0xAA) && (RequestManager.answer_req.param == 0x10)))
+                    {
+                        ok = false;
+                        break;
+                    }
                     cnt += curr_cnt;
                     var progr = (int)((cnt / (float)settings_arr.Length) * 100);
                     script.ProgressReport(progr);
                 }
             }
-            RequestManager.command_req((byte)device.MstrDevID.DevAddr, 25, (ushort)dev);
-            RequestManager.WaitAnsw(400);
-            RequestManager.CallOnEventOccured(t_ReqManagerMssg.set_settings_ok);
+            // A refused or unanswered piece skips command 25 and the success event; the settings
+            // are read back either way.
+            if (ok)
+            {
+                RequestManager.command_req((byte)device.MstrDevID.DevAddr, 25, (ushort)dev);
+                RequestManager.WaitAnsw(400);
+                RequestManager.CallOnEventOccured(t_ReqManagerMssg.set_settings_ok);
+            }
 
             RequestManager.WaitAnsw(1000);
             var wkr_get_dev_settings_args = new DoWorkEventArgs((object)dev);
             RequestManager.get_one_dev_settings(RequestManager, wkr_get_dev_settings_args);
-            return true;
+            return ok;
         }
         /// <summary>
         /// Запись настроек
@@ -2106,6 +2127,23 @@ namespace CommClassLib.RequestManager
                     else
                     {
                         should_write.RemoveAt(iii);
+                        if (iii >= should_write.Count)
+                        {
+                            run = false;
+                            if (iii > 0)
+                            {
+                                device.CommonDevInfo.isSettingsWasChanged = true;
+                                RequestManager.get_dev_settings(script, null);
+                                foreach (var elem in should_write)
+                                {
+                                    if (device.BlockSettingsDict.ContainsKey(elem) && betw_copy.ContainsKey(elem) &&
+                                        CommonUtils.ByteArraysAreEqual(device.BlockSettingsDict[elem].GetSettingsArrayToSent(), betw_copy[elem].GetSettingsArrayToSent()))
+                                    {
+                                        writed.Add(elem);
+                                    }
+                                }
+                            }
+                        }
                     }
                 }
             }

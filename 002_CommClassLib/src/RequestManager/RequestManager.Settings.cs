@@ -95,6 +95,11 @@ namespace CommClassLib.RequestManager
                     int tm = 0;
                     bool was_last_delta = false;
 
+                    if (addr_index >= was_send_to_devices.Count)
+                    {
+                        break;
+                    }
+
                     write_to_device_address = was_send_to_devices[addr_index];//текущий адрес, в который записываются уставки
 
                     Device_t.t_cbnt_ntwrk_unit_spec cbnt_ntwrk_unit = this.device.CbntNtwrkSpec.GetSpecUnitByAddr(write_to_device_address);
@@ -212,24 +217,24 @@ namespace CommClassLib.RequestManager
                                 WaitForAnsw(1000);
 
                                 // после всех операция сверяем, что записалось в устройство и что теперь запросилось с устройства
-                                foreach (byte known_addr in was_send_to_devices)
+                                for (int sent_index = 0; sent_index < was_send_to_devices.Count; sent_index++)
                                 {
-                                    // The comparison always uses entry addr_index - 1, the last
-                                    // block written, for every address in the loop, so the type
-                                    // and reference data come from that one block.
-                                    if (were_send_hwrp_or_settings[(int)addr_index - 1] == were_from_hwrp_enum.hwrp)
+                                    byte known_addr = was_send_to_devices[sent_index];
+                                    // The comparison uses the entry at the same position as the
+                                    // address, so the type and reference data come from that block.
+                                    if (were_send_hwrp_or_settings[sent_index] == were_from_hwrp_enum.hwrp)
                                     {
 
                                         // A block counts as updated only when the data read back
                                         // after writing matches, byte for byte, what was sent.
-                                        if (this.device.BlockHWRParametersDict.ContainsKey(known_addr) && Utils.CommonUtils.ByteArraysAreEqual(this.device.BlockHWRParametersDict[known_addr].GetSettingsArrayToSent(), pc_data_arr[(int)addr_index - 1].GetSettingsArrayToSent()))
+                                        if (this.device.BlockHWRParametersDict.ContainsKey(known_addr) && Utils.CommonUtils.ByteArraysAreEqual(this.device.BlockHWRParametersDict[known_addr].GetSettingsArrayToSent(), pc_data_arr[sent_index].GetSettingsArrayToSent()))
                                         {
                                             were_updated_on_devices.Add(known_addr);
                                         }
                                     }
                                     else
                                     {
-                                        if (this.device.BlockSettingsDict.ContainsKey(known_addr) && Utils.CommonUtils.ByteArraysAreEqual(this.device.BlockSettingsDict[known_addr].GetSettingsArrayToSent(), pc_data_arr[(int)addr_index - 1].GetSettingsArrayToSent()))
+                                        if (this.device.BlockSettingsDict.ContainsKey(known_addr) && Utils.CommonUtils.ByteArraysAreEqual(this.device.BlockSettingsDict[known_addr].GetSettingsArrayToSent(), pc_data_arr[sent_index].GetSettingsArrayToSent()))
                                         {
                                             were_updated_on_devices.Add(known_addr);
                                         }
@@ -264,9 +269,11 @@ namespace CommClassLib.RequestManager
                     {
                         // Skipped blocks are removed rather than stepped over, so addr_index keeps
                         // pointing at the next candidate; pc_data_arr and
-                        // were_send_hwrp_or_settings are not shortened here, so from this point
-                        // they no longer line up with was_send_to_devices by index.
+                        // were_send_hwrp_or_settings are shortened at the same index, so they
+                        // keep lining up with was_send_to_devices by index.
                         was_send_to_devices.RemoveAt((int)addr_index);
+                        pc_data_arr.RemoveAt((int)addr_index);
+                        were_send_hwrp_or_settings.RemoveAt((int)addr_index);
                     }
                 }
             }
@@ -291,6 +298,7 @@ namespace CommClassLib.RequestManager
                         if (allready_readed_addr == lst_addr)
                         {
                             was_send_to_devices.RemoveAt(j);
+                            were_updated_on_devices.Remove(lst_addr);
                             j--;
                         }
                     }
@@ -506,6 +514,11 @@ namespace CommClassLib.RequestManager
                     int Delat_i = 0;
                     int tm = 0;
                     bool was_last_delta = false;
+
+                    if (addr_index >= was_send_to_devices.Count)
+                    {
+                        break;
+                    }
 
                     to_address = was_send_to_devices[addr_index];//текущий адрес, в который записываются уставки
 

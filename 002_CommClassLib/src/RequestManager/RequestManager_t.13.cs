@@ -334,7 +334,7 @@ namespace CommClassLib.RequestManager
                 // This runs for every completion that reaches the dispatch, including request
                 // types that have no handler of their own.
                 if (OnEndAction != null)
-                    OnEndAction(tmpWorker.ReqHolder, tmpWorker.DoWorkHandler);
+                    OnEndAction(tmpWorker.ReqHolder, backupType);
 
                 // The launcher moves on only after the handler above has run, so the next queued
                 // action starts after this result has been delivered.

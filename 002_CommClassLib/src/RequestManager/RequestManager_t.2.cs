@@ -426,7 +426,7 @@ namespace CommClassLib.RequestManager
 							// A reply of any type other than 112 leaves events_index unchanged, so
 							// the same page is requested again. The loop ends only when the index
 							// reaches EventsCount or the worker is cancelled.
-							while (events_index < device.LogInfo_ConverterLink.EventsCount)
+							while (!this.Worker.CancellationPending && events_index < device.LogInfo_ConverterLink.EventsCount)
 							{
 								this.Request(0, 112, 0, events_index, null, 0);
 								this.WaitForAnsw();

@@ -1074,7 +1074,7 @@ namespace CommClassLib.RequestManager
 
             int progress_desc = 0;
 
-            while (saga_phase < 4 && !Worker.CancellationPending)
+            while (saga_phase <= 4 && !Worker.CancellationPending)
             {
                 // The wait happens at the top of each pass, so each request sent in the previous
                 // pass is answered before its answer is checked.

@@ -569,6 +569,7 @@ namespace CommClassLib.RequestManager
             byte ERM_addr = 0;
             int progress_cntr = 0;
             bool CommMX_Was_Not_changed = true;
+            bool CommMX_Write_Ok = true;
 
             List<byte> Erm_Dev_Addr_List = new List<byte>();
 
@@ -590,6 +591,7 @@ namespace CommClassLib.RequestManager
                 for (int i = 0; i < Erm_Dev_Addr_List.Count; i++)
                 {
                     bool comm_mx_block_was_changed = false;
+                    bool comm_mx_block_write_ok = true;
                     ERM_addr = Erm_Dev_Addr_List[i];
 
                     // The matrix arrays are indexed by address minus 18, so ERM addresses are
@@ -632,7 +634,7 @@ namespace CommClassLib.RequestManager
                                             }
                                             Array.Copy(buffer, _buff_cntr, _buff, 0, _buff.Length);
                                             set_comm_matrix_req(ERM_addr, _buff, cnt, _buff_cntr);
-                                            WaitForAnsw();
+                                            if (!WaitAnsw()) comm_mx_block_write_ok = false;
                                             _buff_cntr += _buff.Length;
                                             // Progress here is per record, so it restarts at 0 for
                                             // every changed record.
@@ -645,15 +647,22 @@ namespace CommClassLib.RequestManager
                             }
 
                             // These one-second pauses surround the FRAM commit and the master
-                            // command 26 for this block, which is given a 1600 ms answer wait. The
-                            // pauses run even if the job was cancelled during fragment sending.
-                            Wait(1000);
-                            set_comm_mtrx_2_fram_req(ERM_addr); // запись в FRAM
-                            WaitForAnsw();
-                            Wait(1000);
-                            command_req(device.MstrDevID.DevAddr, 26, ERM_addr);
-                            WaitForAnsw(1600);
-                            Wait(1000);
+                            // command 26 for this block, which is given a 1600 ms answer wait. They
+                            // are skipped if the job was cancelled or a fragment was not acknowledged.
+                            if (Worker.CancellationPending || !comm_mx_block_write_ok)
+                            {
+                                CommMX_Write_Ok = false;
+                            }
+                            else
+                            {
+                                Wait(1000);
+                                set_comm_mtrx_2_fram_req(ERM_addr); // запись в FRAM
+                                if (!WaitAnsw()) CommMX_Write_Ok = false;
+                                Wait(1000);
+                                command_req(device.MstrDevID.DevAddr, 26, ERM_addr);
+                                WaitForAnsw(1600);
+                                Wait(1000);
+                            }
 
                         }
                     
@@ -666,11 +675,10 @@ namespace CommClassLib.RequestManager
                     if (OnEventOccured != null) OnEventOccured(t_ReqManagerMssg.comm_mx_have_no_changes);
 
                 }
-                else
+                else if (CommMX_Write_Ok)
                 {
                     // The comparison copy is made equal to the current matrix only after every
-                    // block has been processed. A later call then sees no changes, even if some
-                    // writes went unacknowledged.
+                    // block has been processed and all writes were acknowledged.
                     device.SetCommMxForCompareEqualCurrent();
                     device.CommonDevInfo.isCommMXWasChanged = true;
                     if (OnEventOccured != null) OnEventOccured(t_ReqManagerMssg.comm_mx_written);

@@ -303,8 +303,8 @@ namespace CommClassLib.RequestManager
             List<byte> _addr_lst = GetAddrListFromNwrkSpec();
             int i = 0;
             // The index advances only in ready mode, so the same unit is retried until the manager
-            // is ready; if it never becomes ready the loop does not end.
-            while ( i < _addr_lst.Count)
+            // is ready; the loop stops on error mode or cancellation.
+            while ( i < _addr_lst.Count && Mode != t_mode.error && !Worker.CancellationPending)
             {
                 if (Mode == t_mode.ready)
                 {

@@ -605,9 +605,11 @@ namespace CommClassLib.RequestManager
         [attrMethodReqManagerActionType(t_req_worker_handler_type.PACS_WRITE_CONFIG_REQ)]
         public void PACS_WriteConfig(t_request_manager_req_holder_type _holder, byte _dev_addr)
         {
-            // This request does not wait for the worker to finish. If the worker is still busy
-            // after CancelAction, the write is not sent.
+            // This request uses the same start pattern and waits for the worker to finish
+            // before the write is sent.
             CancelAction();
+            TestLink = false;
+            while (Worker.IsBusy) Thread.Sleep(100);
             if (!Worker.IsBusy)
             {
                 Worker.DoWorkHandler = t_req_worker_handler_type.PACS_WRITE_CONFIG_REQ;

@@ -154,7 +154,7 @@ namespace CommClassLib.SchEditor
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

@@ -154,6 +154,7 @@ namespace CommClassLib.SchEditor
         public void Dispose()
         {
             Delete();
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

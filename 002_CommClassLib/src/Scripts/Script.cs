@@ -330,7 +330,7 @@ namespace CommClassLib.Scripts
         {
             // Re-entry while running throws. A script that is already Aborted returns false at
             // once without raising Finished.
-            if(Status != ScriptStatus.Process)
+            if(Status != ScriptStatus.Process && Status != ScriptStatus.Paused)
             {
                 ScriptResultArgs result = new ScriptResultArgs(this);
 
@@ -349,7 +349,7 @@ namespace CommClassLib.Scripts
                         // The loop runs RepeatCount + 1 attempts at most and stops early on the
                         // first success. RepeatCount = 2 allows up to 3 runs. The same result
                         // object is shared across attempts.
-                        while (RepeatNum <= RepeatCount) // 0 RepeatCount = 1 repeat
+                        while (RepeatNum <= RepeatCount && ! Aborted) // 0 RepeatCount = 1 repeat
                         {
                             WorkThread = new System.Threading.Thread(() => Process(result));
                             WorkThread.Name = "Script [" + Signature.ToString() + "]";
@@ -454,6 +454,10 @@ namespace CommClassLib.Scripts
 
                 if(WorkThread != null)
                 {
+                    if(mem == ScriptStatus.Paused)
+                    {
+                        WorkThread.Resume();
+                    }
                     WorkThread.Abort();
                     // Waits for the worker to unwind so Call's loop sees the Aborted status after
                     // Join returns.

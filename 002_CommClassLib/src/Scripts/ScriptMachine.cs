@@ -187,6 +187,7 @@ namespace CommClassLib.Scripts
         #region Очередь выполняемых процессов
 
         protected Utils.Observable.ObservableList<Script> _Stack;
+        private readonly object _StackLock = new object();
         // Очередь выполняемых процессов (Observable)
         public Utils.Observable.IObservableList<Script> Stack { get; protected set; }
         #region Очередь выполняемых процессов - Проброс событий дочерних скриптов
@@ -280,8 +281,11 @@ namespace CommClassLib.Scripts
         {
             // Inserting starts the worker if it is idle. A running worker picks the script up on a
             // later pass of its loop.
-            _Stack.Insert(index, operation);
-            Run();
+            lock (_StackLock)
+            {
+                _Stack.Insert(index, operation);
+                Run();
+            }
         }
 
         // Исполнить
@@ -298,7 +302,7 @@ namespace CommClassLib.Scripts
             // ExecutableScript becomes null only when Process has emptied the queue, so this waits
             // for every queued script, not just the current one. It polls every 50 ms and blocks
             // the calling thread.
-            while (ExecutableScript != null)
+            while (Working || ExecutableScript != null)
             {
                 Thread.Sleep(50);
             }
@@ -311,7 +315,10 @@ namespace CommClassLib.Scripts
             {
                 // The queue is cleared before the abort so the worker loop finds it empty and ends
                 // after the current script returns.
-                _Stack.Clear();
+                lock (_StackLock)
+                {
+                    _Stack.Clear();
+                }
                 if (ExecutableScript != null)
                 {
                     ExecutableScript.Abort();
@@ -333,7 +340,8 @@ namespace CommClassLib.Scripts
                 // In developer mode no question is asked and the answer is taken as Yes.
                 if (!CommonUtils.DevModeIsOn)
                 {
-                    string query = "В данный момент выполняется операция ''" + ExecutableScript.Text + "''. Прервать её?";
+                    Script current = ExecutableScript;
+                    string query = "В данный момент выполняется операция ''" + (current != null ? current.Text : Text) + "''. Прервать её?";
                     dialogResult = MessageBox.Show(query, "Предупреждение", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 }
                 if (dialogResult == DialogResult.Yes)
@@ -376,20 +384,55 @@ namespace CommClassLib.Scripts
         protected void Process()
         {
             // All events raised from here run on the worker thread, not the UI thread.
-            while (_Stack.Count > 0)
+            while (true)
             {
-                ExecutableScript = _Stack[0];
+                Script next = null;
+                lock (_StackLock)
+                {
+                    if (_Stack.Count > 0)
+                    {
+                        next = _Stack[0];
+                    }
+                }
+                if (next == null)
+                {
+                    // Working and ExecutableScript are cleared together under the lock that Queue
+                    // holds, so a script queued meanwhile is still run, and a thread started after
+                    // it finds both cleared.
+                    Script last = null;
+                    bool idle = false;
+                    lock (_StackLock)
+                    {
+                        if (_Stack.Count == 0)
+                        {
+                            last = _ExecutableScript;
+                            _ExecutableScript = null;
+                            Working = false;
+                            idle = true;
+                        }
+                    }
+                    if (idle)
+                    {
+                        // The change is announced outside the lock and after Working is cleared:
+                        // a handler that waits on a UI thread holds up neither Queue nor a later
+                        // script.
+                        if (last != null)
+                            OnExecutableScriptChanged(last, null);
+                        return;
+                    }
+                    continue;
+                }
+                ExecutableScript = next;
                 OnExecutableScriptStarted(ExecutableScript);
                 ExecutableScript.Call();
                 OnExecutableScriptFinished(ExecutableScript);
                 // Removes by reference, not by index, because Execute may have inserted a script
                 // ahead of the current one.
-                _Stack.Remove(ExecutableScript);
+                lock (_StackLock)
+                {
+                    _Stack.Remove(ExecutableScript);
+                }
             }
-            // Working is cleared before ExecutableScript is nulled, so a Queue call between the
-            // two lines starts a new thread.
-            Working = false;
-            ExecutableScript = null;
         }
     }
 }

@@ -44,6 +44,8 @@ namespace CommClassLib.USB_comm
 
         byte[] InData;
 
+        bool in_deinit = false;
+
         /******************************************************************************/
         // Serial Port communication procedures
         /******************************************************************************/
@@ -85,9 +87,9 @@ namespace CommClassLib.USB_comm
                 catch (Exception)
                 {
                     Log.AddString("Exception : get rx buffer");
-                    // On a read failure the port is closed, but the allocated buffer is still
-                    // returned and logged.
+                    // On a read failure the port is closed and nothing is returned.
                     deinit();
+                    ByteArray = null;
                 }
             }
 
@@ -241,15 +243,15 @@ namespace CommClassLib.USB_comm
         {
             try
             {
-                // Throws on a closed port; the catch then calls deinit, which calls clear only for
-                // an open port, so this does not loop.
+                // Throws on a closed port; the catch then calls deinit unless deinit is already
+                // running, so this does not loop.
                 serial_port.DiscardInBuffer();
                 serial_port.DiscardOutBuffer();
             }
             catch (Exception)
             {
                 Log.AddString("Exception : clear buffers");
-                deinit();
+                if (!in_deinit) deinit();
             }
         }
 
@@ -258,11 +260,13 @@ namespace CommClassLib.USB_comm
         public void deinit()
         {
             // Status becomes status_error on every path, even when the port was never opened.
-            if (serialport_is_exist())
+            if (serialport_is_exist() || serial_port.IsOpen)
             {
                 if (serial_port.IsOpen)
                 {
+                    in_deinit = true;
                     clear();
+                    in_deinit = false;
                     try
                     {
                         serial_port.Close();

@@ -95,6 +95,7 @@ namespace CommClassLib.UserControls
             PrevSelectedIndex = (byte)array_to_view[0];
             ((ComboBox)cntrl_val_to_all).Visible = true;
             ((ComboBox)cntrl_val_to_all).SelectedIndex = (int)(byte)array_to_view[0];
+            handleSelection = true;
         }
 
         protected override void SetValuesToLstCntrlsFromValToAllCntrl()

@@ -50,7 +50,7 @@ namespace CommClassLib.UserControls
             cntrl_val_to_all.Visible = false;
             cntrl_val_to_all.Width = 40;
             cntrl_val_to_all.KeyPress += new KeyPressEventHandler(TextUtils.textBoxUNumericFormat_TextChanged);
-            cntrl_val_to_all.KeyPress += new KeyPressEventHandler(TextUtils.textBoxUNumericFormat_TextChanged);
+            cntrl_val_to_all.TextChanged += new EventHandler(cntrl_val_to_all_SelectedIndexChanged);
             pan_Hider.Controls.Add(cntrl_val_to_all);
 
             this.lbtx_location_Type = _lbtx_location_type;
@@ -64,7 +64,6 @@ namespace CommClassLib.UserControls
                 Num_columns = num_columns;
                 this.NumColumnsIsFixed = true;
             }
-            cntrl_val_to_all.KeyPress += new KeyPressEventHandler(TextUtils.textBoxUNumericFormat_TextChanged);
             InitCheckboxes(_num_start, _viewType, _ena_edit);
         }
 

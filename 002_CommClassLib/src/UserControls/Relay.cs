@@ -174,9 +174,9 @@ namespace CommClassLib.UserControls
 
             p.Brush = ContactColor;
             Point P10 = new Point(P4.X, P4.Y);
-            // A false position means closed. The contact end is pulled left by S/3 and raised by
+            // A true position means open. The contact end is pulled left by S/3 and raised by
             // S/2 so the contact is drawn tilted. For S = 11 that is 3 left and 5 up.
-            if (!RelayPosition)
+            if (RelayPosition)
             {
                 int S = P12.X - P11.X;
                 P12.X -= S / 3;

@@ -552,12 +552,12 @@ namespace CommClassLib.Utils
 
 
         /// <summary>
-        /// App 1 covers sectors 5–7: 64 + 128 + 128 KB = 393216 bytes = 0x60000. 0x08020000 +
+        /// App 1 covers sectors 5–7: 128 + 128 + 128 KB = 393216 bytes = 0x60000. 0x08020000 +
         /// 0x60000 − 1 = 0x0807FFFF, which is ADDR_FLASH_SECTOR_7_END. Start, size and end must be
         /// changed together.
         /// </summary>
         public const uint FLASH_USER_APP1START_ADDR = ADDR_FLASH_SECTOR_5;//134348800
-        public const uint FLASH_USER_APP1SECTOR_BYTE_SIZE = 64 * 1024 + 128 * 1024 + 128 * 1024;//393216
+        public const uint FLASH_USER_APP1SECTOR_BYTE_SIZE = 128 * 1024 + 128 * 1024 + 128 * 1024;//393216
         public const uint FLASH_USER_APP1END_ADDR = ADDR_FLASH_SECTOR_7_END;//134742015
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace CommClassLib.Utils
         /// App 2 begins right after the end of app 1 (0x0807FFFF + 1).
         /// </summary>
         public const uint FLASH_USER_APP2START_ADDR = ADDR_FLASH_SECTOR_8;//134742016
-        public const uint FLASH_USER_APP2SECTOR_BYTE_SIZE = 128 * 1024 + 128 * 1024;//262144
+        public const uint FLASH_USER_APP2SECTOR_BYTE_SIZE = 128 * 1024 + 128 * 1024 + 128 * 1024;//393216
         public const uint FLASH_USER_APP2END_ADDR = ADDR_FLASH_SECTOR_10_END;//135135231
 
         public const uint FLASH_USER_APP2HEAD_START_ADDR = ADDR_FLASH_SECTOR_2;//134250496

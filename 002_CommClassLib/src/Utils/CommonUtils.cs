@@ -416,13 +416,13 @@ namespace CommClassLib.Utils
 			// the result can overshoot by one step upward before the second loop corrects it.
 			while ( maxw > measured.Width && maxh > measured.Height ) {
 				size += 0.1f;
-				font = new Font( font.FontFamily, size );
+				font = new Font( font.FontFamily, size, font.Style, font.Unit );
 				measured = g.MeasureString( str, font );
 			}
 
 			while ( maxw < measured.Width || maxh < measured.Height ) {
 				size -= 0.1f;
-				font = new Font( font.FontFamily, size );
+				font = new Font( font.FontFamily, size, font.Style, font.Unit );
 				measured = g.MeasureString( str, font );
 			}
 
@@ -534,6 +534,7 @@ namespace CommClassLib.Utils
 				}
 
 				if ( !empty ) {
+					empty = true;
 					for ( int i = 0; i < char_array.Length; i++ ) {
 						if ( char_array[ i ] != ' ' ) {
 							empty = false;

@@ -154,6 +154,8 @@ namespace CommClassLib.Utils
                 case 2:
                     index = (byte)(addr - 34); break;
                 case 5:
+                    index = (byte)(addr - 52); break;
+                case 19:
                     index = (byte)(addr - 81); break;
             }
             return index;

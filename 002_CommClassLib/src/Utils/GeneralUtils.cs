@@ -162,14 +162,14 @@ namespace CommClassLib.Utils
         }
 
         /// <summary>
-        /// TransformVectors ignores translation, so the pivot x0,y0 has no effect on the result.
+        /// The points are rotated about the pivot x0,y0.
         /// The array passed in is changed in place and then returned.
         /// </summary>
         public static PointF[] Rotate(PointF[] p, float a, float x0 = 0, float y0 = 0)
         {
             var m = new System.Drawing.Drawing2D.Matrix();
             m.RotateAt(a, new PointF(x0, y0));
-            m.TransformVectors(p);
+            m.TransformPoints(p);
             return p;
         }
 
@@ -183,10 +183,9 @@ namespace CommClassLib.Utils
                 new PointF(r.Left, r.Bottom),
             };
             var m = new System.Drawing.Drawing2D.Matrix();
-            // This pivot is computed from (X+Width)/2 rather than X+Width/2, so it lies at the
-            // rectangle center only when X and Y are zero. It is then shifted by x0 and y0.
-            m.RotateAt(a, new PointF((r.X + r.Width) / 2 + x0, 
-                                     (r.Y + r.Height) / 2 + y0));
+            // This pivot is the rectangle center. It is then shifted by x0 and y0.
+            m.RotateAt(a, new PointF(r.X + r.Width / 2 + x0, 
+                                     r.Y + r.Height / 2 + y0));
             m.TransformPoints(p);
 
             // Returns the axis-aligned bounds of the four rotated corners, which for angles other
@@ -206,6 +205,7 @@ namespace CommClassLib.Utils
         private System.Threading.Thread Thread = null;
         public Action Method;
         private DateTime ThreadTime;
+        private readonly object Sync = new object();
 
         public SingleCaller(Action method)
         {
@@ -218,11 +218,14 @@ namespace CommClassLib.Utils
         /// </summary>
         public void Call()
         {
-            ThreadTime = DateTime.Now.AddMilliseconds(100);
-            if (Thread == null)
+            lock (Sync)
             {
-                Thread = new System.Threading.Thread(Thread_OnElapsed);
-                Thread.Start();
+                ThreadTime = DateTime.Now.AddMilliseconds(100);
+                if (Thread == null)
+                {
+                    Thread = new System.Threading.Thread(Thread_OnElapsed);
+                    Thread.Start();
+                }
             }
         }
 
@@ -232,14 +235,24 @@ namespace CommClassLib.Utils
         /// </summary>
         void Thread_OnElapsed()
         {
-            while (DateTime.Now < ThreadTime)
+            bool again;
+            do
             {
-                System.Threading.Thread.Sleep(100);
-            }
-            if (Method != null) Method();
-            // Clearing the thread after Method runs lets the next Call start a new thread. A Call
-            // made while Method is running only moves the deadline and starts no new run.
-            Thread = null;
+                while (DateTime.Now < ThreadTime)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                DateTime due;
+                lock (Sync) { due = ThreadTime; }
+                if (Method != null) Method();
+                // Clearing the thread after Method runs lets the next Call start a new thread. A Call
+                // made while Method is running causes another run after its deadline.
+                lock (Sync)
+                {
+                    again = ThreadTime != due;
+                    if (!again) Thread = null;
+                }
+            } while (again);
         }
     }
     #endregion

@@ -80,6 +80,7 @@ namespace CommClassLib.Utils.Observable
         public new void Add(TKey key, TValue value)
         {
             base.Add(key, value);
+            Added?.Invoke(this, new ObservableArgs<TKey, TValue>(key, default, value));
             OnChanged(key, default, value);
         }
 
@@ -98,6 +99,7 @@ namespace CommClassLib.Utils.Observable
                 result = base.Remove(key);
                 if (result)
                 {
+                    Removed?.Invoke(this, new ObservableArgs<TKey, TValue>(key, old, default));
                     OnChanged(key, old, default);
                 }
             }

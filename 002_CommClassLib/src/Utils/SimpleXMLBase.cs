@@ -169,9 +169,9 @@ namespace CommClassLib.Utils
         {
             Device_t device = Device_t.Instance;
 
-            // This serializer is built without the List<Device_t.t_Event> extra type that
+            // This serializer is built with the List<Device_t.t_Event> extra type that
             // CreateEventsList registers.
-            XmlSerializer ser = new XmlSerializer(typeof(DeviceContainer));
+            XmlSerializer ser = new XmlSerializer(typeof(DeviceContainer), new Type[] { typeof(List<Device_t.t_Event>) });
             FileStream file = File.Open(_filename, FileMode.Open);
 
 

@@ -42,10 +42,11 @@ namespace CommClassLib.Utils
                                           ((sender as TextBox).SelectionStart == 0 && (sender as TextBox).Text.IndexOf('-') == 0))) 
                 e.Handled = true;
 
-            else if ((sender as TextBox).SelectionStart != 0 && (sender as TextBox).Text.IndexOf('-') != -1)
+            else
             {
                 if (!Char.IsControl(e.KeyChar)
                     && !Char.IsDigit(e.KeyChar)
+                    && e.KeyChar != '-'
                     && e.KeyChar != dot 
                     && e.KeyChar != 'e'
                     && e.KeyChar != 'E')

@@ -113,10 +113,10 @@ namespace CommClassLib.Utils
             success = true;
 
             // Diagnostic output when the first two arguments convert to bytes 66 and 1.
-            // Convert.ToByte throws for values outside 0 to 255.
+            // Arguments that do not convert to a byte do not match.
             if ((Args.Count >= 2) && 
                 (Args.ToArray()[0] is IConvertible &&  Args.ToArray()[1] is IConvertible &&
-                Convert.ToByte(Args.ToArray()[0])==66) && Convert.ToByte(Args.ToArray()[1])==1)
+                IsByteValue(Args.ToArray()[0], 66)) && IsByteValue(Args.ToArray()[1], 1))
                 Console.WriteLine("Get DISA_PERIOD");
 
 
@@ -140,6 +140,18 @@ namespace CommClassLib.Utils
         /// Getter
         /// </summary>
         public GetDelegate GetFunc { get; set; }
+
+        private static bool IsByteValue(object o, byte b)
+        {
+            try
+            {
+                return Convert.ToByte(o) == b;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
 
         /// <summary>
         /// Changes a value

@@ -24,7 +24,7 @@ namespace CommClassLib.ValbelorComponents
                 }
                 else
                 {
-                    res = 1;
+                    res = 0;
                 }
             }
             else

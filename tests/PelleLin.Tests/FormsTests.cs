@@ -429,6 +429,7 @@ namespace PelleLin.Tests
             var oldLevel = rm.UserLevel;
             var oldInfo = device.dc_info;
             var oldBlank = device.cbnt_info;
+            var oldSession = device.session_info;
             string ini = Path.Combine(Path.GetDirectoryName(typeof(ctlBlankGoWork).Assembly.Location), "blank.ini");
             try
             {
@@ -437,6 +438,12 @@ namespace PelleLin.Tests
                 var write = Get<Button>(ctl, "btnLoadAndLaunch");
                 confirm.Checked = true;
                 level.SetValue(rm, cntxt_session_state_t.t_LINK_SESSION_ADMIN);
+                Assert.False(write.Enabled);
+                // a device refresh keeps the level check
+                device.session_info.State = (byte)cntxt_session_state_t.t_LINK_SESSION_ADMIN;
+                device.cbnt_info.cbnt_num_lbl = CommonUtils.GetFixedLengthSubstring("17", 10);
+                device.cbnt_info.cbnt_place_lbl = CommonUtils.GetFixedLengthSubstring("ПС", 10);
+                ctl.UpdateCbntInfo();
                 Assert.False(write.Enabled);
                 level.SetValue(rm, cntxt_session_state_t.t_LINK_SESSION_STAFF);
                 Assert.True(write.Enabled);
@@ -466,6 +473,7 @@ namespace PelleLin.Tests
                 level.SetValue(rm, oldLevel);
                 device.dc_info = oldInfo;
                 device.cbnt_info = oldBlank;
+                device.session_info = oldSession;
                 File.Delete(ini);
             }
         }

@@ -101,6 +101,24 @@ namespace PelleLin.Tests
             Assert.Same(warn, simple.GetInvalidField());
         }
 
+        [Fact]
+        public void Simple_view_writes_the_locking_bits_to_the_block_that_holds_them()
+        {
+            FillDevice();
+            var alrm = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1);
+            var ccm = new BlockSettingsCCM(CcmAddr, new List<SavingSettingsClass> { new SavingSettingsClass(CcmAddr, new[] {
+                new SavingSettingsFieldClass(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, 0u) }) });
+            var dev = Device_t.Instance;
+            foreach (var dict in new[] { dev.BlockSettingsDict, dev.BlockLoadedSettingsDict })
+                dict[CcmAddr] = ccm;
+            // the HF block (listed first) has no such field: the pair goes to the CCM
+            var simple = new ctlSettingsSimple();
+            simple.Read();
+            typeof(ctlSettingsSimple).GetMethod("Locking_Write", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(simple, new object[] { new[] { 1, 1 }, new object[0], new object[0] });
+            Assert.Equal(0x300u, ccm.GetSettingsUInt32(alrm));
+        }
+
         private static T Member<T>(object o, string name)
         {
             for (var t = o.GetType(); ; t = t.BaseType)

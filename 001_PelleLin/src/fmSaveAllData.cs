@@ -242,7 +242,7 @@ namespace PelleLin
                                 List<object> extra = new List<object>();
                                 
                                 extra.Add( Device.Events.ToStructArray());//получаем массив структур событий
-                                extra.Add(RequestManager.Client.Transport.GetDetails().ToString());
+                                extra.Add(RequestManager.Client != null && RequestManager.Client.Transport != null ? RequestManager.Client.Transport.GetDetails().ToString() : "");
 
                                 var dc = new DeviceContainer();
                                 dc.User = new string(Device.session_info.cbnt_worker_surname);

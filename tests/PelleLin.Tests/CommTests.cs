@@ -152,6 +152,51 @@ namespace PelleLin.Tests
         }
 
         [Fact]
+        public void Request_resent_after_a_partial_answer_takes_the_whole_new_answer()
+        {
+            int sends = 0;
+            // The first send of request 7 gets only 5 bytes of its answer, the resend the whole one.
+            using (var dev = new TinyDevice(req =>
+            {
+                var reply = Reply(req, new byte[] { 9, 8 });
+                if (req.id == 7 && sends++ == 0)
+                    Array.Resize(ref reply, 5);
+                return reply;
+            }))
+            {
+                var client = new comm_client();
+                client.Transport = new sockets_transport { RemoteIP = "127.0.0.1", RemotePort = dev.Port };
+                Assert.True(client.find_app());
+
+                var answers = new List<comm_client.pc2device_frame>();
+                var errors = new List<t_comm_client_errors>();
+                var got = new AutoResetEvent(false);
+                client.CommClientAnswerFrovDevReceivedDelegate += f => { answers.Add(f); got.Set(); };
+                client.CommClientOnErrorDelegate += e => { errors.Add(e); got.Set(); };
+                client.Run();
+                try
+                {
+                    var req = new comm_client.pc2device_frame
+                    {
+                        to_device = 0x51, id = 7, type = 0, addr = 6, data = new byte[] { 1, 2, 3, 4 }, size = 4,
+                        TimeOut = 1000, CountRepeat = 1
+                    };
+                    req.PutCRC();
+                    req.Checked = true;
+                    client.add_request(req);
+                    Assert.True(got.WaitOne(5000));
+                    Assert.Empty(errors);
+                    Assert.Equal(2, sends);
+                    Assert.Equal(new byte[] { 9, 8 }, answers[0].GetData());
+                }
+                finally
+                {
+                    client.CloseResources();
+                }
+            }
+        }
+
+        [Fact]
         public void Connected_over_tcp_the_time_read_script_refuses_another_id_and_finishes_with_the_signature_listeners_wait_for()
         {
             var clock = new sCP56 { mSec = 30 * 1000 + 400, Min = 20, Hour = 10, Day = 17, Month = 5, Year = 24 };

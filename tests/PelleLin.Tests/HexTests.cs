@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using CommClassLib.Containers;
 using CommClassLib.Hex;
 using Xunit;
 
@@ -43,6 +44,28 @@ namespace PelleLin.Tests
             File.Delete(path);
             Assert.Equal(2, hex.Records.Count);
             Assert.Equal(new byte[] { 0x55 }, hex.Records[0].Data);
+        }
+
+        [Fact]
+        public void Firmware_container_from_one_hex_file_saves_and_loads_back()
+        {
+            var hexPath = Path.GetTempFileName();
+            var xmlPath = Path.GetTempFileName();
+            File.WriteAllText(hexPath, ":020000040802F0\n:0400000001020304F2\n:00000001FF\n");
+            try
+            {
+                Assert.True(FirmwareContainer.TryLoadHex(out FirmwareContainer cntr, new[] { hexPath }));
+                cntr.SaveXml(xmlPath);
+                FirmwareContainer[] loaded = FirmwareContainer.LoadXml(xmlPath);
+                Assert.Single(loaded);
+                Assert.Single(loaded[0].Records);
+                Assert.Equal(0x08020000u, loaded[0].Records[0].Header.SectorOffSet[0]);
+            }
+            finally
+            {
+                File.Delete(hexPath);
+                File.Delete(xmlPath);
+            }
         }
     }
 }

@@ -204,7 +204,7 @@ namespace CommClassLib.Controls.FieldControl
             // stored arguments.
             res = Panel.Read(out result);
             var arg = Readed_LastArgs.New;
-            OnRead(res, arg, result);
+            OnRead(arg, res, result);
             return res;
         }
         public override void Write()

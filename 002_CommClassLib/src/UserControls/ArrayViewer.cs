@@ -93,6 +93,7 @@ namespace CommClassLib.UserControls
             handleSelection = false;
             PrevValue = ((int)value).ToString();
             cntrl_val_to_all.Text = ((int)value).ToString();
+            handleSelection = true;
         }
 
         /// <summary>

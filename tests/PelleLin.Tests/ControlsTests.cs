@@ -49,6 +49,37 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
+        /// A field's read and write events carry the previous value as Old and the new one as New,
+        /// as the relaying direction's BeforeWrite reads them.
+        /// </summary>
+        [Fact]
+        public void Field_read_and_write_events_carry_the_previous_and_the_new_value()
+        {
+            decimal stored = 10;
+            var f = new FieldControlDec();
+            f.ValueMin = 6;
+            f.ValueMax = 22;
+            f.ReadFunc = (object[] args, ref bool ok, ref object[] output) => { ok = true; return stored; };
+            f.WriteFunc = (decimal v, object[] args, ref object[] output) => stored = v;
+            CommClassLib.Utils.ChangedResultEventArgs<decimal> read = null, before = null;
+            f.Readed += (s, e) => read = e;
+            f.BeforeWrite += (s, e) => before = e;
+
+            f.Read();
+            stored = 12;
+            f.Read();
+            Assert.Equal(10m, read.Old);
+            Assert.Equal(12m, read.New);
+
+            f.Element.Text = "15";
+            f.Write();
+            f.Element.Text = "16";
+            f.Write();
+            Assert.Equal(15m, before.Old);
+            Assert.Equal(16m, before.New);
+        }
+
+        /// <summary>
         /// Apply-to-all of the decimal viewer (the ПРД priorities row): the shared box is the first
         /// control of the header, as the settings pages reach it.
         /// </summary>

@@ -53,5 +53,21 @@ namespace PelleLin.Tests
             Assert.Equal(2, written.Gates[0].Logic);
             Assert.Equal(3, written.Gates[0].Input.Single().BitNum);
         }
+
+        [Fact]
+        public void Elements_table_keeps_the_key_when_its_cell_is_cleared()
+        {
+            var elm = new LgGateElement { Source = 0xFE, BitNum = 3, KeyNum = 5 };
+            var table = new ctlLgElementsTable();
+            table.Source = new System.Collections.Generic.List<LgGateElement> { elm };
+            var dgv = Find<DataGridView>(table);
+
+            // A cleared text cell holds the grid's null value; ending the edit writes the row back.
+            dgv.Rows[0].Cells[3].Value = DBNull.Value;
+            typeof(DataGridView).GetMethod("OnCellEndEdit", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dgv, new object[] { new DataGridViewCellEventArgs(3, 0) });
+            Assert.Equal(5, elm.KeyNum);
+            Assert.Equal("КЛЮЧ5", dgv.Rows[0].Cells[3].Value);
+        }
     }
 }

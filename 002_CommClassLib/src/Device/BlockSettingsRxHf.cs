@@ -132,7 +132,7 @@ namespace CommClassLib.Device
         {
             byte[] actual_data = GetSettingsArrayToSent();
             byte[] rd_data = GetSettingsRdArray();
-            if (structuresVersion.GetGeneralizedSettingsVer() == 0)
+            if (structuresVersion != null && structuresVersion.IsParsed && structuresVersion.GetGeneralizedSettingsVer() == 0)
             {
                 // In structure version 0 the last two bytes are the CRC slot. Both arrays are cut
                 // by 2 so that only the payload is compared. Both arrays must therefore be at

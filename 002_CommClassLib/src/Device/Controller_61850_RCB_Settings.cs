@@ -115,9 +115,9 @@ namespace CommClassLib.Device
                     }
                 }
 
-                // If name is not found, neither check succeeds and the method returns false with
-                // Data and Type unchanged.
-                reader.ReadToFollowing(name);
+                // If name is not found, the method returns false with Data and Type unchanged.
+                if (!reader.ReadToFollowing(name))
+                    return flag;
                 // Both serializers use the same root name. The 64-command layout is checked first,
                 // and the 32-command layout only when the first check fails.
                 if (sr_64.CanDeserialize(reader.ReadSubtree()) == true) {

@@ -124,6 +124,24 @@ namespace PelleLin.Tests
             }
         }
 
+        // a saved field comes back from its bytes as it was: an enum by its value, a jagged array as one
+        [Fact]
+        public void SavedField_EnumAndJaggedArrayRestoredFromBytes()
+        {
+            var erm = new CommClassLib.Device.DevDataTypes.BlockSettings.SavingSettingsFieldClass(
+                Device_t.enum_erm_settings_identity.DEV_TYPE, -1, Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK);
+            Assert.True(erm.TryGetValueFromBaseArr(out object ermType));
+            Assert.Equal(Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK, ermType);
+            object target = Device_t.t_erm_type_enum.ERM_TYPE_NONE;
+            erm.GetValue(ref target);
+            Assert.Equal(Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK, target);
+
+            var delays = new CommClassLib.Device.DevDataTypes.BlockSettings.SavingSettingsFieldClass(
+                Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, new ushort[][] { new ushort[] { 1, 2 }, new ushort[] { 3, 4 } });
+            Assert.True(delays.TryGetValueFromBaseArr(out object rows));
+            Assert.Equal(new ushort[][] { new ushort[] { 1, 2 }, new ushort[] { 3, 4 } }, Assert.IsType<ushort[][]>(rows));
+        }
+
         [Fact]
         public void LogicScheme_RoutingEncodedAndDecodedBack()
         {

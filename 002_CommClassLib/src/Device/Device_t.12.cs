@@ -514,6 +514,7 @@ namespace CommClassLib.Device
         {
             public UtilityHeader.IdStruct PartId;
             public UInt32 PartVersion;
+            private byte[] rawPayload;
             public PartOfSettings(CommonDevProperties _devProperties)
             {
                 DevProperties = _devProperties;
@@ -542,6 +543,7 @@ namespace CommClassLib.Device
                 // throws ArgumentException when the block ends early, and BlockSettingsObjV1 then
                 // stops reading at this part.
                 Array.Copy(data, start_index, part_data, 0, header.Data.part_size_t);
+                rawPayload = part_data;
 
                 // PartId and PartVersion are kept even when no structure matches the version, so
                 // callers can tell which part was skipped.
@@ -659,7 +661,7 @@ namespace CommClassLib.Device
 
                                 // Without device properties, or without a parsed utility 9, the
                                 // input count is unknown and dataStruct stays unset, so this part
-                                // is skipped on read and dropped on write.
+                                // is skipped on read and written back as read.
                                 if (DevProperties != null)
                                 {
                                     // Производим поиск заполненной структуры
@@ -866,8 +868,8 @@ namespace CommClassLib.Device
             public override byte[] GetByteArray()
             {
                 List<byte> ls_byte_arr = new List<byte>();
-                // A part whose id or version was not recognised has no dataStruct and yields no
-                // bytes at all, so rebuilding the block drops it instead of copying it through.
+                // A part whose id or version was not recognised has no dataStruct; its header and
+                // payload are written back as read, so rebuilding the block keeps it.
                 if (dataStruct != null)
                 {
                     switch (header.Data.part_id_t)
@@ -961,6 +963,11 @@ namespace CommClassLib.Device
 
 
                     }// switch (header.Data.part_id_t) ...
+                }
+                else if (header != null && rawPayload != null)
+                {
+                    ls_byte_arr.AddRange(header.GetByteArray());
+                    ls_byte_arr.AddRange(rawPayload);
                 }
                 return ls_byte_arr.ToArray();
 

@@ -143,6 +143,16 @@ namespace PelleLin.Tests
         }
 
         [Fact]
+        public void Block_part_of_unknown_id_is_written_back_as_read()
+        {
+            // header: size 3, id 0x7777 (none of the library's), version 1, crc; then the payload
+            byte[] block = BitConverter.GetBytes(3u).Concat(BitConverter.GetBytes(0x7777u)).Concat(BitConverter.GetBytes(1u))
+                .Concat(new byte[] { 0x34, 0x12, 1, 2, 3 }).ToArray();
+            Assert.Equal(block, new Device_t.BlockSettingsObjV1(block).GetByteArray());
+            Assert.Equal(block, new Device_t.BlockHWRParametersObjV1(block).GetByteArray());
+        }
+
+        [Fact]
         public void LogicScheme_RoutingEncodedAndDecodedBack()
         {
             var routing = new LgRouting();

@@ -256,8 +256,8 @@ namespace PelleLin
 				return;
 			}
 			byte[] sent = holder.GetSettingsArrayToSent();
-			// после записи блок перечитывается: форма показывает то, что он хранит. Успех сценария
-			// записи ничего не говорит (отказ блока он не замечает): записано то, что блок вернул.
+			// после записи блок перечитывается: форма показывает то, что он хранит; записано то,
+			// что блок вернул.
 			Script script = isHwrp ? CommScripts.WriteHWRP() : CommScripts.WriteSettings(DevAddr, false);
 			script.Finished += (s, args) => this.BeginInvoke((MethodInvoker)(() =>
 			{

@@ -206,6 +206,22 @@ namespace PelleLin.Tests
             });
         }
 
+        // Job 7: below the write level the block refuses the pieces: the one-block write fails and
+        // the block is read back, so the values it holds are shown again.
+        [Fact]
+        public void Settings_write_of_one_block_refused_at_level_1_fails_and_reads_the_block_back()
+        {
+            WithCabinet("1111", port =>
+            {
+                SetSimpleOnDelays(25);
+                byte[] changed = Device_t.Instance.BlockSettingsDict.Where(p => p.Value.IsDataObjChanged()).Select(p => p.Key).ToArray();
+                Assert.NotEmpty(changed);
+                foreach (byte addr in changed)
+                    Assert.False(CommScripts.WriteSettings(addr, false).Call());
+                Assert.All(SimpleOnDelays(), v => Assert.Equal(10m, v));
+            });
+        }
+
         // Job 8: the settings saved to a .kedr2conf file come back over edited values.
         [Fact]
         public void Settings_saved_to_a_kedr2conf_file_load_back()

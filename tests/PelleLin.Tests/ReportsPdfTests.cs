@@ -87,6 +87,29 @@ namespace PelleLin.Tests
             Assert.Contains("Оперативный", text);
         }
 
+        // MainForm.SaveBlank with no device linked and no stored connection text: the title page
+        // says so instead of the address.
+        [Fact]
+        public void Device_info_pdf_made_without_a_connection_says_so_on_its_title_page()
+        {
+            Device_t device = Device_t.Instance;
+            string info = device.ConnectionInfo;
+            device.ConnectionInfo = null;
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            try
+            {
+                ReportManager.Instance.GenerateDevInfoReport(file, t_dev_type.t_dev_type_cedar2);
+            }
+            finally
+            {
+                device.ConnectionInfo = info;
+            }
+
+            string text = PdfText(file);
+            File.Delete(file);
+            Assert.Contains("IP-адресустройства:Безподключения", text);
+        }
+
         // ctlBlankGoWork.SaveBlankInPdf; the method ends with a MessageBox, closed here by a timer.
         [Fact]
         public void Commissioning_blank_pdf_has_its_title_and_parts_table()

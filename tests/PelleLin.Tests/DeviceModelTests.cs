@@ -124,6 +124,34 @@ namespace PelleLin.Tests
             }
         }
 
+        // a saved field comes back from its bytes as it was: an enum by its value, a jagged array as one
+        [Fact]
+        public void SavedField_EnumAndJaggedArrayRestoredFromBytes()
+        {
+            var erm = new CommClassLib.Device.DevDataTypes.BlockSettings.SavingSettingsFieldClass(
+                Device_t.enum_erm_settings_identity.DEV_TYPE, -1, Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK);
+            Assert.True(erm.TryGetValueFromBaseArr(out object ermType));
+            Assert.Equal(Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK, ermType);
+            object target = Device_t.t_erm_type_enum.ERM_TYPE_NONE;
+            erm.GetValue(ref target);
+            Assert.Equal(Device_t.t_erm_type_enum.ERM_TYPE_NOBLOCK, target);
+
+            var delays = new CommClassLib.Device.DevDataTypes.BlockSettings.SavingSettingsFieldClass(
+                Device_t.t_relay_driver_settings_nt_enum.RELAY_ON_DELAY_MS_0, -1, new ushort[][] { new ushort[] { 1, 2 }, new ushort[] { 3, 4 } });
+            Assert.True(delays.TryGetValueFromBaseArr(out object rows));
+            Assert.Equal(new ushort[][] { new ushort[] { 1, 2 }, new ushort[] { 3, 4 } }, Assert.IsType<ushort[][]>(rows));
+        }
+
+        [Fact]
+        public void Block_part_of_unknown_id_is_written_back_as_read()
+        {
+            // header: size 3, id 0x7777 (none of the library's), version 1, crc; then the payload
+            byte[] block = BitConverter.GetBytes(3u).Concat(BitConverter.GetBytes(0x7777u)).Concat(BitConverter.GetBytes(1u))
+                .Concat(new byte[] { 0x34, 0x12, 1, 2, 3 }).ToArray();
+            Assert.Equal(block, new Device_t.BlockSettingsObjV1(block).GetByteArray());
+            Assert.Equal(block, new Device_t.BlockHWRParametersObjV1(block).GetByteArray());
+        }
+
         [Fact]
         public void LogicScheme_RoutingEncodedAndDecodedBack()
         {

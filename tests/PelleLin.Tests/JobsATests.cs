@@ -47,7 +47,7 @@ namespace PelleLin.Tests
                 Assert.True(s.Call(), s.Text);
         }
 
-        /// <summary>The reads MainForm queues after login (MainForm.5.cs, NeedCabinetData), up to the settings.</summary>
+        /// <summary>The reads MainForm queues after login (MainForm.BlockStateShow.cs, NeedCabinetData), up to the settings.</summary>
         private static void FirstFullRead()
         {
             Run(CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(), CommScripts.ReadStructVer(), CommScripts.ReadCommContext(),

@@ -44,7 +44,7 @@ namespace PelleLin.Tests
                     dev._pw = "4444";
                     Assert.True(RequestManager_t.Instance.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
                     Assert.True(CommScripts.OpenSession(dev.session_info, dev._pw).Call());
-                    // the reads MainForm queues after login (MainForm.5.cs, NeedCabinetData)
+                    // the reads MainForm queues after login (MainForm.BlockStateShow.cs, NeedCabinetData)
                     foreach (Script s in new[] { CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(), CommScripts.ReadStructVer(),
                         CommScripts.ReadCommContext(), CommScripts.ReadDevStates(), CommScripts.ReadHardVer(), CommScripts.ReadFirmwareVer(),
                         CommScripts.ReadProperties(), CommScripts.ReadSettings(), CommScripts.ReadDevContexts(), CommScripts.TestMode(true) })

@@ -152,7 +152,7 @@ namespace PelleLin.Tests
                         Assert.True(s.Call(), s.Text);
                 }).Wait(60000));
                 Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                // the reads after login (MainForm.5.cs, NeedCabinetData) up to the settings
+                // the reads after login (MainForm.BlockStateShow.cs, NeedCabinetData) up to the settings
                 run(new[] { CommScripts.OpenSession(dev.session_info, "1111"), CommScripts.ReadCommContext(0x00), CommScripts.ReadSpec(),
                     CommScripts.ReadStructVer(), CommScripts.ReadCommContext(), CommScripts.ReadFirmwareVer(), CommScripts.ReadProperties(), CommScripts.ReadSettings() });
                 float before = dev.BlockSettingsDict[LpaAddr].GetSettingsFloat(u, -1, -1);

@@ -17,7 +17,7 @@ namespace CommClassLib.Device
 
         private IDictionary<indi_mode, string> devIndiMode = new Dictionary<indi_mode, string>();
 
-        // Группы событий заполняет FillDevEventTypeGroups (Device_t.3.cs).
+        // Группы событий заполняет FillDevEventTypeGroups (Device_t.EventParamDescriptions.cs).
         private List<EventGroup> devEventTypeGroups = new List<EventGroup>();
 
         /// <summary>
@@ -691,7 +691,7 @@ namespace CommClassLib.Device
         /// Two power flags, both starting true until a reading changes them.
         /// </summary>
         public bool[] PwrState = new bool[2] { true, true };
-        // Списки FRAM создаются в конструкторе (Device_t.8.cs).
+        // Списки FRAM создаются в конструкторе (Device_t.Fields.cs).
         public SynchList<t_fram>[] FRAM;
         public t_mx_reaction_struct[] erm_mx_reaction = new t_mx_reaction_struct[MAX_ERM_AMOUNT];
         public t_erm_pa_comm_mx_v2_struct[] current_dev_pa_comm_mx = new t_erm_pa_comm_mx_v2_struct[MAX_PA_AMOUNT];

@@ -12,7 +12,7 @@ namespace CommClassLib.Device
     public partial class Device_t
     {
         /// <summary>
-        /// Модель устройства, общая для всей программы (поля instance и s_lock - в Device_t.10.cs).
+        /// Модель устройства, общая для всей программы (поля instance и s_lock - в Device_t.EventTypesAndTypeDescs.cs).
         /// </summary>
         public static Device_t Instance
         {

@@ -1,5 +1,5 @@
 // Piece of ReportManager added for the build: the PDF fonts and images through PDFsharp 6, and the
-// receive/transmit plan strings kept while the RX settings rows are built (ReportManager.8.cs).
+// receive/transmit plan strings kept while the RX settings rows are built (ReportManager.RxSettings.cs).
 using PdfSharp.Drawing;
 using PdfSharp.Fonts;
 using System.Drawing;

@@ -348,7 +348,7 @@ namespace PelleLin
         /// </summary>
         private void btnSave_ToDXF(String filename)
         {
-            List<DXF_export_Subbox2> subboxes = new List<DXF_export_Subbox2>();
+            List<DXF_export_Subbox> subboxes = new List<DXF_export_Subbox>();
 
 
 
@@ -366,7 +366,7 @@ namespace PelleLin
 
             for (int i = 0; i < Device.ExSch.Count; i++) //формируем лист контейнеров схем
             {
-                DXF_export_Subbox2 subbox = new DXF_export_Subbox2();
+                DXF_export_Subbox subbox = new DXF_export_Subbox();
                 subbox.SetSch(
                     Device.ExSch[i],
                     10,
@@ -386,7 +386,7 @@ namespace PelleLin
                 // subboxes 0, 1 and 2. The first command ends up highest.
                 for (int i = subboxes.Count - 2; i > -1; i--) //получение координат для схем
                 {
-                    DXF_export_Subbox2 sb_prev = subboxes[i + 1];
+                    DXF_export_Subbox sb_prev = subboxes[i + 1];
                     subboxes[i].Location.Y = sb_prev.Location.Y + sb_prev.Height;
                 }
             }

@@ -32,7 +32,7 @@ namespace PelleLin.Tests
             relay.Keys.Add(new ExKey(2));
             cmd.Relays.Add(relay);
 
-            var subbox = new DXF_export_Subbox2();
+            var subbox = new DXF_export_Subbox();
             subbox.SetSch(cmd, 10, new List<string>());
             List<DXF_entity> entities = subbox.GetSchEntitiesLst(new PointF(0, 0));
             int descr = 1000;

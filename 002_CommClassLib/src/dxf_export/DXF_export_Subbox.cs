@@ -11,7 +11,7 @@ namespace CommClassLib.dxf_export
     /// Lays out the schematic for one input command: the command port, the main key group, then one
     /// relay row per relay, stacked down the page, with two vertical power rails.
     /// </summary>
-    public class DXF_export_Subbox2
+    public class DXF_export_Subbox
     {
 
         DXF_ElementaryComponent EC_CmdPort;
@@ -47,7 +47,7 @@ namespace CommClassLib.dxf_export
 
         //
 
-        public DXF_export_Subbox2()
+        public DXF_export_Subbox()
         {
             NumCmd = 0;
             lst_SchDescriptor = new List<SchGroupClass>();

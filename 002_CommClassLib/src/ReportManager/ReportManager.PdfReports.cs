@@ -8,7 +8,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using SC = System.Char;
 using PdfSharp;
 using static CommClassLib.Device.Device_t;
 using static System.Net.Mime.MediaTypeNames;
@@ -255,7 +254,7 @@ namespace CommClassLib.ReportManager
             }
             lines.Add("Схемы исполнительные " + str3);
             lines.Add("от " + DateTime.Now.ToString());
-            lines.Add(SC.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
+            lines.Add(char.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
             lines.Add(string.Empty);
             DrawStrings(page, _font, lines, t_OnPageOrientation.t_Center, 1.5, 0, 0);
             lines.Clear();
@@ -318,7 +317,7 @@ namespace CommClassLib.ReportManager
             }
             lines.Add("Отчет по событиям " + str3);
             lines.Add("от " + DateTime.Now.ToString());
-            lines.Add(SC.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
+            lines.Add(char.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
             lines.Add(string.Empty);
             DrawStrings(page, _font, lines, t_OnPageOrientation.t_Center, 1.5, 0, 0);
             lines.Clear();
@@ -462,7 +461,7 @@ namespace CommClassLib.ReportManager
             lines.Add("Отчёт по аппаратуре ИСУВ ЭЛИС");
             lines.Add("от");
             lines.Add(DateTime.Now.ToString());
-            lines.Add(SC.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
+            lines.Add(char.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
 
             lines.Add(string.Empty);
 
@@ -531,7 +530,7 @@ namespace CommClassLib.ReportManager
             }
             lines.Add("от");
             lines.Add(DateTime.Now.ToString());
-            lines.Add(SC.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
+            lines.Add(char.ConvertFromUtf32(169) + " ООО \"Пример Техно\"");
 
             lines.Add(string.Empty);
 

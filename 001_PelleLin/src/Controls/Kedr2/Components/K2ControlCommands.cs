@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using CommClassLib.Controls;
 using CommClassLib.Device;
 using CommClassLib.Utils;
-using ecoDir = CommClassLib.Utils.Direction8;
 
 namespace PelleLin.Controls.Kedr2.Components
 {
@@ -265,7 +264,7 @@ namespace PelleLin.Controls.Kedr2.Components
             Single border = 6;
             System.Drawing.Rectangle r = new Rectangle(0, 0, (int)Math.Floor(sz.Width - border), (int)Math.Floor(sz.Height - border));
             Pen p = new Pen(Color.Black, border);
-            ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, ecoDir.All);
+            ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, Direction8.All);
             if (Direction != Kedr2Direction.TxRx)
             {
                 Draw_Panel(g, Direction);
@@ -305,7 +304,7 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectHeader,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
                 }
                 else
                 {
@@ -313,7 +312,7 @@ namespace PelleLin.Controls.Kedr2.Components
                         g,
                         Brushes.Transparent,
                         rectHeader,
-                        0.5f, ecoDir.All);
+                        0.5f, Direction8.All);
                 }
             }
             else if (direction == Kedr2Direction.Tx)
@@ -325,7 +324,7 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectHeader,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
                 }
                 else
                 {
@@ -333,14 +332,14 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Transparent,
                     rectHeader,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
                 }
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectHeader,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
             g.DrawString(headLabel, formFont, Brushes.Black, rectHeader, sf);
 
             // Commands run down columns of 8. j is the column from 1 upward and k is the row from
@@ -356,13 +355,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     new SolidBrush(cmdColor),
                     rectBg,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
                 RectangleF rectFg = new RectangleF(-14 + j * 141, (135 + k * 141), 92, 92);
                 ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectFg,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
                 string num = (i + 1).ToString();
                 Single fontSize = ViewUtils.GetOptimalFontSize(formFont, g, num, rectFg.Width, rectFg.Height);
                 // The font is resized for each number to fit its 92 by 92 cell. The КС labels
@@ -377,13 +376,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectCs1,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectCs1,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
             g.DrawString("КС1", formFont, Brushes.Black, rectCs1, sf);
 
             RectangleF rectCs2 = new RectangleF(468, 1498, 212, 94);
@@ -393,13 +392,13 @@ namespace PelleLin.Controls.Kedr2.Components
                     g,
                     Brushes.Orange,
                     rectCs2,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
             }
             ViewUtils.DrawRoundedRectangle(
                     g,
                     blackPen,
                     rectCs2,
-                    0.5f, ecoDir.All);
+                    0.5f, Direction8.All);
             g.DrawString("КС2", formFont, Brushes.Black, rectCs2, sf);
         }
     }

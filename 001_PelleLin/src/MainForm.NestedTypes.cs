@@ -9,7 +9,7 @@ namespace PelleLin
 {
     public partial class MainForm : System.Windows.Forms.Form
     {
-        private sealed partial class m
+        private sealed class FirstBlockFilter
         {
             public t_cbnt_ntwrk_dev_type _type;
             public t_cbnt_ntwrk_dev_subtype _subtype;

@@ -321,7 +321,7 @@ namespace CommClassLib.ReportManager
             AddMainPage(_document, _font, devType, "Электронный паспорт ");
         }
 
-        private void AddMainPageAllInformation111(PdfDocument _document,
+        private void AddMainPageAllInformation(PdfDocument _document,
                                    XFont _font,
                                    t_dev_type devType)
         {

@@ -325,7 +325,7 @@ namespace CommClassLib.ReportManager
             List<byte> addr_lst = req_manager.GetAddrListFromNwrkSpec();
             addr_lst = sortAdresList(addr_lst);
             if (OnStartAction != null) OnStartAction();
-            AddMainPageAllInformation111(document, normalFont, dev_type);
+            AddMainPageAllInformation(document, normalFont, dev_type);
             AddDcInfoPage(document, normalFont, dc_info);
             AddBlockListPage(document, normalFont);
             foreach (byte addr in addr_lst)

@@ -45,12 +45,12 @@ namespace CommClassLib.ReportManager
                         // only when this bit is set.
                         bool ver2 = (verBits & (1 << 0)) == (1 << 0);
 
-                        bool flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), out object data34);
-                        string stringForEnum2 = _settings.GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1));
-                        if (flag8)
+                        bool found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1), out object data34);
+                        string channelType = _settings.GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1));
+                        if (found)
                         {
                             array[0] = "Тип канала";
-                            array[1] = stringForEnum2;
+                            array[1] = channelType;
                             parround.Add(array);
                         }
                         // The channel type string decides which rows appear. "ПРМ" shows only
@@ -58,9 +58,8 @@ namespace CommClassLib.ReportManager
                         // "ВЫКЛЮЧЕН" suppresses the additional-settings heading and the
                         // telemechanics rows. If the enum text changes, these string comparisons
                         // stop matching silently.
-                        string text17 = stringForEnum2;
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1), out object data35);
-                        if (flag8)
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1), out object data35);
+                        if (found)
                         {
                             string stringForEnum3 = _settings.GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM_DISP, -1, -1));
                             array = new string[2];
@@ -69,8 +68,8 @@ namespace CommClassLib.ReportManager
                             parround.Add(array);
                         }
                         hfparamsloc.strPlanRx = _settings.GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1));
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1), out object data71);
-                        if (flag8 && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_RX, -1, -1), out object data71);
+                        if (found && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Функциональный план приемника";
@@ -78,16 +77,16 @@ namespace CommClassLib.ReportManager
                             parround.Add(array);
                         }
                         hfparamsloc.strPlanTx = _settings.GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1));
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1), out object data36);
-                        if (flag8 && (text17 == "ПРД" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_PLAN_TX, -1, -1), out object data36);
+                        if (found && (channelType == "ПРД" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Функциональный план передатчика";
                             array[1] = hfparamsloc.strPlanTx;
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX, -1, -1), out object data37);
-                        if (flag8 && data37 is uint && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_RX, -1, -1), out object data37);
+                        if (found && data37 is uint && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Частота ПРМ, ";
@@ -98,8 +97,8 @@ namespace CommClassLib.ReportManager
                             array[1] = ((uint)data37 - GetRxFrequencyShift(_settings)).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX, -1, -1), out object data38);
-                        if (flag8 && data38 is uint && (text17 == "ПРД" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQUENCY_TX, -1, -1), out object data38);
+                        if (found && data38 is uint && (channelType == "ПРД" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Частота ПРД, ";
@@ -109,8 +108,8 @@ namespace CommClassLib.ReportManager
                             array[1] = ((uint)data38 - GetTxFrequencyShift(_settings)).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_TX_PRIO, -1, -1), out object data39);
-                        if (flag8 && data39 is Array && (text17 == "ПРД" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.COMMAND_TX_PRIO, -1, -1), out object data39);
+                        if (found && data39 is Array && (channelType == "ПРД" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Приоритет команды ПРД";
@@ -133,8 +132,8 @@ namespace CommClassLib.ReportManager
                         // nibble is an index into the duration table, bit 4 holds the command type
                         // (set means A, clear means Б), and bit 5 marks a long command (set means
                         // on). The three fields produce three separate rows.
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1), out object data40);
-                        if (flag8 && data40 is Array && (text17 == "ПРД" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TX_COM_FLAGS_DRTN, -1, -1), out object data40);
+                        if (found && data40 is Array && (channelType == "ПРД" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             byte[] array5 = new byte[((Array)data40).Length];
@@ -177,48 +176,48 @@ namespace CommClassLib.ReportManager
                             array[0] = "Тип команды ПРД (A/Б)";
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1), out object hflevels);
-                        if (flag8 && hflevels is byte && (text17 == "ПРД" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.TRANSMISSION_LEVEL, -1, -1), out object hflevels);
+                        if (found && hflevels is byte && (channelType == "ПРД" || channelType == "ПРД/ПРМ"))
                         {
                             // The raw transmission level is rescaled to a percentage with 47 as
                             // full scale and rounded to the nearest whole number. For example, 47
                             // gives 100 and 20 gives 42.55, which rounds to 43.
                             byte level = (byte)hflevels;
-                            float num2 = (float)(int)level * 100f / 47f;
-                            level = (byte)Math.Round(num2);
+                            float levelPercent = (float)level * 100f / 47f;
+                            level = (byte)Math.Round(levelPercent);
                             array = new string[2];
                             array[0] = "Уровень передачи КС в %";
                             array[1] = level.ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1), out object data41);
-                        if (flag8 && data41 is byte && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_WARN, -1, -1), out object data41);
+                        if (found && data41 is byte && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Уровень запаса по КС, включающий сигнализацию \"Предупреждение\"";
                             array[1] = ((byte)data41).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1), out object data42);
-                        if (flag8 && data42 is byte && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_MARGIN_FAULT, -1, -1), out object data42);
+                        if (found && data42 is byte && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "Уровень запаса по КС, включающий сигнализацию \"Неисправность\"";
                             array[1] = ((byte)data42).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1), out object data43);
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.SNR_THRESHOLD, -1, -1), out object data43);
                         // Unlike the neighbouring rows, this one does not depend on the channel
                         // type.
-                        if (flag8 && data43 is byte)
+                        if (found && data43 is byte)
                         {
                             array = new string[2];
                             array[0] = "Отношение сигнал/шум ниже допустимого";
                             array[1] = data43.ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS, -1, -1), out object data44);
-                        if (flag8)
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_FAULT_SET_TIMEOUT_MS, -1, -1), out object data44);
+                        if (found)
                         {
                             // The firmware version of this block is looked up by its address. When
                             // the address is not in the dictionary, the lookup throws and a
@@ -250,8 +249,8 @@ namespace CommClassLib.ReportManager
                             array[1] = _data.ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_RECOVER_TIMEOUT_MS, -1, -1), out object data45);
-                        if (flag8)
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.NO_RX_RECOVER_TIMEOUT_MS, -1, -1), out object data45);
+                        if (found)
                         {
                             Device_t.FirmwareVersion fs;
                             try
@@ -534,39 +533,39 @@ namespace CommClassLib.ReportManager
 
                         // The additional-settings heading appears for every channel type except
                         // "ВЫКЛЮЧЕН". The rows under it still carry their own channel-type checks.
-                        if (text17 != "ВЫКЛЮЧЕН")
+                        if (channelType != "ВЫКЛЮЧЕН")
                         {
                             array = new string[2];
                             array[0] = "Дополнительные настройки";
                             array[1] = "";
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.PRG_ATT, -1, -1), out object data46);
-                        if (flag8 && data46 is byte && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.PRG_ATT, -1, -1), out object data46);
+                        if (found && data46 is byte && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "  Программный аттенюатор";
                             array[1] = ((byte)data46).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_POW_SENSE_LVL, -1, -1), out object data72);
-                        if (flag8 && data72 is float && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_POW_SENSE_LVL, -1, -1), out object data72);
+                        if (found && data72 is float && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "  Уровень чувствительности по КС";
                             array[1] = ((float)data72).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.DEV_VERSION, -1, -1), out object data73);
-                        if (flag8 && data73 is ushort && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.DEV_VERSION, -1, -1), out object data73);
+                        if (found && data73 is ushort && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "  Версия";
                             array[1] = ((ushort)data73).ToString();
                             parround.Add(array);
                         }
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_TRESHOLD, -1, -1), out object data47);
-                        if (flag8 && data47 is byte && (text17 == "ПРМ" || text17 == "ПРД/ПРМ"))
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.GUARD_TRESHOLD, -1, -1), out object data47);
+                        if (found && data47 is byte && (channelType == "ПРМ" || channelType == "ПРД/ПРМ"))
                         {
                             array = new string[2];
                             array[0] = "  Порог срабатывания КС";
@@ -576,8 +575,8 @@ namespace CommClassLib.ReportManager
                         // This byte holds the telemechanics mode in its low three bits and a flag
                         // in bit 3 that records simultaneous reception. The rows appear for any
                         // channel type other than "ВЫКЛЮЧЕН".
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1), out object data74);
-                        if (flag8 && data74 is byte && text17 != "ВЫКЛЮЧЕН")
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1), out object data74);
+                        if (found && data74 is byte && channelType != "ВЫКЛЮЧЕН")
                         {
                             array = new string[2];
                             // Only modes 1, 2 and 6 have a description. Every other value from 0
@@ -600,10 +599,10 @@ namespace CommClassLib.ReportManager
                             parround.Add(array);
                         }
 
-                        flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS, -1, -1), out object data48);
+                        found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_FLAGS, -1, -1), out object data48);
                         // This section appears only on the second hardware version from the master
                         // DEV_VERSION bit 0, and only when the loop-test flags are a uint.
-                        if (ver2 && flag8 && data48 is uint)
+                        if (ver2 && found && data48 is uint)
                         {
                             array = new string[2];
                             array[0] = "Настройки петлевого теста (КЕДР1КС3850)";
@@ -616,8 +615,8 @@ namespace CommClassLib.ReportManager
                             array[1] = (((uint)data48 & 1) > 0) ? "Вкл" : "Выкл";
                             parround.Add(array);
 
-                            flag8 = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S, -1, -1), out object data50);
-                            if (flag8 && data50 is ushort)
+                            found = _settings.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.LOOP_TEST_PERIOD_S, -1, -1), out object data50);
+                            if (found && data50 is ushort)
                             {
                                 array = new string[2];
                                 array[0] = "  Период петлевого теста в секундах ";

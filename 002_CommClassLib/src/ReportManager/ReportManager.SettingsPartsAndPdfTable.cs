@@ -34,7 +34,7 @@ namespace CommClassLib.ReportManager
 
 			if (is_ok)
 			{
-				byte num = (byte)(byte)fitting_value;
+				byte num = (byte)fitting_value;
 
 				// Only the low six bits hold the plan number, so the upper two bits are dropped
 				// before the lookup. For example 0x46 becomes 0x06, which selects the 1 kHz shift.
@@ -93,7 +93,7 @@ namespace CommClassLib.ReportManager
 
 			if (is_ok)
 			{
-				byte num = (byte)(byte)fitting_value;
+				byte num = (byte)fitting_value;
 
 				// Masking to six bits drops the upper two bits, so 0x86 and 0x06 both give plan 6.
 				num &= 0x3F;

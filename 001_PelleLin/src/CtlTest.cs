@@ -220,7 +220,7 @@ namespace PelleLin
                         addrs.AddRange(outAddrs);
                         // Address 81 is always offered as a single module, whether or not the
                         // network lists it.
-                        addrs.Add(81);
+                        addrs.Add(CommClassLib.Device.Consts.DevAddrs.CCM_First);
 
                         // A group entry is added only when there are at least two modules of a
                         // kind, and it always comes before the single-module entries. Its Controls

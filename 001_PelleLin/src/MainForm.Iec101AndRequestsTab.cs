@@ -614,7 +614,7 @@ namespace PelleLin
                     ScriptMachine.Queue(CommScripts.ReadSpec(Device.MstrDevID.DevAddr));
                     // Address 81 is also the block whose firmware version decides the
                     // password-change path.
-                    ScriptMachine.Queue(CommScripts.ReadBlank(81));
+                    ScriptMachine.Queue(CommScripts.ReadBlank(CommClassLib.Device.Consts.DevAddrs.CCM_First));
                 }
             }
         }

@@ -135,11 +135,11 @@ namespace CommClassLib.ReportManager
 
 
             // The button and default-mode rows are added only for block address 81.
-            if (addr == 81)
+            if (addr == Device.Consts.DevAddrs.CCM_First)
             {
                 identity = new IdentityStruct(Device_t.enum_ccm_settings_identity.DEVICE_BUTTON_ASSIGNMENT, -1, -1);//пример как вызвать
                 bool resultButton = _settings.GetSettingsField(identity, out result);
-                if (addr == 81 & resultButton)
+                if (addr == Device.Consts.DevAddrs.CCM_First & resultButton)
                 {
                     details = new string[2];
                     details[0] = "Назначение кнопки 1";
@@ -149,7 +149,7 @@ namespace CommClassLib.ReportManager
 
                 identity = new IdentityStruct(Device_t.enum_ccm_settings_identity.CONTROL_SETTINGS, -1, -1);//пример как вызвать
                     bool result3 = _settings.GetSettingsField(identity, out result);
-                if (addr == 81 & result3)
+                if (addr == Device.Consts.DevAddrs.CCM_First & result3)
                 {
                     details = new string[2];
                     details[0] = "Режим управления по умолчанию ";

@@ -646,9 +646,9 @@ namespace CommClassLib.ReportManager
 
             var actSett = device.GetActualSettings();
 
-            if (actSett.ContainsKey(81) == true)
+            if (actSett.ContainsKey(Device.Consts.DevAddrs.CCM_First) == true)
             {
-                bs = actSett[81];
+                bs = actSett[Device.Consts.DevAddrs.CCM_First];
 
                 // сценарий отработки команд
                 ids = new Device.IdentityStruct(Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1);

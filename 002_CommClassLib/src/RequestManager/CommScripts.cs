@@ -2301,10 +2301,10 @@ namespace CommClassLib.RequestManager
                 tmp_all_addr.Add(device.CommonDevInfo.DevCnnctd2PCAddr);
             }
             int loop = 0;
-            if (tmp_all_addr.Contains(81))
+            if (tmp_all_addr.Contains(Device.Consts.DevAddrs.CCM_First))
             {
-                tmp_all_addr.Remove(81);
-                tmp_all_addr.Add(81);
+                tmp_all_addr.Remove(Device.Consts.DevAddrs.CCM_First);
+                tmp_all_addr.Add(Device.Consts.DevAddrs.CCM_First);
             }
             if (tmp_all_addr.Count > 0)
             {

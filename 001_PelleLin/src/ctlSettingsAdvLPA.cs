@@ -218,13 +218,13 @@ namespace PelleLin
         }
         private void CalibLPA_Click(object sender, EventArgs e)
         {
-            // Despite its name, numBlocks is the device address stored in the button's Tag.
-            byte numBlocks = (byte)((Button)sender).Tag;
+            // The button's Tag holds the device address.
+            byte blockAddr = (byte)((Button)sender).Tag;
             Device_t.FirmwareVersion firmwareVersion = null;
             // The wizard is chosen from the firmware of the clicked device.
-            if (Device.BlocksFirmwareDict.ContainsKey(numBlocks))
+            if (Device.BlocksFirmwareDict.ContainsKey(blockAddr))
             {
-                firmwareVersion = Device.BlocksFirmwareDict[numBlocks];
+                firmwareVersion = Device.BlocksFirmwareDict[blockAddr];
             }
             // Firmware at or above this packed version, or any unknown firmware, selects the
             // wizard: newer or known-high uses fmCalibration, and no firmware record falls back to
@@ -236,12 +236,12 @@ namespace PelleLin
             {
                 if (firmwareVersion != null && firmwareVersion.FwVer >= 0x0002000A002D0000)
                 {
-                    fmCalibration fmCalibr = new fmCalibration(numBlocks);
+                    fmCalibration fmCalibr = new fmCalibration(blockAddr);
                     fmCalibr.ShowDialog();
                 }
                 else 
                 {
-                    LPA_CalibMaster.mfCalibrationMaster fmCalib = new LPA_CalibMaster.mfCalibrationMaster(numBlocks);
+                    LPA_CalibMaster.mfCalibrationMaster fmCalib = new LPA_CalibMaster.mfCalibrationMaster(blockAddr);
                     fmCalib.ShowDialog();
                 }          
             }));

@@ -247,9 +247,9 @@ namespace PelleLin
                         });
                     }
 
-                    // Despite its name, this flag becomes true as soon as any field differs. The
+                    // Becomes true as soon as any field differs. The
                     // "identical" row appears only when it stays false.
-                    bool areFlagsEqual = false;
+                    bool anyFieldDiffers = false;
                     foreach (IdentityStruct idt in identities)
                     {
                         object value1 = null;
@@ -260,7 +260,7 @@ namespace PelleLin
                         if (block2 != null && !block2.GetSettingsField(idt, out value2)) value2 = null;
 
                         if (!CommonUtils.Compare(value1, value2))
-                            areFlagsEqual = true;
+                            anyFieldDiffers = true;
                         if (!CommonUtils.Compare(value1, value2))
                         {
                             dgv_cmp_tab.Rows.Add(1);
@@ -271,7 +271,7 @@ namespace PelleLin
                         }
                     }
 
-                    if (!areFlagsEqual)
+                    if (!anyFieldDiffers)
                     {
                         dgv_cmp_tab.Rows.Add(1);
                         dgv_cmp_tab.Rows[dgv_cmp_tab.Rows.Count - 1].Cells[0].Value = "Настройки идентичны";

@@ -11,7 +11,7 @@ using Xunit;
 namespace PelleLin.Tests
 {
     /// <summary>
-    /// The device model (issue 3): block settings images, the .kedr2conf container, the network
+    /// The device model: block settings images, the .kedr2conf container, the network
     /// specification, the logic scheme and the checksums they all carry.
     /// </summary>
     public class DeviceModelTests

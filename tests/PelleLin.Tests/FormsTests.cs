@@ -40,7 +40,7 @@ namespace PelleLin.Tests
             return dir;
         }
 
-        /// <summary>Job 13: the filter dialog narrows the journal by device and journal; reset shows all.</summary>
+        /// <summary>The filter dialog narrows the journal by device and journal; reset shows all.</summary>
         [Fact]
         public void Events_filter_dialog_narrows_the_list_and_reset_shows_all()
         {
@@ -83,7 +83,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 13: importing a .kedr2evnt runs in the loading window, adds only the events not yet
+        /// Importing a .kedr2evnt runs in the loading window, adds only the events not yet
         /// in the journal and numbers them after the largest one.
         /// </summary>
         [Fact]
@@ -150,7 +150,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 19: two reads of the network counters show the change in the tree, and the .xls
+        /// Two reads of the network counters show the change in the tree, and the .xls
         /// holds each counter with its change and previous value.
         /// </summary>
         [Fact]
@@ -202,7 +202,7 @@ namespace PelleLin.Tests
             return path;
         }
 
-        /// <summary>Job 17: two settings files compared block by block and field by field.</summary>
+        /// <summary>Two settings files compared block by block and field by field.</summary>
         [Fact]
         public void Comparator_lists_blocks_and_the_fields_that_differ()
         {
@@ -231,7 +231,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 18: limits edited in the list are saved to limits.xml; a byte limit out of 0..255
+        /// Limits edited in the list are saved to limits.xml; a byte limit out of 0..255
         /// leaves its row as it was.
         /// </summary>
         [Fact]
@@ -270,7 +270,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 20: without a device, the main page's "Конфигуратор" link opens the dialog; one
+        /// Without a device, the main page's "Конфигуратор" link opens the dialog; one
         /// fibre channel generates; an HF channel "ПРД" and a fibre one "ПРМ" give the master, the
         /// file source, the HF and digital blocks, input, output and LPA blocks, the editor step
         /// deletes the output block (its button inside the dialog), and "Настройки" then shows the
@@ -351,7 +351,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 16 (scheme outputs of "save all"): the executive scheme read from the device is
+        /// Scheme outputs of "save all": the executive scheme read from the device is
         /// drawn command under command into the .bmp and paged into the .pdf.
         /// </summary>
         [Fact]
@@ -416,7 +416,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 12: the commissioning blank is written only at the factory level with the
+        /// The commissioning blank is written only at the factory level with the
         /// confirmation ticked, and the blank form data is remembered in blank.ini. An edited blank
         /// written to the stand-in reads back with a valid CRC.
         /// </summary>
@@ -458,7 +458,7 @@ namespace PelleLin.Tests
                 new ctlBlankGoWork().Dispose();
                 Assert.Equal("ПС Северная", new string(device.dc_info.SUBSTATION_Name));
 
-                JobsATests.WithCabinet("4444", port =>
+                MainWindowDeviceTests.WithCabinet("4444", port =>
                 {
                     Assert.True(CommClassLib.RequestManager.CommScripts.ReadBlank(0x51).Call());
                     device.cbnt_info.cbnt_num_lbl = CommonUtils.GetFixedLengthSubstring("17", 10);

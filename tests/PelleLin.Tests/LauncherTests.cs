@@ -19,7 +19,7 @@ using Xunit;
 namespace PelleLin.Tests
 {
     /// <summary>
-    /// Job 2, launcher ("pacs") mode: the hidden RegForm, as Program.Main makes it, links to the launcher
+    /// Launcher ("pacs") mode: the hidden RegForm, as Program.Main makes it, links to the launcher
     /// the device stand-in plays on its second port and opens MainForm; MainForm then reads the cabinet
     /// over that link as the program does, at the access level the device grants.
     /// </summary>

@@ -44,7 +44,7 @@ namespace PelleLin.Tests
             device.Events.Add(new DevEvent(1, "", late));
             device.Events.Add(new DevEvent(2, "", early));
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
-            JobsATests.WithCabinet("2222", port => ThisThread.Run(() =>
+            MainWindowDeviceTests.WithCabinet("2222", port => ThisThread.Run(() =>
             {
                 int sessions = device.login_list.Count;
                 var ctl = new ctlEvents();

@@ -130,7 +130,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 21: the LPA panel's calibration button over a TCP link to the stand-in opens the form with
+        /// The LPA panel's calibration button over a TCP link to the stand-in opens the form with
         /// the block's coefficients; measure, reference value, calculate, write: the block read back
         /// holds the new voltage coefficient (old * reference / measured). A bad box stores nothing; a
         /// write the block refuses (level 2) is reported as not written.

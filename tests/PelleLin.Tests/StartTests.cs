@@ -80,7 +80,7 @@ namespace PelleLin.Tests
             Assert.True(done());
         }
 
-        // Job 1: the App.config text Program.Main writes out holds the appSettings keys the settings
+        // The App.config text Program.Main writes out holds the appSettings keys the settings
         // panels index without a null check; ViewManager creates, shows and reuses the start form
         // registered as Program.Main registers it, and closing it ends the application.
         [Fact]
@@ -117,7 +117,7 @@ namespace PelleLin.Tests
             typeof(ViewManager).GetField("ResourcesClosed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ViewManager.Instance, false);
         }
 
-        // Job 4: "work without a device" opens MainForm unconnected, in the offline layout.
+        // "Work without a device" opens MainForm unconnected, in the offline layout.
         [Fact]
         public void Work_without_device_opens_MainForm_offline()
         {
@@ -141,7 +141,7 @@ namespace PelleLin.Tests
         }
 
 
-        // Job 3: RegForm connects to the stand-in at the address the user types and logs in; the
+        // RegForm connects to the stand-in at the address the user types and logs in; the
         // access level the device grants is the session state; a wrong password is refused. After a
         // start without a device, each login gives the window the tabs of its level.
         [Fact]
@@ -210,7 +210,7 @@ namespace PelleLin.Tests
             }
         }
 
-        // Job 5: the recovery point written by RecoveryManager loads back into the device model.
+        // The recovery point written by RecoveryManager loads back into the device model.
         [Fact]
         public void Recovery_point_saved_to_one_file_loads_back()
         {

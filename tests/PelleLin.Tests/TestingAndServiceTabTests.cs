@@ -17,15 +17,15 @@ using Xunit;
 namespace PelleLin.Tests
 {
     /// <summary>
-    /// Jobs 12-22 as the main window runs them, against the device stand-in where they need one.
+    /// The testing and service tabs as the main window runs them, against the device stand-in where they need one.
     /// Every wait is bounded and the stand-in is killed in finally.
     /// </summary>
     [Collection("StartPath")]
-    public class JobsBTests
+    public class TestingAndServiceTabTests
     {
 
         /// <summary>
-        /// Job 14: the testing tab builds its relay-test panel (MainForm.GetDropOutGroupRadioBox: a
+        /// The testing tab builds its relay-test panel (MainForm.GetDropOutGroupRadioBox: a
         /// new CtlTest switched to Relay) for a cabinet read from the device: the module list holds
         /// the blocks and the relay list the four relays, the last one selected; command reception
         /// started on the ERM logs its relay states.
@@ -87,7 +87,7 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
-        /// Job 14 (loop test, on the service tab): logged in at the switches level, the first full
+        /// Loop test, on the service tab: logged in at the switches level, the first full
         /// read fills the tab's loop-test combo with the RX/TX blocks; "Запустить" queues the loop
         /// test for the chosen block, and the stand-in answers it without refusing.
         /// </summary>

@@ -22,12 +22,12 @@ using Xunit;
 namespace PelleLin.Tests
 {
     /// <summary>
-    /// Jobs 5-11 run the way the main window runs them, against the device stand-in (a cabinet of
+    /// The main window's jobs, run the way the main window runs them, against the device stand-in (a cabinet of
     /// CCM 81, ERM 18, MM 34, RX/TX 50, LPA 74): log in, the first full read, then the job.
     /// Every test is bounded in time and kills its stand-in.
     /// </summary>
     [Collection("StartPath")]
-    public class JobsATests
+    public class MainWindowDeviceTests
     {
         private const byte Master = 81, Erm = 18, Mm = 34;
         private const string OnDelay = "Задержка на включение реле, мс";
@@ -129,7 +129,7 @@ namespace PelleLin.Tests
             Device_t.Instance.BlockSettingsDict.UpdateData();
         }
 
-        // Job 5: the first full read finds the master, the specification (no data error) and the
+        // The first full read finds the master, the specification (no data error) and the
         // structure version and settings of every block; the automatic recovery point that ends it
         // gets a file per block.
         [Fact]
@@ -165,7 +165,7 @@ namespace PelleLin.Tests
             }
         }
 
-        // Job 6: the simple form and the per-block view show what the blocks hold.
+        // The simple form and the per-block view show what the blocks hold.
         [Fact]
         public void Settings_read_shows_the_block_values_in_the_simple_form_and_the_block_panels()
         {
@@ -185,7 +185,7 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 7: at level 4 an edited value is written, the block then holds it and it reads back.
+        // At level 4 an edited value is written, the block then holds it and it reads back.
         [Fact]
         public void Settings_written_at_level_4_are_held_by_the_block_and_read_back()
         {
@@ -206,7 +206,7 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 7: below the write level the block refuses the pieces: the one-block write fails and
+        // Below the write level the block refuses the pieces: the one-block write fails and
         // the block is read back, so the values it holds are shown again.
         [Fact]
         public void Settings_write_of_one_block_refused_at_level_1_fails_and_reads_the_block_back()
@@ -222,7 +222,7 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 8: the settings saved to a .kedr2conf file come back over edited values.
+        // The settings saved to a .kedr2conf file come back over edited values.
         [Fact]
         public void Settings_saved_to_a_kedr2conf_file_load_back()
         {
@@ -264,7 +264,7 @@ namespace PelleLin.Tests
             }
         }
 
-        // Job 9: the block states the states tab polls: power and relays of the ERM, extended state of the CCM.
+        // The block states the states tab polls: power and relays of the ERM, extended state of the CCM.
         [Fact]
         public void Block_states_read_give_power_and_relay_states_and_the_master_extended_state()
         {
@@ -281,7 +281,7 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 10: service tab: clock read and sync, the whole difference from a device clock hours behind,
+        // Service tab: clock read and sync, the whole difference from a device clock hours behind,
         // specification lock as the tab sends it, the device log, and a password change from the tab that
         // the next login takes.
         [Fact]
@@ -357,7 +357,7 @@ namespace PelleLin.Tests
             });
         }
 
-        // Job 11: hardware versions read; an edited version is written and reads back.
+        // Hardware versions read; an edited version is written and reads back.
         [Fact]
         public void Hardware_version_written_reads_back()
         {

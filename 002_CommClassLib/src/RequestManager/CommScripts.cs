@@ -2092,21 +2092,7 @@ namespace CommClassLib.RequestManager
                             if ((++iii >= should_write.Count) && (detail_error != true))
                             {
                                 run = false;
-                                device.CommonDevInfo.isSettingsWasChanged = true;
-                                RequestManager.get_dev_settings(script, null);
-                                foreach (var elem in should_write)
-                                {
-                                    if (device.BlockSettingsDict.ContainsKey(elem))
-                                    {
-                                        if ((betw_copy.ContainsKey(elem)))
-                                        {
-                                            if (CommonUtils.ByteArraysAreEqual(device.BlockSettingsDict[elem].GetSettingsArrayToSent(), betw_copy[elem].GetSettingsArrayToSent()))
-                                            {
-                                                writed.Add(elem);
-                                            }
-                                        }
-                                    }
-                                }
+                                ReadBackWritten();
                             }
                         }
                         else
@@ -2132,16 +2118,27 @@ namespace CommClassLib.RequestManager
                             run = false;
                             if (iii > 0)
                             {
-                                device.CommonDevInfo.isSettingsWasChanged = true;
-                                RequestManager.get_dev_settings(script, null);
-                                foreach (var elem in should_write)
-                                {
-                                    if (device.BlockSettingsDict.ContainsKey(elem) && betw_copy.ContainsKey(elem) &&
-                                        CommonUtils.ByteArraysAreEqual(device.BlockSettingsDict[elem].GetSettingsArrayToSent(), betw_copy[elem].GetSettingsArrayToSent()))
-                                    {
-                                        writed.Add(elem);
-                                    }
-                                }
+                                ReadBackWritten();
+                            }
+                        }
+                    }
+                }
+            }
+            // The settings are read back, and a block counts as written when what it holds now
+            // matches what was sent.
+            void ReadBackWritten()
+            {
+                device.CommonDevInfo.isSettingsWasChanged = true;
+                RequestManager.get_dev_settings(script, null);
+                foreach (var elem in should_write)
+                {
+                    if (device.BlockSettingsDict.ContainsKey(elem))
+                    {
+                        if ((betw_copy.ContainsKey(elem)))
+                        {
+                            if (CommonUtils.ByteArraysAreEqual(device.BlockSettingsDict[elem].GetSettingsArrayToSent(), betw_copy[elem].GetSettingsArrayToSent()))
+                            {
+                                writed.Add(elem);
                             }
                         }
                     }

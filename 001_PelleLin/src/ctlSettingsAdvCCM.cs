@@ -398,6 +398,22 @@ namespace PelleLin
             return retVal;
         }
 
+        // For address 0x51 the preset's control-mode and SAC1 options go through the fields;
+        // other addresses write the settings through the same handlers directly.
+        private void ArchPreset_WriteControlAndSac1(object[] args, ref object[] output)
+        {
+            if ((byte)args[0] == 0x51)
+            {
+                fControlDef.Write(1);
+                fSac1.Write(false);
+            }
+            else
+            {
+                controlDef_Write(1, args, ref output);
+                sac1_Write(false, args, ref output);
+            }
+        }
+
         private void Arch_Write(int v, object[] args, ref object[] output)
         {
             // 1-я архитектура
@@ -409,18 +425,8 @@ namespace PelleLin
                 fExtEnter[1].Write(1);
 
                 // Both presets set the same control-mode and SAC1 options; only input 1 differs, 4
-                // for the first and 2 for the second. For address 0x51 they go through the fields;
-                // other addresses write the settings through the same handlers directly.
-                if ((byte)args[0] == 0x51)
-                {
-                    fControlDef.Write(1);
-                    fSac1.Write(false);
-                }
-                else
-                {
-                    controlDef_Write(1, args, ref output);
-                    sac1_Write(false, args, ref output);
-                }
+                // for the first and 2 for the second.
+                ArchPreset_WriteControlAndSac1(args, ref output);
                 return;
             }
 
@@ -430,16 +436,7 @@ namespace PelleLin
                 fExtEnter[0].Write(2);
                 fExtEnter[1].Write(1);
 
-                if ((byte)args[0] == 0x51)
-                {
-                    fControlDef.Write(1);
-                    fSac1.Write(false);
-                }
-                else
-                {
-                    controlDef_Write(1, args, ref output);
-                    sac1_Write(false, args, ref output);
-                }
+                ArchPreset_WriteControlAndSac1(args, ref output);
                 return;
             }
         }

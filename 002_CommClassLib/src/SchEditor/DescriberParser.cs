@@ -384,10 +384,10 @@ namespace CommClassLib.SchEditor
                 }
             }
 
-            // One header byte for every relay slot up to the highest one used, since GeneratePath
-            // also writes empty slots before it. For example, a key group with 2 keys and relay 3
-            // with 1 key give 3 + 1 + 4 + 1 = 9.
-            byteCnt += (max_rel_n + 1);    // 1 byte for midification each register
+            // One header byte for every one of the 24 relay slots, since GeneratePath writes them
+            // all, used or not. For example, a key group with 2 keys and relay 3 with 1 key give
+            // 3 + 1 + 24 + 1 = 29.
+            byteCnt += 24;    // 1 byte for midification each register
 
             byteCnt++;      // ending byte
 

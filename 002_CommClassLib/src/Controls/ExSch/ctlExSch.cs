@@ -88,11 +88,13 @@ namespace CommClassLib.Controls.ExSch
                     ctlExCommand old = ctlCommands[e.Old];
 
                     // The handler is detached before disposal so that disposing the row does not
-                    // trigger a relayout that still includes it.
+                    // trigger a relayout that still includes it; the remaining rows are laid out
+                    // again once it is gone.
                     old.SizeChanged -= ctlCommands_Repos;
                     ctlCommands.Remove(e.Old);
                     pnlElements.Controls.Remove(old);
                     old.Dispose();
+                    ctlCommands_Repos(this, EventArgs.Empty);
                 }
 
                 if (e.New != null)

@@ -199,7 +199,7 @@ namespace CommClassLib.dxf_export
             lst_Points.Add(new_line);
 
             // The negative bus runs vertically from y 0 to FactHeight at the power tap x.
-            // FactHeight is never assigned in this class, so it stays 0.
+            // FactHeight is the group's height, set by the CalcSize call above.
             lst_Neg.Add(new PointF(InPowerPoint.X, 0));
             lst_Neg.Add(new PointF(InPowerPoint.X, FactHeight));
 
@@ -235,6 +235,7 @@ namespace CommClassLib.dxf_export
                 Math.Max(clemmsize.Height - ClemmGrp.GetYINDim(),
                          EC_RelayCoil.Height - EC_RelayCoil.GetYINDim()));
             recsize.Height = h1 + YINDim;
+            FactHeight = recsize.Height;
 
             // The input and output points are at height YINDim on the left and right edges,
             // relative to Location.

@@ -154,10 +154,7 @@ namespace CommClassLib.ReportManager
             IdentityStruct idField;
             List<string[]> result = new List<string[]>();
             {
-                idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
-                // Each block reads the same DEV_VERSION field, so up to three rows share one
-                // value. The last block casts it to ushort, which throws if the boxed value is any
-                // other type.
+                idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
                 if (settings.GetSettingsField(idField, out obj))
                 {
                     string[] data = new string[2];
@@ -167,15 +164,7 @@ namespace CommClassLib.ReportManager
                 }
 
                 idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
-                if (settings.GetSettingsField(idField, out obj))
-                {
-                    string[] data = new string[2];
-                    data[0] = "Тип устройства";
-                    data[1] = obj.ToString();
-                    result.Add(data);
-                }
-
-                idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
+                // The version is cast to ushort, which throws if the boxed value is any other type.
                 if (settings.GetSettingsField(idField, out obj))
                 {
                     string[] data = new string[2];
@@ -236,7 +225,7 @@ namespace CommClassLib.ReportManager
                     result.Add(data);
                 }
 
-                idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_VERSION, -1, -1);
+                idField = new IdentityStruct(Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
                 if (settings.GetSettingsField(idField, out obj))
                 {
                     string[] data = new string[2];

@@ -88,11 +88,9 @@ namespace CommClassLib.RequestManager
                                 }
                             else _continue = false;
                             }
-                        // These two calls are inside the while loop, so the view refresh and a 100
-                        // percent report repeat on every pass, between the per-device percentages.
-                        view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_settings);
-                        Worker.ReportProgress(100);
                         }
+                    view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_settings);
+                    Worker.ReportProgress(100);
                     }
                 }
         }

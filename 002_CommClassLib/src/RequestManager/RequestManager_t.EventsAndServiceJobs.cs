@@ -953,11 +953,9 @@ namespace CommClassLib.RequestManager
                                 ret = false;
                             }
                         }
-                        view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_settings);
-
-                        // The refresh and 100% report run on every pass, not only at the end.
-                        Worker.ReportProgress(100);
                     }
+                    view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_settings);
+                    Worker.ReportProgress(100);
                 }
             }
           

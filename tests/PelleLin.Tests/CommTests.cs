@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -260,6 +262,31 @@ namespace PelleLin.Tests
                     rm.Deinit();
                 }
             }
+        }
+
+        // The firmware and board versions of all blocks (the launcher's ALL_DEV_FIRMWARE_VER_READ and
+        // ALL_DEV_HARDWARE_VER_READ, as the main window's version marker queues them) read from the
+        // stand-in's cabinet: the progress rises block by block and reaches 100 once, at the end.
+        [Fact]
+        public void Versions_read_of_all_blocks_reaches_100_once_at_the_end()
+        {
+            var firmware = new List<int>();
+            var hardware = new List<int>();
+            MainWindowDeviceTests.WithCabinet("1111", port => ThisThread.Run(() =>
+            {
+                RequestManager_t rm = RequestManager_t.Instance;
+                List<int> seen = firmware;
+                ProgressChangedEventHandler progress = (s, e) => seen.Add(e.ProgressPercentage);
+                rm.Worker.ProgressChanged += progress;
+                rm.GetAllDevFirmwareVer(t_request_manager_req_holder_type.NONE);
+                StartTests.Pump(() => !rm.Worker.IsBusy);
+                seen = hardware;
+                rm.GetAllDevHardwareVer(t_request_manager_req_holder_type.NONE);
+                StartTests.Pump(() => !rm.Worker.IsBusy);
+                rm.Worker.ProgressChanged -= progress;
+            }, 30000));
+            Assert.Equal(new[] { 0, 20, 40, 60, 80, 100 }, firmware);
+            Assert.Equal(new[] { 0, 20, 40, 60, 80, 100 }, hardware);
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using System.Linq;
 using CommClassLib.Compression;
 using CommClassLib.Device;
 using CommClassLib.dxf_export;
+using CommClassLib.ReportManager;
 using ICSharpCode.SharpZipLib.Zip;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -88,6 +89,28 @@ namespace PelleLin.Tests
             MemoryStream back = ICSharpZipWrapper.Decompress(file);
             File.Delete(file);
             Assert.Null(back);
+        }
+
+        // The settings workbook (GenerateSettingsXls) for the ERM block read from the stand-in, its
+        // type set as the ERM settings panel sets it: the sheet starts with the type, once, then the
+        // version.
+        [Fact]
+        public void Settings_xls_sheet_of_the_erm_block_starts_with_its_type_then_its_version()
+        {
+            const byte erm = 18;
+            string file = TempFile(".xls");
+            MainWindowDeviceTests.WithCabinet("1111", port =>
+            {
+                Device_t.Instance.GetActualSettings()[erm].SetSettingsValueFromObject((byte)1, Device_t.enum_erm_settings_identity.DEV_TYPE, -1, -1);
+                ReportManager.Instance.GenerateSettingsXls(file, new List<byte> { erm });
+            });
+            using (var fs = File.OpenRead(file))
+            {
+                ISheet s = new HSSFWorkbook(fs).GetSheetAt(1);
+                Func<int, string> row = r => s.GetRow(r).GetCell(0).StringCellValue + "=" + s.GetRow(r).GetCell(1).StringCellValue;
+                Assert.Equal(new[] { "Тип устройства=1", "Версия=0" }, new[] { row(1), row(2) });
+            }
+            File.Delete(file);
         }
 
         // ctlExchangeDiagnostics.SaveToExcel through the ExcelLibrary replacement, opened again with NPOI.

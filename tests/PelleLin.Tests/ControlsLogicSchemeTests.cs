@@ -3,6 +3,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CommClassLib.Controls.LogicSch;
+using CommClassLib.Controls.LogicSch.Routing;
+using CommClassLib.SchEditor;
 using CommClassLib.Device;
 using Xunit;
 
@@ -68,6 +70,41 @@ namespace PelleLin.Tests
                 .Invoke(dgv, new object[] { new DataGridViewCellEventArgs(3, 0) });
             Assert.Equal(5, elm.KeyNum);
             Assert.Equal("КЛЮЧ5", dgv.Rows[0].Cells[3].Value);
+        }
+
+        [Fact]
+        public void Routing_key_grouped_box_follows_the_keys_grouped_flag()
+        {
+            var key = new LgRoutingKey();
+            var ctl = new ctlLgRoutingKey(key);
+            var grouped = (CheckBox)ctl.Controls.Find("cbGrouped", true).Single();
+
+            key.Grouped = true;
+            Assert.True(grouped.Checked);
+            key.Inverse = true;
+            key.Grouped = false;
+            Assert.False(grouped.Checked);
+        }
+
+        /// <summary>
+        /// The scheme editor's relay keys box: the path holds the key group, all 24 relay headers and
+        /// the end byte in 66 bytes, so relay 0 takes at most 40 keys; more are refused and rolled back.
+        /// </summary>
+        [Fact]
+        public void Scheme_describer_refuses_keys_that_do_not_fit_the_path()
+        {
+            var parser = new DescriberParser();
+            int refused = 0;
+            parser.ToMuchElementsDelegate = () => refused++;
+            var keys = Enumerable.Range(1, 40).Select(i => (byte)i).ToList();
+            parser.RewriteKeys(keys, 0, CommClassLib.ValbelorComponents.LogicTypes.AND);
+            Assert.Equal(0, refused);
+            Assert.Equal(0xFF, parser.GeneratePath()[65]);
+
+            keys.Add(41);
+            parser.RewriteKeys(keys, 0, CommClassLib.ValbelorComponents.LogicTypes.AND);
+            Assert.Equal(1, refused);
+            Assert.Equal(40, new DescriberParser(parser.GeneratePath()).GetNumKeysFromNumRelay(0).Count);
         }
     }
 }

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CommClassLib.Controls;
+using CommClassLib.Controls.ExSch;
 using CommClassLib.Controls.FieldControl;
 using CommClassLib.Device;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.UserControls;
+using CommClassLib.Utils.Observable;
 using Xunit;
 
 namespace PelleLin.Tests
@@ -100,6 +102,26 @@ namespace PelleLin.Tests
             // Leaving one-for-all keeps the spread value in each element editor.
             v.OneForAll = false;
             Assert.Equal(new decimal[] { 7, 7, 7, 7, 7 }, v.Array_to_view);
+        }
+
+        /// <summary>
+        /// The scheme control stacks a row per command of its list, one under another; a command taken out of
+        /// the list leaves no gap.
+        /// </summary>
+        [Fact]
+        public void Scheme_rows_close_up_when_a_command_is_removed()
+        {
+            var sch = new ctlExSch();
+            var handle = sch.Handle;
+            sch.Commands = new ObservableList<ExCommand>();
+            var middle = new ExCommand { Num = 2 };
+            sch.Commands.AddRange(new[] { new ExCommand { Num = 1 }, middle, new ExCommand { Num = 3 } });
+
+            sch.Commands.Remove(middle);
+            var rows = sch.Controls[1].Controls;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(0, rows[0].Top);
+            Assert.Equal(rows[0].Bottom, rows[1].Top);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
             // starting from zero means an unlisted bit is stored as cleared.
             uint one_for_all_b = 0U;
             byte _addr_price_r = 0;
+            bool _addr_price_ok = false;
 
             // Only the first settings holder is read; this tab's values apply to every block.
             if (bg.lst_settingsHolder.Count > 0)
@@ -116,9 +117,9 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                             {
                                 case Device_t.enum_profile_exe_pa_identity.BIT_MASK:
                                     {
-                                        // A failed parse leaves _addr_price_r at 0, and that 0 is
-                                        // still written to all blocks below.
-                                        if (byte.TryParse(((TextBox)curr_ctrl).Text, out _addr_price_r))
+                                        // Only a parsed address is written to all blocks below.
+                                        _addr_price_ok = byte.TryParse(((TextBox)curr_ctrl).Text, out _addr_price_r);
+                                        if (_addr_price_ok)
                                         {
                                             curr_ctrl.BackColor = Color.White;
                                         }
@@ -134,7 +135,10 @@ namespace PelleLin.BlockSettings.BlockSettingsRead
                     // The collected alarm word and address are applied to all blocks only after
                     // every control has been seen.
                     SetOneForAllParam((Device_t.enum_one_for_all_settings_identity)Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, one_for_all_b);
-                    SetOneForAllParam((Device_t.enum_profile_exe_pa_identity)Device_t.enum_profile_exe_pa_identity.BIT_MASK, _addr_price_r);
+                    if (_addr_price_ok)
+                    {
+                        SetOneForAllParam((Device_t.enum_profile_exe_pa_identity)Device_t.enum_profile_exe_pa_identity.BIT_MASK, _addr_price_r);
+                    }
 
 
 

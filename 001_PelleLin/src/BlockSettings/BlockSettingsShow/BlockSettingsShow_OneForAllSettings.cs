@@ -512,12 +512,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 										object val;
 										IdentityStruct identity1 = new IdentityStruct(identity.PoleIdentity, -1, -1);
 										bool b = bs.GetSettingsField(identity1, out val);
-										// val is unboxed before b is checked, so a failed read
-										// whose out value is null throws NullReferenceException
-										// here rather than skipping the control.
-										uint v = (uint)val;
+										// A failed read leaves the control's value as it was.
 										if (b == true)
 										{
+											uint v = (uint)val;
 											if (cntrl is CheckBox)
 											{
 												((CheckBox)cntrl).Checked = ((v & pIndetity) == 0) ? true : false;

@@ -795,9 +795,10 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
 
 
             int ControlNum = 2;// Количество внешних ключей
-            // Firmware at or above this version has three inputs. Older or unknown firmware has
-            // two, and this sets the size of ExtKeyVal below.
-            if (dev_fw != null && dev_fw.CompareFirmwareVer("1.0.2-2.10.78.0/0") >= 0) { ControlNum = 3; } // Условие версии ПО
+            // Firmware at or above this version has three inputs, and so has version 3 hardware,
+            // for which FillCCMSettings shows three input boxes. Otherwise there are two, and this
+            // sets the size of ExtKeyVal below.
+            if ((dev_fw != null && dev_fw.CompareFirmwareVer("1.0.2-2.10.78.0/0") >= 0) || (dev_hw_ver != null && dev_hw_ver.HWVersion == 3)) { ControlNum = 3; } // Условие версии ПО
             // Подготавливаем структуру для установки значения на вкладке ШЭТ УПАСК
             archy_struct archy_Struct = new archy_struct();
             archy_Struct.ExtKeyVal = new string[ControlNum];

@@ -962,6 +962,51 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     }
                                     break;
                                 }
+                            case Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX:
+                                {
+                                    object ob;
+                                    // Setting the index shows or hides the mask and key rows.
+                                    if (_settings.GetSettingsField((IdentityStruct)cntrl.Tag, out ob))
+                                    {
+                                        ((ComboBox)cntrl).SelectedIndex = (byte)ob;
+                                    }
+                                    break;
+                                }
+                            case Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK:
+                                {
+                                    object ob;
+                                    if (_settings.GetSettingsField((IdentityStruct)cntrl.Tag, out ob))
+                                    {
+                                        bool[] arry_s_bo = new bool[8];
+                                        for (int disc = 0; disc < arry_s_bo.Length; disc++)
+                                        {
+                                            arry_s_bo[disc] = (((byte)ob & (1 << disc)) > 0 ? true : false);
+                                        }
+                                        ((ArrayTwoPosViewer)cntrl).Array_to_view = arry_s_bo;
+                                    }
+                                    break;
+                                }
+                            case Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT:
+                                {
+                                    // The heading line carries this tag on an empty control and
+                                    // is skipped.
+                                    ComboBox cb_ctrl_key_cb = cntrl as ComboBox;
+                                    string tmpString = (cb_ctrl_key_cb != null) ? _settings.GetStringForEnum((IdentityStruct)cntrl.Tag) : String.Empty;
+                                    if (tmpString != String.Empty)
+                                    {
+                                        int index = cb_ctrl_key_cb.Items.IndexOf(tmpString);
+                                        if (index >= 0)
+                                        {
+                                            cb_ctrl_key_cb.SelectedIndex = index;
+                                            cb_ctrl_key_cb.BackColor = System.Drawing.Color.White;
+                                        }
+                                        else
+                                        {
+                                            cb_ctrl_key_cb.BackColor = System.Drawing.Color.Red;
+                                        }
+                                    }
+                                    break;
+                                }
                             case Device_t.enum_ccm_settings_identity.DEV_VERSION:
                                 {
                                     IdentityStruct id = (IdentityStruct)cntrl.Tag;

@@ -825,8 +825,9 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                         // The block may report relay delays either as an array of
                                         // arrays or as a flat ushort array. This branch takes the
                                         // nested form, and the flat form falls to the else branch.
-                                        // Reading element 0 assumes the outer array is not empty.
-                                        if (((System.Array)val).GetValue(0) is System.Array)
+                                        // An empty array also takes this branch and leaves the viewer
+                                        // as it is.
+                                        if (((System.Array)val).Length == 0 || ((System.Array)val).GetValue(0) is System.Array)
                                         {
                                             int length = ((System.Array)val).Length;
                                             // If any inner array is empty, the flat buffer would

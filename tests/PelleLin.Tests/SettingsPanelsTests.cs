@@ -8,7 +8,11 @@ using CommClassLib.Device;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.RequestManager;
 using CommClassLib.Scripts;
+using CommClassLib.UserControls;
 using CommClassLib.Utils;
+using PelleLin.BlockSettings.BlockSettingsRead;
+using PelleLin.BlockSettings.BlockSettingsShow;
+using PelleLin.Controls;
 using Xunit;
 
 namespace PelleLin.Tests
@@ -117,6 +121,119 @@ namespace PelleLin.Tests
             typeof(ctlSettingsSimple).GetMethod("Locking_Write", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(simple, new object[] { new[] { 1, 1 }, new object[0], new object[0] });
             Assert.Equal(0x300u, ccm.GetSettingsUInt32(alrm));
+        }
+
+        private static IEnumerable<Control> Controls(SettingsHolder holder)
+        {
+            for (int i = 0; holder.GetCntrl(i) != null; i++)
+                yield return holder.GetCntrl(i);
+        }
+
+        private static T Tagged<T>(SettingsHolder holder, object pole, int param1 = -1) where T : Control
+        {
+            return Controls(holder).OfType<T>().First(c => c.Tag is IdentityStruct id && id.PoleIdentity.Equals(pole) && (int)id.Param1 == param1);
+        }
+
+        /// <summary>
+        /// The block pages' tab for the settings common to all blocks: reading it back into the
+        /// model writes only what it shows, and a refresh after the master stops returning the
+        /// alarm word still reaches the rows below it.
+        /// </summary>
+        [Fact]
+        public void Common_settings_page_writes_only_its_fields_and_refreshes_without_the_alarm_word()
+        {
+            var dev = Device_t.Instance;
+            byte master = dev.MstrDevID.DevAddr;
+            var mask = new IdentityStruct(Device_t.enum_profile_exe_pa_identity.BIT_MASK, -1, -1);
+            var desc = new IdentityStruct(Device_t.enum_profile_exe_pa_identity.DESC, -1, -1);
+            var ccm = new BlockSettingsCCM(CcmAddr, new List<SavingSettingsClass> { new SavingSettingsClass(CcmAddr, new[] {
+                new SavingSettingsFieldClass(Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, (byte)1),
+                new SavingSettingsFieldClass(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, 0x3u),
+                new SavingSettingsFieldClass(Device_t.enum_profile_exe_pa_identity.DESC, -1, (byte)4),
+                new SavingSettingsFieldClass(Device_t.enum_profile_exe_pa_identity.BIT_MASK, -1, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }) }) });
+            try
+            {
+                dev.MstrDevID.DevAddr = CcmAddr;
+                foreach (var dict in new[] { dev.BlockSettingsDict, dev.BlockLoadedSettingsDict })
+                {
+                    dict.Clear();
+                    dict[CcmAddr] = ccm;
+                }
+                var bg = new BlocksGroup(dev, t_cbnt_ntwrk_dev_type.ALL, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE, 300);
+                bg.Add_BSI(CcmAddr, 0);
+                SettingsHolder holder = bg.lst_settingsHolder[0];
+                BlockSettingsShow_OneForAllSettings.FillOneForAllSettings(holder, dev);
+
+                // the page has no address field: the blocks keep theirs
+                BlockSettingsRead_OneForAllSettings.ReadAllOneForAllValues(bg);
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, ccm.GetSettingsBytes(mask));
+
+                ccm.RemoveField(new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1));
+                ccm.SetSettingsValueFromObject(desc, (byte)6);
+                BlockSettingsShow_OneForAllSettings.UpdateAllOneForAllValues(holder, dev);
+                Assert.Equal("6", Tagged<TextBox>(holder, Device_t.enum_profile_exe_pa_identity.DESC).Text);
+            }
+            finally
+            {
+                dev.MstrDevID.DevAddr = master;
+                dev.BlockSettingsDict.Clear();
+                dev.BlockLoadedSettingsDict.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Block pages refreshed with newly received settings: a version 3 CCM with firmware older
+        /// than the three-input one shows all three inputs and the control keys as received; relay
+        /// delays that come back empty leave their viewer as it was.
+        /// </summary>
+        [Fact]
+        public void Block_pages_refresh_shows_the_received_ccm_inputs_and_control_keys_and_survives_empty_relay_delays()
+        {
+            var dev = Device_t.Instance;
+            System.Func<byte[], byte, byte, byte[], BlockSettingsAbstract> ccmSett = (inputs, keyIndex, keyMask, keys) =>
+                new BlockSettingsCCM(CcmAddr, new List<SavingSettingsClass> { new SavingSettingsClass(CcmAddr, new[] {
+                    new SavingSettingsFieldClass(Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, -1, inputs),
+                    new SavingSettingsFieldClass(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX, -1, keyIndex),
+                    new SavingSettingsFieldClass(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK, -1, keyMask),
+                    new SavingSettingsFieldClass(Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, -1, keys) }) });
+            const byte door = (byte)Device_t.ext_key_assgnmt_t.EXT_KEY_CABINET_DOOR, sac1 = (byte)Device_t.ext_key_assgnmt_t.EXT_KEY_RSAC;
+            BlockSettingsAbstract settings = ccmSett(new[] { door, door, door }, 0, 0, new byte[8]);
+            try
+            {
+                foreach (var dict in new[] { dev.BlockSettingsDict, dev.BlockLoadedSettingsDict })
+                {
+                    dict.Clear();
+                    dict[CcmAddr] = settings;
+                }
+                dev.BlocksHardwareDict[CcmAddr] = new Device_t.HardwareVersion { HWVersion = 3 };
+                dev.BlocksFirmwareDict[CcmAddr] = new Device_t.FirmwareVersion("1.0.2-2.10.70.0/0");
+                var holder = new SettingsHolder(null, 0, new System.Drawing.Size(600, 400), CcmAddr);
+                BlockSettingsShow_CCMSettings.FillCCMSettings(holder, CcmAddr, dev);
+
+                settings = ccmSett(new[] { door, door, sac1 }, 2, 0x05, new byte[] { sac1, door, 0, 0, 0, 0, 0, 0 });
+                BlockSettingsShow_CCMSettings.UpdateAllCCMValues(holder, ref settings);
+                Assert.Equal("Работа/вывод приемника (SAC1)", Tagged<ComboBox>(holder, Device_t.enum_ccm_settings_identity.EXT_KEY_ASSIGNMENT, 2).Text);
+                Assert.Equal(2, Tagged<ComboBox>(holder, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_INDEX).SelectedIndex);
+                Assert.Equal(new[] { true, false, true, false, false, false, false, false },
+                    Tagged<ArrayTwoPosViewer>(holder, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_MASK).Array_to_view);
+                Assert.Equal("Работа/вывод приемника (SAC1)", Tagged<ComboBox>(holder, Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT, 0).Text);
+
+                var delay = Device_t.t_relay_driver_settings_nt_enum.triger_type_time;
+                BlockSettingsAbstract erm = new BlockSettingsERM(0x12, new List<SavingSettingsClass> { new SavingSettingsClass(0x12, new[] {
+                    new SavingSettingsFieldClass(delay, -1, new ushort[] { 10, 20 }) }) });
+                var ermHolder = new SettingsHolder(null, 0, new System.Drawing.Size(600, 400), 0x12);
+                BlockSettings_FillCommonSettings.Fill_Util_EnumRelaySpiDriver_Settings_nt(ermHolder, erm);
+                erm.SetSettingsValueFromObject(new IdentityStruct(delay, -1, -1), new ushort[0]);
+                BlockSettings_FillCommonSettings.Update_Util_EnumRelaySpiDriver_Settings_nt(ermHolder, ref erm);
+                Assert.Equal(new[] { 10, 20 }, Tagged<ArrayViewer>(ermHolder, delay).Array_to_view);
+            }
+            finally
+            {
+                dev.BlocksHardwareDict.Remove(CcmAddr);
+                dev.BlocksFirmwareDict.Remove(CcmAddr);
+                dev.BlockSettingsDict.Clear();
+                dev.BlockLoadedSettingsDict.Clear();
+            }
         }
 
         private static T Member<T>(object o, string name)

@@ -32,17 +32,16 @@ namespace CommClassLib.Device {
 		Dictionary<DataStorageKey, T> storage = new Dictionary<DataStorageKey, T>();
 		object _locker = new object();
 		/// <summary>
-		/// Overwriting an existing key happens outside the lock; only insertion of a new key is
-		/// locked.
+		/// The check and the overwrite or insertion are done under one lock.
 		/// </summary>
 		public void Set(DataStorageKey _key, T Value) {
-			if (this.storage.ContainsKey(_key)) {
-				// сразу перезатираем
-				this.storage[_key] = Value;
-			}
-			else {
-				// должен быть ADD...
-				lock (this._locker) {
+			lock (this._locker) {
+				if (this.storage.ContainsKey(_key)) {
+					// сразу перезатираем
+					this.storage[_key] = Value;
+				}
+				else {
+					// должен быть ADD...
 					this.storage.Add(_key, Value);
 				}
 			}

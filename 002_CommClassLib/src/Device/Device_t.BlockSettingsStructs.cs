@@ -340,6 +340,7 @@ namespace CommClassLib.Device
             public byte opp_rxd_com_cnt;
             public byte opp_txd_com_cnt;
 
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
             public ushort[] dbg_cntr;
         }
 

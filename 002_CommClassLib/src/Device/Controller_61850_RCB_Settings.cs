@@ -53,12 +53,12 @@ namespace CommClassLib.Device
             TryParse(data);
         }
 
-        public Controller_61850_RCB_Settings(Device_t.t_server61850_publisher_64cmd _publisher)
+        public Controller_61850_RCB_Settings(Device_t.t_server61850_rcb_settings_64cmd _publisher)
         {
             Data = _publisher;
             Type = _rcb_type._64_cmd;
         }
-        public Controller_61850_RCB_Settings(Device_t.t_server61850_publisher_32cmd _publisher)
+        public Controller_61850_RCB_Settings(Device_t.t_server61850_rcb_settings_32cmd _publisher)
         {
             Data = _publisher;
             Type = _rcb_type._32_cmd;

@@ -130,14 +130,15 @@ namespace CommClassLib.Device {
                 if (!xml.ReadToFollowing(name)) {
                     return _ret;
                 }
-                // The 64-command layout is tested first, so XML that fits both layouts is read as
-                // 64-command.
-                if (ser2.CanDeserialize(xml.ReadSubtree())) {
-                    this.Data = (t_server61850_publisher_64cmd)ser2.Deserialize(xml.ReadSubtree());
+                // Both layouts use the same root name, so the 64-command layout is told by its
+                // cmd_33_64 element; without it the 32-command layout is read.
+                XmlNode node = new XmlDocument().ReadNode(xml);
+                if (node["cmd_33_64"] != null && ser2.CanDeserialize(new XmlNodeReader(node))) {
+                    this.Data = (t_server61850_publisher_64cmd)ser2.Deserialize(new XmlNodeReader(node));
                     this.Type = _gcb_type._64_cmd;
                     _ret = true;
-                } else if (ser.CanDeserialize(xml.ReadSubtree())) {
-                    this.Data = (t_server61850_publisher_32cmd)ser.Deserialize(xml.ReadSubtree());
+                } else if (ser.CanDeserialize(new XmlNodeReader(node))) {
+                    this.Data = (t_server61850_publisher_32cmd)ser.Deserialize(new XmlNodeReader(node));
                     this.Type = _gcb_type._32_cmd;
                     _ret = true;
                 }

@@ -94,9 +94,10 @@ namespace CommClassLib.Device
         /// <summary>
         /// Reads one settings element called name from an XML file. When both globalname and
         /// globalval are non-empty, the reader first skips to the first globalname element whose
-        /// text equals globalval. The search then starts after that element. Version 2 is tried
-        /// before version 1. If neither fits, the method returns false and keeps the previous Data
-        /// and Type.
+        /// text equals globalval. The search then starts after that element. Both versions share
+        /// the element name, so an element holding MaxChannels, which only version 1 has, is read
+        /// as version 1 and any other as version 2. If neither fits, the method returns false and
+        /// keeps the previous Data and Type.
         /// </summary>
         public bool TryDeserialize(string filename, string name, string globalname, string globalval)
         {
@@ -122,15 +123,16 @@ namespace CommClassLib.Device
                 if (!reader.ReadToFollowing(name))
                     return res;
 
-                if (MyCommMxLogicSerializer_v2.CanDeserialize(reader.ReadSubtree()))
+                XmlNode node = new XmlDocument().ReadNode(reader);
+                if (node["MaxChannels"] == null && MyCommMxLogicSerializer_v2.CanDeserialize(new XmlNodeReader(node)))
                 {
-                    curr_cmtrd_v2 = (Device_t.t_comtrade_v2_settings)MyCommMxLogicSerializer_v2.Deserialize(reader.ReadSubtree());
+                    curr_cmtrd_v2 = (Device_t.t_comtrade_v2_settings)MyCommMxLogicSerializer_v2.Deserialize(new XmlNodeReader(node));
                     res = true;
                     Type = _cmtrd_type._v2;
                 }
-                else if (MyCommMxLogicSerializer_v1.CanDeserialize(reader.ReadSubtree()))
+                else if (MyCommMxLogicSerializer_v1.CanDeserialize(new XmlNodeReader(node)))
                 {
-                    curr_cmtrd_v1 = (Device_t.t_comtrade_v1_settings)MyCommMxLogicSerializer_v1.Deserialize(reader.ReadSubtree());
+                    curr_cmtrd_v1 = (Device_t.t_comtrade_v1_settings)MyCommMxLogicSerializer_v1.Deserialize(new XmlNodeReader(node));
                     res = true;
                     Type = _cmtrd_type._v1;
                 }

@@ -113,8 +113,8 @@ namespace CommClassLib.Device {
         /// </returns>
         public bool TryDeserialize(String filename, String name, String globalname, String globalval) {
             bool _ret = false;
-            // Both serializers use the same root element name, so which version is read depends
-            // only on CanDeserialize, not on the element name.
+            // Both serializers use the same root element name, so CanDeserialize alone accepts
+            // either version; v2 is told by its version element.
             XmlSerializer ser = new XmlSerializer(typeof(t_server61850_config_v1), new XmlRootAttribute(name));
             XmlSerializer ser2 = new XmlSerializer(typeof(t_server61850_config_v2), new XmlRootAttribute(name));
             using (XmlReader xml = XmlReader.Create(filename)) {
@@ -133,15 +133,14 @@ namespace CommClassLib.Device {
                 // If the section is missing, the method returns false and leaves Data and Type
                 // as they were.
                 if (!xml.ReadToFollowing(name)) return false;
-                // v2 is checked before v1, so XML that fits both structures is read as v2.
-                if (ser2.CanDeserialize(xml.ReadSubtree())) {
-                    // A new subtree reader is opened for Deserialize even though CanDeserialize
-                    // was already given one at the same position.
-                    this.Data = (t_server61850_config_v2)ser2.Deserialize(xml.ReadSubtree());
+                // Without a version element the section is read as v1.
+                XmlNode node = new XmlDocument().ReadNode(xml);
+                if (node["version"] != null && ser2.CanDeserialize(new XmlNodeReader(node))) {
+                    this.Data = (t_server61850_config_v2)ser2.Deserialize(new XmlNodeReader(node));
                     this.Type = _config_settings_type._v2;
                     _ret = true;
-                } else if (ser.CanDeserialize(xml.ReadSubtree())) {
-                    this.Data = (t_server61850_config_v1)ser.Deserialize(xml.ReadSubtree());
+                } else if (ser.CanDeserialize(new XmlNodeReader(node))) {
+                    this.Data = (t_server61850_config_v1)ser.Deserialize(new XmlNodeReader(node));
                     this.Type = _config_settings_type._v1;
                     _ret = true;
                 }

@@ -118,15 +118,16 @@ namespace CommClassLib.Device
                 // If name is not found, the method returns false with Data and Type unchanged.
                 if (!reader.ReadToFollowing(name))
                     return flag;
-                // Both serializers use the same root name. The 64-command layout is checked first,
-                // and the 32-command layout only when the first check fails.
-                if (sr_64.CanDeserialize(reader.ReadSubtree()) == true) {
-                    var rcb = (Device_t.t_server61850_rcb_settings_64cmd)sr_64.Deserialize(reader.ReadSubtree());
+                // Both serializers use the same root name, so the 64-command layout is told by its
+                // cmdRx_33_64 element; without it the 32-command layout is read.
+                XmlNode node = new XmlDocument().ReadNode(reader);
+                if (node["cmdRx_33_64"] != null && sr_64.CanDeserialize(new XmlNodeReader(node)) == true) {
+                    var rcb = (Device_t.t_server61850_rcb_settings_64cmd)sr_64.Deserialize(new XmlNodeReader(node));
                     Data = rcb;
                     Type = _rcb_type._64_cmd;
                     flag = true;
-                } else if (sr_32.CanDeserialize(reader.ReadSubtree()) == true) {
-                    var rcb = (Device_t.t_server61850_rcb_settings_32cmd)sr_32.Deserialize(reader.ReadSubtree());
+                } else if (sr_32.CanDeserialize(new XmlNodeReader(node)) == true) {
+                    var rcb = (Device_t.t_server61850_rcb_settings_32cmd)sr_32.Deserialize(new XmlNodeReader(node));
                     Data = rcb;
                     Type = _rcb_type._32_cmd;
                     flag = true;

@@ -82,11 +82,15 @@ namespace CommClassLib.Device
             return str;
         }
 
+        /// <summary>
+        /// The group values are the groups' first key bytes and share bits, so each group sets the
+        /// bit of its place in GetValues instead: Com 0x1, Out 0x2, In 0x4, MM 0x8.
+        /// </summary>
         public static uint ToUInt32(LgRoutingKeyGroups[] values)
         {
             uint i = 0;
             foreach (var v in values)
-                i |= (uint)v;
+                i |= 1u << System.Array.IndexOf(GetValues(), v);
             return i;
         }
 
@@ -214,17 +218,16 @@ namespace CommClassLib.Device
         }
 
         /// <summary>
-        /// The group values share bits. 0x21, 0x61 and 0xA1 all contain 0x01, and 0x61 contains
-        /// 0x21. So mask 0x21 gives Com and Out, and mask 0x61 gives Com, Out and In.
+        /// Inverse of ToUInt32: a group is listed when the bit of its place is set. Mask 0xA
+        /// gives Out and MM.
         /// </summary>
         public static LgRoutingKeyGroups[] Parse(uint i)
         {
-            LgRoutingKeyGroups ii = (LgRoutingKeyGroups)i;
             var list = new List<LgRoutingKeyGroups>();
             var enumValues = System.Enum.GetValues(typeof(LgRoutingKeyGroups));
             foreach (LgRoutingKeyGroups value in enumValues)
             {
-                if ((ii & value) == value)
+                if ((i & (1u << System.Array.IndexOf(enumValues, value))) != 0)
                 {
                     list.Add(value);
                 }

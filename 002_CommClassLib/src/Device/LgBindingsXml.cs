@@ -71,9 +71,8 @@ namespace CommClassLib.Device
         }
 
         /// <summary>
-        /// ORs the raw values together. Because the members are sequential numbers, different sets
-        /// can give the same result: 1 | 2 gives 3, which equals DSR_BLOCK_OUT_OUTPUT_49_64. An
-        /// empty array gives 0.
+        /// ORs the raw values together. Each member is one bit, so the mask keeps every member of
+        /// the set. An empty array gives 0.
         /// </summary>
         public static uint ToUInt32(LgOutTypes[] values)
         {
@@ -119,8 +118,8 @@ namespace CommClassLib.Device
         }
 
         /// <summary>
-        /// Lists every member whose bits are all present in the mask, in ascending numeric order.
-        /// With mask 3, members 0, 1, 2 and 3 all pass the test.
+        /// Lists every member whose bit is set in the mask, in ascending numeric order; None is
+        /// never listed. Mask 3 gives DSR_BLOCK_OUT_OUTPUT_1_16 and DSR_BLOCK_OUT_OUTPUT_17_32.
         /// </summary>
         public static LgOutTypes[] Parse(uint i)
         {

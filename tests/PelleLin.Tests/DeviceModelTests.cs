@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
+using System.Xml;
+using System.Xml.Serialization;
 using CommClassLib.Containers;
 using CommClassLib.Device;
 using CommClassLib.Utils;
@@ -168,6 +171,11 @@ namespace PelleLin.Tests
             Assert.Equal(new[] { LgRoutingIn.DSR_INPUTS_SET_RX_HF_1_1_16, LgRoutingIn.DSR_INPUTS_SET_MM_81_96 },
                 decoded.Sets.Select(s => s.In).ToArray());
             Assert.Equal(CrcTool.CRC16ArrTable(data, data.Length - 2), BitConverter.ToUInt16(data, data.Length - 2));
+
+            // a selection of key groups comes back from its mask as it was
+            var groups = new[] { LgRoutingKeyGroups.Out, LgRoutingKeyGroups.MM };
+            Assert.Equal(groups, LgRoutingKeyGroupsEx.Parse(LgRoutingKeyGroupsEx.ToUInt32(groups)));
+            Assert.Equal(new[] { LgRoutingKeyGroups.In }, LgRoutingKeyGroupsEx.Parse(LgRoutingKeyGroupsEx.ToUInt32(new[] { LgRoutingKeyGroups.In })));
         }
 
         [Fact]
@@ -207,6 +215,81 @@ namespace PelleLin.Tests
             Assert.True(settings[INPUT_ADDR].ExistSettingsField(
                 new IdentityStruct(Device_t.enum_one_for_all_settings_identity.GLOBAL_ALRM_SETT, -1, -1)));
             Assert.True(device.ExtStatesDict.ContainsKey(CCM_ADDR));
+
+            // the front panel block, as the configurator adds it, gets its LCD state record
+            const byte FPA_ADDR = 75;
+            cnf.Create(FPA_ADDR);
+            var lcd = device.StatesDict[FPA_ADDR].BlockUtilityStatesLst.OfType<Device_t.FpaLcdDriverStates_t>().Single();
+            Assert.Equal(14 + 2, lcd.Length);
+        }
+
+        // a file of 61850 settings in the older layout is read back in that layout, the newer one in its own
+        [Fact]
+        public void Settings61850_ReadFromXmlInTheLayoutTheyWereSavedIn()
+        {
+            var comtrade = new Device_t.t_comtrade_v1_settings { Channels = new Device_t.t_comtrade_osc_channels_v1_settings[7] };
+            comtrade.Channels[2].ChannelsMask = 0xF0;
+            var comtrade2 = new Device_t.t_comtrade_v2_settings { Channels = new Device_t.t_comtrade_osc_channels_v2_settings[16] };
+            comtrade2.Channels[4].ChannelsMask = 0x0F;
+            var reports = new Device_t.t_server61850_rcb_settings_32cmd();
+            reports.inputs_sa_1_32.confRev = 5;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                using (XmlWriter w = XmlWriter.Create(path))
+                {
+                    w.WriteStartElement("settings");
+                    foreach (var (name, value) in new (string, object)[] { ("comtrade", comtrade), ("comtrade2", comtrade2), ("reports", reports),
+                        ("publisher", new Device_t.t_server61850_publisher_32cmd()), ("config", new Device_t.t_server61850_config_v1 { functions_config = 3 }) })
+                        new XmlSerializer(value.GetType(), new XmlRootAttribute(name)).Serialize(w, value);
+                    w.WriteEndElement();
+                }
+
+                var c = new Controller_61850_Comtrade_Settings();
+                Assert.True(c.TryDeserialize(path, "comtrade", null, null));
+                Assert.IsType<Device_t.t_comtrade_v1_settings>(c.Get());
+                Assert.Equal(0xF0u, c.ch_phy_in_1_32.ChannelsMask);
+                Assert.True(c.TryDeserialize(path, "comtrade2", null, null));
+                Assert.Equal(0x0Fu, c.ch_phy_in_1_32.ChannelsMask);
+
+                var r = new Controller_61850_RCB_Settings();
+                Assert.True(r.TryDeserialize(path, "reports", null, null));
+                Assert.Equal(5u, r.inputs_sa_1_32.confRev);
+                var g = new Controller61850_GCB_Settings();
+                Assert.True(g.TryDeserialize(path, "publisher", null, null));
+                Assert.IsType<Device_t.t_server61850_publisher_32cmd>(g.Get());
+                var cf = new Controller_61850_Config_Settings();
+                Assert.True(cf.TryDeserialize(path, "config", null, null));
+                Assert.IsType<Device_t.t_server61850_config_v1>(cf.Get());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // answers of two threads for the same new block both land, neither throws
+        [Fact]
+        public void DataStorage_SetFromTwoThreadsAtOnce()
+        {
+            var stores = Enumerable.Range(0, 20000).Select(i => new DeviceDataStorage<int>()).ToArray();
+            var key = new DataStorageKey(CCM_ADDR);
+            var barrier = new Barrier(2);
+            Exception error = null;
+            ThreadStart setAll = () =>
+            {
+                foreach (var store in stores)
+                {
+                    barrier.SignalAndWait();
+                    try { store.Set(key, 1); }
+                    catch (Exception e) { error = e; }
+                }
+            };
+            var other = new Thread(setAll);
+            other.Start();
+            setAll();
+            other.Join();
+            Assert.Null(error);
         }
     }
 }

@@ -149,6 +149,10 @@ namespace PelleLin
         }
 
         #region HWRP
+        // The addresses the calibration block list was last checked against; the settings tab
+        // keeps its own in old_spec_sett_tab.
+        private List<byte> old_hwrp_addrs;
+
         private void InitTabHWRP()
         {
             RequestManager.From2DeviceReqSettingsSetDelegate += RM_HWRPRead;
@@ -188,11 +192,11 @@ namespace PelleLin
             // The block list is refilled when the address count differs or any address differs at
             // the same position; a null on either side also counts as a change unless both are
             // null.
-            if (old_spec_sett_tab?.Count == addrs?.Count)
+            if (old_hwrp_addrs?.Count == addrs?.Count)
             {
                 for (int i = 0; i < addrs.Count; i++)
                 {
-                    if (addrs[i] != old_spec_sett_tab[i])
+                    if (addrs[i] != old_hwrp_addrs[i])
                     {
                         need_to_refill = true;
                         break;
@@ -223,7 +227,7 @@ namespace PelleLin
 
             // The addresses are read again after the refill so the next call compares against the
             // current set.
-            old_spec_sett_tab = Device.GetActualAddrs();
+            old_hwrp_addrs = Device.GetActualAddrs();
         }
         
         private void RM_HWRPRead(t_request_manager_req_holder_type holder)
@@ -585,8 +589,8 @@ namespace PelleLin
         {
             bool need_to_refill = false;
             var addrs = Device.GetActualAddrs();
-            // Same comparison as for the calibration tab; both tabs share old_spec_sett_tab, so
-            // whichever updates first stores the addresses the other will compare against.
+            // Same comparison as for the calibration tab, which keeps its own addresses in
+            // old_hwrp_addrs.
             if (old_spec_sett_tab?.Count == addrs?.Count)
             {
                 for (int i = 0; i < addrs.Count; i++)

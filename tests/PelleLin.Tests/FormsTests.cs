@@ -345,6 +345,8 @@ namespace PelleLin.Tests
             Assert.Equal("ПРД", device.GetActualSettings()[50].GetStringForEnum(new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.CHANNEL_TYPE, -1, -1)));
             // ЦКС/ЦКУ №1: канал №2 - the fibre channel's use
             Assert.Equal("Только прием", Get<CommClassLib.Controls.FieldControlCombo[]>(adv.Panels[52], "fChannelTypes")[1].GetValueStr());
+            // the calibration tab's block list follows the new blocks too
+            Assert.Equal(device.GetActualAddrs().OrderBy(a => a), Get<List<BlocksGroup>>(mf, "lst_block_group_hwrp").SelectMany(g => g.GetAddrLst()).OrderBy(a => a));
             StartTests.ReleaseMainForm(mf);
             reg.Dispose();
             DeviceConfigurator.Instance.Clear();

@@ -1484,7 +1484,7 @@ namespace PelleLin
         {
             byte devAddr = (byte)f.Args[0];
 
-            visible = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Good && Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
+            visible = ReqManager.Connection != CommClassLib.Utils.t_ConnectionStat.Good || Device.CompareFirmwareVersion(devAddr, "1.0.2-2.11.0.0/0") >= 0;
         }
 
         private decimal RxFaultTimeout_Read(object[] args, ref bool success, ref object[] output)

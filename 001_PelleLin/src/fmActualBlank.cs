@@ -511,8 +511,8 @@ namespace PelleLin
             // The suggested file name is built from the serial number and location, read again
             // from the device record so it matches the current data.
             file_dlg.FileName = "Бланк ввода в работу КЕДР-2.0 №" + str_cbnt_num + " " + str_cbnt_place;
-            file_dlg.Filter = "PDF (*.pdf)|*.pdf|ZIP (*.zip)|*.zip";
-            file_dlg.DefaultExt = "zip";
+            file_dlg.Filter = "PDF (*.pdf)|*.pdf";
+            file_dlg.DefaultExt = "pdf";
 
 			if (file_dlg.ShowDialog() == DialogResult.OK) 
 			{

@@ -263,8 +263,8 @@ namespace PelleLin.Controls.Kedr2.Components
             }
             Single border = 6;
             System.Drawing.Rectangle r = new Rectangle(0, 0, (int)Math.Floor(sz.Width - border), (int)Math.Floor(sz.Height - border));
-            Pen p = new Pen(Color.Black, border);
-            ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, Direction8.All);
+            using (Pen p = new Pen(Color.Black, border))
+                ViewUtils.DrawRoundedRectangle(g, p, r, 0.5f, Direction8.All);
             if (Direction != Kedr2Direction.TxRx)
             {
                 Draw_Panel(g, Direction);
@@ -351,11 +351,12 @@ namespace PelleLin.Controls.Kedr2.Components
                 int k = 1 + i - ((j - 1) * 8);
                 Color cmdColor = DisplayedCommands[i + panel * Count] ? (Color)Color.Orange : (Color)BackColor;
                 RectangleF rectBg = new RectangleF(-14 + j * 141, (135 + k * 141), 92, 92);
-                ViewUtils.FillRoundedRectangle(
-                    g,
-                    new SolidBrush(cmdColor),
-                    rectBg,
-                    0.5f, Direction8.All);
+                using (SolidBrush cmdBrush = new SolidBrush(cmdColor))
+                    ViewUtils.FillRoundedRectangle(
+                        g,
+                        cmdBrush,
+                        rectBg,
+                        0.5f, Direction8.All);
                 RectangleF rectFg = new RectangleF(-14 + j * 141, (135 + k * 141), 92, 92);
                 ViewUtils.DrawRoundedRectangle(
                     g,
@@ -364,9 +365,11 @@ namespace PelleLin.Controls.Kedr2.Components
                     0.5f, Direction8.All);
                 string num = (i + 1).ToString();
                 Single fontSize = ViewUtils.GetOptimalFontSize(formFont, g, num, rectFg.Width, rectFg.Height);
-                // The font is resized for each number to fit its 92 by 92 cell. The КС labels
-                // below are drawn with whatever size the last command left.
-                formFont = new Font(formFont.FontFamily, fontSize);
+                // The font is resized for each number to fit its 92 by 92 cell, and the previous
+                // one is released. The КС labels below are drawn with whatever size the last
+                // command left.
+                using (Font prevFont = formFont)
+                    formFont = new Font(prevFont.FontFamily, fontSize);
                 g.DrawString(num, formFont, Brushes.Black, rectFg, sf);
             }
             RectangleF rectCs1 = new RectangleF(90, 1498, 212, 94);
@@ -400,6 +403,9 @@ namespace PelleLin.Controls.Kedr2.Components
                     rectCs2,
                     0.5f, Direction8.All);
             g.DrawString("КС2", formFont, Brushes.Black, rectCs2, sf);
+            formFont.Dispose();
+            blackPen.Dispose();
+            sf.Dispose();
         }
     }
 }

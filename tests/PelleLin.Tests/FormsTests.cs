@@ -418,6 +418,43 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
+        /// Each file type that the actual blank's save dialog offers writes the blank: a name
+        /// typed without an extension gets the chosen type's one and the file is there.
+        /// </summary>
+        [Fact]
+        public void Actual_blank_save_writes_a_file_for_each_type_the_dialog_offers()
+        {
+            string dir = TempDir();
+            int types = 1, type = 0;
+            using (var fm = new fmActualBlank())
+            using (var user = new Timer { Interval = 100 })
+            {
+                fm.Show();
+                // plays the user in the save dialog and closes the message that follows it
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        box.Close();
+                    Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                    if (dlg == null)
+                        return;
+                    var boxes = dlg.Controls.Cast<Control>().Where(c => c.GetType() == typeof(ComboBox)).Cast<ComboBox>().ToList();
+                    ComboBox typeBox = boxes.Single(b => b.Items.Cast<object>().Any(i => i.ToString().Contains("(*.")));
+                    types = typeBox.Items.Count;
+                    typeBox.SelectedIndex = type;
+                    boxes.Single(b => b != typeBox).Text = Path.Combine(dir, "blank" + type);
+                    dlg.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                };
+                user.Start();
+                for (; type < types; type++)
+                {
+                    Call(fm, "btn_save_dev_info_Click", fm, EventArgs.Empty);
+                    Assert.Single(Directory.GetFiles(dir, "blank" + type + ".*"));
+                }
+            }
+        }
+
+        /// <summary>
         /// The commissioning blank is written only at the factory level with the
         /// confirmation ticked, and the blank form data is remembered in blank.ini. An edited blank
         /// written to the stand-in reads back with a valid CRC.

@@ -36,8 +36,8 @@ namespace PelleLin
                             );
                         RequestManager.Launcher.Start();
                     }
-                    // The active group's calibrations are requested before the selection changes,
-                    // so the request goes to the previously active group.
+                    // The values typed into the group being left are taken into the device model
+                    // before the selection changes, as the settings tab does.
                     ReadActiveGroupHWRP();
 
                     // Only the clicked group gets its radio check; every other group in the list

@@ -920,10 +920,14 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                     break;
                                 }
                             case Device_t.enum_ccm_settings_identity.ALARM_RELAY:
+                            case Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT:
                                 {
                                     IdentityStruct tag = ((IdentityStruct)cntrl.Tag);
                                     string tmpString;
-                                    ComboBox cb_AlarmRelay_cb = (ComboBox)cntrl;
+                                    ComboBox cb_AlarmRelay_cb = cntrl as ComboBox;
+                                    // The control keys' heading line carries its tag on an empty
+                                    // control and is skipped.
+                                    if (cb_AlarmRelay_cb == null) break;
                                     tmpString = _settings.GetStringForEnum(tag);
                                     if (tmpString != String.Empty)
                                     {
@@ -983,27 +987,6 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                                             arry_s_bo[disc] = (((byte)ob & (1 << disc)) > 0 ? true : false);
                                         }
                                         ((ArrayTwoPosViewer)cntrl).Array_to_view = arry_s_bo;
-                                    }
-                                    break;
-                                }
-                            case Device_t.enum_ccm_settings_identity.EXT_GROUP_KEY_ASSIGNMENT:
-                                {
-                                    // The heading line carries this tag on an empty control and
-                                    // is skipped.
-                                    ComboBox cb_ctrl_key_cb = cntrl as ComboBox;
-                                    string tmpString = (cb_ctrl_key_cb != null) ? _settings.GetStringForEnum((IdentityStruct)cntrl.Tag) : String.Empty;
-                                    if (tmpString != String.Empty)
-                                    {
-                                        int index = cb_ctrl_key_cb.Items.IndexOf(tmpString);
-                                        if (index >= 0)
-                                        {
-                                            cb_ctrl_key_cb.SelectedIndex = index;
-                                            cb_ctrl_key_cb.BackColor = System.Drawing.Color.White;
-                                        }
-                                        else
-                                        {
-                                            cb_ctrl_key_cb.BackColor = System.Drawing.Color.Red;
-                                        }
                                     }
                                     break;
                                 }

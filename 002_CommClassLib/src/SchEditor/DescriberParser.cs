@@ -372,14 +372,12 @@ namespace CommClassLib.SchEditor
             byteCnt = keyBytesCnt + 1;    // 1+1(0xFF)
 
             SchGroupClass temp;
-            int max_rel_n = 0;
 
             for (int i = 0; i < 24; i++)
             {
                 temp = lst_SchDescriptor.Find(X => (X.NumRelay == i));
                 if (temp != null)
                 {
-                    max_rel_n = i;
                     byteCnt += temp.NumKeys;
                 }
             }

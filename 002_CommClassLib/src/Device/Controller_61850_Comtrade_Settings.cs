@@ -30,6 +30,8 @@ namespace CommClassLib.Device
         /* internal data */
         private object Data;
         private _cmtrd_type Type;
+        /* version 2 index of each version 1 channel group */
+        private static readonly int[] V1toV2_index = { 8, 10, 4, 6, 0, 2, 12 };
 
         /* === Public methods === */
         public Controller_61850_Comtrade_Settings()
@@ -324,8 +326,8 @@ namespace CommClassLib.Device
 
         /// <summary>
         /// Always presents version 2 channels. For version 1, the result is a new 16-entry array:
-        /// converted version 1 channels fill the front and the rest stay default. Edits to that
-        /// array are not written back until it is assigned.
+        /// converted version 1 channels sit in their version 2 slots and the rest stay default.
+        /// Edits to that array are not written back until it is assigned.
         /// </summary>
         public Device_t.t_comtrade_osc_channels_v2_settings[] Channels
         {
@@ -337,7 +339,7 @@ namespace CommClassLib.Device
                         var tmp_ch = new Device_t.t_comtrade_osc_channels_v2_settings[16];
                         for (int i = 0; i < (Data as Device_t.t_comtrade_v1_settings).Channels.Length; i++)
                         {
-                            tmp_ch[i] = ConvertChanel_V1toV2((Data as Device_t.t_comtrade_v1_settings).Channels[i]);
+                            tmp_ch[V1toV2_index[i]] = ConvertChanel_V1toV2((Data as Device_t.t_comtrade_v1_settings).Channels[i]);
                         }
                         return tmp_ch;
                     case _cmtrd_type._v2:

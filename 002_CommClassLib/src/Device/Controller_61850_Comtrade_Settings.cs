@@ -354,11 +354,11 @@ namespace CommClassLib.Device
                 switch (Type)
                 {
                     case _cmtrd_type._v1:
-                        // For version 1, value must hold at least as many entries as the version 1
-                        // channel array, and only that many are used.
+                        // For version 1, value is in the version 2 layout, and only the slots of
+                        // the version 1 groups are used.
                         for (int i = 0; i < (Data as Device_t.t_comtrade_v1_settings).Channels.Length; i++)
                         {
-                            (Data as Device_t.t_comtrade_v1_settings).Channels[i] = ConvertChanel_V2toV1(value[i]);
+                            (Data as Device_t.t_comtrade_v1_settings).Channels[i] = ConvertChanel_V2toV1(value[V1toV2_index[i]]);
                         }
                         break;
                     case _cmtrd_type._v2:

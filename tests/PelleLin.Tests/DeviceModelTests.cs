@@ -268,6 +268,21 @@ namespace PelleLin.Tests
             }
         }
 
+        // older-layout disturbance-recording channels are shown and taken in the newer layout's slots
+        [Fact]
+        public void Comtrade61850_V1ChannelsInTheirV2Slots()
+        {
+            var v1 = new Device_t.t_comtrade_v1_settings { Channels = new Device_t.t_comtrade_osc_channels_v1_settings[7] };
+            v1.Channels[2].ChannelsMask = 0xF0;
+            var c = new Controller_61850_Comtrade_Settings(v1);
+            var ch = c.Channels;
+            Assert.Equal(0xF0u, ch[4].ChannelsMask);
+            ch[6].ChannelsMask = 0x0F;
+            c.Channels = ch;
+            Assert.Equal(0xF0u, c.ch_phy_in_1_32.ChannelsMask);
+            Assert.Equal(0x0Fu, c.ch_phy_out_1_32.ChannelsMask);
+        }
+
         // answers of two threads for the same new block both land, neither throws
         [Fact]
         public void DataStorage_SetFromTwoThreadsAtOnce()

@@ -122,7 +122,7 @@ namespace CommClassLib.Device
                     }
                 }
 
-                if (!reader.ReadToFollowing(name))
+                if (!reader.IsStartElement(name) && !reader.ReadToFollowing(name))
                     return res;
 
                 XmlNode node = new XmlDocument().ReadNode(reader);

@@ -132,7 +132,7 @@ namespace CommClassLib.Device {
                 }
                 // If the section is missing, the method returns false and leaves Data and Type
                 // as they were.
-                if (!xml.ReadToFollowing(name)) return false;
+                if (!xml.IsStartElement(name) && !xml.ReadToFollowing(name)) return false;
                 // Without a version element the section is read as v1.
                 XmlNode node = new XmlDocument().ReadNode(xml);
                 if (node["version"] != null && ser2.CanDeserialize(new XmlNodeReader(node))) {

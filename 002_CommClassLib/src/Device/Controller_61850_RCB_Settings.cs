@@ -116,7 +116,7 @@ namespace CommClassLib.Device
                 }
 
                 // If name is not found, the method returns false with Data and Type unchanged.
-                if (!reader.ReadToFollowing(name))
+                if (!reader.IsStartElement(name) && !reader.ReadToFollowing(name))
                     return flag;
                 // Both serializers use the same root name, so the 64-command layout is told by its
                 // cmdRx_33_64 element; without it the 32-command layout is read.

@@ -268,6 +268,37 @@ namespace PelleLin.Tests
             }
         }
 
+        // with a global name and value, the section right after the matching element is the one read
+        [Fact]
+        public void Settings61850_ReadTheSectionOfTheDeviceNamed()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                using (XmlWriter w = XmlWriter.Create(path))
+                {
+                    w.WriteStartElement("settings");
+                    foreach (uint id in new uint[] { 3, 5 })
+                    {
+                        w.WriteStartElement("device");
+                        w.WriteElementString("id", id.ToString());
+                        new XmlSerializer(typeof(Device_t.t_server61850_config_v1), new XmlRootAttribute("config"))
+                            .Serialize(w, new Device_t.t_server61850_config_v1 { functions_config = id });
+                        w.WriteEndElement();
+                    }
+                    w.WriteEndElement();
+                }
+
+                var cf = new Controller_61850_Config_Settings();
+                Assert.True(cf.TryDeserialize(path, "config", "id", "3"));
+                Assert.Equal(3u, ((Device_t.t_server61850_config_v1)cf.Get()).functions_config);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // older-layout disturbance-recording channels are shown and taken in the newer layout's slots
         [Fact]
         public void Comtrade61850_V1ChannelsInTheirV2Slots()

@@ -182,8 +182,9 @@ namespace CommClassLib.Device
             CommonDevProperties DevProperties;
             public byte inputs_for_state_scan_amnt;
             /// <summary>
-            /// Builds from the older settings form and marks the record OLD_TYPE. UtilityNum,
-            /// Length and DevProperties are left unset.
+            /// Builds from the older settings form and marks the record OLD_TYPE. UtilityNum and
+            /// Length are set as a device record gives them, and the input count that ToArray looks
+            /// up comes from properties made from the copied arrays.
             /// </summary>
             public InputStateScanSettings_nt_t(InputsStateScanSettings data)
             {
@@ -191,6 +192,10 @@ namespace CommClassLib.Device
                 data.Anti_bounce_period_ms.CopyTo(InputStateScan_settings.Anti_bounce_period_ms, 0);
                 InputStateScan_settings.Disa_period_ms = new ushort[data.Disa_period_ms.Length];
                 data.Disa_period_ms.CopyTo(InputStateScan_settings.Disa_period_ms, 0);
+                UtilityNum = (byte)t_CommonDevUtilityNum.U_ENUM_INPUTS_STATE_SCAN;
+                Length = (byte)GetLength();
+                DevProperties = new CommonDevProperties(t_cbnt_ntwrk_dev_type.COMMON, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE);
+                DevProperties.BlockUtilityPropertiesLst.Add(new InputStateScanProps_t((byte)data.Anti_bounce_period_ms.Length));
                 cmmn_dev_settings_ver = t_cbnt_ntwrk_cmmn_dev_settings_ver.OLD_TYPE;
             }
             public InputStateScanSettings_nt_t(byte _util_num, byte _length, byte[] _data, CommonDevProperties _dev_properties)

@@ -45,6 +45,8 @@ namespace CommClassLib.Device
             /// <summary>
             /// Builds from the older flat settings form. Delays arrive as one flat array per
             /// direction, RelaysOnDriver entries per driver, and are split into one row per driver.
+            /// UtilityNum and Length are set as a device record gives them, and the driver count
+            /// that ToArray looks up comes from properties made from RelayDriverAmount.
             /// </summary>
             public RelayDriverSettings_nt_t(RelayDriverSettings_t data)
             {
@@ -67,6 +69,10 @@ namespace CommClassLib.Device
                         Relay_driver_settings.relay_off_delay_ms[i], 0, relay_on_driver);
                 }
                 Relay_driver_settings.relay_self_test_period_ms = data.relay_self_test_period_ms;
+                UtilityNum = (byte)t_CommonDevUtilityNum.U_ENUM_RELAY_SPI_DRIVER;
+                Length = (byte)GetLength();
+                DevProperties = new CommonDevProperties(t_cbnt_ntwrk_dev_type.COMMON, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_NONE);
+                DevProperties.BlockUtilityPropertiesLst.Add(new RelayDriverProps_t(relay_drivers_amnt));
                 cmmn_dev_settings_ver = t_cbnt_ntwrk_cmmn_dev_settings_ver.OLD_TYPE;
             }
 

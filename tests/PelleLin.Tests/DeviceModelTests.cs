@@ -155,6 +155,24 @@ namespace PelleLin.Tests
             Assert.Equal(block, new Device_t.BlockHWRParametersObjV1(block).GetByteArray());
         }
 
+        // a utility record built from the older settings form is written with its number, length and values
+        [Fact]
+        public void Utility_record_from_older_settings_form_is_written_with_its_values()
+        {
+            var scan = new Device_t.InputsStateScanSettings { Anti_bounce_period_ms = new ushort[] { 5, 6 }, Disa_period_ms = new ushort[] { 7, 8 } };
+            var relays = new Device_t.RelayDriverSettings_t { RelayDriverAmount = 1, RelaysOnDriver = 2,
+                relay_on_delay_ms = new ushort[] { 1, 2 }, relay_off_delay_ms = new ushort[] { 3, 4 }, relay_self_test_period_ms = 9 };
+            using (var closer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                // a failed write shows a message; it is closed as a user does
+                closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                    .Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+                closer.Start();
+                Assert.Equal(new byte[] { 9, 10, 5, 0, 6, 0, 7, 0, 8, 0 }, new Device_t.InputStateScanSettings_nt_t(scan).ToArray());
+                Assert.Equal(new byte[] { 4, 11, 1, 0, 2, 0, 3, 0, 4, 0, 9 }, new Device_t.RelayDriverSettings_nt_t(relays).ToArray());
+            }
+        }
+
         [Fact]
         public void LogicScheme_RoutingEncodedAndDecodedBack()
         {

@@ -133,9 +133,10 @@ namespace CommClassLib.TcpIpComm
             Log.AddString("Start receiving pckt");
 
 
-            // Reads only what is already buffered, one byte at a time, with no framing. Returns an
-            // empty array when nothing waits, and null after a failure.
-            while (Socket.Available > 0)
+            // Reads only what is already buffered, one byte at a time, with no framing, up to the
+            // size of bytes_rx; the rest stays for the next call. Returns an empty array when
+            // nothing waits, and null after a failure.
+            while (Socket.Available > 0 && rcv < bytes_rx.Length)
             {
                 try
                 {

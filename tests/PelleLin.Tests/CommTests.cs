@@ -199,6 +199,39 @@ namespace PelleLin.Tests
         }
 
         [Fact]
+        public void Answer_longer_than_the_receive_buffer_is_taken_whole()
+        {
+            byte[] big = Enumerable.Range(0, 10000).Select(i => (byte)i).ToArray();
+            using (var dev = new TinyDevice(req => Reply(req, req.id == 7 ? big : new byte[] { 9, 8 })))
+            {
+                var client = new comm_client();
+                client.Transport = new sockets_transport { RemoteIP = "127.0.0.1", RemotePort = dev.Port };
+                Assert.True(client.find_app());
+
+                var answers = new List<comm_client.pc2device_frame>();
+                var errors = new List<t_comm_client_errors>();
+                var got = new AutoResetEvent(false);
+                client.CommClientAnswerFrovDevReceivedDelegate += f => { answers.Add(f); got.Set(); };
+                client.CommClientOnErrorDelegate += e => { errors.Add(e); got.Set(); };
+                client.Run();
+                try
+                {
+                    var req = new comm_client.pc2device_frame { to_device = 0x51, id = 7, type = 0, addr = 6, size = 0, TimeOut = 1000 };
+                    req.PutCRC();
+                    req.Checked = true;
+                    client.add_request(req);
+                    Assert.True(got.WaitOne(5000));
+                    Assert.Empty(errors);
+                    Assert.Equal(big, answers[0].GetData());
+                }
+                finally
+                {
+                    client.CloseResources();
+                }
+            }
+        }
+
+        [Fact]
         public void Connected_over_tcp_the_time_read_script_refuses_another_id_and_finishes_with_the_signature_listeners_wait_for()
         {
             var clock = new sCP56 { mSec = 30 * 1000 + 400, Min = 20, Hour = 10, Day = 17, Month = 5, Year = 24 };

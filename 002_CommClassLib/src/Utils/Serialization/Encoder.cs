@@ -105,9 +105,9 @@ namespace CommClassLib.Utils.Serialization
 
         /// <summary>
         /// Writes each public field of obj in the order GetFields returns them, with no type tags
-        /// or field names. The reader must expect exactly the same layout. Fields of any other type
-        /// are written recursively as nested structs, and a null field value throws there at
-        /// GetType.
+        /// or field names. The reader must expect exactly the same layout. A list field is written
+        /// as a counted array, like an array field. Fields of any other type are written
+        /// recursively as nested structs, and a null field value throws there at GetType.
         /// </summary>
         public void Struct(object obj)
         {
@@ -150,6 +150,10 @@ namespace CommClassLib.Utils.Serialization
                 else if (ft.IsArray)
                 {
                     Array((Array)value);
+                }
+                else if (value is System.Collections.IList)
+                {
+                    Array(new System.Collections.ArrayList((System.Collections.IList)value).ToArray());
                 }
                 else
                 {

@@ -104,15 +104,16 @@ namespace CommClassLib.Utils.Serialization
         }
 
         /// <summary>
-        /// Writes each public field of obj in the order GetFields returns them, with no type tags
-        /// or field names. The reader must expect exactly the same layout. A list field is written
-        /// as a counted array, like an array field. Fields of any other type are written
-        /// recursively as nested structs, and a null field value throws there at GetType.
+        /// Writes each public instance field of obj in the order GetFields returns them, with no
+        /// type tags or field names. The reader must expect exactly the same layout. A list field
+        /// is written as a counted array, like an array field. Fields of any other type are written
+        /// recursively as nested structs (an enum thus by its value), and a null field value throws
+        /// there at GetType.
         /// </summary>
         public void Struct(object obj)
         {
             Type type = obj.GetType();
-            FieldInfo[] fields = type.GetFields();
+            FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
 
             foreach (FieldInfo field in fields)
             {

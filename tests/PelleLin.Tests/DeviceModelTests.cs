@@ -196,6 +196,19 @@ namespace PelleLin.Tests
             Assert.Equal(new[] { LgRoutingKeyGroups.In }, LgRoutingKeyGroupsEx.Parse(LgRoutingKeyGroupsEx.ToUInt32(new[] { LgRoutingKeyGroups.In })));
         }
 
+        // a struct's list field is written as a counted array, its enum field by its value
+        [Fact]
+        public void Encoder_StructWithListAndEnumFieldsWritten()
+        {
+            var enc = new CommClassLib.Utils.Serialization.Encoder();
+            enc.Struct(new DevAddListAndReqHolderStruct
+            {
+                add = new System.Collections.Generic.List<byte> { 0x12, 0x23 },
+                holder = t_request_manager_req_holder_type.MAIN_FORM
+            });
+            Assert.Equal(new byte[] { 2, 0, 0, 0, 0x12, 0x23, 2, 0, 0, 0 }, enc.GetData());
+        }
+
         [Fact]
         public void EventsJournal_V2RecordsDecodedWithCrcAndDescribed()
         {

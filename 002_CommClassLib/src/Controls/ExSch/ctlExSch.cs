@@ -76,8 +76,9 @@ namespace CommClassLib.Controls.ExSch
         private void ctlCommands_ItemsChanged(object sender, ObservableArgs<int, ExCommand> e)
         {
             // Collection changes may arrive from another thread. Invoke blocks the caller until
-            // the UI has applied the change, and it throws if the handle has not been created yet.
-            this.Invoke(new MethodInvoker(() =>
+            // the UI has applied the change; on the panel's own thread, or before its handle is
+            // created, the change is applied directly.
+            MethodInvoker change = new MethodInvoker(() =>
             {
                 // A replacement carries both Old and New: the old row is removed first, then the
                 // new one is added. An Old value with no row throws KeyNotFoundException, and
@@ -111,7 +112,11 @@ namespace CommClassLib.Controls.ExSch
                     // causes already triggers a relayout.
                     ctl.Command = e.New;
                 }
-            }));
+            });
+            if (InvokeRequired)
+                this.Invoke(change);
+            else
+                change();
         }
 
         //
@@ -122,7 +127,7 @@ namespace CommClassLib.Controls.ExSch
         {
             // The full stack is rebuilt on any row resize, not just the rows below the one that
             // changed.
-            this.Invoke(new MethodInvoker(() =>
+            MethodInvoker repos = new MethodInvoker(() =>
             {
                 int rPos = 0;
                 int vPos = 0;
@@ -139,7 +144,11 @@ namespace CommClassLib.Controls.ExSch
                     vPos = ctl.Bottom;
                 }
                 pnlElements.AutoScrollPosition = new Point(0, Math.Abs(position.Y));
-            }));
+            });
+            if (InvokeRequired)
+                this.Invoke(repos);
+            else
+                repos();
         }
 
         /// <summary>

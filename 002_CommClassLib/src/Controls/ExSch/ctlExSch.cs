@@ -4,6 +4,7 @@ using CommClassLib.Utils.Observable;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace CommClassLib.Controls.ExSch
@@ -14,8 +15,8 @@ namespace CommClassLib.Controls.ExSch
 
         private Panel pnlElements;
         /// <summary>
-        /// Maps each command to its row control. Repositioning walks Values in dictionary order,
-        /// which gives no guaranteed ordering of rows.
+        /// Maps each command to its row control. Repositioning and the row images walk Values in
+        /// the order of the commands in Commands.
         /// </summary>
         private Dictionary<ExCommand, ctlExCommand> ctlCommands;
 
@@ -138,7 +139,7 @@ namespace CommClassLib.Controls.ExSch
                 Point position = pnlElements.AutoScrollPosition;
 
                 pnlElements.AutoScrollPosition = Point.Empty;
-                foreach (ctlExCommand ctl in ctlCommands.Values)
+                foreach (ctlExCommand ctl in ctlCommands.Values.OrderBy(c => Commands?.IndexOf(c.Command)))
                 {
                     ctl.Location = new Point(rPos, vPos);
                     vPos = ctl.Bottom;
@@ -189,7 +190,7 @@ namespace CommClassLib.Controls.ExSch
         public List<Bitmap> GetBitmapsLst()
         {
             List<Bitmap> list = new List<Bitmap>();
-            foreach (ctlExCommand ctl in ctlCommands.Values)
+            foreach (ctlExCommand ctl in ctlCommands.Values.OrderBy(c => Commands?.IndexOf(c.Command)))
             {
                 Bitmap bp = new Bitmap(ctl.Width, ctl.Height);
                 ctl.DrawToBitmap(bp, new Rectangle(0, 0, bp.Width, bp.Height));

@@ -55,12 +55,20 @@ namespace CommClassLib.Controls.ExSch
         protected void OnCommandChanged(ObservableList<ExCommand> o, ObservableList<ExCommand> n)
         {
             // Unsubscribing from the old list stops it from adding rows to this panel. Rows
-            // already created for the old list are not removed here.
+            // already created for the old list are removed, and the new list's commands get theirs.
             if (o != null)
+            {
                 o.Changed -= ctlCommands_ItemsChanged;
+                foreach (ExCommand cmd in new List<ExCommand>(ctlCommands.Keys))
+                    ctlCommands_ItemsChanged(o, new ObservableArgs<int, ExCommand>(o.IndexOf(cmd), cmd, null));
+            }
 
             if (n != null)
+            {
                 n.Changed += ctlCommands_ItemsChanged;
+                for (int i = 0; i < n.Count; i++)
+                    ctlCommands_ItemsChanged(n, new ObservableArgs<int, ExCommand>(i, null, n[i]));
+            }
 
             ChangedEventArgs<ObservableList<ExCommand>> e = new ChangedEventArgs<ObservableList<ExCommand>>(o, n);
 

@@ -321,12 +321,11 @@ namespace CommClassLib.Controls.Decorators
                 // 
                 // Устанавливаем размер
                 Size oSize = new Size(OriginSize.Width, OriginSize.Height);
-                // The Vertical flag scales width and the Horizon flag scales height, as the code
-                // stands.
-                if ((Direction & Utils.DirectionHV.Vertical) == Utils.DirectionHV.Vertical)
+                // The Horizon flag scales width and the Vertical flag scales height.
+                if ((Direction & Utils.DirectionHV.Horizon) == Utils.DirectionHV.Horizon)
                     oSize.Width = (int)(oSize.Width * scalex);
 
-                if ((Direction & Utils.DirectionHV.Horizon) == Utils.DirectionHV.Horizon)
+                if ((Direction & Utils.DirectionHV.Vertical) == Utils.DirectionHV.Vertical)
                     oSize.Height = (int)(oSize.Height * scaley);
 
                 //

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using CommClassLib.Controls;
+using CommClassLib.Controls.Decorators;
 using CommClassLib.Controls.ExSch;
 using CommClassLib.Controls.FieldControl;
 using CommClassLib.Device;
@@ -105,6 +108,22 @@ namespace PelleLin.Tests
         }
 
         /// <summary>
+        /// A scaler set to scale across only widens the controls it holds; their height stays.
+        /// </summary>
+        [Fact]
+        public void Scaler_set_to_horizontal_scales_only_the_width()
+        {
+            var pnl = new Panel { Size = new Size(100, 100) };
+            var child = new Panel { Location = new Point(10, 10), Size = new Size(20, 20) };
+            pnl.Controls.Add(child);
+            var scaler = new AutoScaler { Direction = CommClassLib.Utils.DirectionHV.Horizon, Control = pnl };
+
+            pnl.Size = new Size(200, 200);
+            scaler.Refresh();
+            Assert.Equal(new Size(40, 20), child.Size);
+        }
+
+        /// <summary>
         /// The scheme control stacks a row per command of its list, one under another; a command taken out of
         /// the list leaves no gap.
         /// </summary>
@@ -122,6 +141,59 @@ namespace PelleLin.Tests
             Assert.Equal(2, rows.Count);
             Assert.Equal(0, rows[0].Top);
             Assert.Equal(rows[0].Bottom, rows[1].Top);
+        }
+
+        /// <summary>
+        /// A command added after another was taken out gets its row under the rows of the commands
+        /// before it in the list.
+        /// </summary>
+        [Fact]
+        public void Scheme_row_of_a_command_added_after_a_removal_goes_last()
+        {
+            var sch = new ctlExSch();
+            var handle = sch.Handle;
+            sch.Commands = new ObservableList<ExCommand>();
+            var middle = new ExCommand { Num = 2 };
+            sch.Commands.AddRange(new[] { new ExCommand { Num = 1 }, middle, new ExCommand { Num = 3 } });
+
+            sch.Commands.Remove(middle);
+            sch.Commands.Add(new ExCommand { Num = 4 });
+            Assert.Equal(new[] { 1, 3, 4 }, RowNums(sch));
+        }
+
+        /// <summary>
+        /// The scheme given another list of commands shows that list's commands, and only them.
+        /// </summary>
+        [Fact]
+        public void Scheme_shows_the_commands_of_a_list_given_in_place_of_another()
+        {
+            var sch = new ctlExSch();
+            var handle = sch.Handle;
+            sch.Commands = new ObservableList<ExCommand>();
+            sch.Commands.Add(new ExCommand { Num = 1 });
+            var other = new ObservableList<ExCommand>();
+            other.AddRange(new[] { new ExCommand { Num = 5 }, new ExCommand { Num = 6 } });
+
+            sch.Commands = other;
+            sch.Refill();
+            Assert.Equal(new[] { 5, 6 }, RowNums(sch));
+        }
+
+        /// <summary>
+        /// Commands added before the scheme is shown get their rows all the same.
+        /// </summary>
+        [Fact]
+        public void Scheme_rows_are_made_for_commands_added_before_it_is_shown()
+        {
+            var sch = new ctlExSch();
+            sch.Commands = new ObservableList<ExCommand>();
+            sch.Commands.AddRange(new[] { new ExCommand { Num = 1 }, new ExCommand { Num = 2 } });
+            Assert.Equal(new[] { 1, 2 }, RowNums(sch));
+        }
+
+        private static int[] RowNums(ctlExSch sch)
+        {
+            return sch.Controls[1].Controls.Cast<ctlExCommand>().OrderBy(r => r.Top).Select(r => r.Command.Num).ToArray();
         }
     }
 }

@@ -2201,10 +2201,10 @@ namespace PelleLin
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
             Device_t.enum_rxtx_hf_settings_identity enumVal = Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY;
-            if (ActSettings.TryGetValue(devAddr, out settings))
+            // -1 (a stored code other than 1, 2 or 6, no item shown) keeps the stored mode.
+            if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 byte[] newModeArr = new byte[] { 1, 2, 6 };
-                // inx indexes directly into {1,2,6}, so -1 or 3 would throw.
                 var newMode = newModeArr[inx];
                 byte oldMode = 0;
                 if (settings.TryGetSettingsByte(out oldMode, enumVal, -1, -1))

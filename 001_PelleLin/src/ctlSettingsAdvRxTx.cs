@@ -2563,7 +2563,8 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            if (ActSettings.TryGetValue(devAddr, out settings))
+            // -1 (an undefined line type, no item shown) keeps the stored type.
+            if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 int channel = (int)args[1];
 

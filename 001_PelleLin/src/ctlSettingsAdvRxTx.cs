@@ -2421,13 +2421,12 @@ namespace PelleLin
             byte devAddr = (byte)args[0];
             DeviceSettingsDict ActSettings = Device_t.Instance.GetActualSettings();
 
-            if (ActSettings.TryGetValue(devAddr, out settings))
+            // -1 (an undefined use, no item shown) keeps the stored use.
+            if (ActSettings.TryGetValue(devAddr, out settings) && inx > -1)
             {
                 int channel = (int)args[1];
 
                 List<String> _list = new List<string>() { "Прием/передача команд выключена", "Прием/Передача", "Только прием", "Только передача" };
-                // inx is used directly as the list index, so -1 would throw here. DgProto_Write
-                // and Coding_Write guard against this, but this method does not.
                 string newValue = _list[inx];
                 Device_t.ch_service_usage_t value = Device_t.ch_service_usage_t.CH_DISABLED;
                 switch (newValue)

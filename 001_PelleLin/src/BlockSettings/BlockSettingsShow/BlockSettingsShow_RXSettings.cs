@@ -1203,16 +1203,6 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             lb.Text = "  Адрес ПРД для канала №" + (chn_index + 1).ToString();
                             NumericUpDown nud = new NumericUpDown();
 
-                            byte tmp = (byte)setting_value;
-                            if (tmp >= nud.Minimum && tmp <= nud.Maximum)
-                            {
-                                nud.Value = tmp;
-                                nud.BackColor = System.Drawing.Color.White;
-                            }
-                            else
-                            {
-                                nud.BackColor = System.Drawing.Color.Red;
-                            }
                             nud.Tag = identity;
                             _settingsHolder.LineAdd(lb, nud);
                             EventHandler updateLimits = (object sender, EventArgs e) =>
@@ -1244,6 +1234,17 @@ namespace PelleLin.BlockSettings.BlockSettingsShow
                             };
                             cbChnlProto.SelectedIndexChanged += updateLimits;
                             updateLimits(null, null);
+                            // Checked against the protocol's limits, once they are set.
+                            byte tmp = (byte)setting_value;
+                            if (tmp >= nud.Minimum && tmp <= nud.Maximum)
+                            {
+                                nud.Value = tmp;
+                                nud.BackColor = System.Drawing.Color.White;
+                            }
+                            else
+                            {
+                                nud.BackColor = System.Drawing.Color.Red;
+                            }
                         }
                         identity = new IdentityStruct(enum_rxtx_dgtl_settings_identity.TX_ADD_OPPOSITE, chn_index, 0);
                         if (_settings.GetSettingsField(identity, out setting_value) && setting_value is byte)

@@ -86,6 +86,37 @@ namespace PelleLin.Tests
             Assert.Equal("3", Field(panel, "Уровень запаса по КС, включающий сигнализацию \"Неисправность\"").GetValueStr());
         }
 
+        private const byte DgAddr = 0x34;   // ЦКС/ЦКУ (цифровой канал)
+
+        /// <summary>
+        /// The RX/TX panel's combos written back while the block holds a code their lists lack
+        /// (no item shown) leave the stored value as it is.
+        /// </summary>
+        [Fact]
+        public void Rx_tx_panel_written_back_keeps_a_stored_code_its_list_lacks()
+        {
+            FillDevice();
+            var tm = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.RX_TX_MODE_KEY, -1, -1);
+            hf.SetSettingsValueFromObject(tm, (byte)0x08);
+            Field(new ctlSettingsAdvRxTx(HfAddr), "Управление режимом телемеханики").Write();
+            Assert.Equal((byte)0x08, hf.GetSettingsByte(tm));
+
+            var use = new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.CHN_TYPE, 0, 0);
+            // a digital block of structures version 0.1 (all zero: line type undefined), its channel 1 of use 9
+            var dg = new BlockSettingsRxDGTL(DgAddr, new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(Device_t.t_rx_dgtl_settings_struct_v001))], new Device_t.StructuresVersion(DgAddr, 0, 1, 0));
+            dg.SetSettingsValueFromObject(use, (Device_t.ch_service_usage_t)9);
+            Device_t.Instance.BlockSettingsDict[DgAddr] = dg;
+            var panel = new ctlSettingsAdvRxTx(DgAddr);
+            Field(panel, "Тип линии канала №1").Write();
+            Field(panel, "Тип канала №1").Write();
+            object line, used;
+            dg.GetSettingsField(new IdentityStruct(Device_t.enum_rxtx_dgtl_settings_identity.LINE_TYPE, 0, 0), out line);
+            dg.GetSettingsField(use, out used);
+            Assert.Equal(Device_t.t_d_ch_line_types.S_PDH_LINE_TYPE_NONE, line);
+            Assert.Equal((Device_t.ch_service_usage_t)9, used);
+            Device_t.Instance.BlockSettingsDict.Remove(DgAddr);
+        }
+
         [Fact]
         public void Simple_view_writes_the_edited_value_into_the_block_and_refuses_an_out_of_range_margin()
         {

@@ -267,6 +267,26 @@ namespace PelleLin.Tests
             }
         }
 
+        /// <summary>
+        /// The RX page of a digital block shows a stored transmitter address above 100 (allowed
+        /// up to 255 without the synchronous protocol) as it is.
+        /// </summary>
+        [Fact]
+        public void Rx_page_shows_a_stored_transmitter_address_above_100()
+        {
+            var dev = Device_t.Instance;
+            dev.BlockSettingsDict.Clear();
+            // channel 1's address and no protocol field: no protocol chosen
+            dev.BlockSettingsDict[DgAddr] = new BlockSettingsRxDGTL(DgAddr, new List<SavingSettingsClass> { new SavingSettingsClass(DgAddr, new[] {
+                new SavingSettingsFieldClass(Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, 0, (byte)150) }) });
+            var holder = new SettingsHolder(null, 0, new System.Drawing.Size(600, 400), DgAddr);
+            BlockSettingsShow_RXSettings.FillRxSettings(holder, DgAddr, dev, null);
+            var nud = Tagged<NumericUpDown>(holder, Device_t.enum_rxtx_dgtl_settings_identity.TX_ADD, 0);
+            Assert.Equal(150, nud.Value);
+            Assert.Equal(System.Drawing.Color.White, nud.BackColor);
+            dev.BlockSettingsDict.Clear();
+        }
+
         private static T Member<T>(object o, string name)
         {
             for (var t = o.GetType(); ; t = t.BaseType)

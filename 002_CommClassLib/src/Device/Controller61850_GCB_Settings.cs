@@ -127,7 +127,7 @@ namespace CommClassLib.Device {
                 }
                 // A missing section, including one never reached after the global search, ends
                 // the method with false.
-                if (!xml.ReadToFollowing(name)) {
+                if (!xml.IsStartElement(name) && !xml.ReadToFollowing(name)) {
                     return _ret;
                 }
                 // Both layouts use the same root name, so the 64-command layout is told by its

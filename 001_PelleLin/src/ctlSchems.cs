@@ -32,7 +32,8 @@ namespace PelleLin
         /// </summary>
         public void Refill()
         {
-            // The diagram adds its rows through Invoke, which needs a window handle.
+            // The diagram adds its rows through Invoke when called from another thread, which
+            // needs a window handle.
             if (!ctlExSch.IsHandleCreated)
             {
                 var handle = ctlExSch.Handle;

@@ -432,9 +432,7 @@ namespace PelleLin
                                     Device.dev_rx_hf_settings[block_addr - CommClassLib.Device.Consts.DevAddrs.HFChannel_First].cmds_process_scenario = new_val;
                                     break;
                                 case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_RX_TX_DIGITAL_CHANNEL:
-                                    // A parsed byte value is sent through the same global alarm
-                                    // setter used for RX_REL_NT in GlblAlrmLostFocus.
-                                    Device.SetRxDgtlSetGlobalAlarmSettings(block_addr, new_val);
+                                    Device.SetRxDgtlSetCmdProcessScenario(block_addr, new_val);
                                     break;
                             }
                             break;

@@ -376,5 +376,34 @@ namespace PelleLin.Tests
                 Assert.Equal("3", dev.GetHardwareVersionItem(Mm).HWVersionString);
             });
         }
+
+        // "Отключиться" ends the link on the script thread; the hardware versions the window laid out
+        // are taken off its panel on the window's thread.
+        [Fact]
+        public void Disconnect_empties_the_hardware_panel_on_the_window_thread()
+        {
+            WithCabinet("3333", port => ThisThread.Run(() =>
+            {
+                var mf = new MainForm();
+                try
+                {
+                    mf.Show();
+                    var pan = (Panel)StartTests.Field(mf, "panHardwareInfo");
+                    typeof(MainForm).GetMethod("HardwareInfoReadRequest", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, null);
+                    StartTests.Pump(() => pan.Controls.Count > 0 && ScriptMachine.Instance.ExecutableScript == null);
+                    int ui = Thread.CurrentThread.ManagedThreadId, removedOn = 0;
+                    pan.ControlRemoved += (s, e) => removedOn = Thread.CurrentThread.ManagedThreadId;
+                    typeof(MainForm).GetMethod("ConnectDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, null);
+                    StartTests.Pump(() => !RequestManager_t.Instance.Initialized && ScriptMachine.Instance.ExecutableScript == null);
+                    Assert.Empty(pan.Controls);
+                    Assert.Equal(ui, removedOn);
+                }
+                finally
+                {
+                    Singletons.Detach(mf);
+                    mf.Dispose();
+                }
+            }, 40000));
+        }
     }
 }

@@ -642,38 +642,31 @@ namespace PelleLin
             btWriteSettings.Enabled = true;
 
 
-            var index = lst_block_group_settings.Count - 1;
-            // The branch is entered when the list is empty (index -1) or the active group is not
-            // the last group in the list; when the last group is already active, nothing is
-            // refreshed here.
-            if (index <= -1 || activeBlockGroup_settings != lst_block_group_settings[index])
+            if (activeBlockGroup_settings == null)
             {
-                if (activeBlockGroup_settings == null)
-                {
-                    // With no active group, the first group is selected; if the list is empty this
-                    // does nothing and activeBlockGroup_settings stays null, so the else branch
-                    // below runs.
-                    SetActiveSettingsBSI(0);
-                }
+                // With no active group, the first group is selected; if the list is empty this
+                // does nothing and activeBlockGroup_settings stays null, so the else branch
+                // below runs.
+                SetActiveSettingsBSI(0);
+            }
 
 
-                if (activeBlockGroup_settings != null)
+            if (activeBlockGroup_settings != null)
+            {
+                var addrs = activeBlockGroup_settings.GetAddrLst();
+                for (int i = 0; i < addrs.Count; i++)
                 {
-                    var addrs = activeBlockGroup_settings.GetAddrLst();
-                    for (int i = 0; i < addrs.Count; i++)
-                    {
-                        // Every address of the group is marked for refresh so that UpdateSettings
-                        // rebuilds each holder instead of only updating values in place.
-                        activeBlockGroup_settings.NeedRefresh(i, true);
-                    }
-                    UpdateDevSettings(activeBlockGroup_settings);
-                    UpdateSettings(activeBlockGroup_settings);
+                    // Every address of the group is marked for refresh so that UpdateSettings
+                    // rebuilds each holder instead of only updating values in place.
+                    activeBlockGroup_settings.NeedRefresh(i, true);
                 }
-                else
-                {
-                    ReadActiveGroupSettings();
-                    UpdateDevSettings();
-                }
+                UpdateDevSettings(activeBlockGroup_settings);
+                UpdateSettings(activeBlockGroup_settings);
+            }
+            else
+            {
+                ReadActiveGroupSettings();
+                UpdateDevSettings();
             }
         }
         void RM_SettingsRead(object sender, ValueEventArgs<Script> e)

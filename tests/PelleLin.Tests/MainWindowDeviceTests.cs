@@ -389,8 +389,9 @@ namespace PelleLin.Tests
                 {
                     mf.Show();
                     var pan = (Panel)StartTests.Field(mf, "panHardwareInfo");
-                    typeof(MainForm).GetMethod("HardwareInfoReadRequest", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, null);
-                    StartTests.Pump(() => pan.Controls.Count > 0 && ScriptMachine.Instance.ExecutableScript == null);
+                    // the hardware versions of the first full read laid out as a hardware read's end lays them out
+                    typeof(MainForm).GetMethod("HardwareVerRead", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, new object[] { t_request_manager_req_holder_type.MAIN_FORM });
+                    StartTests.Pump(() => pan.Controls.Count > 0 && ScriptMachine.Instance.Stack.Count == 0);
                     int ui = Thread.CurrentThread.ManagedThreadId, removedOn = 0;
                     pan.ControlRemoved += (s, e) => removedOn = Thread.CurrentThread.ManagedThreadId;
                     typeof(MainForm).GetMethod("ConnectDevice", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, null);

@@ -185,6 +185,51 @@ namespace PelleLin.Tests
             });
         }
 
+        // With the common group (the last one) chosen, "Считать настройки" shows the blocks' values in it:
+        // values shown there before the read (as a file load shows them) do not come back into the blocks
+        // when another group is chosen.
+        [Fact]
+        public void Settings_read_refreshes_the_chosen_common_group()
+        {
+            WithCabinet("3333", port => ThisThread.Run(() =>
+            {
+                var mf = new MainForm();
+                try
+                {
+                    mf.Show();
+                    var groups = (List<BlocksGroup>)StartTests.Field(mf, "lst_block_group_settings");
+                    MethodInfo choose = typeof(MainForm).GetMethod("dgrbListSettings_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                    bool read = false;
+                    ScriptResultHandler settingsRead = (o, e) => read |= e.Value.Signature == 0x0f;
+                    ScriptMachine.Instance.ScriptFinished += settingsRead;
+                    System.Action readSettings = () =>
+                    {
+                        StartTests.Pump(() => ScriptMachine.Instance.Stack.Count == 0);
+                        read = false;
+                        typeof(MainForm).GetMethod("btReadSettings_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mf, new object[] { null, EventArgs.Empty });
+                        StartTests.Pump(() => read && ScriptMachine.Instance.Stack.Count == 0);
+                    };
+                    readSettings();
+                    choose.Invoke(mf, new object[] { groups.Last(), null });
+                    var scenario = new IdentityStruct(Device_t.enum_one_for_all_settings_identity.CMDS_PROCESS_SCENARIO, -1, -1);
+                    Device_t.Instance.BlockSettingsDict[Master].GetSettingsField(scenario, out object held);
+                    foreach (BlockSettingsAbstract b in Device_t.Instance.BlockSettingsDict.Values)
+                        b.SetSettingsValueFromObject(scenario, (byte)((byte)held + 1));
+                    mf.UpdateSettings(mf.activeBlockGroup_settings);
+                    readSettings();
+                    choose.Invoke(mf, new object[] { groups.First(), null });
+                    Device_t.Instance.BlockSettingsDict[Master].GetSettingsField(scenario, out object shown);
+                    Assert.Equal(held, shown);
+                    ScriptMachine.Instance.ScriptFinished -= settingsRead;
+                }
+                finally
+                {
+                    Singletons.Detach(mf);
+                    mf.Dispose();
+                }
+            }, 40000));
+        }
+
         // At level 4 an edited value is written, the block then holds it and it reads back.
         [Fact]
         public void Settings_written_at_level_4_are_held_by_the_block_and_read_back()

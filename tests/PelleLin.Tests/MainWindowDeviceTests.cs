@@ -226,6 +226,8 @@ namespace PelleLin.Tests
                 {
                     Singletons.Detach(mf);
                     mf.Dispose();
+                    // a request the window's timers sent ends on this thread, before it stops
+                    StartTests.Pump(() => RequestManager_t.Instance.isReady());
                 }
             }, 40000));
         }

@@ -144,13 +144,13 @@ namespace PelleLin
         /// <summary>
         /// On disconnect the tab is emptied and the write list is cleared, so a later write cannot
         /// target addresses from the lost connection. The event can be raised off the UI thread,
-        /// so the change is passed to the form's thread with Invoke.
+        /// so the change is posted to the form's thread with BeginInvoke, without waiting for it.
         /// </summary>
         private void Clear_OnConnectionChanged(object sender, ChangedEventArgs<t_ConnectionStat> e)
         {
             if (InvokeRequired)
             {
-                Invoke(new MethodInvoker(() => Clear_OnConnectionChanged(sender, e)));
+                BeginInvoke(new MethodInvoker(() => Clear_OnConnectionChanged(sender, e)));
                 return;
             }
             if (e.New == t_ConnectionStat.No)

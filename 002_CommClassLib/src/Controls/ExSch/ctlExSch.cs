@@ -84,10 +84,8 @@ namespace CommClassLib.Controls.ExSch
         // контролы.
         private void ctlCommands_ItemsChanged(object sender, ObservableArgs<int, ExCommand> e)
         {
-            // Collection changes may arrive from another thread. Invoke blocks the caller until
-            // the UI has applied the change; on the panel's own thread, or before its handle is
-            // created, the change is applied directly.
-            MethodInvoker change = new MethodInvoker(() =>
+            // Collection changes may arrive from another thread (see OnOwnThread).
+            OnOwnThread(new MethodInvoker(() =>
             {
                 // A replacement carries both Old and New: the old row is removed first, then the
                 // new one is added. An Old value with no row throws KeyNotFoundException, and
@@ -121,7 +119,14 @@ namespace CommClassLib.Controls.ExSch
                     // causes already triggers a relayout.
                     ctl.Command = e.New;
                 }
-            });
+            }));
+        }
+
+        // From another thread the change is passed to the panel's thread with Invoke, which blocks
+        // the caller until the UI has applied it; on the panel's own thread, or before its handle
+        // is created, it is applied directly.
+        private void OnOwnThread(MethodInvoker change)
+        {
             if (InvokeRequired)
                 this.Invoke(change);
             else
@@ -136,7 +141,7 @@ namespace CommClassLib.Controls.ExSch
         {
             // The full stack is rebuilt on any row resize, not just the rows below the one that
             // changed.
-            MethodInvoker repos = new MethodInvoker(() =>
+            OnOwnThread(new MethodInvoker(() =>
             {
                 int rPos = 0;
                 int vPos = 0;
@@ -153,11 +158,7 @@ namespace CommClassLib.Controls.ExSch
                     vPos = ctl.Bottom;
                 }
                 pnlElements.AutoScrollPosition = new Point(0, Math.Abs(position.Y));
-            });
-            if (InvokeRequired)
-                this.Invoke(repos);
-            else
-                repos();
+            }));
         }
 
         /// <summary>

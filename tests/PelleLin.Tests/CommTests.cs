@@ -154,13 +154,15 @@ namespace PelleLin.Tests
         }
 
         [Fact]
-        public void Request_resent_after_a_partial_answer_takes_the_whole_new_answer()
+        public void Request_resent_after_a_partial_answer_and_one_longer_than_the_receive_buffer_take_the_whole_answer()
         {
             int sends = 0;
-            // The first send of request 7 gets only 5 bytes of its answer, the resend the whole one.
+            byte[] big = Enumerable.Range(0, 10000).Select(i => (byte)i).ToArray();
+            // The first send of request 7 gets only 5 bytes of its answer, the resend the whole one;
+            // request 8 gets an answer longer than the TCP receive array.
             using (var dev = new TinyDevice(req =>
             {
-                var reply = Reply(req, new byte[] { 9, 8 });
+                var reply = Reply(req, req.id == 8 ? big : new byte[] { 9, 8 });
                 if (req.id == 7 && sends++ == 0)
                     Array.Resize(ref reply, 5);
                 return reply;
@@ -190,39 +192,14 @@ namespace PelleLin.Tests
                     Assert.Empty(errors);
                     Assert.Equal(2, sends);
                     Assert.Equal(new byte[] { 9, 8 }, answers[0].GetData());
-                }
-                finally
-                {
-                    client.CloseResources();
-                }
-            }
-        }
 
-        [Fact]
-        public void Answer_longer_than_the_receive_buffer_is_taken_whole()
-        {
-            byte[] big = Enumerable.Range(0, 10000).Select(i => (byte)i).ToArray();
-            using (var dev = new TinyDevice(req => Reply(req, req.id == 7 ? big : new byte[] { 9, 8 })))
-            {
-                var client = new comm_client();
-                client.Transport = new sockets_transport { RemoteIP = "127.0.0.1", RemotePort = dev.Port };
-                Assert.True(client.find_app());
-
-                var answers = new List<comm_client.pc2device_frame>();
-                var errors = new List<t_comm_client_errors>();
-                var got = new AutoResetEvent(false);
-                client.CommClientAnswerFrovDevReceivedDelegate += f => { answers.Add(f); got.Set(); };
-                client.CommClientOnErrorDelegate += e => { errors.Add(e); got.Set(); };
-                client.Run();
-                try
-                {
-                    var req = new comm_client.pc2device_frame { to_device = 0x51, id = 7, type = 0, addr = 6, size = 0, TimeOut = 1000 };
-                    req.PutCRC();
-                    req.Checked = true;
-                    client.add_request(req);
+                    var longReq = new comm_client.pc2device_frame { to_device = 0x51, id = 8, type = 0, addr = 6, size = 0, TimeOut = 1000 };
+                    longReq.PutCRC();
+                    longReq.Checked = true;
+                    client.add_request(longReq);
                     Assert.True(got.WaitOne(5000));
                     Assert.Empty(errors);
-                    Assert.Equal(big, answers[0].GetData());
+                    Assert.Equal(big, answers[1].GetData());
                 }
                 finally
                 {

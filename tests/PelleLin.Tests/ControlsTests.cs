@@ -125,7 +125,7 @@ namespace PelleLin.Tests
 
         /// <summary>
         /// The scheme control stacks a row per command of its list, one under another; a command taken out of
-        /// the list leaves no gap.
+        /// the list leaves no gap, and a command added later goes under the others.
         /// </summary>
         [Fact]
         public void Scheme_rows_close_up_when_a_command_is_removed()
@@ -141,22 +141,8 @@ namespace PelleLin.Tests
             Assert.Equal(2, rows.Count);
             Assert.Equal(0, rows[0].Top);
             Assert.Equal(rows[0].Bottom, rows[1].Top);
-        }
 
-        /// <summary>
-        /// A command added after another was taken out gets its row under the rows of the commands
-        /// before it in the list.
-        /// </summary>
-        [Fact]
-        public void Scheme_row_of_a_command_added_after_a_removal_goes_last()
-        {
-            var sch = new ctlExSch();
-            var handle = sch.Handle;
-            sch.Commands = new ObservableList<ExCommand>();
-            var middle = new ExCommand { Num = 2 };
-            sch.Commands.AddRange(new[] { new ExCommand { Num = 1 }, middle, new ExCommand { Num = 3 } });
-
-            sch.Commands.Remove(middle);
+            // a command added after the removal gets its row under the rows of the commands before it
             sch.Commands.Add(new ExCommand { Num = 4 });
             Assert.Equal(new[] { 1, 3, 4 }, RowNums(sch));
         }

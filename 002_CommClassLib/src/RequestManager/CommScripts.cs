@@ -2776,7 +2776,7 @@ namespace CommClassLib.RequestManager
             {
                 var dev_addr = addrs[i];
                 script.Text = scr_text + " [" + DevUtils.AddrToString(dev_addr) + "]";
-                RequestManager.ChangeDevPassword(password, lvl);
+                RequestManager.change_dev_psswrd_req(dev_addr, password, lvl);
                 if (!RequestManager.WaitAnsw())
                     return false;
                 script.ProgressReport(i, addrs.Length);

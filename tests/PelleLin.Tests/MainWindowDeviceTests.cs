@@ -404,6 +404,21 @@ namespace PelleLin.Tests
             });
         }
 
+        // "Запись пароля" writes the password to each module with its own request and leaves nothing running; the new one logs in.
+        [Fact]
+        public void Password_written_to_each_module_in_turn()
+        {
+            WithCabinet("3333", port =>
+            {
+                RequestManager_t rm = RequestManager_t.Instance;
+                Run(CommScripts.WritePassword("6666", 2));
+                Assert.True(rm.isReady());
+                rm.Deinit();
+                Login(port, "6666");
+                Assert.Equal((byte)cntxt_session_state_t.t_LINK_SESSION_WRITE_SWITCHES, Device_t.Instance.session_info.State);
+            });
+        }
+
         // Hardware versions read; an edited version is written and reads back.
         [Fact]
         public void Hardware_version_written_reads_back()

@@ -125,8 +125,8 @@ namespace CommClassLib.Device
         }
         /// <summary>
         /// This compares the current values against the values as read, both serialized the same
-        /// way. It reports true when any byte differs. It calls GetGeneralizedSettingsVer without a
-        /// null check, so structuresVersion must be set before this is called.
+        /// way. It reports true when any byte differs. Without a parsed structuresVersion both arrays
+        /// are empty, so a block built from a saved list reports no change.
         /// </summary>
         public override bool IsDataObjChanged()
         {

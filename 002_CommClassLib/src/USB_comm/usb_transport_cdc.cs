@@ -290,7 +290,7 @@ namespace CommClassLib.USB_comm
 
         public void init()
         {
-            // Scans every known port and keeps the first that opens.
+            // Scans every port present now and keeps the first that opens.
             if (serialport_is_exist())
             {
                 if (serial_port.IsOpen)
@@ -299,6 +299,7 @@ namespace CommClassLib.USB_comm
                     deinit();
                 }
             }
+            Ports.Clear();
             try_to_init();
         }
 

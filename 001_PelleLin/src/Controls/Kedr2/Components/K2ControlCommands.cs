@@ -129,6 +129,7 @@ namespace PelleLin.Controls.Kedr2.Components
                 if (oldValue != newValue)
                 {
                     _Count = value;
+                    _DisplayedCommands = new bool[value * 2];
                     OnPropertyChanged();
                 }
             }

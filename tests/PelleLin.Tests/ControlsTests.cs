@@ -177,6 +177,21 @@ namespace PelleLin.Tests
             Assert.Equal(new[] { 1, 2 }, RowNums(sch));
         }
 
+        /// <summary>
+        /// The command panel set to more than 32 commands a panel draws its second panel before any device state came.
+        /// </summary>
+        [Fact]
+        public void Command_panel_of_more_than_32_commands_draws_before_the_first_poll()
+        {
+            using (var c = new PelleLin.Controls.Kedr2.Components.K2ControlCommands())
+            using (var bmp = new Bitmap(2065, 1681))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                c.Count = 40;
+                c.Draw_Panel(g, CommClassLib.Utils.Kedr2Direction.Tx);
+            }
+        }
+
         private static int[] RowNums(ctlExSch sch)
         {
             return sch.Controls[1].Controls.Cast<ctlExCommand>().OrderBy(r => r.Top).Select(r => r.Command.Num).ToArray();

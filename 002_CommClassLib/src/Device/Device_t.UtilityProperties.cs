@@ -162,9 +162,9 @@ namespace CommClassLib.Device
             public InputForVolCntrlProps_t(byte inputAmount)
             {
                 UtilityNum = 0x0B;
-                // The default instance stores Length as the struct size plus 2. This is a
-                // different basis from the parsed constructor, which subtracts 2.
-                Length = (byte)(Marshal.SizeOf(typeof(t_input_vol_cntrl_properties)) + 2);
+                // The default instance stores Length as the payload size, as the parsed
+                // constructor does.
+                Length = (byte)Marshal.SizeOf(typeof(t_input_vol_cntrl_properties));
                 InputForVolCntrl_prop = new t_input_vol_cntrl_properties
                 {
                     inputs_for_vol_cntrl_amnt = inputAmount
@@ -214,7 +214,7 @@ namespace CommClassLib.Device
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = new byte[] { (byte)Length };
+                    temp_bytes = new byte[] { (byte)arr.Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
@@ -256,7 +256,7 @@ namespace CommClassLib.Device
             public InputForSelftestProps_t(byte inputAmount)
             {
                 UtilityNum = 0x0A;
-                Length = (byte)(Marshal.SizeOf(typeof(t_input_for_selftest_properties))+2);
+                Length = (byte)Marshal.SizeOf(typeof(t_input_for_selftest_properties));
                 InputForSelftest_prop = new t_input_for_selftest_properties
                 {
                     inputs_for_selftest_amnt = inputAmount
@@ -300,7 +300,7 @@ namespace CommClassLib.Device
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = new byte[] { (byte)Length };
+                    temp_bytes = new byte[] { (byte)arr.Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
@@ -340,7 +340,7 @@ namespace CommClassLib.Device
             public InputStateScanProps_t(byte inputAmount)
             {
                 UtilityNum = 0x09;
-                Length = (byte)(Marshal.SizeOf(typeof(t_input_state_scan_properties))+2);
+                Length = (byte)Marshal.SizeOf(typeof(t_input_state_scan_properties));
                 InputStateScan_prop = new t_input_state_scan_properties
                 {
                     inputs_for_state_scan_amnt = inputAmount
@@ -384,7 +384,7 @@ namespace CommClassLib.Device
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = new byte[] { (byte)Length };
+                    temp_bytes = new byte[] { (byte)arr.Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
@@ -474,7 +474,7 @@ namespace CommClassLib.Device
             }
             public override byte[] ToArray()
             {
-                byte[] arr = new byte[Length + Marshal.SizeOf(Length.GetType()) + Marshal.SizeOf(UtilityNum.GetType())];
+                byte[] arr = new byte[Length];
                 int position = 0;
                 try
                 {
@@ -528,7 +528,7 @@ namespace CommClassLib.Device
             public RelayDriverProps_t(byte relayAmount)
             {
                 UtilityNum = 0x04;
-                Length = (byte)(Marshal.SizeOf(typeof(t_relay_driver_properties))+2);
+                Length = (byte)Marshal.SizeOf(typeof(t_relay_driver_properties));
                 Relay_driver_prop = new t_relay_driver_properties
                 {
                     relay_drivers_amnt = relayAmount
@@ -572,7 +572,7 @@ namespace CommClassLib.Device
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 
-                    temp_bytes = new byte[] { (byte)Length };
+                    temp_bytes = new byte[] { (byte)arr.Length };
                     temp_bytes.CopyTo(arr, position);
                     position += temp_bytes.Length;
 

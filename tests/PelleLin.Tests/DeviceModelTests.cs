@@ -173,6 +173,18 @@ namespace PelleLin.Tests
             }
         }
 
+        // utility properties, as read from a block or made by default, are written back in the block's own record form
+        [Fact]
+        public void Utility_properties_read_or_made_are_written_as_the_block_gives_them()
+        {
+            byte[][] records = { new byte[] { 0x0B, 3, 16 }, new byte[] { 0x04, 3, 4 }, new byte[] { 0x10, 4, 2, 3 } };
+            var props = new Device_t.CommonDevProperties(t_cbnt_ntwrk_dev_type.COMMON, t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT,
+                new byte[] { 11 }.Concat(records.SelectMany(r => r)).ToArray());
+            Assert.Equal(records, props.BlockUtilityPropertiesLst.Select(p => p.ToArray()).ToArray());
+            Assert.Equal(records[0], new Device_t.InputForVolCntrlProps_t(16).ToArray());
+            Assert.Equal(new byte[] { 0x10, 4, 0, 0 }, new Device_t.FpaIndiDriverProps_t().ToArray());
+        }
+
         [Fact]
         public void LogicScheme_RoutingEncodedAndDecodedBack()
         {
